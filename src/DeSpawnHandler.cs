@@ -1,0 +1,8 @@
+namespace Sellaren {
+	
+	/// <summary>
+	/// Pawn despawn handler delegate
+	/// </summary>
+	public delegate void DeSpawnHandler(Pawn pawn);
+
+}

@@ -1,0 +1,12 @@
+namespace Sellaren
+{
+    public enum PopUpDialogType
+    {
+        /// <summary>
+        /// None is last (2), so the zero default is Ok, not None.
+        /// </summary>
+        Ok,
+        YesNo,
+        None
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Sellaren.SelveNex
+{
+    [Serializable]
+    public class HUDPoolObject : GenericPoolObject<BaseObject, HUDPool.ObjectType>
+    {
+    }
+}
