@@ -26,7 +26,7 @@ public class AnimSoundTrigger : MonoBehaviour
     /// </summary>
     private void PlayAnimationSndEvent(string sndAnimEvent)
     {
-        EventManager eventManager = EventManager.Instance;
+        Fabric.EventManager eventManager = Fabric.EventManager.Instance;
 
         if(eventManager != null)
         {
@@ -36,7 +36,7 @@ public class AnimSoundTrigger : MonoBehaviour
 
     private void PlayAnimationFStepEvent(string sndAnimEvent)
     {
-        EventManager eventManager = EventManager.Instance;
+        Fabric.EventManager eventManager = Fabric.EventManager.Instance;
 
         if(eventManager != null)
         {
@@ -50,7 +50,7 @@ public class AnimSoundTrigger : MonoBehaviour
     /// </summary>
     private void PlayAnimationVOEvent(string sndAnimEvent)
     {
-        EventManager eventManager = EventManager.Instance;
+        Fabric.EventManager eventManager = Fabric.EventManager.Instance;
 
         if(eventManager != null)
         {
@@ -71,7 +71,7 @@ public class AnimSoundTrigger : MonoBehaviour
 
     private void PlayAnimationSndStopEvent(string sndAnimEvent)
     {
-        EventManager eventManager = EventManager.Instance;
+        Fabric.EventManager eventManager = Fabric.EventManager.Instance;
 
         if(eventManager != null)
         {
@@ -85,7 +85,7 @@ public class AnimSoundTrigger : MonoBehaviour
 	/// </summary>
 	private void PlayAnimationVOStopEvent(string sndAnimEvent)
 	{
-		EventManager eventManager = EventManager.Instance;
+		Fabric.EventManager eventManager = Fabric.EventManager.Instance;
 
 		if(eventManager != null)
 		{

@@ -333,7 +333,7 @@ namespace Sellaren
                     UpdateTargetHeight();
                 }
 
-                if (m_heightTweener.State == TinyTween.State.Running)
+                if (m_heightTweener.State == TinyTween.TweenState.Running)
                 {
                     m_heightTweener.Update(UpdateManager.deltaTime);
                     m_activeTargetHeight = m_heightTweener.CurrentValue;
@@ -341,7 +341,7 @@ namespace Sellaren
 
                 bool updateOffset = false;
 
-                if (m_tempHeightTweener.State == TinyTween.State.Running)
+                if (m_tempHeightTweener.State == TinyTween.TweenState.Running)
                 {
                     m_tempHeightTweener.Update(UpdateManager.deltaTime);
                     m_currentTempOffset = m_tempHeightTweener.CurrentValue;
@@ -356,7 +356,7 @@ namespace Sellaren
                 // angle below, so rotation does not accumulate.
                 transform.RotateAround(center, Vector3.up, -m_currentTempAngle);
 
-                if (m_tempAngleTweener.State == TinyTween.State.Running)
+                if (m_tempAngleTweener.State == TinyTween.TweenState.Running)
                 {
                     m_tempAngleTweener.Update(UpdateManager.deltaTime);
                     m_currentTempAngle = m_tempAngleTweener.CurrentValue;

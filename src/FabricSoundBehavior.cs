@@ -47,12 +47,12 @@ public class FabricSoundBehavior : StateMachineBehaviour
 
         if(m_hasEnterAudioEvent)
         {
-            m_sfxEnterEventID = EventManager.GetIDFromEventName(m_sfxEnterEvent);
+            m_sfxEnterEventID = Fabric.EventManager.GetIDFromEventName(m_sfxEnterEvent);
         }
 
         if(m_hasExitAudioEvent)
         {
-            m_sfxExitEventID = EventManager.GetIDFromEventName(m_sfxExitEvent);
+            m_sfxExitEventID = Fabric.EventManager.GetIDFromEventName(m_sfxExitEvent);
         }
     }
 
@@ -66,11 +66,11 @@ public class FabricSoundBehavior : StateMachineBehaviour
         {
             if(m_sfxEnterIs2D)
             {
-                EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.PlaySound );
+                Fabric.EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.PlaySound );
             }
             else
             {
-                EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.PlaySound, null, (m_sfxEnterGameObject!=null) ? m_sfxEnterGameObject : animator.gameObject );
+                Fabric.EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.PlaySound, null, (m_sfxEnterGameObject!=null) ? m_sfxEnterGameObject : animator.gameObject );
             }
         }
     }
@@ -81,15 +81,15 @@ public class FabricSoundBehavior : StateMachineBehaviour
         {
             if(m_sfxExitIs2D)
             {
-                EventManager.Instance.PostEvent( m_sfxExitEventID, EventAction.PlaySound );
+                Fabric.EventManager.Instance.PostEvent( m_sfxExitEventID, EventAction.PlaySound );
             }
             else if(m_sfxExitGameObject != null)
             {
-                EventManager.Instance.PostEvent( m_sfxExitEventID, EventAction.PlaySound, null, m_sfxExitGameObject);
+                Fabric.EventManager.Instance.PostEvent( m_sfxExitEventID, EventAction.PlaySound, null, m_sfxExitGameObject);
             }
             else
             {
-                EventManager.Instance.PostEvent( m_sfxExitEventID, EventAction.PlaySound, null, animator.gameObject );
+                Fabric.EventManager.Instance.PostEvent( m_sfxExitEventID, EventAction.PlaySound, null, animator.gameObject );
             }
         }
 
@@ -99,11 +99,11 @@ public class FabricSoundBehavior : StateMachineBehaviour
         {
             if(m_sfxEnterIs2D)
             {
-                EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.StopSound );
+                Fabric.EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.StopSound );
             }
             else
             {
-                EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.StopSound, null, (m_sfxEnterGameObject!=null) ? m_sfxEnterGameObject : animator.gameObject );
+                Fabric.EventManager.Instance.PostEvent( m_sfxEnterEventID, EventAction.StopSound, null, (m_sfxEnterGameObject!=null) ? m_sfxEnterGameObject : animator.gameObject );
             }
         }
     }

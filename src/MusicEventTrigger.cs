@@ -32,7 +32,7 @@ namespace Sellaren
 
 			if (m_musicEvent != null)
 			{
-				m_musicEventID = EventManager.GetIDFromEventName(m_musicEvent);
+				m_musicEventID = Fabric.EventManager.GetIDFromEventName(m_musicEvent);
 			}
 		}
 

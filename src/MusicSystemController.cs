@@ -34,7 +34,7 @@ namespace Sellaren
 			}
 			else
 			{
-				EventManager.Instance.PostEvent(musEventToPlay, EventAction.PlaySound);
+				Fabric.EventManager.Instance.PostEvent(musEventToPlay, EventAction.PlaySound);
 				m_musicCurrentEvent = musEventToPlay;
 				m_musicIsPlaying = true;
 			}
@@ -45,7 +45,7 @@ namespace Sellaren
 		/// </summary>
 		public void ResetMusic()
 		{
-			EventManager.Instance.PostEvent(m_musicCurrentEvent, EventAction.StopSound);
+			Fabric.EventManager.Instance.PostEvent(m_musicCurrentEvent, EventAction.StopSound);
 			m_musicCurrentEvent = 0;
 			m_musicIsPlaying = false;
 		}
@@ -56,7 +56,7 @@ namespace Sellaren
 		/// </summary>
 		public void StopMusicEvent(int musicEventToStop)
 		{
-			EventManager.Instance.PostEvent(musicEventToStop, EventAction.StopSound);
+			Fabric.EventManager.Instance.PostEvent(musicEventToStop, EventAction.StopSound);
 			if (musicEventToStop == m_musicCurrentEvent)
 			{
 				m_musicCurrentEvent = 0;
@@ -70,14 +70,14 @@ namespace Sellaren
 		/// </summary>
 		public void ChangeMusicEvent(int musicTrackToChangeTo)
 		{
-			EventManager.Instance.PostEvent(m_musicCurrentEvent, EventAction.StopSound);
-			EventManager.Instance.PostEvent(musicTrackToChangeTo, EventAction.PlaySound);
+			Fabric.EventManager.Instance.PostEvent(m_musicCurrentEvent, EventAction.StopSound);
+			Fabric.EventManager.Instance.PostEvent(musicTrackToChangeTo, EventAction.PlaySound);
 			m_musicCurrentEvent = musicTrackToChangeTo;
 		}
 
 		public void SwitchMusicComponent(int musicEventToPlay, string musicComponentToSwitchTo)
 		{
-			EventManager.Instance.PostEvent(musicEventToPlay, EventAction.SetSwitch, musicComponentToSwitchTo);
+			Fabric.EventManager.Instance.PostEvent(musicEventToPlay, EventAction.SetSwitch, musicComponentToSwitchTo);
 		}
 
 	}

@@ -27,7 +27,7 @@ namespace Sellaren
 			{
 				// The timer is a random interval between frequency.x and frequency.y seconds.
 				m_timer = Game.Instance.random.Range(m_frequency.x, m_frequency.y);
-				EventManager.Instance.PostEvent(m_sndEventID, EventAction.PlaySound, null, gameObject);
+				Fabric.EventManager.Instance.PostEvent(m_sndEventID, EventAction.PlaySound, null, gameObject);
 			}
 			enabled = false;
 			Debug.LogError(name + ": Has a RandomSoundTrigger component. Please remove this...", this);
@@ -37,12 +37,12 @@ namespace Sellaren
 		public override void DoUpdate()
 		{
 			m_timer -= UpdateManager.deltaTime;
-			if (m_timer < 0.0f && EventManager.Instance != null)
+			if (m_timer < 0.0f && Fabric.EventManager.Instance != null)
 			{
 				m_timer = Game.Instance.random.Range(m_frequency.x, m_frequency.y);
 				if (!string.IsNullOrEmpty(m_sndEventID))
 				{
-					EventManager.Instance.PostEvent(m_sndEventID, EventAction.PlaySound);
+					Fabric.EventManager.Instance.PostEvent(m_sndEventID, EventAction.PlaySound);
 				}
 			}
 		}

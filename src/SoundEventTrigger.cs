@@ -23,7 +23,7 @@ namespace Sellaren
 
 			if (m_hasAudioEvent)
 			{
-				m_sfxEventID = EventManager.GetIDFromEventName(m_sfxEvent);
+				m_sfxEventID = Fabric.EventManager.GetIDFromEventName(m_sfxEvent);
 			}
 		}
 
@@ -37,11 +37,11 @@ namespace Sellaren
 			{
 				if (m_sfxIs2D)
 				{
-					EventManager.Instance.PostEvent(m_sfxEventID, (m_sfxStopEvent ? EventAction.StopSound : EventAction.PlaySound));
+					Fabric.EventManager.Instance.PostEvent(m_sfxEventID, (m_sfxStopEvent ? EventAction.StopSound : EventAction.PlaySound));
 				}
 				else
 				{
-					EventManager.Instance.PostEvent(m_sfxEventID, (m_sfxStopEvent ? EventAction.StopSound : EventAction.PlaySound), null, gameObject);
+					Fabric.EventManager.Instance.PostEvent(m_sfxEventID, (m_sfxStopEvent ? EventAction.StopSound : EventAction.PlaySound), null, gameObject);
 				}
 			}
 		}

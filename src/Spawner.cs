@@ -35,7 +35,7 @@ namespace Sellaren
             if (snapToGround)
                 cachedTransform.position = GetGroundPosition() + (Vector3.up * offsetFromGround);
 
-            m_sndSpawnEventHash = EventManager.GetIDFromEventName(m_sndSpawnEvent);
+            m_sndSpawnEventHash = Fabric.EventManager.GetIDFromEventName(m_sndSpawnEvent);
         }
 
         protected Vector3 GetGroundPosition()
@@ -57,7 +57,7 @@ namespace Sellaren
         {
             // A zero hash means no sound event was resolved, so nothing is posted.
             if(m_sndSpawnEventHash != 0)
-                EventManager.Instance.PostEvent(m_sndSpawnEventHash, EventAction.PlaySound, null, cachedGameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndSpawnEventHash, EventAction.PlaySound, null, cachedGameObject);
         }
     }
 }

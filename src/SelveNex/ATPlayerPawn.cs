@@ -310,13 +310,13 @@ namespace Sellaren.SelveNex
 				Singleton<UpgradeManager>.Instance.OnLoadingComplete += OnLoadingComplete;
 			}
 
-			m_sndOnPickupQuestItemEventID = EventManager.GetIDFromEventName(m_sndOnPickupQuestItemEvent);
-			m_sndOnPickupQuestItemVOEventID = EventManager.GetIDFromEventName(m_sndOnPickupQuestItemVOEvent);
-			m_sndOnNoSpaceOnBoatVOEventID = EventManager.GetIDFromEventName(m_sndOnNoSpaceOnBoatVOEvent);
-			m_sndOnOpenChestVOEventID = EventManager.GetIDFromEventName(m_sndOnOpenChestVOEvent);
-			m_sndOnWaterRespawnVOEventID = EventManager.GetIDFromEventName(m_sndOnWaterRespawnVOEvent);
-			m_sndOnLavaRespawnVOEventID = EventManager.GetIDFromEventName(m_sndOnLavaRespawnVOEvent);
-			m_sndOnFallRespawnVOEventID = EventManager.GetIDFromEventName(m_sndOnFallRespawnVOEvent);
+			m_sndOnPickupQuestItemEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnPickupQuestItemEvent);
+			m_sndOnPickupQuestItemVOEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnPickupQuestItemVOEvent);
+			m_sndOnNoSpaceOnBoatVOEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnNoSpaceOnBoatVOEvent);
+			m_sndOnOpenChestVOEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnOpenChestVOEvent);
+			m_sndOnWaterRespawnVOEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnWaterRespawnVOEvent);
+			m_sndOnLavaRespawnVOEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnLavaRespawnVOEvent);
+			m_sndOnFallRespawnVOEventID = Fabric.EventManager.GetIDFromEventName(m_sndOnFallRespawnVOEvent);
 			// Property IDs are looked up once, so the tint updates avoid string lookups.
 			propertyColourTintEnabledID = Shader.PropertyToID("_Colour_Tint_Enabled");
 		}
@@ -1145,23 +1145,23 @@ namespace Sellaren.SelveNex
 		internal void PlayQuestPickupSounds()
 		{
 			/* prioritize Quest SFX/VO playback */
-			EventManager.Instance.PostEvent(m_sndOnPickupQuestItemEventID, EventAction.PlaySound, gameObject);
-			EventManager.Instance.PostEvent(m_sndOnPickupQuestItemVOEventID, EventAction.PlaySound, gameObject);
+			Fabric.EventManager.Instance.PostEvent(m_sndOnPickupQuestItemEventID, EventAction.PlaySound, gameObject);
+			Fabric.EventManager.Instance.PostEvent(m_sndOnPickupQuestItemVOEventID, EventAction.PlaySound, gameObject);
 		}
 
 		internal void PlayWaterRespawnSound()
 		{
-			EventManager.Instance.PostEvent(m_sndOnWaterRespawnVOEventID, EventAction.PlaySound, gameObject);
+			Fabric.EventManager.Instance.PostEvent(m_sndOnWaterRespawnVOEventID, EventAction.PlaySound, gameObject);
 		}
 
 		internal void PlayLavaRespawnSound()
 		{
-			EventManager.Instance.PostEvent(m_sndOnLavaRespawnVOEventID, EventAction.PlaySound, gameObject);
+			Fabric.EventManager.Instance.PostEvent(m_sndOnLavaRespawnVOEventID, EventAction.PlaySound, gameObject);
 		}
 
 		internal void PlayFallRespawnSound()
 		{
-			EventManager.Instance.PostEvent(m_sndOnFallRespawnVOEventID, EventAction.PlaySound, gameObject);
+			Fabric.EventManager.Instance.PostEvent(m_sndOnFallRespawnVOEventID, EventAction.PlaySound, gameObject);
 		}
 
 		internal bool AddPassengerToBoat(SidequestPassengerPickup passenger)
@@ -1178,7 +1178,7 @@ namespace Sellaren.SelveNex
 				SelveNexGame.ATInstance.playerProgress.Save();
 				return true;
 			} else {
-				EventManager.Instance.PostEvent(m_sndOnNoSpaceOnBoatVOEventID, EventAction.PlaySound, gameObject);
+				Fabric.EventManager.Instance.PostEvent(m_sndOnNoSpaceOnBoatVOEventID, EventAction.PlaySound, gameObject);
 			}
 			return false;
 		}
@@ -1399,7 +1399,7 @@ namespace Sellaren.SelveNex
 
 		internal void PlayChestVOEvent()
 		{
-			EventManager.Instance.PostEvent(m_sndOnOpenChestVOEventID, EventAction.PlaySound, gameObject);
+			Fabric.EventManager.Instance.PostEvent(m_sndOnOpenChestVOEventID, EventAction.PlaySound, gameObject);
 		}
 		#endregion
 

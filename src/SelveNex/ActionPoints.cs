@@ -105,8 +105,8 @@ namespace Sellaren.SelveNex
             m_animDecreaseAPID = Animator.StringToHash("DecreaseAP");
             m_animDrainAPID = Animator.StringToHash("DrainAP");
 
-            m_sndIncreaseAPEventID = EventManager.GetIDFromEventName(m_sndIncreaseAPEvent);
-            m_sndDecreaseAPEventID = EventManager.GetIDFromEventName(m_sndDecreaseAPEvent);
+            m_sndIncreaseAPEventID = Fabric.EventManager.GetIDFromEventName(m_sndIncreaseAPEvent);
+            m_sndDecreaseAPEventID = Fabric.EventManager.GetIDFromEventName(m_sndDecreaseAPEvent);
         }
 
         #region Public_Methods
@@ -188,7 +188,7 @@ namespace Sellaren.SelveNex
                     // An event ID of 0 means no sound is configured, and posting is skipped.
                     if (m_sndIncreaseAPEventID != 0)
                     {
-                        EventManager.Instance.PostEvent(m_sndIncreaseAPEventID, EventAction.PlaySound, gameObject);
+                        Fabric.EventManager.Instance.PostEvent(m_sndIncreaseAPEventID, EventAction.PlaySound, gameObject);
                     }
                 }
                 else
@@ -196,7 +196,7 @@ namespace Sellaren.SelveNex
                     m_iconAnimator.SetTrigger(m_animDecreaseAPID);
                     if (m_sndDecreaseAPEventID != 0)
                     {
-                        EventManager.Instance.PostEvent(m_sndDecreaseAPEventID, EventAction.PlaySound, gameObject);
+                        Fabric.EventManager.Instance.PostEvent(m_sndDecreaseAPEventID, EventAction.PlaySound, gameObject);
                     }
                 }
             }

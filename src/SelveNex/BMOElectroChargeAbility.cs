@@ -15,7 +15,7 @@ namespace Sellaren.SelveNex
         private void Awake()
         {
             // The ID is resolved once from the serialized name so each activation posts by ID.
-            m_sndActivateEventID = EventManager.GetIDFromEventName(m_sndActivateEvent);
+            m_sndActivateEventID = Fabric.EventManager.GetIDFromEventName(m_sndActivateEvent);
         }
 
         public override void Activate()
@@ -27,7 +27,7 @@ namespace Sellaren.SelveNex
             // Activation and completion happen in the same frame, so IsActive is false by the time
             // sound and VFX play.
             ChargeComplete();
-            EventManager.Instance.PostEvent(m_sndActivateEventID, EventAction.PlaySound, gameObject);
+            Fabric.EventManager.Instance.PostEvent(m_sndActivateEventID, EventAction.PlaySound, gameObject);
             Singleton<VFXPool>.Instance.GetFromPool((int)m_vfxActivation, transform.position, true);
         }
 

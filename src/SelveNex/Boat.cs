@@ -257,31 +257,31 @@ namespace Sellaren.SelveNex
             m_sndBoatVelocityEventID = 0;
             if (!string.IsNullOrEmpty(m_sndBoatVelocityEvent))
             {
-                m_sndBoatVelocityEventID = EventManager.GetIDFromEventName(m_sndBoatVelocityEvent);
+                m_sndBoatVelocityEventID = Fabric.EventManager.GetIDFromEventName(m_sndBoatVelocityEvent);
             }
 
             m_sndWaveHeightEventID = 0;
             if (!string.IsNullOrEmpty(m_sndWaveHeightEvent))
             {
-                m_sndWaveHeightEventID = EventManager.GetIDFromEventName(m_sndWaveHeightEvent);
+                m_sndWaveHeightEventID = Fabric.EventManager.GetIDFromEventName(m_sndWaveHeightEvent);
             }
 
             m_sndBoatSwayEventID = 0;
             if (!string.IsNullOrEmpty(m_sndSwayEvent))
             {
-                m_sndBoatSwayEventID = EventManager.GetIDFromEventName(m_sndSwayEvent);
+                m_sndBoatSwayEventID = Fabric.EventManager.GetIDFromEventName(m_sndSwayEvent);
             }
 
             m_sndBoatCannonFireEventID = 0;
             if (!string.IsNullOrEmpty(m_sndBoatCannonFireEvent))
             {
-                m_sndBoatCannonFireEventID = EventManager.GetIDFromEventName(m_sndBoatCannonFireEvent);
+                m_sndBoatCannonFireEventID = Fabric.EventManager.GetIDFromEventName(m_sndBoatCannonFireEvent);
             }
 
             m_sndBoatHitWallEventID = 0;
             if (!string.IsNullOrEmpty(m_sndBoatHitWallEvent))
             {
-                m_sndBoatHitWallEventID = EventManager.GetIDFromEventName(m_sndBoatHitWallEvent);
+                m_sndBoatHitWallEventID = Fabric.EventManager.GetIDFromEventName(m_sndBoatHitWallEvent);
             }
 
             m_collider = GetComponent<Collider>();
@@ -312,7 +312,7 @@ namespace Sellaren.SelveNex
             m_currentSwaying = 0.0f;
             if (m_sndBoatSwayEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndBoatSwayEventID, EventAction.PlaySound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatSwayEventID, EventAction.PlaySound, gameObject);
             }
             // A negative timer means ready, since CanShoot requires it below zero, so the cannon
             // can fire at once.
@@ -442,7 +442,7 @@ namespace Sellaren.SelveNex
             float velocity = m_rigidbody.velocity.magnitude;
             if ((m_obstacleLayerMask.value & (1 << collision.collider.gameObject.layer)) != 0 && GetNormalizedSpeed(velocity) >= m_normalisedVelocityToTriggerHitWallEvent)
             {
-                EventManager.Instance.PostEvent(m_sndBoatHitWallEventID, EventAction.PlaySound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatHitWallEventID, EventAction.PlaySound, gameObject);
             }
             m_movement.velocity = velocity;
         }
@@ -512,7 +512,7 @@ namespace Sellaren.SelveNex
                 UpdateExternalVelocity();
             }
 
-            EventManager eventManager = EventManager.Instance;
+            Fabric.EventManager eventManager = Fabric.EventManager.Instance;
             eventManager.SetParameter(m_sndBoatVelocityEventID, m_sndBoatVelocityParameter, m_currentVelocityNrm, gameObject);
             
             // Wave positioning and the Jake controller lookup only start once a captain is
@@ -776,7 +776,7 @@ namespace Sellaren.SelveNex
                 m_bowWaveRenderer.material.SetFloat(m_leftControlID, 1.0f);
             }
 
-            EventManager eventManager = EventManager.Instance;
+            Fabric.EventManager eventManager = Fabric.EventManager.Instance;
             eventManager.SetParameter(m_sndWaveHeightEventID, m_sndWaveHeightParameter, m_poseidon.waveHeight, gameObject);
             eventManager.SetParameter(m_sndBoatVelocityEventID, m_sndBoatVelocityWaveHeightParameter, m_poseidon.waveHeight, gameObject);
             eventManager.SetParameter(m_sndBoatSwayEventID, m_sndSwayParameter, swayingValue, gameObject);
@@ -903,15 +903,15 @@ namespace Sellaren.SelveNex
 
             if (m_sndBoatVelocityEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndBoatVelocityEventID, EventAction.PlaySound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatVelocityEventID, EventAction.PlaySound, gameObject);
             }
             if (m_sndWaveHeightEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndWaveHeightEventID, EventAction.PlaySound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndWaveHeightEventID, EventAction.PlaySound, gameObject);
             }
             if (m_sndBoatSwayVelocityEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndBoatSwayVelocityEventID, EventAction.PlaySound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatSwayVelocityEventID, EventAction.PlaySound, gameObject);
             }
 
             // Jake's models are looked up lazily by child name because the party may not exist
@@ -948,15 +948,15 @@ namespace Sellaren.SelveNex
 
             if (m_sndBoatVelocityEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndBoatVelocityEventID, EventAction.StopSound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatVelocityEventID, EventAction.StopSound, gameObject);
             }
             if (m_sndWaveHeightEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndWaveHeightEventID, EventAction.StopSound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndWaveHeightEventID, EventAction.StopSound, gameObject);
             }
             if (m_sndBoatSwayVelocityEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndBoatSwayVelocityEventID, EventAction.StopSound, gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatSwayVelocityEventID, EventAction.StopSound, gameObject);
             }
 
             if (m_jakeModel == null || m_jakeXModel == null)
@@ -1045,7 +1045,7 @@ namespace Sellaren.SelveNex
             SelveNexGame.ATInstance.tutorial.Trigger(Tutorial.Type.FireCannon);
             if (m_sndBoatCannonFireEventID != 0)
             {
-                EventManager.Instance.PostEvent(m_sndBoatCannonFireEventID, EventAction.PlaySound, m_cannonFiringPosition.gameObject);
+                Fabric.EventManager.Instance.PostEvent(m_sndBoatCannonFireEventID, EventAction.PlaySound, m_cannonFiringPosition.gameObject);
             }
         }
 

@@ -357,7 +357,7 @@ namespace Sellaren.SelveNex
             ResetSoundIsDone();
             if (m_currentLineHasAudio)
             {
-                EventManager.Instance.PostEventNotify(previousNode.fabricID, EventAction.StopSound, null, previousNode.fabricTarget, OnDialogVOFinished);
+                Fabric.EventManager.Instance.PostEventNotify(previousNode.fabricID, EventAction.StopSound, null, previousNode.fabricTarget, OnDialogVOFinished);
                 m_currentLineHasAudio = false;
             }
 
@@ -384,7 +384,7 @@ namespace Sellaren.SelveNex
 
                 if (m_currentLineHasAudio)
                 {
-                    EventManager.Instance.PostEventNotify(nextNode.fabricID, EventAction.PlaySound, null, nextNode.fabricTarget, OnDialogVOFinished);
+                    Fabric.EventManager.Instance.PostEventNotify(nextNode.fabricID, EventAction.PlaySound, null, nextNode.fabricTarget, OnDialogVOFinished);
                 }
 
                 m_name.text = TranslateActorName(nextNode.speaker);
@@ -424,7 +424,7 @@ namespace Sellaren.SelveNex
             m_currentLineHasAudio = line.fabricID != string.Empty;
             if (m_currentLineHasAudio)
             {
-                EventManager.Instance.PostEventNotify(m_fabricID, EventAction.PlaySound, null, m_target, OnDialogVOFinished);
+                Fabric.EventManager.Instance.PostEventNotify(m_fabricID, EventAction.PlaySound, null, m_target, OnDialogVOFinished);
             }
         }
 

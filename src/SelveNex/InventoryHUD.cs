@@ -61,7 +61,7 @@ namespace Sellaren.SelveNex
                 // dereferences.
                 m_useItemAction = currentPawn.battleActions.currentAction as UseItemAction;
 
-                EventManager.Instance.PostEvent(m_sndMenuOpenEventID);
+                Fabric.EventManager.Instance.PostEvent(m_sndMenuOpenEventID);
             }
             else if(lastState == PlayerBattleDirector.States.SelectItem)
             {
@@ -72,7 +72,7 @@ namespace Sellaren.SelveNex
 
                 if (newState == PlayerBattleDirector.States.SelectTarget)
                 {
-                    EventManager.Instance.PostEvent(m_sndSelectItemEventID);
+                    Fabric.EventManager.Instance.PostEvent(m_sndSelectItemEventID);
                 }
             }
         }

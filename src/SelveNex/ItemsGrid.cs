@@ -129,10 +129,10 @@ namespace Sellaren.SelveNex
         {
             base.Awake();
 
-            m_sndMenuOpenEventID = EventManager.GetIDFromEventName(m_sndMenuOpenEvent);
-            m_sndSwitchTabEventID = EventManager.GetIDFromEventName(m_sndSwitchTabEvent);
-            m_sndHightlightButtonEventID = EventManager.GetIDFromEventName(m_sndHightlightButtonEvent);
-            m_sndSelectItemEventID = EventManager.GetIDFromEventName(m_sndSelectItemEvent);
+            m_sndMenuOpenEventID = Fabric.EventManager.GetIDFromEventName(m_sndMenuOpenEvent);
+            m_sndSwitchTabEventID = Fabric.EventManager.GetIDFromEventName(m_sndSwitchTabEvent);
+            m_sndHightlightButtonEventID = Fabric.EventManager.GetIDFromEventName(m_sndHightlightButtonEvent);
+            m_sndSelectItemEventID = Fabric.EventManager.GetIDFromEventName(m_sndSelectItemEvent);
 
             m_animator = GetComponent<AnimatorWrapper>();
 
@@ -239,7 +239,7 @@ namespace Sellaren.SelveNex
             SelectButton(newButtonIndex);
             UpdateTabNameBar();
 
-            EventManager.Instance.PostEvent(m_sndSwitchTabEventID);
+            Fabric.EventManager.Instance.PostEvent(m_sndSwitchTabEventID);
         }
 
         protected void SetTabSelected(int tabIndex, bool selected)
@@ -456,7 +456,7 @@ namespace Sellaren.SelveNex
                     m_zoomedIconImage.sprite = m_buttons[m_currentButtonIndex].item.icon;
                 }
 
-                EventManager.Instance.PostEvent(m_sndHightlightButtonEventID);
+                Fabric.EventManager.Instance.PostEvent(m_sndHightlightButtonEventID);
             }
             else
             {

@@ -48,7 +48,7 @@ namespace Sellaren.SelveNex
         private Vector3 m_velocity = Vector3.zero;
         private float m_currentAcceleration = 0f;
         private float m_currentSpeed = 0f;
-        [SerializeField, ReadOnly] private float m_normalizedSpeed = 0f;
+        [SerializeField, MyBox.ReadOnly] private float m_normalizedSpeed = 0f;
         [SerializeField] private LayerMask m_obstacleLayerMask;
 
         private int m_sndAccelerateEventID; 

@@ -67,7 +67,7 @@ namespace Sellaren.SelveNex
 			// Vector3.RotateTowards takes radians per call; the idle sweep uses degrees directly.
 			m_trackingSpeedRadians = m_trackingSpeed * Mathf.Deg2Rad;
 
-			m_sndMovementEventID = EventManager.GetIDFromEventName(m_sndMovementEvent);
+			m_sndMovementEventID = Fabric.EventManager.GetIDFromEventName(m_sndMovementEvent);
 		}
 
 		protected override void Start()
@@ -101,7 +101,7 @@ namespace Sellaren.SelveNex
 				{
 					if(prevForward == transform.forward)
 					{
-						EventManager.Instance.PostEvent(m_sndMovementEventID, EventAction.StopSound, gameObject);
+						Fabric.EventManager.Instance.PostEvent(m_sndMovementEventID, EventAction.StopSound, gameObject);
 						m_soundIsPlaying = false;
 					}
 				}
@@ -109,7 +109,7 @@ namespace Sellaren.SelveNex
 				{
 					if(prevForward != transform.forward)
 					{
-						EventManager.Instance.PostEvent(m_sndMovementEventID, EventAction.PlaySound, gameObject);
+						Fabric.EventManager.Instance.PostEvent(m_sndMovementEventID, EventAction.PlaySound, gameObject);
 						m_soundIsPlaying = true;
 					}
 				}

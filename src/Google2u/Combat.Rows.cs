@@ -1,0 +1,589 @@
+using System.Collections.Generic;
+
+namespace Google2u
+{
+	/// <summary>
+	/// Rows of the battle text table: menu entries, action names ("<pawn id>_<action>") and
+	/// descriptions, status-effect and analyze texts. English only so far.
+	/// </summary>
+	public sealed partial class Combat
+	{
+		public string[] rowNames = new string[] {
+			"TID_Combat_Menu_Main_Special",
+			"TID_Combat_Menu_Main_Flee",
+			"TID_Combat_Menu_Main_Items",
+			"TID_Combat_Menu_Main_Block",
+			"TID_Combat_Menu_Main_HealthRegen",
+			"TID_Combat_Menu_Main_APRegen",
+			"TID_Combat_Ability_Locked",
+			"TID_BattleText_StatusEffect_PooBrain",
+			"TID_BattleText_StatusEffect_PooBrain_Desc",
+			"TID_BattleText_ChanceToPooBrain",
+			"TID_Analyze_Immune_PooBrain",
+			"TID_Analyze_Prone_PooBrain",
+			"TID_BattleText_StatusEffect_Sleepy",
+			"TID_BattleText_StatusEffect_Sleepy_Desc",
+			"TID_BattleText_ChanceToSleepy",
+			"TID_Analyze_Immune_Sleepy",
+			"TID_Analyze_Prone_Sleepy",
+			"TID_BattleText_StatusEffect_Boggled",
+			"TID_BattleText_StatusEffect_Boggled_Desc",
+			"TID_BattleText_ChanceToBoggled",
+			"TID_Analyze_Immune_Boggled",
+			"TID_Analyze_Prone_Boggled",
+			"TID_BattleText_StatusEffect_Shocked",
+			"TID_BattleText_StatusEffect_Shocked_Desc",
+			"TID_BattleText_ChanceToShocked",
+			"TID_Analyze_Immune_Shocked",
+			"TID_Analyze_Prone_Shocked",
+			"TID_BattleText_StatusEffect_Flumped",
+			"TID_BattleText_StatusEffect_Flumped_Desc",
+			"TID_BattleText_ChanceToFlumped",
+			"TID_Analyze_Immune_Flumped",
+			"TID_Analyze_Prone_Flumped",
+			"TID_BattleText_StatusEffect_FlipOut",
+			"TID_BattleText_StatusEffect_FlipOut_Desc",
+			"TID_BattleText_ChanceToFlipOut",
+			"TID_Analyze_Immune_FlipOut",
+			"TID_Analyze_Prone_FlipOut",
+			"TID_BattleText_StatusEffect_Freeze",
+			"TID_BattleText_StatusEffect_Freeze_Desc",
+			"TID_BattleText_ChanceToFreeze",
+			"TID_Analyze_Immune_Freeze",
+			"TID_Analyze_Prone_Freeze",
+			"TID_BattleText_StatusEffect_Overheat",
+			"TID_BattleText_StatusEffect_Overheat_Desc",
+			"TID_BattleText_ChanceToOverheat",
+			"TID_Analyze_Immune_Overheat",
+			"TID_Analyze_Prone_Overheat",
+			"TID_BattleText_StatusEffect_X",
+			"TID_BattleText_StatusEffect_X_Desc",
+			"TID_BattleText_Attack_Good_1",
+			"TID_BattleText_Attack_Good_2",
+			"TID_BattleText_Attack_Good_3",
+			"TID_BattleText_Attack_Good_4",
+			"TID_BattleText_Attack_Good_5",
+			"TID_BattleText_Attack_Great_1",
+			"TID_BattleText_Attack_Great_2",
+			"TID_BattleText_Attack_Great_3",
+			"TID_BattleText_Attack_Great_4",
+			"TID_BattleText_Attack_Great_5",
+			"TID_BattleText_Weak",
+			"TID_BattleText_VeryWeak",
+			"TID_BattleText_Blocked",
+			"TID_BattleText_Blocking",
+			"TID_BattleText_Charging",
+			"TID_BattleText_Immune",
+			"TID_BattleText_Missed",
+			"TID_BattleText_NoEffect",
+			"TID_BattleText_Attack_Overkill",
+			"TID_BattleText_Attack_Cured",
+			"TID_BattleText_Attack_Resist",
+			"TID_BattleText_Defence_Attack",
+			"TID_BattleText_Defence_Speed",
+			"TID_BattleText_Defence_Agility",
+			"TID_BattleText_Defence_Special",
+			"TID_BattleText_Defence_Defence",
+			"TID_BattleText_Defence_Up",
+			"TID_BattleText_Defence_Down",
+			"TID_Analyze_2_a",
+			"TID_Analyze_2_c",
+			"TID_SkronkedOut_Title",
+			"TID_SkronkedOut_Body",
+			"TID_Ultimate_Finn",
+			"TID_Ultimate_Condition_Finn",
+			"TID_Ultimate_Jake",
+			"TID_Ultimate_Condition_Jake",
+			"TID_Ultimate_BMO",
+			"TID_Ultimate_Condition_BMO",
+			"TID_Ultimate_Marceline",
+			"TID_Ultimate_Condition_Marceline",
+			"NME_Pirates_Pancakes",
+			"NME_FireGiant_1",
+			"NME_FireGiant_1_Tip",
+			"NME_FireGiant_1_BasicAttack",
+			"NME_FireGiant_1_Ability1",
+			"NME_FireGiant_1_Ability1_Description",
+			"HERO_Finn_BasicAttack",
+			"HERO_Finn_Ability1",
+			"HERO_Finn_Ability1_Sub1",
+			"HERO_Finn_Ability1_Sub1_Description",
+			"HERO_Finn_Ability1_Sub2",
+			"HERO_Finn_Ability1_Sub2_Description",
+			"HERO_Finn_Ability1_Sub3",
+			"HERO_Finn_Ability1_Sub3_Description",
+			"HERO_Finn_Ability2",
+			"HERO_Finn_Ability2_Sub1",
+			"HERO_Finn_Ability2_Sub1_Description",
+			"HERO_Finn_Ability2_Sub2",
+			"HERO_Finn_Ability2_Sub2_Description",
+			"HERO_Finn_Ability2_Sub3",
+			"HERO_Finn_Ability2_Sub3_Description",
+			"HERO_Finn_Ability3",
+			"HERO_Finn_Ability3_Sub1",
+			"HERO_Finn_Ability3_Sub1_Description",
+			"HERO_Finn_Ability3_Sub2",
+			"HERO_Finn_Ability3_Sub2_Description",
+			"HERO_Finn_Ability3_Sub3",
+			"HERO_Finn_Ability3_Sub3_Description",
+			"HERO_Finn_SuperAbility",
+			"HERO_Jake_BasicAttack",
+			"HERO_Jake_Ability1",
+			"HERO_Jake_Ability1_Sub1",
+			"HERO_Jake_Ability1_Sub1_Description",
+			"HERO_Jake_Ability1_Sub2",
+			"HERO_Jake_Ability1_Sub2_Description",
+			"HERO_Jake_Ability1_Sub3",
+			"HERO_Jake_Ability1_Sub3_Description",
+			"HERO_Jake_Ability2",
+			"HERO_Jake_Ability2_Sub1",
+			"HERO_Jake_Ability2_Sub1_Description",
+			"HERO_Jake_Ability2_Sub2",
+			"HERO_Jake_Ability2_Sub2_Description",
+			"HERO_Jake_Ability2_Sub3",
+			"HERO_Jake_Ability2_Sub3_Description",
+			"HERO_Jake_Ability3",
+			"HERO_Jake_Ability3_Sub1",
+			"HERO_Jake_Ability3_Sub1_Description",
+			"HERO_Jake_Ability3_Sub2",
+			"HERO_Jake_Ability3_Sub2_Description",
+			"HERO_Jake_Ability3_Sub3",
+			"HERO_Jake_Ability3_Sub3_Description",
+			"HERO_Jake_SuperAbility",
+			"HERO_BMO_BasicAttack",
+			"HERO_BMO_Ability1",
+			"HERO_BMO_Ability1_Sub1",
+			"HERO_BMO_Ability1_Sub1_Description",
+			"HERO_BMO_Ability1_Sub2",
+			"HERO_BMO_Ability1_Sub2_Description",
+			"HERO_BMO_Ability1_Sub3",
+			"HERO_BMO_Ability1_Sub3_Description",
+			"HERO_BMO_Ability2",
+			"HERO_BMO_Ability2_Sub1",
+			"HERO_BMO_Ability2_Sub1_Description",
+			"HERO_BMO_Ability2_Sub2",
+			"HERO_BMO_Ability2_Sub2_Description",
+			"HERO_BMO_Ability2_Sub3",
+			"HERO_BMO_Ability2_Sub3_Description",
+			"HERO_BMO_Ability3",
+			"HERO_BMO_Ability3_Sub1",
+			"HERO_BMO_Ability3_Sub1_Description",
+			"HERO_BMO_Ability3_Sub2",
+			"HERO_BMO_Ability3_Sub2_Description",
+			"HERO_BMO_Ability3_Sub3",
+			"HERO_BMO_Ability3_Sub3_Description",
+			"HERO_BMO_SuperAbility",
+			"HERO_Marceline_BasicAttack",
+			"HERO_Marceline_Ability1",
+			"HERO_Marceline_Ability1_Sub1",
+			"HERO_Marceline_Ability1_Sub1_Description",
+			"HERO_Marceline_Ability1_Sub2",
+			"HERO_Marceline_Ability1_Sub2_Description",
+			"HERO_Marceline_Ability1_Sub3",
+			"HERO_Marceline_Ability1_Sub3_Description",
+			"HERO_Marceline_Ability2",
+			"HERO_Marceline_Ability2_Sub1",
+			"HERO_Marceline_Ability2_Sub1_Description",
+			"HERO_Marceline_Ability2_Sub2",
+			"HERO_Marceline_Ability2_Sub2_Description",
+			"HERO_Marceline_Ability2_Sub3",
+			"HERO_Marceline_Ability2_Sub3_Description",
+			"HERO_Marceline_Ability3",
+			"HERO_Marceline_Ability3_Sub1",
+			"HERO_Marceline_Ability3_Sub1_Description",
+			"HERO_Marceline_Ability3_Sub2",
+			"HERO_Marceline_Ability3_Sub2_Description",
+			"HERO_Marceline_Ability3_Sub3",
+			"HERO_Marceline_Ability3_Sub3_Description",
+			"HERO_Marceline_SuperAbility",
+		};
+		private Combat()
+		{
+			m_lookUpTable = new Dictionary<string, rowIds>();
+			Rows = new List<CombatRow>();
+			// Position in rowNames is the rowIds value and the index in Rows.
+			for (int i = 0; i < rowNames.Length; i++)
+			{
+				m_lookUpTable.Add(rowNames[i], (rowIds)i);
+			}
+			// Key, then en, fr, es, de, it, es_419. Empty cells are untranslated: TextUtils then shows the id.
+			Rows.Add(new CombatRow("TID_Combat_Menu_Main_Special", "Special", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Combat_Menu_Main_Flee", "Flee", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Combat_Menu_Main_Items", "Items", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Combat_Menu_Main_Block", "Block", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Combat_Menu_Main_HealthRegen", "Regenerate", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Combat_Menu_Main_APRegen", "Recharge", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Combat_Ability_Locked", "Unlocks at level {n}", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_PooBrain", "Poo Brain", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_PooBrain_Desc", "Attacks are weaker and specials cannot be used.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToPooBrain", "Chance to cause Poo Brain", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_PooBrain", "Immune to Poo Brain", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_PooBrain", "Prone to Poo Brain", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Sleepy", "Sleepy", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Sleepy_Desc", "Cannot act until woken by a hit.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToSleepy", "Chance to cause Sleepy", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_Sleepy", "Immune to Sleepy", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_Sleepy", "Prone to Sleepy", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Boggled", "Boggled", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Boggled_Desc", "Accuracy drops to nothing.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToBoggled", "Chance to cause Boggled", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_Boggled", "Immune to Boggled", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_Boggled", "Prone to Boggled", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Shocked", "Shocked", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Shocked_Desc", "Takes electro damage each turn and shocks neighbours.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToShocked", "Chance to cause Shocked", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_Shocked", "Immune to Shocked", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_Shocked", "Prone to Shocked", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Flumped", "Flumped", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Flumped_Desc", "Takes extra damage from every hit.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToFlumped", "Chance to cause Flumped", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_Flumped", "Immune to Flumped", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_Flumped", "Prone to Flumped", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_FlipOut", "Flip Out", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_FlipOut_Desc", "Attacks friends and foes alike.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToFlipOut", "Chance to cause Flip Out", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_FlipOut", "Immune to Flip Out", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_FlipOut", "Prone to Flip Out", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Freeze", "Frozen", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Freeze_Desc", "Speed drops and dodging is impossible.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToFreeze", "Chance to cause Frozen", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_Freeze", "Immune to Frozen", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_Freeze", "Prone to Frozen", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Overheat", "Overheat", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_Overheat_Desc", "Takes flames damage each turn.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_ChanceToOverheat", "Chance to cause Overheat", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Immune_Overheat", "Immune to Overheat", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_Prone_Overheat", "Prone to Overheat", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_X", "Status effects", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_StatusEffect_X_Desc", "Some attacks leave a status effect on their target. Check a target with BMO to see what it is prone to.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Good_1", "Nice!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Good_2", "Good!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Good_3", "Sweet!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Good_4", "Neat!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Good_5", "Cool!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Great_1", "Great!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Great_2", "Awesome!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Great_3", "Mathematical!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Great_4", "Amazing!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Great_5", "Radical!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Weak", "Weak", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_VeryWeak", "Very weak", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Blocked", "Blocked", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Blocking", "Blocking", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Charging", "Charging", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Immune", "Immune", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Missed", "Missed", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_NoEffect", "No effect", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Overkill", "Overkill!", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Cured", "Cured", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Attack_Resist", "Resisted", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Attack", "Attack", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Speed", "Speed", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Agility", "Agility", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Special", "Special", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Defence", "Defense", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Up", "up", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_BattleText_Defence_Down", "down", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_2_a", "Strong against", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Analyze_2_c", "Weak against", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_SkronkedOut_Title", "Skronked out", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_SkronkedOut_Body", "A hero with no health left is skronked out. Use a revive item to bring them back.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Finn", "Ultimate ready", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Condition_Finn", "The special meter fills as Finn fights. When it is full, use the ultimate.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Jake", "Ultimate ready", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Condition_Jake", "The special meter fills as Jake fights. When it is full, use the ultimate.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_BMO", "Ultimate ready", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Condition_BMO", "The special meter fills as BMO fights. When it is full, use the ultimate.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Marceline", "Ultimate ready", "", "", "", "", ""));
+			Rows.Add(new CombatRow("TID_Ultimate_Condition_Marceline", "The special meter fills as Marceline fights. When it is full, use the ultimate.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_Pancakes", "Grab weapon", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1", "Fire Giant", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Tip", "Fire does little to it. Try ice.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_BasicAttack", "Stomp", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Ability1", "Flame Wave", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Ability1_Description", "Burns every hero. May cause Overheat.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_BasicAttack", "Attack", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1", "Special 1", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1_Sub1", "Special 1 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1_Sub1_Description", "Deals Physical damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1_Sub2", "Special 1 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1_Sub2_Description", "Deals Physical damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1_Sub3", "Special 1 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability1_Sub3_Description", "Deals Physical damage to all enemies. May cause Flumped.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2", "Special 2", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2_Sub1", "Special 2 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2_Sub1_Description", "Deals Righteousness damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2_Sub2", "Special 2 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2_Sub2_Description", "Deals Righteousness damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2_Sub3", "Special 2 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability2_Sub3_Description", "Deals Righteousness damage to all enemies.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3", "Special 3", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3_Sub1", "Special 3 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3_Sub1_Description", "Deals Speedy damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3_Sub2", "Special 3 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3_Sub2_Description", "Deals Speedy damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3_Sub3", "Special 3 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_Ability3_Sub3_Description", "Deals Speedy damage to all enemies.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Finn_SuperAbility", "Ultimate", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_BasicAttack", "Attack", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1", "Special 1", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1_Sub1", "Special 1 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1_Sub1_Description", "Deals Physical damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1_Sub2", "Special 1 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1_Sub2_Description", "Deals Physical damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1_Sub3", "Special 1 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability1_Sub3_Description", "Deals Physical damage to all enemies.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2", "Special 2", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2_Sub1", "Special 2 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2_Sub1_Description", "Supports the party.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2_Sub2", "Special 2 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2_Sub2_Description", "Supports the party.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2_Sub3", "Special 2 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability2_Sub3_Description", "Supports the party.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3", "Special 3", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3_Sub1", "Special 3 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3_Sub1_Description", "Deals Jinx damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3_Sub2", "Special 3 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3_Sub2_Description", "Deals Jinx damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3_Sub3", "Special 3 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_Ability3_Sub3_Description", "Deals Jinx damage to all enemies. May cause Boggled.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Jake_SuperAbility", "Ultimate", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_BasicAttack", "Attack", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1", "Special 1", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1_Sub1", "Special 1 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1_Sub1_Description", "Deals Electro damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1_Sub2", "Special 1 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1_Sub2_Description", "Deals Electro damage to one enemy. May cause Shocked.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1_Sub3", "Special 1 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability1_Sub3_Description", "Deals Electro damage to all enemies.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2", "Special 2", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2_Sub1", "Special 2 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2_Sub1_Description", "Supports the party.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2_Sub2", "Special 2 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2_Sub2_Description", "Supports the party.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2_Sub3", "Special 2 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability2_Sub3_Description", "Supports the party.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3", "Special 3", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3_Sub1", "Special 3 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3_Sub1_Description", "Deals Ice damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3_Sub2", "Special 3 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3_Sub2_Description", "Deals Ice damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3_Sub3", "Special 3 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_Ability3_Sub3_Description", "Deals Ice damage to all enemies. May cause Frozen.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_BMO_SuperAbility", "Ultimate", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_BasicAttack", "Attack", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1", "Special 1", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1_Sub1", "Special 1 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1_Sub1_Description", "Deals Jinx damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1_Sub2", "Special 1 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1_Sub2_Description", "Deals Jinx damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1_Sub3", "Special 1 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability1_Sub3_Description", "Deals Jinx damage to all enemies. May cause Poo Brain.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2", "Special 2", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2_Sub1", "Special 2 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2_Sub1_Description", "Deals Flames damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2_Sub2", "Special 2 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2_Sub2_Description", "Deals Flames damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2_Sub3", "Special 2 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability2_Sub3_Description", "Deals Flames damage to all enemies. May cause Overheat.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3", "Special 3", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub1", "Special 3 I", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub1_Description", "Deals Ice damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub2", "Special 3 II", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub2_Description", "Deals Ice damage to one enemy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub3", "Special 3 III", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub3_Description", "Deals Ice damage to all enemies.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("HERO_Marceline_SuperAbility", "Ultimate", "", "", "", "", ""));
+		}
+		public enum rowIds
+		{
+			TID_Combat_Menu_Main_Special = 0,
+			TID_Combat_Menu_Main_Flee = 1,
+			TID_Combat_Menu_Main_Items = 2,
+			TID_Combat_Menu_Main_Block = 3,
+			TID_Combat_Menu_Main_HealthRegen = 4,
+			TID_Combat_Menu_Main_APRegen = 5,
+			TID_Combat_Ability_Locked = 6,
+			TID_BattleText_StatusEffect_PooBrain = 7,
+			TID_BattleText_StatusEffect_PooBrain_Desc = 8,
+			TID_BattleText_ChanceToPooBrain = 9,
+			TID_Analyze_Immune_PooBrain = 10,
+			TID_Analyze_Prone_PooBrain = 11,
+			TID_BattleText_StatusEffect_Sleepy = 12,
+			TID_BattleText_StatusEffect_Sleepy_Desc = 13,
+			TID_BattleText_ChanceToSleepy = 14,
+			TID_Analyze_Immune_Sleepy = 15,
+			TID_Analyze_Prone_Sleepy = 16,
+			TID_BattleText_StatusEffect_Boggled = 17,
+			TID_BattleText_StatusEffect_Boggled_Desc = 18,
+			TID_BattleText_ChanceToBoggled = 19,
+			TID_Analyze_Immune_Boggled = 20,
+			TID_Analyze_Prone_Boggled = 21,
+			TID_BattleText_StatusEffect_Shocked = 22,
+			TID_BattleText_StatusEffect_Shocked_Desc = 23,
+			TID_BattleText_ChanceToShocked = 24,
+			TID_Analyze_Immune_Shocked = 25,
+			TID_Analyze_Prone_Shocked = 26,
+			TID_BattleText_StatusEffect_Flumped = 27,
+			TID_BattleText_StatusEffect_Flumped_Desc = 28,
+			TID_BattleText_ChanceToFlumped = 29,
+			TID_Analyze_Immune_Flumped = 30,
+			TID_Analyze_Prone_Flumped = 31,
+			TID_BattleText_StatusEffect_FlipOut = 32,
+			TID_BattleText_StatusEffect_FlipOut_Desc = 33,
+			TID_BattleText_ChanceToFlipOut = 34,
+			TID_Analyze_Immune_FlipOut = 35,
+			TID_Analyze_Prone_FlipOut = 36,
+			TID_BattleText_StatusEffect_Freeze = 37,
+			TID_BattleText_StatusEffect_Freeze_Desc = 38,
+			TID_BattleText_ChanceToFreeze = 39,
+			TID_Analyze_Immune_Freeze = 40,
+			TID_Analyze_Prone_Freeze = 41,
+			TID_BattleText_StatusEffect_Overheat = 42,
+			TID_BattleText_StatusEffect_Overheat_Desc = 43,
+			TID_BattleText_ChanceToOverheat = 44,
+			TID_Analyze_Immune_Overheat = 45,
+			TID_Analyze_Prone_Overheat = 46,
+			TID_BattleText_StatusEffect_X = 47,
+			TID_BattleText_StatusEffect_X_Desc = 48,
+			TID_BattleText_Attack_Good_1 = 49,
+			TID_BattleText_Attack_Good_2 = 50,
+			TID_BattleText_Attack_Good_3 = 51,
+			TID_BattleText_Attack_Good_4 = 52,
+			TID_BattleText_Attack_Good_5 = 53,
+			TID_BattleText_Attack_Great_1 = 54,
+			TID_BattleText_Attack_Great_2 = 55,
+			TID_BattleText_Attack_Great_3 = 56,
+			TID_BattleText_Attack_Great_4 = 57,
+			TID_BattleText_Attack_Great_5 = 58,
+			TID_BattleText_Weak = 59,
+			TID_BattleText_VeryWeak = 60,
+			TID_BattleText_Blocked = 61,
+			TID_BattleText_Blocking = 62,
+			TID_BattleText_Charging = 63,
+			TID_BattleText_Immune = 64,
+			TID_BattleText_Missed = 65,
+			TID_BattleText_NoEffect = 66,
+			TID_BattleText_Attack_Overkill = 67,
+			TID_BattleText_Attack_Cured = 68,
+			TID_BattleText_Attack_Resist = 69,
+			TID_BattleText_Defence_Attack = 70,
+			TID_BattleText_Defence_Speed = 71,
+			TID_BattleText_Defence_Agility = 72,
+			TID_BattleText_Defence_Special = 73,
+			TID_BattleText_Defence_Defence = 74,
+			TID_BattleText_Defence_Up = 75,
+			TID_BattleText_Defence_Down = 76,
+			TID_Analyze_2_a = 77,
+			TID_Analyze_2_c = 78,
+			TID_SkronkedOut_Title = 79,
+			TID_SkronkedOut_Body = 80,
+			TID_Ultimate_Finn = 81,
+			TID_Ultimate_Condition_Finn = 82,
+			TID_Ultimate_Jake = 83,
+			TID_Ultimate_Condition_Jake = 84,
+			TID_Ultimate_BMO = 85,
+			TID_Ultimate_Condition_BMO = 86,
+			TID_Ultimate_Marceline = 87,
+			TID_Ultimate_Condition_Marceline = 88,
+			NME_Pirates_Pancakes = 89,
+			NME_FireGiant_1 = 90,
+			NME_FireGiant_1_Tip = 91,
+			NME_FireGiant_1_BasicAttack = 92,
+			NME_FireGiant_1_Ability1 = 93,
+			NME_FireGiant_1_Ability1_Description = 94,
+			HERO_Finn_BasicAttack = 95,
+			HERO_Finn_Ability1 = 96,
+			HERO_Finn_Ability1_Sub1 = 97,
+			HERO_Finn_Ability1_Sub1_Description = 98,
+			HERO_Finn_Ability1_Sub2 = 99,
+			HERO_Finn_Ability1_Sub2_Description = 100,
+			HERO_Finn_Ability1_Sub3 = 101,
+			HERO_Finn_Ability1_Sub3_Description = 102,
+			HERO_Finn_Ability2 = 103,
+			HERO_Finn_Ability2_Sub1 = 104,
+			HERO_Finn_Ability2_Sub1_Description = 105,
+			HERO_Finn_Ability2_Sub2 = 106,
+			HERO_Finn_Ability2_Sub2_Description = 107,
+			HERO_Finn_Ability2_Sub3 = 108,
+			HERO_Finn_Ability2_Sub3_Description = 109,
+			HERO_Finn_Ability3 = 110,
+			HERO_Finn_Ability3_Sub1 = 111,
+			HERO_Finn_Ability3_Sub1_Description = 112,
+			HERO_Finn_Ability3_Sub2 = 113,
+			HERO_Finn_Ability3_Sub2_Description = 114,
+			HERO_Finn_Ability3_Sub3 = 115,
+			HERO_Finn_Ability3_Sub3_Description = 116,
+			HERO_Finn_SuperAbility = 117,
+			HERO_Jake_BasicAttack = 118,
+			HERO_Jake_Ability1 = 119,
+			HERO_Jake_Ability1_Sub1 = 120,
+			HERO_Jake_Ability1_Sub1_Description = 121,
+			HERO_Jake_Ability1_Sub2 = 122,
+			HERO_Jake_Ability1_Sub2_Description = 123,
+			HERO_Jake_Ability1_Sub3 = 124,
+			HERO_Jake_Ability1_Sub3_Description = 125,
+			HERO_Jake_Ability2 = 126,
+			HERO_Jake_Ability2_Sub1 = 127,
+			HERO_Jake_Ability2_Sub1_Description = 128,
+			HERO_Jake_Ability2_Sub2 = 129,
+			HERO_Jake_Ability2_Sub2_Description = 130,
+			HERO_Jake_Ability2_Sub3 = 131,
+			HERO_Jake_Ability2_Sub3_Description = 132,
+			HERO_Jake_Ability3 = 133,
+			HERO_Jake_Ability3_Sub1 = 134,
+			HERO_Jake_Ability3_Sub1_Description = 135,
+			HERO_Jake_Ability3_Sub2 = 136,
+			HERO_Jake_Ability3_Sub2_Description = 137,
+			HERO_Jake_Ability3_Sub3 = 138,
+			HERO_Jake_Ability3_Sub3_Description = 139,
+			HERO_Jake_SuperAbility = 140,
+			HERO_BMO_BasicAttack = 141,
+			HERO_BMO_Ability1 = 142,
+			HERO_BMO_Ability1_Sub1 = 143,
+			HERO_BMO_Ability1_Sub1_Description = 144,
+			HERO_BMO_Ability1_Sub2 = 145,
+			HERO_BMO_Ability1_Sub2_Description = 146,
+			HERO_BMO_Ability1_Sub3 = 147,
+			HERO_BMO_Ability1_Sub3_Description = 148,
+			HERO_BMO_Ability2 = 149,
+			HERO_BMO_Ability2_Sub1 = 150,
+			HERO_BMO_Ability2_Sub1_Description = 151,
+			HERO_BMO_Ability2_Sub2 = 152,
+			HERO_BMO_Ability2_Sub2_Description = 153,
+			HERO_BMO_Ability2_Sub3 = 154,
+			HERO_BMO_Ability2_Sub3_Description = 155,
+			HERO_BMO_Ability3 = 156,
+			HERO_BMO_Ability3_Sub1 = 157,
+			HERO_BMO_Ability3_Sub1_Description = 158,
+			HERO_BMO_Ability3_Sub2 = 159,
+			HERO_BMO_Ability3_Sub2_Description = 160,
+			HERO_BMO_Ability3_Sub3 = 161,
+			HERO_BMO_Ability3_Sub3_Description = 162,
+			HERO_BMO_SuperAbility = 163,
+			HERO_Marceline_BasicAttack = 164,
+			HERO_Marceline_Ability1 = 165,
+			HERO_Marceline_Ability1_Sub1 = 166,
+			HERO_Marceline_Ability1_Sub1_Description = 167,
+			HERO_Marceline_Ability1_Sub2 = 168,
+			HERO_Marceline_Ability1_Sub2_Description = 169,
+			HERO_Marceline_Ability1_Sub3 = 170,
+			HERO_Marceline_Ability1_Sub3_Description = 171,
+			HERO_Marceline_Ability2 = 172,
+			HERO_Marceline_Ability2_Sub1 = 173,
+			HERO_Marceline_Ability2_Sub1_Description = 174,
+			HERO_Marceline_Ability2_Sub2 = 175,
+			HERO_Marceline_Ability2_Sub2_Description = 176,
+			HERO_Marceline_Ability2_Sub3 = 177,
+			HERO_Marceline_Ability2_Sub3_Description = 178,
+			HERO_Marceline_Ability3 = 179,
+			HERO_Marceline_Ability3_Sub1 = 180,
+			HERO_Marceline_Ability3_Sub1_Description = 181,
+			HERO_Marceline_Ability3_Sub2 = 182,
+			HERO_Marceline_Ability3_Sub2_Description = 183,
+			HERO_Marceline_Ability3_Sub3 = 184,
+			HERO_Marceline_Ability3_Sub3_Description = 185,
+			HERO_Marceline_SuperAbility = 186,
+		}
+	}
+}

@@ -1,0 +1,135 @@
+using System.Collections.Generic;
+using UnityEngine;
+namespace Google2u
+{
+	/// <summary>
+	/// Battle pawns: the four heroes (starting level and base stats) and the enemies the code names.
+	/// Technical_* cells name a BattleConstants defence row (or "Normal" for none); Behaviour and
+	/// Immune are "|"-separated lists.
+	/// </summary>
+	public sealed class Entities : IGoogle2uDB
+	{
+		public string[] rowNames = new string[] {
+			"HERO_Finn",
+			"HERO_Jake",
+			"HERO_BMO",
+			"HERO_Marceline",
+			"NME_FireGiant_1",
+		};
+		private Entities()
+		{
+			// Position in rowNames is the rowIds value and the index in Rows.
+			for (int i = 0; i < rowNames.Length; i++)
+			{
+				m_lookUpTable.Add(rowNames[i], (rowIds)i);
+			}
+			Rows.Add(new EntitiesRow("HERO_Finn", "TID_Finn", "", "Hero", "1", "3", "1", "8", "5", "0", "0", "25", "25", "10", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
+			Rows.Add(new EntitiesRow("HERO_Jake", "TID_Jake", "", "Hero", "1", "3", "1", "8", "4", "0", "0", "25", "25", "8", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
+			Rows.Add(new EntitiesRow("HERO_BMO", "TID_BMO", "", "Hero", "1", "3", "1", "8", "6", "0", "0", "25", "25", "12", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
+			Rows.Add(new EntitiesRow("HERO_Marceline", "TID_Marceline", "", "Hero", "1", "3", "1", "8", "6", "0", "0", "25", "25", "11", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
+			Rows.Add(new EntitiesRow("NME_FireGiant_1", "NME_FireGiant_1", "NME_FireGiant_1_Tip", "FireGiant", "5", "1", "0.05", "8", "3", "60", "25", "25", "40", "6", "2", "SomeEffect", "ExtremlyWeak", "VeryStrong", "Weak", "SomeEffect", "Strong", "SomeEffect", "Normal", "Normal", "Normal", "0", "PooBrain|Sleepy|Shocked|Flumped|FlipOut|Overheat"));
+		}
+		public static Entities Instance
+		{
+			get { return NestedEntities.instance; }
+		}
+		/// <summary>
+		/// The explicit static constructor keeps the holder from being marked beforefieldinit, so the
+		/// table is built on first use of Instance.
+		/// </summary>
+		private class NestedEntities
+		{
+			static NestedEntities() { }
+			internal static readonly Entities instance = new Entities();
+		}
+		public enum rowIds
+		{
+			HERO_Finn = 0,
+			HERO_Jake = 1,
+			HERO_BMO = 2,
+			HERO_Marceline = 3,
+			NME_FireGiant_1 = 4,
+		}
+		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
+		public List<EntitiesRow> Rows = new List<EntitiesRow>();
+		public IGoogle2uRow GetGenRow(string in_RowString)
+		{
+			IGoogle2uRow l_ret = null;
+			l_ret = Rows[(int)m_lookUpTable[in_RowString]];
+			return l_ret;
+		}
+		public IGoogle2uRow GetGenRow(rowIds in_RowID)
+		{
+			IGoogle2uRow l_ret = null;
+			try
+			{
+				l_ret = Rows[(int)in_RowID];
+			}
+			catch(System.Collections.Generic.KeyNotFoundException keyEx)
+			{
+				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
+			}
+			return l_ret;
+		}
+		public EntitiesRow GetRow(rowIds in_RowID)
+		{
+			EntitiesRow l_ret = null;
+			try
+			{
+				l_ret = Rows[(int)in_RowID];
+			}
+			catch(System.Collections.Generic.KeyNotFoundException keyEx)
+			{
+				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
+			}
+			return l_ret;
+		}
+		/// <summary>
+		/// Looks a row up by id. An unknown id gives null rather than an exception, because
+		/// callers test the result for null (an id that has no row keeps their defaults).
+		/// </summary>
+		public EntitiesRow GetRow(string in_RowString)
+		{
+			EntitiesRow l_ret = null;
+			rowIds l_id;
+			if (in_RowString != null && m_lookUpTable.TryGetValue(in_RowString, out l_id))
+			{
+				l_ret = Rows[(int)l_id];
+			}
+			return l_ret;
+		}
+		/// <summary>
+		/// Tries the id, then the id + "_PC", then the id + "_All_Platforms"; null when none is a row.
+		/// </summary>
+		public EntitiesRow GetSafeRow(string in_RowString)
+		{
+			EntitiesRow l_ret = null;
+			try
+			{
+				l_ret = Rows[(int)m_lookUpTable[in_RowString]];
+			}
+			catch (System.Exception)
+			{
+				try
+				{
+					l_ret = Rows[(int)m_lookUpTable[in_RowString + "_PC"]];
+				}
+				catch (System.Exception)
+				{
+					try
+					{
+						l_ret = Rows[(int)m_lookUpTable[in_RowString + "_All_Platforms"]];
+					}
+					catch (System.Exception)
+					{
+					}
+				}
+			}
+			return l_ret;
+		}
+		public bool HasRow(string in_RowString)
+		{
+			return m_lookUpTable.ContainsKey(in_RowString);
+		}
+	}
+}

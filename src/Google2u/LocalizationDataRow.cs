@@ -1,0 +1,104 @@
+namespace Google2u
+{
+	using System;
+
+	/// <summary>Row in the spreadsheet table: a text key and its six translations.</summary>
+	[Serializable]
+	public class LocalizationDataRow : IGoogle2uRow
+	{
+		/// <summary>The key; not a column, so index and column lookups never return it.</summary>
+		public string id;
+		public string en;
+		public string fr;
+		public string de;
+		public string it;
+		public string es;
+		public string es_419;
+
+		/// <summary>Columns in the order the table passes them: key, en, fr, de, it, es, es_419.</summary>
+		public LocalizationDataRow(string _id, string _en, string _fr, string _de, string _it, string _es, string _es_419)
+		{
+			id = _id;
+			en = _en;
+			fr = _fr;
+			de = _de;
+			it = _it;
+			es = _es;
+			es_419 = _es_419;
+		}
+
+		/// <summary>Gets the length.</summary>
+		public int Length { get { return 6; } }
+		/// <summary> Indexer to get items within this collection using array index syntax.</summary>
+		public string this[int i] { get { return GetStringDataByIndex(i); } }
+
+		/// <summary>Index 0 is en; any index outside 0 to 5 gives an empty string.</summary>
+		public string GetStringDataByIndex(int index)
+		{
+			string result = string.Empty;
+			switch (index)
+			{
+			case 0:
+				result = en.ToString();
+				break;
+			case 1:
+				result = fr.ToString();
+				break;
+			case 2:
+				result = de.ToString();
+				break;
+			case 3:
+				result = it.ToString();
+				break;
+			case 4:
+				result = es.ToString();
+				break;
+			case 5:
+				result = es_419.ToString();
+				break;
+			}
+			return result;
+		}
+
+		/// <summary>Language codes match exactly; an unknown code gives an empty string.</summary>
+		public string GetStringData(string colID)
+		{
+			string result = string.Empty;
+			switch (colID)
+			{
+			case "en":
+				result = en.ToString();
+				break;
+			case "fr":
+				result = fr.ToString();
+				break;
+			case "de":
+				result = de.ToString();
+				break;
+			case "it":
+				result = it.ToString();
+				break;
+			case "es":
+				result = es.ToString();
+				break;
+			case "es_419":
+				result = es_419.ToString();
+				break;
+			}
+			return result;
+		}
+
+		/// <summary>For debug purpose.</summary>
+		public override string ToString()
+		{
+			string s = string.Empty;
+			s += "{en : " + en.ToString() + "} ";
+			s += "{fr : " + fr.ToString() + "} ";
+			s += "{de : " + de.ToString() + "} ";
+			s += "{it : " + it.ToString() + "} ";
+			s += "{es : " + es.ToString() + "} ";
+			s += "{es_419 : " + es_419.ToString() + "} ";
+			return s;
+		}
+	}
+}

@@ -1,0 +1,9 @@
+// Stand-in for CinemaDirector's CinemachineShotEventArgs: the (empty) details of a Cinemachine shot event.
+using System;
+
+namespace CinemaDirector
+{
+    public class CinemachineShotEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Fabric's AudioComponentState: whether a Fabric component is playing.
+namespace Fabric
+{
+    public enum AudioComponentState
+    {
+        Stopped,
+        Playing
+    }
+}
