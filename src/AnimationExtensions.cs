@@ -7,7 +7,7 @@ namespace Sellaren
         /// <summary>
         /// Exact, case-sensitive name match; an empty array gives false.
         /// </summary>
-        public static bool HasParameter(AnimatorControllerParameter[] parameters, string paramName)
+        public static bool HasParameter(this AnimatorControllerParameter[] parameters, string paramName)
         {
             for (int i = 0; i < parameters.Length; ++i)
             {
@@ -20,7 +20,7 @@ namespace Sellaren
         /// <summary>
         /// Compares nameHash, e.g. a value from Animator.StringToHash.
         /// </summary>
-        public static bool HasParameter(AnimatorControllerParameter[] parameters, int paramHash)
+        public static bool HasParameter(this AnimatorControllerParameter[] parameters, int paramHash)
         {
             for (int i = 0; i < parameters.Length; ++i)
             {

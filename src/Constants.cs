@@ -1,7 +1,7 @@
 using UnityEngine;
 
 
-using Utils = Utility;
+using Utils = Sellaren.Utils;
 
 namespace Sellaren
 {

@@ -1,4 +1,3 @@
-using Sellaren.Character;
 using Sellaren.SelveNex;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -34,7 +34,7 @@ namespace Sellaren
         /// Options are disabled together with the menu, so an inactive menu cannot be navigated or
         /// clicked.
         /// </summary>
-        protected override void SetMenuActive(bool active, bool keepGameObjectVisible)
+        protected override void SetMenuActive(bool active, bool keepGameObjectVisible = false)
         {
             base.SetMenuActive(active, keepGameObjectVisible);
 

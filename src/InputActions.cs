@@ -4,12 +4,6 @@ using System;
 
 namespace Sellaren
 {
-    public enum InputProfileType
-    {
-        Keyboard,
-        Gamepad
-    }
-
     /// <summary>
     /// Wraps an int and converts to it implicitly. The value is not range-checked.
     /// </summary>

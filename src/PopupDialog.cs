@@ -22,7 +22,7 @@ namespace Sellaren
 
         public List<PopUpMenuActionDef> customActions;
 
-        public PopUpDialogData(string titleText, string bodyText, PopUpDialogTextType textType, PopUpDialogType dialogType, PopUpResultHandler resultHandler, List<PopUpMenuActionDef> customActions)
+        public PopUpDialogData(string titleText, string bodyText, PopUpDialogTextType textType, PopUpDialogType dialogType, PopUpResultHandler resultHandler, List<PopUpMenuActionDef> customActions = null)
         {
             this.titleText = titleText;
             this.bodyText = bodyText;
@@ -98,7 +98,7 @@ namespace Sellaren
             }
             else
             {
-                if (m_dialogData.dialogTextType == PopUpDialogTextType.Localized)
+                if (m_dialogData.dialogTextType == PopUpDialogTextType.TextId)
                 {
                     m_titleText.Translate(m_dialogData.titleText);
                 }
@@ -114,7 +114,7 @@ namespace Sellaren
             }
             else
             {
-                if (m_dialogData.dialogTextType == PopUpDialogTextType.Localized)
+                if (m_dialogData.dialogTextType == PopUpDialogTextType.TextId)
                 {
                     m_bodyText.Translate(m_dialogData.bodyText);
                 }

@@ -66,7 +66,7 @@ namespace Sellaren
             {
                 base.Start();
 
-                ATGame atGame = SelveNexGame.ATInstance;
+                SelveNexGame atGame = SelveNexGame.ATInstance;
 
                 m_party = atGame.party;
 

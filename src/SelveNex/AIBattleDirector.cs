@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Sellaren.SelveNex.Items;
 using UnityEngine;
 
 namespace Sellaren.SelveNex

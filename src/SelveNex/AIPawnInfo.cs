@@ -337,13 +337,13 @@ namespace Sellaren.SelveNex
 
                 switch(ability.type)
                 {
-                    case AttackType.Physical: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.StoneSwordShield; } break;
-                    case AttackType.Flames: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.FireSwordShield; } break;
-                    case AttackType.Ice: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.IceSwordShield; } break;
-                    case AttackType.Electro: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.ElectroSwordShield; } break;
-                    case AttackType.Jinx: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.WizardHatShield; } break;
-                    case AttackType.Righteousness: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.HeroHelmetShield; } break;
-                    case AttackType.Speedy: { m_shieldToApplyAtTheEEndOfTurn = (int)AbilityID.RunningShoesShield; } break;
+                    case AttackType.Physical: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_ShieldOrb; } break;
+                    case AttackType.Flames: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_FireShieldOrb; } break;
+                    case AttackType.Ice: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_IceShieldOrb; } break;
+                    case AttackType.Electro: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_ElectroShieldOrb; } break;
+                    case AttackType.Jinx: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_JinxShieldOrb; } break;
+                    case AttackType.Righteousness: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_RighteousnessShieldOrb; } break;
+                    case AttackType.Speedy: { m_shieldToApplyAtTheEEndOfTurn = (int)ATItemsManager.ItemsList.Defence_SwiftShieldOrb; } break;
                 }
             }
 

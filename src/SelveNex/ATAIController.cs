@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Level;
 using UnityEngine.Playables;
 using UnityEngine.AI;
 

@@ -541,7 +541,7 @@ namespace Sellaren.SelveNex
 				{
 					m_cameraAnimator.OnAnimationStopped -= onAnimationStoppedHandler;
 
-					if( reason == CameraAnimator.Reason.SUCCESS )
+					if( reason == CameraAnimator.Reason.Complete )
 					{
 						transform.position = finalCameraPosition;
 						transform.rotation = finalCameraRotation;

@@ -22,7 +22,7 @@ namespace Sellaren.SelveNex
 		[Tooltip( "If set, this trigger will only trigger on the pawns in the supported players field." )]
 		bool m_limitToSupportedPlayers;
 
-		[SerializeField, Sellaren.SelveNex.EnumFlags]
+		[SerializeField, Sellaren.EnumFlags]
 		ATPlayerPawn.PlayerType m_supportedPlayers;
 
 		[SerializeField]

@@ -2,8 +2,6 @@ using System.Collections;
 using System.Linq;
 using UnityEngine;
 
-using Sellaren.Characters;
-
 namespace Sellaren.SelveNex {
 	/// <summary>
 	/// Wraps a main, battle, training or AI state machine and routes updates to the one matching

@@ -1,4 +1,3 @@
-using Sellaren.SelveNex.BattleActions;
 using Fabric;
 using System;
 using System.Collections;

@@ -3,6 +3,7 @@ namespace Sellaren.SelveNex
     [System.Flags]
     public enum AbilitiesList
     {
+    	None = 0,
     	/// <summary>
     	/// Each ability takes four bits; Ability2 | Ability2_Sub1 = 48.
     	/// </summary>
@@ -18,5 +19,6 @@ namespace Sellaren.SelveNex
     	Ability3_Sub1 = 512,
     	Ability3_Sub2 = 1024,
         Ability3_Sub3 = 2048, 
+        Player = 4096,
     }
 }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SimpleSquad;
 
 namespace Sellaren.SelveNex
 {

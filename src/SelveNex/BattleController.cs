@@ -1092,7 +1092,7 @@ public class BattleController : StateMachine {
 			}
 		}
 
-		private void HandleReloadOfSavePoint(Sellaren.Storage.StorageResult result) {	
+		private void HandleReloadOfSavePoint(StorageResult result) {	
 			Singleton<UpgradeManager>.Instance.Load();
 			Singleton<ATItemsManager>.Instance.Load();
 			

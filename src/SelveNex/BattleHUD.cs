@@ -190,7 +190,7 @@ namespace Sellaren.SelveNex
             var queue = SelveNexGame.ATInstance.battleController.battleQueue;
             for (int i = 0; i < queue.Count; i++)
             {
-                if (queue[i].battlePawn.team == BattleTeam.Heroes)
+                if (queue[i].battlePawn.team == Team.Player)
                 {
                     m_heroesPortraits.SetBattlePawn(queue[i].battlePawn);
                 }
@@ -198,7 +198,7 @@ namespace Sellaren.SelveNex
                 {
                     // Each non-hero pawn in the queue gets its own pooled bar; bars are collected
                     // so they can be returned to the pool later.
-                    EnemyHealth healthBar = (EnemyHealth)Singleton<HUDPool>.Instance.GetFromPool(PoolID.EnemyHealthBar, Vector3.zero, true);
+                    EnemyHealth healthBar = (EnemyHealth)Singleton<HUDPool>.Instance.GetFromPool((int)HUDPool.ObjectType.EnemyHealthBar, Vector3.zero, true);
                     m_enemyHealthBars.Add(healthBar);
                     healthBar.StartBattle(queue[i].battlePawn);
                 }
@@ -219,7 +219,7 @@ namespace Sellaren.SelveNex
             EnemyHealth healthBar = m_enemyHealthBars.Find(a => a.owner == newEnemy);
             if (healthBar == null)
             {
-                healthBar = (EnemyHealth)Singleton<HUDPool>.Instance.GetFromPool(PoolID.EnemyHealthBar, Vector3.zero, true);
+                healthBar = (EnemyHealth)Singleton<HUDPool>.Instance.GetFromPool((int)HUDPool.ObjectType.EnemyHealthBar, Vector3.zero, true);
                 m_enemyHealthBars.Add(healthBar);
                 healthBar.StartBattle(newEnemy);
             }
@@ -301,7 +301,7 @@ namespace Sellaren.SelveNex
             for (int i = 0; i < m_enemyHealthBars.Count; i++)
             {
                 m_enemyHealthBars[i].EndBattle();
-                Singleton<HUDPool>.Instance.ReturnToPool(PoolID.EnemyHealthBar, m_enemyHealthBars[i]);
+                Singleton<HUDPool>.Instance.ReturnToPool((int)HUDPool.ObjectType.EnemyHealthBar, m_enemyHealthBars[i]);
             }
             m_enemyHealthBars.Clear();
         }
@@ -312,7 +312,7 @@ namespace Sellaren.SelveNex
         /// </summary>
         public void RemoveHealthBar(EnemyHealth healthBar)
         {
-            Singleton<HUDPool>.Instance.ReturnToPool(PoolID.EnemyHealthBar, healthBar);
+            Singleton<HUDPool>.Instance.ReturnToPool((int)HUDPool.ObjectType.EnemyHealthBar, healthBar);
             m_enemyHealthBars.Remove(healthBar);
         }
 

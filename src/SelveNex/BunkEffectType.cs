@@ -5,6 +5,7 @@ namespace Sellaren.SelveNex
 	[Flags]
 	public enum BunkEffectType
 	{
+		None = 0,
 		/// <summary>
 		/// Bit flags; All is its own bit (256), not the union of the others (255).
 		/// </summary>

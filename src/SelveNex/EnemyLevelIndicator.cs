@@ -87,7 +87,7 @@ namespace Sellaren.SelveNex
                 m_associatedBattlePawn = null;
             }
 
-            Singleton<GeneralPool>.Instance.ReturnToPool(PoolObjectType.ENEMY_LEVEL_INDICATOR, this);
+            Singleton<GeneralPool>.Instance.ReturnToPool((int)GeneralPool.ObjectType.EnemyIndicator, this);
         }
         #endregion
 

@@ -106,7 +106,7 @@ namespace Sellaren.SelveNex {
                                     // Indicators come from the general pool and are placed at the
                                     // pawn's position. Condition delegates must be assigned before
                                     // Refresh, so that Refresh can pick a difficulty.
-                                    EnemyLevelIndicator l = (EnemyLevelIndicator)GeneralPool.Instance.GetFromPool((int)ObjectType.EnemyLevelIndicator, m_aiPawns[i].go.transform.position);
+                                    EnemyLevelIndicator l = (EnemyLevelIndicator)GeneralPool.Instance.GetFromPool((int)GeneralPool.ObjectType.EnemyIndicator, m_aiPawns[i].go.transform.position);
 
                                     l.AssignConditionDelegates(m_conditionDelegates);
                                     l.Associate(m_aiPawns[i]);

@@ -1,5 +1,4 @@
 using System.Collections;
-using Sellaren.Common;
 using UnityEngine;
 
 namespace Sellaren.SelveNex {

@@ -1,4 +1,3 @@
-using Sellaren.Common;
 using System.Collections;
 using UnityEngine;
 

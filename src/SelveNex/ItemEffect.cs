@@ -74,9 +74,9 @@ namespace Sellaren.SelveNex
 		public BunkEffectModifier(StatModifierType modifiebleStat, StatBuffType buffType, IBattlePawn instigator, int duration, BunkEffectType bunkEffectType)
 			: base(modifiebleStat, buffType, instigator, duration, bunkEffectType)
 		{
-	        // bunkEffectType is a power-of-two flag, and its bit index offsets from VFXType.Stalk:
-	        // a flag of 4 gives Stalk + 2.
-	        m_VFXType = (int)Mathf.Log((int)bunkEffectType, 2) + (int)VFXType.Stalk;
+	        // bunkEffectType is a power-of-two flag, and its bit index offsets from VFXPool.ObjectType.PooBrain:
+	        // a flag of 4 gives PooBrain + 2.
+	        m_VFXType = (int)Mathf.Log((int)bunkEffectType, 2) + (int)VFXPool.ObjectType.PooBrain;
 		}
 
 		public void PlayVFX(PawnInfo[] pawns)

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Sellaren.Plugins.Ink;
 using Google2u;
-using JetBrains.Annotations;
-using UnityEditor;
 using UnityEngine;
 using UnityEngine.Assertions;
 using Debug = Sellaren.Debug;
@@ -32,6 +29,7 @@ namespace Sellaren.SelveNex
     [Flags]
     public enum ItemEffectType
     {
+        None = 0,
         /// <summary>
         /// Each member is its own bit, so effects combine with | and are tested with &amp;. A new
         /// member needs the next free shift, 1 &lt;&lt; 25. Shifts above 30 reach the int sign bit.

@@ -14,7 +14,7 @@ namespace Sellaren.SelveNex
 		/// Set these to the party members that need to have passed through this trigger before it activates
 		/// </summary>
 		[Tooltip( "Set these to the party members that need to have passed through this trigger before it activates" )]
-		[SerializeField, Sellaren.SelveNex.EnumFlags]
+		[SerializeField, Sellaren.EnumFlags]
 		ATPlayerPawn.PlayerType m_requiredPartyMembers;
 
 		ATPlayerPawn.PlayerType m_seenPartyMembers;

@@ -9,9 +9,6 @@ namespace Sellaren.SelveNex
 	using UnityEngine.Serialization;
 
 
-	public delegate void StatEffectChangeHandler(bool apply, StatBuffType buffType, StatModifierType type, AttackType attackType);
-
-
 	public delegate void BunkEffectsChangedHandler(IBattlePawn owner, bool apply, List<BunkEffectModifier> currentBunkEffects);
 
 

@@ -50,7 +50,7 @@ namespace Sellaren.SelveNex
 			{
 				if (SelveNexGame.ATInstance.playerProgress.questLog.HasCompletedQuest(m_quest))
 				{
-					EventManager.Instance.CallTriggers(0, m_completedEvents, null, gameObject);
+					EventManager.Instance.CallTriggers(0, m_completedEvents, null, gameObject, false);
 				}
 			}
 		}
@@ -80,7 +80,7 @@ namespace Sellaren.SelveNex
 					// Deregisters before firing, so the events run once per completion.
 					questLog.DeregisterQuestStatusChangedNotification(m_quest, this.HandleQuestStatusChanged);
 
-					EventManager.Instance.CallTriggers(0, m_completedEvents, null, gameObject);
+					EventManager.Instance.CallTriggers(0, m_completedEvents, null, gameObject, false);
 				}
 			}
 		}

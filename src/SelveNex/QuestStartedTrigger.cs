@@ -109,7 +109,7 @@ namespace Sellaren.SelveNex
 				if (!m_hasTriggered)
 				{
 					m_hasTriggered = true;
-					EventManager.Instance.CallTriggers(0, m_startedEvents, null, gameObject);
+					EventManager.Instance.CallTriggers(0, m_startedEvents, null, gameObject, false);
 				}
 			}
 		}

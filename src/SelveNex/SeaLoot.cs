@@ -18,7 +18,7 @@ namespace Sellaren.SelveNex
         private bool m_SideQuestObject = false;
 
         [SerializeField]
-        private Sellaren.SelveNex.Objective m_SideQuestObjective = null;
+        private Sellaren.Objective m_SideQuestObjective = null;
 
         [UnityEngine.Serialization.FormerlySerializedAs("m_parentArea")]
         [HideInInspector]

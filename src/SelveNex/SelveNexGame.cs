@@ -348,7 +348,7 @@ namespace Sellaren.SelveNex {
 
             // Init the platform when everything is ready
             m_platformManager.Init((PlatformManager.Result result) => {
-                if (result != PlatformManager.Result.SUCCESS) {
+                if (result != PlatformManager.Result.Success) {
                     Debug.LogWarning("Platform initalization failed.");
                 }
 
@@ -370,14 +370,14 @@ namespace Sellaren.SelveNex {
         {
             playerProgress.Load((StorageResult resultProgress) =>
             {
-                if (resultProgress.type != StorageResult.Type.OK)
+                if (resultProgress.type != StorageResult.Type.Loaded)
                 {
                     playerProgress.Reset(false);
                     Debug.LogWarning("SelveNexGame.ReinitAndLoadProgressAndConfig PlayerProgress load failed with result: " + resultProgress.type + " " + resultProgress.info);
                 }
                 playerConfig.Load((StorageResult resultConfig) =>
                 {
-                    if (resultConfig.type != StorageResult.Type.OK)
+                    if (resultConfig.type != StorageResult.Type.Loaded)
                     {
                         Debug.LogWarning("SelveNexGame.ReinitAndLoadProgressAndConfig PlayerConfig load failed with result: " + resultConfig.type + " " + resultConfig.info);
                     }
@@ -592,13 +592,13 @@ namespace Sellaren.SelveNex {
         }
 
         private void HandlePlayerProgressLoaded(StorageResult result) {
-            if (result.type == StorageResult.Type.OK && Debug.isDebugBuild) {
+            if (result.type == StorageResult.Type.Loaded && Debug.isDebugBuild) {
                 Debug.Log("[=============] Handle Player Progress Loaded, new game: " + playerProgress.newGame);
             }
         }
 
         private void HandlePlayerConfigLoaded(StorageResult result) {
-            if (result.type == StorageResult.Type.OK) {
+            if (result.type == StorageResult.Type.Loaded) {
                 playerConfig.OnConfigLoaded();
             }
         }

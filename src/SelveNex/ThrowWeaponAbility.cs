@@ -1,5 +1,4 @@
 using UnityEngine;
-using Sellaren.Common;
 
 namespace Sellaren.SelveNex {
     /// <summary>

@@ -1,4 +1,3 @@
-using Sellaren.Menu;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Serialization;

@@ -1,4 +1,3 @@
-using Sellaren.Menu;
 using UnityEngine;
 
 namespace Sellaren.SelveNex

@@ -1,5 +1,3 @@
-using Sellaren.SelveNex.UI;
-
 namespace Sellaren.SelveNex
 {
     using System.Collections.Generic;

@@ -158,8 +158,8 @@ namespace UnityEngine
             {
                 return new Color(0f, 0f, 0f, 0f);
             }
-            int x = (int)Mathf.Repeat(Mathf.Floor(u * width), width);
-            int y = (int)Mathf.Repeat(Mathf.Floor(v * height), height);
+            int x = ((Mathf.FloorToInt(u * width) % width) + width) % width;
+            int y = ((Mathf.FloorToInt(v * height) % height) + height) % height;
             return m_pixels[y * width + x];
         }
     }

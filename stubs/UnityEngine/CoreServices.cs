@@ -151,8 +151,22 @@ namespace UnityEngine
         public static string[] GetJoystickNames() { return (string[])s_joysticks.Clone(); }
     }
 
+    public struct Resolution
+    {
+        public int width;
+        public int height;
+        public int refreshRate;
+        public override string ToString() { return width + " x " + height + " @ " + refreshRate + "Hz"; }
+    }
+
+    public static class QualitySettings
+    {
+        public static int vSyncCount { get; set; } = 1;
+    }
+
     public static class Screen
     {
+        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace Sellaren.SelveNex
+namespace Sellaren
 {
 	[System.Serializable]
 	public class DynamicCameraParameters
