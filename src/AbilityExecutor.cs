@@ -105,25 +105,25 @@ namespace Sellaren
                 switch (attackType)
                 {
                     case AttackType.Physical:
-                        m_vfxID = (int)VFXPool.ObjectType.Physical;
+                        m_vfxID = (int)VFXPool.ObjectType.BasicHit;
                         break;
                     case AttackType.Ice:
-                        m_vfxID = (int)VFXPool.ObjectType.Ice;
+                        m_vfxID = (int)VFXPool.ObjectType.IceHit;
                         break;
                     case AttackType.Flames:
-                        m_vfxID = (int)VFXPool.ObjectType.Flames;
+                        m_vfxID = (int)VFXPool.ObjectType.FireHit;
                         break;
                     case AttackType.Electro:
-                        m_vfxID = (int)VFXPool.ObjectType.Electro;
+                        m_vfxID = (int)VFXPool.ObjectType.ElectroHit;
                         break;
                     case AttackType.Speedy:
-                        m_vfxID = (int)VFXPool.ObjectType.Speedy;
+                        m_vfxID = (int)VFXPool.ObjectType.SwiftHit;
                         break;
                     case AttackType.Righteousness:
-                        m_vfxID = (int)VFXPool.ObjectType.Righteousness;
+                        m_vfxID = (int)VFXPool.ObjectType.RighteousnessHit;
                         break;
                     case AttackType.Jinx:
-                        m_vfxID = (int)VFXPool.ObjectType.Jinx;
+                        m_vfxID = (int)VFXPool.ObjectType.JinxHit;
                         break;
                 }
             }

@@ -135,7 +135,7 @@ namespace Sellaren
         /// A delay of zero or less runs the handlers immediately in the caller's frame; a positive
         /// delay defers them through a coroutine.
         /// </summary>
-        public void CallTriggers(float delay, List<TriggerEvent> eventHandlers, Collider collider, GameObject sender, bool ignorePause)
+        public void CallTriggers(float delay, List<TriggerEvent> eventHandlers, Collider collider, GameObject sender, bool ignorePause = false)
         {
             if (delay > 0f)
             {

@@ -111,7 +111,7 @@ namespace Sellaren
                     // rolled can appear.
                     if (NavMesh.SamplePosition(pos, out navMeshHit, 3f, areamask))
                     {
-                        var pawn = SelveNex.SelveNexGame.ATInstance.pawnManager.Spawn(pops, 
+                        SelveNex.SelveNexGame.ATInstance.pawnManager.Spawn(pops, 
                             navMeshHit.position, 
                             Quaternion.Euler(0, Game.Instance.random.value * 360, 0), 
                             transform, 

@@ -302,6 +302,8 @@ namespace Sellaren
         //
         public int score { get { return 0; } }
 
+        public int killedByID { get { return -1; } }
+
         public GameObject go { get; set; }
 
         public void Hurt (float damage, bool forced = false, GameObject owner = null, int weaponID = -1, bool noFlash = false, bool heavyDamage = false, bool noCooldown = false, bool noSound = false)

@@ -64,7 +64,7 @@ namespace Sellaren
         [SerializeField]
         protected bool isPersistant = false;                             // Bool to set our singleton to persistant
 
-        private static T instance;                                       // Reference to singleton instance
+        protected static T instance;                                       // Reference to singleton instance
 
         #endregion
 

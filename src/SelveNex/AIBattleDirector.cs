@@ -44,7 +44,7 @@ namespace Sellaren.SelveNex
 			// made below is the only one left.
 			if (info.battleCount > 1)
 			{
-				List<AIPawnInfo>.Enumerator it2 = info.teamMembers.GetEnumerator();
+				List<IBattlePawn>.Enumerator it2 = info.teamMembers.GetEnumerator();
 
 				while (it2.MoveNext())
 				{

@@ -15,5 +15,6 @@ namespace Sellaren.SelveNex
         SelfishBooster,
         PartyBooster,
         BossBooster,
+        ExtendInputWindow,
     }
 }

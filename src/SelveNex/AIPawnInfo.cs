@@ -331,7 +331,7 @@ namespace Sellaren.SelveNex
             DamageType dmgType = base.TryHurt(ability);
             // A hit that is dodged, or one that kills, earns no shield. The attack element picks
             // which shield is queued, and any other attack type leaves -1.
-            if(m_canCreateShields && dmgType != DamageType.Dodge && isAlive)
+            if(m_canCreateShields && dmgType != DamageType.None && isAlive)
             {
                 m_shieldToApplyAtTheEEndOfTurn = -1;
 

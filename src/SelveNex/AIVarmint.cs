@@ -92,7 +92,7 @@ namespace Sellaren.SelveNex
             m_projectile.SetExtraRotation(Quaternion.Euler(-90, 0, 0));
             // Lands the egg m_eggOffset + m_positionOffset ahead of the target; with the defaults
             // 2.14 + 1.0 = 3.14 units along target.forward.
-            m_projectile.Fire(this, Hatch, target.position + (target.forward * (m_eggOffset + m_positionOffset)), angle);
+            m_projectile.Fire(this, Hatch, target.position + (target.forward * (m_eggOffset + m_positionOffset)), angle, -1, true);
             // WiggleWiggle reads this after landing, so target must stay valid until the hatch has
             // run.
             m_targetTransform = target;

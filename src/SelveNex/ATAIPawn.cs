@@ -639,7 +639,7 @@ namespace Sellaren.SelveNex
 			Vector3	toTarget = targetPosition - m_eyeLine.position;
 			// Range widens from aware to follow range while chasing. With the defaults, that is 20
 			// to 27 units, compared squared as 400 to 729.
-			float range = m_stateMachine.currentState == ATAIStateMachine.States.Chase ? m_followRange : m_awareRange;
+			float range = m_stateMachine.currentState.Equals(ATAIStateMachine.States.Chase) ? m_followRange : m_awareRange;
 
 			//too far away
 			if (toTarget.sqrMagnitude > (range * range))

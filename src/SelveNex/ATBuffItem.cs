@@ -40,7 +40,7 @@ namespace Sellaren.SelveNex
         {
             base.Init();
             // Curses aim at enemies and buffs at the user's own team.
-            m_targetType = m_curse ? Sellaren.SelveNex.TargetType.Enemy : Sellaren.SelveNex.TargetType.Team;
+            m_targetType = m_curse ? Sellaren.SelveNex.TargetType.Hostile : Sellaren.SelveNex.TargetType.Friendly;
         }
         public override float UseItem(IBattlePawn instigator, List<IBattlePawn> targets)
         {

@@ -42,7 +42,7 @@ namespace Sellaren.SelveNex
         public override void Init()
         {
             base.Init();
-            m_targetType = m_curse ? Sellaren.SelveNex.TargetType.Enemy : Sellaren.SelveNex.TargetType.Team;
+            m_targetType = m_curse ? Sellaren.SelveNex.TargetType.Hostile : Sellaren.SelveNex.TargetType.Friendly;
             // The test flag lets the item target both sides, and in UseItem it applies the bunk
             // effect instead of curing it.
             if (Singleton<ATItemsManager>.Instance.testBunkEffects)

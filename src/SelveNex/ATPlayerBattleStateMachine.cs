@@ -191,7 +191,7 @@ namespace Sellaren.SelveNex {
 
 				weaponGO.SetActive(true);
 				if(weapon != null && m_switchWeaponVFX != null) {
-					m_switchWeaponVFX.PlayVFX();
+					m_switchWeaponVFX.PlayVFX(-1);
 				}
 
 				timer = 0f;

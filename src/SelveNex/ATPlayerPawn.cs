@@ -17,6 +17,7 @@ namespace Sellaren.SelveNex
 		[Serializable]
 		public enum PlayerType
 		{
+			None = 0,
 			Finn = 1 << 0,
 			Jake = 1 << 1,
 			Marceline = 1 << 2,

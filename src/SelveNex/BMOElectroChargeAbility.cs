@@ -37,7 +37,7 @@ namespace Sellaren.SelveNex
 
             if (bmo.abilityData.eventTrigger != null)
             {
-                bmo.abilityData.eventTrigger.Trigger();
+                bmo.abilityData.eventTrigger.Trigger(null, gameObject);
             }
 
             Deactivate();

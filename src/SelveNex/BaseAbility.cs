@@ -36,7 +36,7 @@ namespace Sellaren.SelveNex
         {
             if (m_abilityTutorial != null && !m_abilityTutorial.IsCompleted())
             {
-                m_abilityTutorial.Trigger();
+                m_abilityTutorial.Trigger(null, gameObject);
             }
 
             m_isActive = true;

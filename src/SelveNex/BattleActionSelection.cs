@@ -177,9 +177,9 @@ namespace Sellaren.SelveNex
             m_nextState = newState;
             switch (newState) {
             case PlayerBattleDirector.States.SelectAction:
-                // None as the previous state means the menu is opening for a new turn, so the
+                // Idle as the previous state means the menu is opening for a new turn, so the
                 // animator is reset instead of playing the back sound.
-                if (lastState != PlayerBattleDirector.States.None) {
+                if (lastState != PlayerBattleDirector.States.Idle) {
                     Fabric.EventManager.Instance.PostEvent (m_sndMenuBackEventID, Fabric.EventAction.PlaySound, gameObject);
                 } else {
                     m_menuAnimator.Rebind ();
@@ -203,7 +203,7 @@ namespace Sellaren.SelveNex
                 }
                 // On a fresh open the show trigger is deferred to EnableMenu, so it is skipped
                 // here to avoid showing early.
-                if (lastState != PlayerBattleDirector.States.None) {
+                if (lastState != PlayerBattleDirector.States.Idle) {
                     m_menuAnimator.SetTrigger (m_animShowActionMenuID);
                 }
                 m_menuAnimator.SetBool (m_animSubMenuID, false);

@@ -856,7 +856,7 @@ public class BattleController : StateMachine {
 		protected void ExecuteAction_EnterState() {
 			// Coming back from a tutorial message starts no new action; the update loop carries on
 			// with the action already running.
-			if (lastState !=  States.TutorialMessage) {
+			if ((States)lastState !=  States.TutorialMessage) {
 				if (m_currentTutorialEvent != null) {
 					m_currentTutorialEvent.Hide();
 					m_currentTutorialEvent = null;
@@ -946,8 +946,8 @@ public class BattleController : StateMachine {
 
 		private void TutorialMessage_EnterState() {
 			m_currentTutorialEvent.Show();
-			// Only Intro events wait on their dialog node here.
-			if (m_currentTutorialEvent.tutorialType == CombatTutorialHUD.CombatTutorialType.Intro) {
+			// Only Dialog events wait on their dialog node here.
+			if (m_currentTutorialEvent.tutorialType == CombatTutorialHUD.CombatTutorialType.Dialog) {
 				m_currentTutorialEvent.dialogNode.OnInteractionFinished += OnTutorialMessageFinished;
 			}
 		}
@@ -957,7 +957,7 @@ public class BattleController : StateMachine {
 
 			m_currentTutorialEvent.Hide();
 			
-			if (m_currentTutorialEvent.tutorialType == CombatTutorialHUD.CombatTutorialType.Intro) {
+			if (m_currentTutorialEvent.tutorialType == CombatTutorialHUD.CombatTutorialType.Dialog) {
 				m_currentTutorialEvent.dialogNode.OnInteractionFinished -= OnTutorialMessageFinished;
 			}
 			

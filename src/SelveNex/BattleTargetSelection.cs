@@ -112,9 +112,9 @@ namespace Sellaren.SelveNex
             }
             else
             {
-                // The use-item sound plays when selection moves back to SelectAttack while the
+                // The use-item sound plays when target selection is confirmed (Idle) while the
                 // current action is an item use.
-                if (newState == PlayerBattleDirector.States.SelectAttack && (currentPawn.battleActions.currentAction.actionType == BattleActionType.UseItem))
+                if (newState == PlayerBattleDirector.States.Idle && (currentPawn.battleActions.currentAction.actionType == BattleActionType.UseItem))
                 {
                     Fabric.EventManager.Instance.PostEvent(m_sndUseItemEventID);
                 }

@@ -20,7 +20,10 @@ namespace Sellaren.SelveNex
         Friendly,
         HostileWide,
         FriendlyWide,
-        Mixed
+        Mixed,
+        Auto,
+        Melee,
+        AreaOfEffect
     }
 
     public enum DamageType

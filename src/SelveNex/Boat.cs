@@ -564,11 +564,11 @@ namespace Sellaren.SelveNex
                 // using reverseAcceleration.
                 if (m_movement.velocity < 0.0f)
                 {
-                    m_movement.acceleration = forward * m_boatConfiguration.brakingSpeed;
+                    m_movement.acceleration = this.forward * m_boatConfiguration.brakingSpeed;
                 }
                 else
                 {
-                    m_movement.acceleration = forward * m_boatConfiguration.reverseAcceleration;
+                    m_movement.acceleration = this.forward * m_boatConfiguration.reverseAcceleration;
                 }
             }
             m_movement.velocity += m_movement.acceleration * UpdateManager.deltaTime;

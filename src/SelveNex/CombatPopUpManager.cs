@@ -211,7 +211,7 @@ namespace Sellaren.SelveNex
             // taken from the pool.
             if (text != string.Empty)
             {
-                StatsCombatPopUp.StatPopUpType popType = (buffType == StatBuffType.Positive) ? StatsCombatPopUp.StatPopUpType.Buff : StatsCombatPopUp.StatPopUpType.Debuff;
+                StatsCombatPopUp.StatPopUpType popType = (buffType == StatBuffType.Positive) ? StatsCombatPopUp.StatPopUpType.Positive : StatsCombatPopUp.StatPopUpType.Negative;
                 StatsCombatPopUp popUp = (StatsCombatPopUp)Singleton<HUDPool>.Instance.GetFromPool(4, Vector3.zero, false);
                 popUp.Init(pawn, (int)popType, text);
                 Sprite spr = Singleton<InGameUI>.Instance.BattleHUD.GetStatEffectIcon(statType);

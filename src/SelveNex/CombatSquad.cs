@@ -209,7 +209,7 @@ namespace Sellaren.SelveNex {
 				// every one has finished returning.
 				int squadChanceGone = 0;
 				for(int i = 0; i < m_numberAliveInSquad; i++) {
-					if(m_livingSquadStateMachines[i].currentState != ATAIStateMachine.States.Return) {
+					if(!m_livingSquadStateMachines[i].currentState.Equals(ATAIStateMachine.States.Return)) {
 						squadChanceGone++;
 					}
 				}

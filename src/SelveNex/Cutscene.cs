@@ -30,6 +30,22 @@ namespace Sellaren.SelveNex
             m_director = GetComponent<PlayableDirector>();
         }
 
+        public void Play()
+        {
+            var game = SelveNexGame.ATInstance;
+            gameObject.SetActive(true);
+            game.PauseControl();
+
+            for (var i = 0; i < mapping.Length; i++)
+            {
+                var pawn = game.party.GetMember(mapping[i].playerType);
+                (pawn.GetController() as ATPlayerController).StartCutscene();
+            }
+
+            m_director.Play();
+            StartCoroutine(StopCutsceneAfterDelay());
+        }
+
         private IEnumerator StopCutsceneAfterDelay()
         {
             // Waits for the timeline asset's full duration, not its current play time.

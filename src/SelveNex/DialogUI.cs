@@ -614,11 +614,11 @@ namespace Sellaren.SelveNex
             }
             else
             {
-                finnAnimator.SetInteger(m_animEmotionID, (int)InterrogationEmotion.Lost);
-                jakeAnimator.SetInteger(m_animEmotionID, (int)InterrogationEmotion.Lost);
+                finnAnimator.SetInteger(m_animEmotionID, (int)InterrogationEmotion.Lossing);
+                jakeAnimator.SetInteger(m_animEmotionID, (int)InterrogationEmotion.Lossing);
                 foreach (Animator npc in npcAnimator)
                 {
-                    npc.SetInteger(m_animEmotionID, (int)InterrogationEmotion.Lost);
+                    npc.SetInteger(m_animEmotionID, (int)InterrogationEmotion.Lossing);
                 }
             }
         }

@@ -64,7 +64,7 @@ namespace Sellaren.SelveNex
                     if (m_currentEffectSettings.hitVfx != null)
                     {
                         m_currentEffectSettings.hitVfx.transform.position = ability.targetPosition;
-                        m_currentEffectSettings.hitVfx.PlayVFX();
+                        m_currentEffectSettings.hitVfx.PlayVFX(-1);
                     }
                     break;
                 // Spores apply an effect to every current target rather than dealing damage

@@ -27,7 +27,7 @@ namespace Sellaren.SelveNex
 
                     if (finn.abilityData.eventTrigger != null)
                     {
-                        finn.abilityData.eventTrigger.Trigger();
+                        finn.abilityData.eventTrigger.Trigger(null, gameObject);
                     }
                 }
             }

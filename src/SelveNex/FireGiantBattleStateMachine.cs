@@ -92,7 +92,7 @@ namespace Sellaren.SelveNex {
             // the back open.
             if (m_currenFireGianttState == FireGiantSates.BackOpen)
             {
-                m_buttFlapExplosion.PlayVFX();
+                m_buttFlapExplosion.PlayVFX(-1);
             }
         }
 

@@ -505,12 +505,12 @@ namespace Sellaren.SelveNex
       {
         ShowNextDialogLine();
       }
-      else if (currentState == States.ShowingDialog)
+      else if ((States)currentState == States.ShowingDialog)
       {
         GreyOutOutOfTurnCharacter();
         currentState = States.ChoosingAction;
       }
-      else if (currentState == States.Ending)
+      else if ((States)currentState == States.Ending)
       {
         ClearCharacterGreyOut();
         EndInterrogation();
@@ -616,7 +616,7 @@ namespace Sellaren.SelveNex
       {
         RecieveDamage(m_damageOnFailPerTier[0], m_rotationSpeedIncreaseOnFailPerTier[0]);
 
-        InterrogationLineType emotionType = (m_lastCharacterUsed == InterrogationActor.Finn) ? InterrogationLineType.Character1Fail : InterrogationLineType.Character2Fail;
+        InterrogationLineType emotionType = (m_lastCharacterUsed == InterrogationActor.Finn) ? InterrogationLineType.RepeatFinn : InterrogationLineType.RepeatJake;
 
         m_dialogNodes = m_dialog.GetDialog(emotionType, InterrogationLineType.RepeatNPC, false, false);
         shouldEnd = m_health <= 0;
@@ -627,8 +627,8 @@ namespace Sellaren.SelveNex
         bool correctAnswer = (m_interrogationWheel.GetSelectedAnswer() == m_dialog.GetExpectedAnswer());
 
         bool isCorrect = false;
-        InterrogationLineType answerType = m_interrogationWheel.GetSelectedAnswer() == InterrogationWheel.Answer.A ? InterrogationLineType.Suspect1Answer : InterrogationLineType.Suspect2Answer;
-        InterrogationLineType reaction = correctAnswer ? InterrogationLineType.Part2Success : InterrogationLineType.Part2Fail;
+        InterrogationLineType answerType = m_interrogationWheel.GetSelectedAnswer() == InterrogationAnswer.GoodCop ? InterrogationLineType.GoodCopFinn : InterrogationLineType.BadCopFinn;
+        InterrogationLineType reaction = correctAnswer ? InterrogationLineType.CorrectReply : InterrogationLineType.WrongReply;
 
         if (correctAnswer)
         {
@@ -691,7 +691,7 @@ namespace Sellaren.SelveNex
       }
 
       // Safety check for end game
-      if (currentState != States.Ending)
+      if ((States)currentState != States.Ending)
       {
         currentState = States.ShowingDialog;
       }

@@ -47,7 +47,7 @@ namespace Sellaren.SelveNex
 
         /// <summary>
         /// A conversation is a sequence of pages. line is the zero-based line number from the
-        /// sheet, and correctAnswer only matters for SelectQuestion conversations.
+        /// sheet, and correctAnswer only matters for NPCLine conversations.
         /// </summary>
         public class Conversation
         {
@@ -349,12 +349,12 @@ namespace Sellaren.SelveNex
 
             if (shouldAskAnotherQuestion)
             {
-                if (m_interrogationTiers[m_currentTier].conversations[(int)InterrogationLineType.SelectQuestion].Count <= m_lineTypeCount[(int)InterrogationLineType.SelectQuestion])
+                if (m_interrogationTiers[m_currentTier].conversations[(int)InterrogationLineType.NPCLine].Count <= m_lineTypeCount[(int)InterrogationLineType.NPCLine])
                 {
-                    m_lineTypeCount[(int)InterrogationLineType.SelectQuestion] = 0;
+                    m_lineTypeCount[(int)InterrogationLineType.NPCLine] = 0;
                 }
 
-                Conversation conversation = m_interrogationTiers[m_currentTier].conversations[(int)InterrogationLineType.SelectQuestion][m_lineTypeCount[(int)InterrogationLineType.SelectQuestion]];
+                Conversation conversation = m_interrogationTiers[m_currentTier].conversations[(int)InterrogationLineType.NPCLine][m_lineTypeCount[(int)InterrogationLineType.NPCLine]];
                 int pageCount = conversation.pages.Count;
 
                 for (int j = 0; j < pageCount; j++)
@@ -379,7 +379,7 @@ namespace Sellaren.SelveNex
                 // This records the question so that GetExpectedAnswer and page stepping refer to
                 // it.
                 m_currentConversation = conversation;
-                m_lineTypeCount[(int)InterrogationLineType.SelectQuestion]++;
+                m_lineTypeCount[(int)InterrogationLineType.NPCLine]++;
             }
 
             return currentDialog;
@@ -592,11 +592,11 @@ namespace Sellaren.SelveNex
             }
 
             // This needs tier index m_currentTier, normally 0, to have at least one
-            // SelectQuestion, or it throws.
-            m_currentConversation = m_interrogationTiers[m_currentTier].conversations[(int) InterrogationLineType.SelectQuestion][0];
-            // The array is sized to the numeric value of EndFail. This only covers the line types
+            // NPCLine, or it throws.
+            m_currentConversation = m_interrogationTiers[m_currentTier].conversations[(int) InterrogationLineType.NPCLine][0];
+            // The array is sized to the numeric value of Fail. This only covers the line types
             // whose values are below it.
-            m_lineTypeCount = new int[(int)InterrogationLineType.EndFail];
+            m_lineTypeCount = new int[(int)InterrogationLineType.Fail];
         }
 
         /// <summary>

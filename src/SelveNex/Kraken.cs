@@ -338,7 +338,7 @@ namespace Sellaren.SelveNex
 
             if(!IsAlive && m_onDeathEvent != null)
             {
-                m_onDeathEvent.Trigger();
+                m_onDeathEvent.Trigger(null, gameObject);
             }
         }
 

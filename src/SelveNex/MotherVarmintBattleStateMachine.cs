@@ -90,7 +90,7 @@ namespace Sellaren.SelveNex
         void OnActionSelectionStateChanged(PlayerBattleDirector.States newState, PlayerBattleDirector.States lastState, IBattlePawn currentPawn)
         {
             // Fidgets are suppressed while the player is choosing an action or a target.
-            m_canFidget = (newState != PlayerBattleDirector.States.PreSelectAction &&
+            m_canFidget = (newState != PlayerBattleDirector.States.SelectAction &&
                 newState != PlayerBattleDirector.States.SelectTarget);
         }
 

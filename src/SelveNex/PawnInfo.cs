@@ -9,12 +9,6 @@ namespace Sellaren.SelveNex
 	using UnityEngine.Serialization;
 
 
-	public delegate void BunkEffectsChangedHandler(IBattlePawn owner, bool apply, List<BunkEffectModifier> currentBunkEffects);
-
-
-	public delegate void BunkEffectsRemoved(BunkEffectType type);
-
-
 	public class PawnInfo : BaseObject
 	{
 		[SerializeField]
@@ -749,7 +743,7 @@ namespace Sellaren.SelveNex
 				int damage = 0;
 				bool isJakeDecoy = false;
 				JakePawnInfo jakePawnInfo = null;
-				if (m_owner.team == Team.Hero)
+				if (m_owner.team == Team.Player)
 				{
 					isJakeDecoy = m_owner.battlePosition.decoy != null;
 					if (isJakeDecoy)
@@ -1046,7 +1040,7 @@ namespace Sellaren.SelveNex
 				IBattlePawn leftNeightbour = null;
 				IBattlePawn rightNeighbour = null;
 
-				bc.GetPawnNeighbours(m_owner, out leftNeightbour, out rightNeighbour);
+				bc.GetPawnNeighbours(m_owner, ref leftNeightbour, ref rightNeighbour);
 
 				if (leftNeightbour != null && leftNeightbour.isAlive)
 				{

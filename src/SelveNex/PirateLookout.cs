@@ -199,7 +199,8 @@ namespace Sellaren.SelveNex
 					GetLastPos(),
 					ObjectMarkerType.PirateLookout,
 					ObjectTrackingPhase.Always,
-					GameRegion.Ocean
+					GameRegion.Ocean,
+					false
 				)
 			);
         }

@@ -21,7 +21,8 @@ namespace Sellaren.SelveNex
             ULTIMATE,
             MINORDAMAGE,
             ALMOSTSKRONKED,
-            ABILITYNEARBY
+            ABILITYNEARBY,
+            NONE
         }
 
         [SerializeField]

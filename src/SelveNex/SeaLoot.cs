@@ -63,7 +63,7 @@ namespace Sellaren.SelveNex
 
             if(this.m_SideQuestObject && this.m_SideQuestObjective != null)
             {
-                selveNexGame.playerProgress.questLog.UpdateObjective(this.m_SideQuestObjective);
+                selveNexGame.playerProgress.questLog.UpdateObjective(this.m_SideQuestObjective, 1);
             }
             else if(this.m_ItemReward.amount > 0)
             {

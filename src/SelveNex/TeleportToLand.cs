@@ -74,7 +74,7 @@ namespace Sellaren.SelveNex
 					controller.TeleportToLastWalkPosition(m_reason);
 				}
 
-				if(m_reason == ATPlayerController.TeleportReason.Water)
+				if(m_reason == ATPlayerController.TeleportReason.WaterRespawn)
 				{
 					Singleton<AchievementManager>.Instance.CallWaterRespawn();
 				}

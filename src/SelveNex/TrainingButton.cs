@@ -54,7 +54,7 @@ namespace Sellaren.SelveNex
                 return false;
             }
             // Compares the cost against current money, so equal amounts still allow the upgrade.
-            if (m_player.info.upgradeInfo.GetHeroStatForAbility(m_ability.Type).doshCost > SelveNexGame.ATInstance.playerProgress.money)
+            if ((m_player.info as PlayerPawnInfo).upgradeInfo.GetHeroStatForAbility(m_ability.Type).doshCost > SelveNexGame.ATInstance.playerProgress.money)
             {
                 return false;
             }
@@ -128,7 +128,7 @@ namespace Sellaren.SelveNex
 
         private void UpdateButton()
         {
-            var heroStat = m_player.info.upgradeInfo.GetHeroStatForAbility(m_ability.Type);
+            var heroStat = (m_player.info as PlayerPawnInfo).upgradeInfo.GetHeroStatForAbility(m_ability.Type);
             // Expects maxValue above zero. 3 of 10 gives a fill of 0.3.
             m_abilityLevelFillImage.fillAmount = (float)heroStat.currentValue / (float)heroStat.maxValue;
             m_cost.text = heroStat.doshCost.ToString();
@@ -211,7 +211,7 @@ namespace Sellaren.SelveNex
                 m_animator.SetTrigger(m_animIsMaxReachedID);
             }
 
-            var heroStat = m_player.info.upgradeInfo.GetHeroStatForAbility(m_ability.Type);
+            var heroStat = (m_player.info as PlayerPawnInfo).upgradeInfo.GetHeroStatForAbility(m_ability.Type);
             // The highlight bar previews the value after one more point.
             m_abilityLevelFillImageHL.fillAmount = (float)heroStat.nextValue / (float)heroStat.maxValue;
         }
@@ -224,7 +224,7 @@ namespace Sellaren.SelveNex
 
         public void OnConfirm()
         {
-            HeroStat stat = m_player.info.upgradeInfo.GetHeroStatForAbility(m_ability.Type);
+            HeroStat stat = (m_player.info as PlayerPawnInfo).upgradeInfo.GetHeroStatForAbility(m_ability.Type);
             SelveNexGame.ATInstance.playerProgress.money -= stat.doshCost;
             HeroStatsUpgrades playerUpgrades = SelveNexGame.ATInstance.playerProgress.GetPlayerStatsUpgrades(m_player.playerType);
             playerUpgrades.UpgradeStatByAbility(m_ability.Type, 1);

@@ -24,7 +24,7 @@ namespace Sellaren.SelveNex
 		/// </summary>
 		public void Setup(ATPlayerPawn player)
 		{
-			var expInfo = player.info.upgradeInfo.expInfo;
+			var expInfo = (player.info as PlayerPawnInfo).upgradeInfo.expInfo;
             int xp = expInfo.currentValue;
 			int level = expInfo.maxValue;
             int xpTotal = expInfo.GetNextLevelTotalValue();

@@ -28,14 +28,14 @@ namespace Sellaren.SelveNex
 		/// </summary>
 		public void Init()
 		{
-			if(tutorialType == CombatTutorialHUD.CombatTutorialType.DialogTutorial)
+			if(tutorialType == CombatTutorialHUD.CombatTutorialType.Dialog)
 			{
 				targetPlayer = SelveNexGame.ATInstance.party.GetMember(m_targetPlayer);
 			}
 		}
 		public void Show()
 		{
-			if(tutorialType == CombatTutorialHUD.CombatTutorialType.DialogTutorial)
+			if(tutorialType == CombatTutorialHUD.CombatTutorialType.Dialog)
 			{
 				dialogNode.fabricTarget = targetPlayer.go;
 				dialogNode.Show();
@@ -53,7 +53,7 @@ namespace Sellaren.SelveNex
 		public void Hide()
 		{	
 			m_isActive = false;
-			if(tutorialType == CombatTutorialHUD.CombatTutorialType.DialogTutorial)
+			if(tutorialType == CombatTutorialHUD.CombatTutorialType.Dialog)
 			{
 				Singleton<InGameUI>.Instance.BattleHUD.HideHud(false);
 			}

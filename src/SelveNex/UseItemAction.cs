@@ -58,7 +58,7 @@ namespace Sellaren.SelveNex
 				// Otherwise all friendlies are targeted.
 				if (targetType == TargetType.Friendly)
 				{
-					return targets.Contains(m_owner) ? TargetType.Self : TargetType.AllFriendlies;
+					return targets.Contains(m_owner) ? TargetType.Self : TargetType.Friendly;
 				}
 
 				return TargetType.Hostile;

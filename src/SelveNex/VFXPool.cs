@@ -134,6 +134,28 @@ namespace Sellaren.SelveNex
             SwiftLaserFlash,
             RighteousnessLaserFlash,
             JinxLaserFlash,
+
+            // Flame Guard cannon
+            FlameMagicBolt,
+            FlameMagicOrb,
+            FlameGuardMagicContact,
+            FlameGuardDirectContact,
+
+            // Battle Cube jinx shots
+            JinxBlee,
+            JinxDerp,
+            JinxArf,
+            JinxCancel,
+            JinxZap,
+            JinxSparkle,
+
+            // Magic rifle projectiles
+            MagicRifleElectroProj,
+            MagicRifleIceProj,
+            MagicRifleFireProj,
+            MagicRifleSpeedyProj,
+            MagicRifleRighteousProj,
+            MagicRifleJinxProj,
         }
     }
 }

@@ -119,6 +119,16 @@ namespace UnityEngine.Playables
     public class PlayableDirector : Behaviour, IExposedPropertyTable
     {
         public PlayableAsset playableAsset { get; set; }
+        public PlayState state { get; private set; }
+        public void Play()
+        {
+            state = PlayState.Playing;
+        }
+    }
+    public enum PlayState
+    {
+        Paused,
+        Playing
     }
 }
 

@@ -218,6 +218,9 @@ namespace UnityEngine
         {
             if (typeof(Object).IsAssignableFrom(type))
             {
+                // A data asset names another asset by its Resources path, as {"resource":"Folder/Name"}.
+                if (e.ValueKind == JsonValueKind.Object && e.TryGetProperty("resource", out var path))
+                    return Resources.Load(path.GetString(), type == typeof(Object) ? typeof(ScriptableObject) : type);
                 if (e.ValueKind == JsonValueKind.Object && e.TryGetProperty("instanceID", out var id))
                 {
                     var found = Object.FindByInstanceId(id.GetInt32());

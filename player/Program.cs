@@ -1,0 +1,146 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sellaren;
+using Sellaren.SelveNex;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+namespace SelveNex.Player
+{
+    /// <summary>
+    /// The start. Plays the Unity player's part and no more: creates what the first scene holds, runs the
+    /// frame loop of the engine stand-in, turns typed keys into the input the game reads, and prints the log
+    /// and, when it changes, the current menu with its options (the selected one marked with '>').
+    /// </summary>
+    public static class Program
+    {
+        const int FramesPerKey = 30;
+        const int BootFrames = 1200;
+
+        static readonly Dictionary<string, InputManager.ButtonFlags> s_buttons = new Dictionary<string, InputManager.ButtonFlags>
+        {
+            { "enter", InputManager.ButtonFlags.ButtonA }, { "space", InputManager.ButtonFlags.ButtonA }, { "a", InputManager.ButtonFlags.ButtonA },
+            { "esc", InputManager.ButtonFlags.ButtonB }, { "escape", InputManager.ButtonFlags.ButtonB }, { "back", InputManager.ButtonFlags.ButtonB }, { "b", InputManager.ButtonFlags.ButtonB },
+            { "x", InputManager.ButtonFlags.ButtonX }, { "y", InputManager.ButtonFlags.ButtonY },
+            { "q", InputManager.ButtonFlags.ButtonLB }, { "tab", InputManager.ButtonFlags.ButtonRB }, { "e", InputManager.ButtonFlags.ButtonRB },
+            { "p", InputManager.ButtonFlags.ButtonStart }, { "start", InputManager.ButtonFlags.ButtonStart },
+            { "m", InputManager.ButtonFlags.ButtonSelect }, { "map", InputManager.ButtonFlags.ButtonSelect },
+        };
+
+        static readonly Dictionary<string, Vector2> s_directions = new Dictionary<string, Vector2>
+        {
+            { "up", Vector2.up }, { "w", Vector2.up }, { "\u001b[A", Vector2.up },
+            { "down", -Vector2.up }, { "s", -Vector2.up }, { "\u001b[B", -Vector2.up },
+            { "right", new Vector2(1f, 0f) }, { "d", new Vector2(1f, 0f) }, { "\u001b[C", new Vector2(1f, 0f) },
+            { "left", new Vector2(-1f, 0f) }, { "\u001b[D", new Vector2(-1f, 0f) },
+        };
+
+        static string s_lastMenu;
+
+        public static int Main(string[] args)
+        {
+            Console.WriteLine("SelveNex: saves in " + Application.persistentDataPath);
+            SelveNexGame game = FirstScene.Create();
+
+            Engine.RunUntil(() => Application.isQuitRequested || (MenuManager.HasInstance && MenuManager.Instance.CurrentMenu != null), BootFrames);
+            PrintMenu();
+
+            string line;
+            while (!Application.isQuitRequested && (line = Console.In.ReadLine()) != null)
+            {
+                foreach (string key in Tokens(line))
+                {
+                    if (key == "quit")
+                    {
+                        Application.Quit();
+                        break;
+                    }
+                    Press(game.inputManager, key);
+                    PrintMenu();
+                    if (Application.isQuitRequested) break;
+                }
+                if (line.Trim().Length == 0) RunFrames(FramesPerKey);
+            }
+            Console.WriteLine("SelveNex: bye");
+            return 0;
+        }
+
+        static IEnumerable<string> Tokens(string line)
+        {
+            string rest = line;
+            foreach (string arrow in new[] { "\u001b[A", "\u001b[B", "\u001b[C", "\u001b[D" })
+            {
+                rest = rest.Replace(arrow, " " + arrow + " ");
+            }
+            return rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.StartsWith("\u001b") ? t : t.ToLowerInvariant());
+        }
+
+        // One key: held for one frame, then released while the game runs on for a moment.
+        static void Press(InputManager input, string key)
+        {
+            InputManager.ButtonFlags button;
+            Vector2 direction;
+            if (s_buttons.TryGetValue(key, out button))
+            {
+                string name = input.GetButtonName(button);
+                Input.SetButton(name, true);
+                RunFrames(1);
+                Input.SetButton(name, false);
+            }
+            else if (s_directions.TryGetValue(key, out direction))
+            {
+                SetDirection(input, direction);
+                RunFrames(1);
+                SetDirection(input, Vector2.zero);
+            }
+            else if (key != "wait")
+            {
+                Console.WriteLine("SelveNex: unknown key '" + key + "' (arrows or up/down/left/right, enter, esc, tab, q, e, space, x, y, p, m, wait, quit)");
+                return;
+            }
+            RunFrames(FramesPerKey);
+        }
+
+        static void SetDirection(InputManager input, Vector2 direction)
+        {
+            Input.SetAxis(input.GetUIInputName(InputManager.UIInput.Horizontal), direction.x);
+            Input.SetAxis(input.GetUIInputName(InputManager.UIInput.Vertical), direction.y);
+            Input.SetAxis(input.GetAxisName(InputManager.Axis.LeftStickX), direction.x);
+            Input.SetAxis(input.GetAxisName(InputManager.Axis.LeftStickY), direction.y);
+        }
+
+        static void RunFrames(int frames)
+        {
+            for (int i = 0; i < frames && !Application.isQuitRequested; i++)
+            {
+                Engine.RunFrames(1);
+            }
+        }
+
+        static void PrintMenu()
+        {
+            string menu = DescribeMenu();
+            if (menu == s_lastMenu) return;
+            s_lastMenu = menu;
+            Console.WriteLine(menu);
+        }
+
+        /// <summary>The current menu and its options, the selected one marked with '>'.</summary>
+        public static string DescribeMenu()
+        {
+            if (!MenuManager.HasInstance || MenuManager.Instance.CurrentMenu == null) return "[no menu]";
+            FrontendMenu menu = MenuManager.Instance.CurrentMenu;
+            GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+            var options = menu.GetComponentsInChildren<FrontendMenuOption>()
+                .Select(o => (o.gameObject == selected ? "> " : "  ") + OptionText(o));
+            return "[" + menu.GetType().Name + "] " + string.Join(" |", options);
+        }
+
+        static string OptionText(FrontendMenuOption option)
+        {
+            Localizable text = option.GetComponent<Localizable>();
+            return text != null && text.Text != null && !string.IsNullOrEmpty(text.Text.text) ? text.Text.text : option.name;
+        }
+    }
+}
