@@ -219,19 +219,20 @@ namespace Sellaren
         }
 
         /// <summary>
-        /// The handler is copied before the base close, because closing can reopen this dialog with
-        /// queued data and overwrite m_popupResultHandler. The handler runs after the menu has
+        /// The handler and result are copied before the base close, because closing can reopen this dialog with
+        /// queued data and overwrite m_popupResultHandler and m_result. The handler runs after the menu has
         /// closed.
         /// </summary>
         protected override void CloseMenuInternal()
         {
-            // Copy the handler to a local variable before calling the base.
+            // Copy the handler and result to local variables before calling the base.
             PopUpResultHandler resultHandler = m_popupResultHandler;
+            PopUpDialogResult result = m_result;
             base.CloseMenuInternal();
 
             if (resultHandler != null)
             {
-                resultHandler(m_result);
+                resultHandler(result);
             }
         }
     }

@@ -78,6 +78,12 @@ namespace Google2u
 			"TID_Interrogation_01_T2_WrongReply_1",
 			"TID_Interrogation_01_Pass_1",
 			"TID_Interrogation_01_Fail_1",
+			"TID_MainMenu_NewGame",
+			"TID_MainMenu_Continue",
+			"TID_MainMenu_Quit",
+			"TID_Popup_Ok",
+			"TID_Popup_Yes",
+			"TID_Popup_No",
 		};
 		private LocalizationData()
 		{
@@ -158,6 +164,12 @@ namespace Google2u
 			Rows.Add(new LocalizationDataRow("TID_Interrogation_01_T2_WrongReply_1", "Hmph. I'm not saying anything to you.", "", "", "", "", ""));
 			Rows.Add(new LocalizationDataRow("TID_Interrogation_01_Pass_1", "Fine, you win. They went toward the old docks.", "", "", "", "", ""));
 			Rows.Add(new LocalizationDataRow("TID_Interrogation_01_Fail_1", "Ha! You'll get nothing out of me today.", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MainMenu_NewGame", "New game", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MainMenu_Continue", "Continue", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MainMenu_Quit", "Quit", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Popup_Ok", "OK", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Popup_Yes", "Yes", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Popup_No", "No", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -230,6 +242,12 @@ namespace Google2u
 			TID_Interrogation_01_T2_WrongReply_1 = 66,
 			TID_Interrogation_01_Pass_1 = 67,
 			TID_Interrogation_01_Fail_1 = 68,
+			TID_MainMenu_NewGame = 69,
+			TID_MainMenu_Continue = 70,
+			TID_MainMenu_Quit = 71,
+			TID_Popup_Ok = 72,
+			TID_Popup_Yes = 73,
+			TID_Popup_No = 74,
 		}
 	}
 }

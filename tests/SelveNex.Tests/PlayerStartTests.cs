@@ -1,0 +1,69 @@
+using System;
+using System.IO;
+using Sellaren.SelveNex;
+using UnityEngine;
+using Xunit;
+
+namespace SelveNex.Tests
+{
+    // The program's own start, run headless with scripted keys: it boots to the title menu, offers
+    // continue only once a game is saved, and starts the game through the loading packets.
+    [Collection("Engine")]
+    public class PlayerStartTests
+    {
+        static string Run(string keys, out int exitCode)
+        {
+            Engine.Reset();
+            TextReader oldIn = Console.In;
+            TextWriter oldOut = Console.Out;
+            var output = new StringWriter();
+            try
+            {
+                Console.SetIn(new StringReader(keys));
+                Console.SetOut(output);
+                exitCode = SelveNex.Player.Program.Main(new string[0]);
+            }
+            finally
+            {
+                Console.SetIn(oldIn);
+                Console.SetOut(oldOut);
+            }
+            return output.ToString();
+        }
+
+        [Fact]
+        public void NewGameThenContinueOnceSaved()
+        {
+            string saves = Path.Combine(Path.GetTempPath(), "selvenex-start-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("SELVENEX_DATA", saves);
+
+            int exitCode;
+            string first = Run("enter\n", out exitCode);
+            Assert.Equal(0, exitCode);
+            Assert.Contains("[MainMenu] > New game |  Quit", first);
+            Assert.Contains("Loading: Overworld", first);
+            PlayerProgress progress = SelveNexGame.ATInstance.playerProgress;
+            Assert.True(progress.newGame);
+            Assert.False(File.Exists(Path.Combine(saves, "progress.dat")));
+
+            // Once the world has loaded, the game saves its progress.
+            SelveNexGame.ATInstance.worldLoadedFirstTime = true;
+            progress.money = 25;
+            progress.Save();
+            Engine.RunFrames(5);
+            Assert.True(File.Exists(Path.Combine(saves, "progress.dat")));
+
+            string second = Run("down\nenter\n", out exitCode);
+            Assert.Contains("[MainMenu] > New game |  Continue |  Quit", second);
+            Assert.Contains("[MainMenu]   New game |> Continue |  Quit", second);
+            Assert.Contains("Loading: Overworld", second);
+            Assert.False(SelveNexGame.ATInstance.playerProgress.newGame);
+            Assert.Equal(25, SelveNexGame.ATInstance.playerProgress.money);
+
+            string third = Run("down\ndown\nenter\nenter\n", out exitCode);
+            Assert.Equal(0, exitCode);
+            Assert.True(Application.isQuitRequested);
+            Assert.DoesNotContain("Loading: Overworld", third);
+        }
+    }
+}
