@@ -241,6 +241,7 @@ namespace Sellaren {
 		internal void StopLoadingAndUnloadingScenes(){
 			m_loadSceneQueue.Clear();
 			m_unloadSceneQueue.Clear();
+			m_framesWaitedUntilLoading = 0;
 		}
 	
 		/// <summary>
@@ -251,6 +252,7 @@ namespace Sellaren {
 		internal void CloseScene(string sceneName) {
 			if ( m_loadSceneQueue.Contains( sceneName ) ) {
 				m_loadSceneQueue.Remove( sceneName );
+				m_framesWaitedUntilLoading = 0;
 			} else {
 				m_unloadSceneQueue.Enqueue(sceneName);
 			}

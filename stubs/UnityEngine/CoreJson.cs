@@ -258,7 +258,8 @@ namespace UnityEngine
                 return list;
             }
             if (e.ValueKind != JsonValueKind.Object) return existing;
-            object target = existing ?? Activator.CreateInstance(type, true);
+            // Like Unity, a [Serializable] class without a parameterless constructor is made without one.
+            object target = existing ?? (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
             ReadInto(e, ref target);
             return target;
         }

@@ -290,7 +290,12 @@ namespace UnityEngine
         /// <summary>Destroys every object and resets time, input and scenes, as a fresh start of the player.</summary>
         public static void Reset()
         {
-            foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
+            // OnDestroy handlers may make new objects (a singleton found missing is created again): destroy those too.
+            for (int round = 0; round < 10 && GameObject.s_all.Count > 0; round++)
+            {
+                foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
+            }
+            foreach (var go in GameObject.s_all.ToArray()) go.m_destroyed = true;
             GameObject.s_all.Clear();
             s_live.Clear();
             s_liveSet.Clear();
@@ -303,6 +308,7 @@ namespace UnityEngine
             Resources.ClearCache();
             SceneManagement.SceneManager.ResetAll();
             Application.ResetQuit();
+            Debug.quiet = false;
         }
     }
 }

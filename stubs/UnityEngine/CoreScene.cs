@@ -132,7 +132,10 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             var op = new AsyncOperation();
-            s_pending.Add(new KeyValuePair<AsyncOperation, Action>(op, () => DoLoad(sceneName, mode)));
+            // As in Unity, the loading scene is in the list at once (not loaded until it activates).
+            var data = Add(sceneName);
+            data.Loaded = false;
+            s_pending.Add(new KeyValuePair<AsyncOperation, Action>(op, () => DoLoad(sceneName, mode, data)));
             return op;
         }
 
@@ -158,13 +161,15 @@ namespace UnityEngine.SceneManagement
             }
         }
 
-        static void DoLoad(string sceneName, LoadSceneMode mode)
+        static void DoLoad(string sceneName, LoadSceneMode mode, SceneData data = null)
         {
             if (mode == LoadSceneMode.Single)
             {
-                foreach (var s in s_scenes.ToArray()) DoUnload(s.Handle);
+                foreach (var s in s_scenes.ToArray()) if (s != data) DoUnload(s.Handle);
             }
-            var data = Add(sceneName);
+            if (data == null) data = Add(sceneName);
+            else if (!s_scenes.Contains(data)) s_scenes.Add(data);
+            data.Loaded = true;
             if (mode == LoadSceneMode.Single || s_scenes.Count == 1) s_active = data.Handle;
             sceneLoaded?.Invoke(new Scene(data.Handle), mode);
         }

@@ -294,7 +294,7 @@ namespace SelveNex.Tests
             CountingGame game = Boot(dataDir);
             Assert.Equal(-3f, MixSystemController.Instance.MusicVolume);
             MixSystemController.Instance.MusicVolume = -12f;
-            //TMP game.playerConfig.SaveAudioSettings();
+            game.playerConfig.SaveAudioSettings();
             Engine.RunFrames(2);
 
             // The next start reads the saved settings and sets the mixer from them.

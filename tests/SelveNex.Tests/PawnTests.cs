@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
@@ -11,7 +10,7 @@ namespace SelveNex.Tests
 {
     // Pawns, their controllers and the AnimatorWrapper the UI waits on.
     [Collection("Engine")]
-    public class PawnTests
+    public class PawnTests : IDisposable
     {
         // UI objects (letter box, save icon, HUD panels) wait for their animation to turn "Active"
         // off: the wrapper must call them with the hash when the animation changes it, once per
@@ -70,44 +69,162 @@ namespace SelveNex.Tests
         }
 
         // A hero not yet in the party waits at its ATPlayerSpawner marker: once saved progress has
-        // loaded, the spawner has the game make the pawn from its prefab, tells it it spawned and
-        // keeps it under the marker, a follower (not the leader) in the spawn state machine.
+        // loaded (the marker wakes before that), the spawner has the game make the pawn from its
+        // prefab and keeps it under the marker as a follower, not the leader. Heroes already
+        // unlocked (Jake) travel with the party, so their marker spawns nothing.
         [Fact]
-        public void PlayerSpawnerPlacesHeroAtMarker()
+        public void PlayerSpawnerPlacesLockedHeroAtMarker()
         {
             var errors = StartGame();
             var game = SelveNexGame.ATInstance;
-            Set(game, "m_marcelinePrefab", PlayerPrefab());
-            Engine.RunUntil(() => game.playerProgress.isLoaded, 300);
+            Set(game, "m_marcelinePrefab", PlayerPrefab("Marceline", "HERO_Marceline"));
+            Set(game, "m_jakePrefab", PlayerPrefab("Jake", "HERO_Jake"));
+            GameObject marceline = Marker(ATPlayerPawn.PlayerType.Marceline, new Vector3(4, 0, 7));
+            GameObject jake = Marker(ATPlayerPawn.PlayerType.Jake, Vector3.zero);
+            Assert.False(game.playerProgress.isLoaded);
 
-            var marker = new GameObject("MarcelineSpawn");
-            marker.SetActive(false);
-            marker.transform.position = new Vector3(4, 0, 7);
-            Set(marker.AddComponent<ATPlayerSpawner>(), "m_playerType", ATPlayerPawn.PlayerType.Marceline);
-            marker.SetActive(true);
+            Assert.True(Engine.RunUntil(() => marceline.GetComponentInChildren<ATPlayerPawn>() != null, 300));
             Engine.RunFrames(2);
-
-            var pawn = marker.GetComponentInChildren<ATPlayerPawn>();
-            Assert.NotNull(pawn);
+            var pawn = marceline.GetComponentInChildren<ATPlayerPawn>();
             Assert.Equal(ATPlayerPawn.PlayerType.Marceline, pawn.playerType);
             Assert.Equal(new Vector3(4, 0, 7), pawn.position);
             Assert.False(pawn.IsLeader);
             Assert.IsType<ATPlayerController>(pawn.GetController());
+            Assert.Null(jake.GetComponentInChildren<ATPlayerPawn>());
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        static GameObject Marker(ATPlayerPawn.PlayerType type, Vector3 position)
+        {
+            var marker = new GameObject(type + "Spawn");
+            marker.SetActive(false);
+            marker.transform.position = position;
+            Set(marker.AddComponent<ATPlayerSpawner>(), "m_playerType", type);
+            marker.SetActive(true);
+            return marker;
+        }
+
+        // Pickups, cutscenes and menus lock the player with a pushed ControlState and unlock with
+        // a pop: the state on top rules, and popping more often than pushing (UpdatePickup pops
+        // every frame until the pickup lands) must never lose the free state underneath.
+        [Fact]
+        public void ControlStateStackLocksAndUnlocksThePlayer()
+        {
+            Engine.Reset();
+            var go = new GameObject("Finn");
+            go.AddComponent<Rigidbody>();
+            var controller = go.AddComponent<Sellaren.PlayerController>();
+            Assert.True(controller.currentControlState.movementEnabled);
+
+            controller.PushControlState(new Sellaren.PlayerController.ControlState(false, false, false));
+            controller.PushControlState(new Sellaren.PlayerController.ControlState(true, false, true));
+            Assert.False(controller.currentControlState.jumpingEnabled);
+            Assert.True(controller.currentControlState.movementEnabled);
+
+            controller.PopControlState();
+            Assert.False(controller.currentControlState.movementEnabled);
+            controller.PopControlState();
+            controller.PopControlState();
+            Assert.True(controller.currentControlState.movementEnabled);
+            Assert.True(controller.currentControlState.jumpingEnabled);
+        }
+
+        // Enemies come from EnemiesPool: each pawn the pool makes registers with the game's
+        // PawnManager as it wakes; the pool hands it out placed, awake and marked fromPool, and a
+        // pooled pawn that dies is put away (deactivated) for reuse rather than destroyed.
+        [Fact]
+        public void EnemiesPoolHandsOutRegisteredPawns()
+        {
+            var errors = StartGame();
+            var game = SelveNexGame.ATInstance;
+            var indicators = new GameObject("EnemyLevelIndicators");
+            indicators.SetActive(false);
+            Set(indicators.AddComponent<EnemyLevelIndicatorController>(), "m_conditions", new EnemyIndicatorCondition[0]);
+            indicators.SetActive(true);
+            var poolGo = new GameObject("EnemiesPool");
+            poolGo.SetActive(false);
+            var pool = poolGo.AddComponent<EnemiesPool>();
+            pool.m_enemiesPool = new[] { new EnemyPoolObject { type = AIType.Gnome, defaultPrefab = AIPrefab(), startingPoolSize = 1 } };
+            poolGo.SetActive(true);
+            Engine.RunFrames(2);
+            Assert.Equal(1, TotalPawns(game));
+
+            AIPawn pawn = pool.GetFromPool((int)AIType.Gnome, new Vector3(3, 0, 5));
+            Engine.RunFrames(2);
+            Assert.Equal(1, TotalPawns(game));
+            Assert.True(pawn.fromPool);
+            Assert.True(((Component)pawn).gameObject.activeInHierarchy);
+            Assert.Equal(new Vector3(3, 0, 5), pawn.position);
+            Assert.True(pawn.GetComponent<AIPawnInfo>().isAlive);
+
+            pawn.Hurt(1.0f);
+            Engine.RunFrames(1);
+            Assert.True(pawn != null);
+            Assert.False(((Component)pawn).gameObject.activeSelf);
+
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        static int TotalPawns(SelveNexGame game)
+        {
+            return (int)typeof(PawnManager).GetProperty("totalPawns", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.pawnManager);
+        }
+
+        static ATAIPawn AIPrefab()
+        {
+            var go = Prefab("Gnome");
+            go.AddComponent<Animator>();
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+            var info = go.AddComponent<AIPawnInfo>();
+            Set(info, "m_ID", "NME_FireGiant_1");
+            var pawn = go.AddComponent<ATAIPawn>();
+            Set(pawn, "m_pawnInfo", info);
+            Set(pawn, "m_dialog", new Dialog[0]);
+            Set(pawn, "m_actionExecutors", BattleActions(go));
+            return pawn;
+        }
+
+        static readonly List<string> s_errors = new List<string>();
+
+        static PawnTests()
+        {
+            Application.logMessageReceived += (msg, stack, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error) s_errors.Add(msg + "\n" + stack);
+            };
+        }
+
+        // A fresh play session: Engine.Reset destroys the objects, but singletons reached from
+        // OnDestroy while a scene is torn down stay cached in Singleton<T>'s statics, as they would
+        // not after Unity reloads its domain; so those statics are cleared too, before and after.
+        static void NewSession()
+        {
+            Engine.Reset();
+            foreach (Type type in typeof(Singleton<>).Assembly.GetTypes())
+            {
+                for (Type t = type; t != null && !type.ContainsGenericParameters; t = t.BaseType)
+                {
+                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Singleton<>))
+                    {
+                        t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                        t.GetField("applicationIsQuitting").SetValue(null, false);
+                    }
+                }
+            }
+        }
+
+        public void Dispose()
+        {
+            NewSession();
         }
 
         static List<string> StartGame()
         {
-            Engine.Reset();
-            UnityEngine.Debug.quiet = true;
-            string data = Path.Combine(Path.GetTempPath(), "selvenex-pawn-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(data);
-            Environment.SetEnvironmentVariable("SELVENEX_DATA", data);
-            var errors = new List<string>();
-            Application.logMessageReceived += (msg, stack, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) errors.Add(msg + "\n" + stack);
-            };
+            NewSession();
+            TestScene.FreshSaveFolder();
+            s_errors.Clear();
             var prefabs = new GameObject("[Prefabs]");
             prefabs.SetActive(false);
             s_prefabs = prefabs.transform;
@@ -118,6 +235,7 @@ namespace SelveNex.Tests
             game.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
             game.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
             go.SetActive(true);
+
             // Unity fills serializable class fields from the scene even when left at defaults.
             var camera = new GameObject("Main Camera");
             camera.SetActive(false);
@@ -128,7 +246,7 @@ namespace SelveNex.Tests
             parameters.SetValue(cameraController, Activator.CreateInstance(parameters.FieldType, true));
             Set(cameraController, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
             camera.SetActive(true);
-            return errors;
+            return s_errors;
         }
 
         static Transform s_prefabs;
@@ -140,19 +258,19 @@ namespace SelveNex.Tests
             return go;
         }
 
-        static ATPlayerPawn PlayerPrefab()
+        static ATPlayerPawn PlayerPrefab(string name, string entityId)
         {
-            var go = Prefab("Marceline");
+            var go = Prefab(name);
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
             go.AddComponent<CapsuleCollider>();
             go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            Set(go.AddComponent<PlayerPawnInfo>(), "m_ID", "HERO_Marceline");
+            Set(go.AddComponent<PlayerPawnInfo>(), "m_ID", entityId);
             // The hero updates only once a party registers it (OnPartyRegistered enables these).
             var pawn = go.AddComponent<ATPlayerPawn>();
             pawn.enabled = false;
-            Set(pawn, "m_actionExecutors", new ActionExecutor[0]);
+            Set(pawn, "m_actionExecutors", BattleActions(go));
             go.AddComponent<ATPlayerController>().enabled = false;
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
@@ -160,6 +278,16 @@ namespace SelveNex.Tests
             Set(states, "m_mainStateMachine", playerStates);
             Set(states, "m_animationController", new RuntimeAnimatorController());
             return pawn;
+        }
+
+        // The "BattleActions" child with an executor for each battle action, as the prefab caches them.
+        static ActionExecutor[] BattleActions(GameObject pawn)
+        {
+            var anchor = new GameObject("BattleActions");
+            anchor.transform.SetParent(pawn.transform, false);
+            foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
+                Set(anchor.AddComponent<ActionExecutor>(), "m_abilityID", id);
+            return anchor.GetComponents<ActionExecutor>();
         }
 
         static GameObject AudioManagerPrefab()

@@ -27,6 +27,7 @@ namespace SelveNex.Tests
             {
                 Console.SetIn(oldIn);
                 Console.SetOut(oldOut);
+                TestScene.ClearQuitFlags();
             }
             return output.ToString();
         }
@@ -35,7 +36,7 @@ namespace SelveNex.Tests
         public void NewGameThenContinueOnceSaved()
         {
             string saves = Path.Combine(Path.GetTempPath(), "selvenex-start-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("SELVENEX_DATA", saves);
+            TestScene.UseSaveFolder(saves);
 
             int exitCode;
             string first = Run("enter\n", out exitCode);

@@ -1,0 +1,259 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using Sellaren;
+using Sellaren.SelveNex;
+using UnityEngine;
+using Xunit;
+
+namespace SelveNex.Tests
+{
+    // The game's classes that drive the plug-ins: music zones through Fabric, quick animations
+    // through TinyTween, and cutscenes through CinemaDirector.
+    [Collection("Engine")]
+    public class PluginUseTests
+    {
+        // Walking from one music zone into another changes the track: the old event stops and the
+        // new one plays in Fabric; walking into the zone of the track already playing does not
+        // restart it.
+        [Fact]
+        public void MusicZoneChangesTheTrack()
+        {
+            Engine.Reset();
+            var player = new GameObject("Finn");
+            var overworld = MusicTrigger("OverworldMusic", "MUS_Overworld", "m_isMusicStart");
+            var cove = MusicTrigger("CoveMusic", "MUS_Cove", "m_isMusicStart");
+            var fabric = Fabric.EventManager.Instance;
+
+            overworld.Trigger(null, player);
+            Assert.True(fabric.IsEventActive("MUS_Overworld", null));
+
+            cove.Trigger(null, player);
+            cove.Trigger(null, player);
+            Assert.False(fabric.IsEventActive("MUS_Overworld", null));
+            Assert.True(fabric.IsEventActive("MUS_Cove", null));
+            Assert.Equal(1, fabric.GetEventState("MUS_Cove", null).playCount);
+            Assert.Equal(Fabric.EventManager.GetIDFromEventName("MUS_Cove"), MusicSystemController.Instance.CurrentMusicEvent);
+        }
+
+        // Stopping a track that is not the current one leaves the current music playing; stopping
+        // the current one leaves no music, and the next zone starts its track afresh.
+        [Fact]
+        public void MusicStopZonesOnlyEndTheirOwnTrack()
+        {
+            Engine.Reset();
+            var player = new GameObject("Finn");
+            var start = MusicTrigger("CoveMusic", "MUS_Cove", "m_isMusicStart");
+            var stopOther = MusicTrigger("StopKraken", "MUS_Kraken", "m_isMusicStop");
+            var stopCurrent = MusicTrigger("StopCove", "MUS_Cove", "m_isMusicStop");
+            var next = MusicTrigger("TownMusic", "MUS_Town", "m_isMusicStart");
+            var fabric = Fabric.EventManager.Instance;
+
+            start.Trigger(null, player);
+            stopOther.Trigger(null, player);
+            Assert.True(fabric.IsEventActive("MUS_Cove", null));
+            Assert.Equal(Fabric.EventManager.GetIDFromEventName("MUS_Cove"), MusicSystemController.Instance.CurrentMusicEvent);
+
+            stopCurrent.Trigger(null, player);
+            Assert.False(fabric.IsEventActive("MUS_Cove", null));
+            Assert.Equal(-1, MusicSystemController.Instance.CurrentMusicEvent);
+
+            next.Trigger(null, player);
+            Assert.True(fabric.IsEventActive("MUS_Town", null));
+            Assert.Equal(Fabric.EventManager.GetIDFromEventName("MUS_Town"), MusicSystemController.Instance.CurrentMusicEvent);
+        }
+
+        // A triggered quick animation moves its object from the start pose to the target pose over
+        // its duration, easing as asked, and fires its handlers once, when it reaches the end.
+        [Fact]
+        public void QuickAnimationTweensObjectToItsEnd()
+        {
+            Engine.Reset();
+            var lift = QuickAnimation("Lift", new Vector3(0f, 0f, 0f), new Vector3(0f, 4f, 0f), 1f, QuickAnimationEvent.TinyTweenScaleEnum.QuadraticEaseIn);
+            var done = Probe("LiftArrived");
+            lift.handlers.Add(done);
+            Engine.RunFrames(2);
+            Transform t = ((Component)lift).transform;
+
+            lift.Trigger(null, new GameObject("Finn"));
+            Engine.RunFrames(30); // half the duration: a quarter of the way on an ease-in
+            Assert.InRange(t.localPosition.y, 0.7f, 1.4f);
+            Assert.Equal(0, done.calls);
+            Assert.True(lift.IsRunning());
+
+            Assert.True(Engine.RunUntil(() => !lift.IsRunning(), 60));
+            Assert.Equal(new Vector3(0f, 4f, 0f), t.localPosition);
+            Engine.RunFrames(5);
+            Assert.Equal(1, done.calls);
+        }
+
+        // Two animations of one object triggered together play one after the other: the second
+        // waits in the object's queue until the first has ended, then takes the object on.
+        [Fact]
+        public void QuickAnimationsOfOneObjectQueue()
+        {
+            Engine.Reset();
+            var up = QuickAnimation("Door", Vector3.zero, new Vector3(0f, 2f, 0f), 0.5f, QuickAnimationEvent.TinyTweenScaleEnum.Linear);
+            var go = ((Component)up).gameObject;
+            go.SetActive(false);
+            var across = go.AddComponent<QuickAnimationEvent>();
+            across.startPosition = new Vector3(0f, 2f, 0f);
+            across.targetPosition = new Vector3(3f, 2f, 0f);
+            across.startRotation = across.targetRotation = Quaternion.identity;
+            across.startScale = across.targetScale = Vector3.one;
+            across.duration = 0.5f;
+            Set(across, "m_dontForceInitialPosition", true);
+            go.SetActive(true);
+            Engine.RunFrames(2);
+
+            up.Trigger(null, go);
+            across.Trigger(null, go);
+            Engine.RunFrames(15);
+            Assert.True(up.IsRunning());
+            Assert.False(across.IsRunning());
+            Assert.Equal(0f, go.transform.localPosition.x);
+
+            Assert.True(Engine.RunUntil(() => across.IsRunning(), 60));
+            Assert.True(Engine.RunUntil(() => !across.IsRunning(), 60));
+            Assert.Equal(new Vector3(3f, 2f, 0f), go.transform.localPosition);
+        }
+
+        // A cutscene started by its trigger plays over its duration under the cutscene mix, then
+        // raises its finished events, closes, and gives the mix back.
+        [Fact]
+        public void CinemaCutscenePlaysToItsEndAndRaisesFinished()
+        {
+            var errors = StartGame();
+            Engine.RunFrames(2);
+            var mixer = (UnityEngine.Audio.AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance);
+            MixSystemController.Instance.PushMixerSnapshot(MixerSnapshotType.Default);
+            var finished = Probe("AfterCutscene");
+            var cutscene = Build<CinemaCutscene>("Cutscene", c =>
+            {
+                ((Component)c).gameObject.AddComponent<CinemaDirector.Cutscene>().Duration = 1f;
+                Set(c, "m_audioAssetsToLoad", new Fabric.AssetLoaderItem[0]);
+                Set(c, "m_finishedEvents", new List<TriggerEvent> { finished });
+            });
+            var start = Build<StartCinemaCutscene>("StartCutscene", s => Set(s, "m_cutscene", cutscene));
+
+            start.Trigger(null, new GameObject("Finn"));
+            Engine.RunFrames(30);
+            Assert.True(((Component)cutscene).gameObject.activeSelf);
+            Assert.Equal("Cutscene", mixer.currentSnapshot.name);
+            Assert.Equal(0, finished.calls);
+
+            Assert.True(Engine.RunUntil(() => finished.calls > 0, 60));
+            Assert.Equal(1, finished.calls);
+            Assert.False(((Component)cutscene).gameObject.activeSelf);
+            Assert.Equal("Default", mixer.currentSnapshot.name);
+            Assert.Equal(new string[0], errors);
+        }
+
+        // A handler that only counts its calls, standing where a scene's next trigger would be.
+        public class CallProbe : TriggerEvent
+        {
+            public int calls;
+
+            public override void Trigger(Collider collider, GameObject sender)
+            {
+                calls++;
+            }
+        }
+
+        static CallProbe Probe(string name)
+        {
+            return new GameObject(name).AddComponent<CallProbe>();
+        }
+
+        static MusicEventTrigger MusicTrigger(string name, string musicEvent, string mode)
+        {
+            return Build<MusicEventTrigger>(name, m =>
+            {
+                Set(m, "m_musicEvent", musicEvent);
+                Set(m, mode, true);
+            });
+        }
+
+        static QuickAnimationEvent QuickAnimation(string name, Vector3 from, Vector3 to, float duration, QuickAnimationEvent.TinyTweenScaleEnum scale)
+        {
+            return Build<QuickAnimationEvent>(name, q =>
+            {
+                q.startPosition = from;
+                q.targetPosition = to;
+                q.startRotation = q.targetRotation = Quaternion.identity;
+                q.startScale = q.targetScale = Vector3.one;
+                q.duration = duration;
+                q.tweenFunction = scale;
+            });
+        }
+
+        static List<string> StartGame()
+        {
+            Engine.Reset();
+            Directory.CreateDirectory(TestScene.FreshSaveFolder());
+            var errors = new List<string>();
+            Application.logMessageReceived += (msg, stack, type) =>
+            {
+                if (type == LogType.Exception || type == LogType.Error) errors.Add(msg);
+            };
+            var prefabs = new GameObject("[Prefabs]");
+            prefabs.SetActive(false);
+            Build<SelveNexGame>("Game", game =>
+            {
+                Set(game, "m_audioManagerPrefab", AudioManagerPrefab(prefabs.transform));
+                game.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
+                game.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
+            });
+            return errors;
+        }
+
+        // A scene object: fields set before it wakes.
+        static T Build<T>(string name, Action<T> setup) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            T component = go.AddComponent<T>();
+            setup(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        static GameObject AudioManagerPrefab(Transform prefabs)
+        {
+            var go = new GameObject("AudioManager");
+            go.transform.SetParent(prefabs, false);
+            var mix = go.AddComponent<MixSystemController>();
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            Set(mix, "m_masterMixer", mixer);
+            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
+            for (int i = 0; i < snapshots.Length; i++)
+            {
+                FieldInfo field = Field(mix, "m_mixerSnap" + snapshots[i]);
+                object settings = Activator.CreateInstance(field.FieldType, true);
+                Set(settings, "snapshotType", (MixerSnapshotType)i);
+                Set(settings, "snapshot", new UnityEngine.Audio.AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
+                field.SetValue(mix, settings);
+            }
+            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
+            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
+            go.AddComponent<MusicSystemController>();
+            return go;
+        }
+
+        static void Set(object target, string field, object value)
+        {
+            Field(target, field).SetValue(target, value);
+        }
+
+        static FieldInfo Field(object target, string field)
+        {
+            for (Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null) return f;
+            }
+            throw new MissingFieldException(target.GetType().Name + "." + field);
+        }
+    }
+}

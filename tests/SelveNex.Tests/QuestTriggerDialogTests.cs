@@ -1,0 +1,444 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Sellaren;
+using Sellaren.SelveNex;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace SelveNex.Tests
+{
+    // Quests, the scripted triggers that drive the world, and talks with characters.
+    [Collection("Engine")]
+    public class QuestTriggerDialogTests
+    {
+        const int PlayerLayer = 8;
+
+        // Sets a serialized field, public or private, as the scene file would.
+        static void Set(object target, string field, object value)
+        {
+            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                if (f != null)
+                {
+                    f.SetValue(target, value);
+                    return;
+                }
+            }
+            throw new System.MissingFieldException(target.GetType().Name + "." + field);
+        }
+
+        // A GameObject with its component, fields set before it wakes, as a scene loads it.
+        static T Build<T>(string name, System.Action<T> setup) where T : Component
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            T component = go.AddComponent<T>();
+            setup(component);
+            go.SetActive(true);
+            return component;
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.AddComponent<T>();
+        }
+
+        // The game object of the first scene with the quest assets, its progress loaded from the
+        // save folder, and the world loaded (saving waits for it).
+        static SelveNexGame StartGame(QuestDatabase quests)
+        {
+            var prefabs = new GameObject("[Prefabs]");
+            prefabs.SetActive(false);
+            SelveNexGame game = Build<SelveNexGame>("Game", g =>
+            {
+                Set(g, "m_audioManagerPrefab", AudioManager(prefabs));
+                Set(g, "m_speechBalloonPrefab", Child<Transform>(prefabs, "SpeechBalloon").gameObject);
+                g.questDatabase = quests;
+            });
+            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 100));
+            game.worldLoadedFirstTime = true;
+            return game;
+        }
+
+        // The mixer with one snapshot a mix state, as in the first scene.
+        static GameObject AudioManager(GameObject prefabs)
+        {
+            MixSystemController mix = Child<MixSystemController>(prefabs, "AudioManager");
+            var mixer = new UnityEngine.Audio.AudioMixer();
+            Set(mix, "m_masterMixer", mixer);
+            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
+            for (int i = 0; i < snapshots.Length; i++)
+            {
+                FieldInfo field = typeof(MixSystemController).GetField("m_mixerSnap" + snapshots[i], BindingFlags.Instance | BindingFlags.NonPublic);
+                object settings = System.Activator.CreateInstance(field.FieldType, true);
+                Set(settings, "snapshotType", (MixerSnapshotType)i);
+                Set(settings, "snapshot", new UnityEngine.Audio.AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
+                field.SetValue(mix, settings);
+            }
+            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
+            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
+            ((Component)mix).gameObject.AddComponent<MusicSystemController>();
+            return ((Component)mix).gameObject;
+        }
+
+        static QuestDatabase Quests(params Quest[] quests)
+        {
+            var db = ScriptableObject.CreateInstance<QuestDatabase>();
+            db.questList = new List<Quest>(quests);
+            db.questObjectives = new List<Sellaren.Objective>();
+            foreach (Quest quest in quests)
+            {
+                if (quest.requirement.objective != null) db.questObjectives.Add(quest.requirement.objective);
+            }
+            return db;
+        }
+
+        static Quest NewQuest(string id, string objective, int count)
+        {
+            var quest = ScriptableObject.CreateInstance<Quest>();
+            quest.id = id;
+            var o = ScriptableObject.CreateInstance<Sellaren.Objective>();
+            o.nameID = objective;
+            quest.requirement = new Quest.Requirement { objective = o, value = count };
+            return quest;
+        }
+
+        // A handler as a level designer hangs it on a trigger.
+        static T Handler<T>(System.Action<T> setup) where T : TriggerEvent
+        {
+            return Build<T>(typeof(T).Name, setup);
+        }
+
+        static UpdateQuestObjectiveEvent AddToObjective(Quest quest, int value)
+        {
+            return Handler<UpdateQuestObjectiveEvent>(h =>
+            {
+                Set(h, "m_objective", quest.requirement.objective);
+                Set(h, "m_value", value);
+            });
+        }
+
+        // An ActivateEvent that switches the given object on (or toggles it).
+        static ActivateEvent Activator(GameObject target, ChangeState state = ChangeState.Enable)
+        {
+            return Handler<ActivateEvent>(h =>
+            {
+                Set(h, "m_targets", new List<GameObject> { target });
+                Set(h, "m_newState", state);
+            });
+        }
+
+        static GameObject Off(string name)
+        {
+            var go = new GameObject(name);
+            go.SetActive(false);
+            return go;
+        }
+
+        static Sellaren.EventTrigger Volume(string name, params TriggerEvent[] handlers)
+        {
+            return Build<Sellaren.EventTrigger>(name, t =>
+            {
+                t.handlers.AddRange(handlers);
+                t.SetSupportedLayers(1 << PlayerLayer);
+            });
+        }
+
+        static Collider Player()
+        {
+            var player = new GameObject("player");
+            player.layer = PlayerLayer;
+            return player.AddComponent<CapsuleCollider>();
+        }
+
+        // The leader the party walks behind, and the boat the game saves its passengers from.
+        static void AddLeader(SelveNexGame game)
+        {
+            // Awake but not playing: the quests read only where it stands.
+            ATPlayerPawn jake = Build<ATPlayerPawn>("Jake", p =>
+            {
+                ((Component)p).gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
+                p.playerType = ATPlayerPawn.PlayerType.Jake;
+                p.enabled = false;
+            });
+            game.party.AddMember(jake);
+            var boatGO = new GameObject("Boat");
+            boatGO.SetActive(false);
+            Boat boat = boatGO.AddComponent<Boat>();
+            Set(boat, "m_passengers", new SidequestPassengerDropoff[0]);
+            Set(game, "boat", boat);
+        }
+
+        [Fact]
+        public void QuestObjectiveCompletesQuestWithRewardAndFollowUpAndSurvivesSaveAndLoad()
+        {
+            Engine.Reset();
+            TestScene.FreshSaveFolder();
+            Quest fetch = NewQuest("Q_Fetch", "TID_Objective_Coins", 3);
+            fetch.rewards = new[] { new Reward(RewardType.Money, string.Empty, 50, UpgradeType.None, ATItemsManager.ItemsList.None, ATPlayerPawn.PlayerType.None) };
+            Quest next = NewQuest("Q_Next", "TID_Objective_Bells", 2);
+            fetch.followUpQuest = next;
+            QuestDatabase quests = Quests(fetch, next);
+            SelveNexGame game = StartGame(quests);
+            AddLeader(game);
+            QuestLog log = game.playerProgress.questLog;
+
+            Handler<StartQuestEvent>(h => Set(h, "m_quest", fetch)).Trigger(null, null);
+            Assert.Same(fetch, log.currentQuest);
+            UpdateQuestObjectiveEvent twoCoins = AddToObjective(fetch, 2);
+            twoCoins.Trigger(null, null);
+            Assert.False(log.HasCompletedQuest(fetch));
+            twoCoins.Trigger(null, null);
+
+            Assert.True(log.HasCompletedQuest(fetch));
+            Assert.Equal(50, game.playerProgress.money);
+            Assert.Same(next, log.currentQuest);
+            AddToObjective(next, 1).Trigger(null, null);
+
+            // The next session loads the save and starts the level.
+            Engine.RunFrames(2);
+            Engine.Reset();
+            game = StartGame(quests);
+            AddLeader(game);
+            game.playerProgress.OnLevelStart();
+            log = game.playerProgress.questLog;
+            Assert.True(log.HasCompletedQuest(fetch));
+            Assert.Equal(50, game.playerProgress.money);
+            Assert.Same(next, log.currentQuest);
+            AddToObjective(next, 1).Trigger(null, null);
+            Assert.True(log.HasCompletedQuest(next));
+        }
+
+        [Fact]
+        public void TriggerVolumeCallsItsHandlersAndAndGateWaitsForBothInputs()
+        {
+            Engine.Reset();
+            Collider player = Player();
+            var crate = new GameObject("crate").AddComponent<BoxCollider>();
+
+            // A volume reacting to the Player layer, whose handler opens a door.
+            GameObject door = Off("door");
+            Sellaren.EventTrigger volume = Volume("volume", Activator(door));
+            Engine.RunFrames(1);
+            volume.gameObject.SendMessage("OnTriggerEnter", crate);
+            Assert.False(door.activeSelf);
+            volume.gameObject.SendMessage("OnTriggerEnter", player);
+            Assert.True(door.activeSelf);
+
+            // An AND gate fed by two pressure plates fires only when both have fired; the plates
+            // register with the gate when they start.
+            GameObject bridge = Off("bridge");
+            LogicGateANDEvent gate = Build<LogicGateANDEvent>("gate", g => g.handlers.Add(Activator(bridge)));
+            Sellaren.EventTrigger plateA = Volume("plateA", gate);
+            Sellaren.EventTrigger plateB = Volume("plateB", gate);
+            Engine.RunFrames(1);
+
+            plateA.gameObject.SendMessage("OnTriggerEnter", player);
+            plateA.gameObject.SendMessage("OnTriggerExit", player);
+            plateA.gameObject.SendMessage("OnTriggerEnter", player);
+            Assert.False(bridge.activeSelf);
+            plateB.gameObject.SendMessage("OnTriggerEnter", player);
+            Assert.True(bridge.activeSelf);
+        }
+
+        // The dialog box of the in-game UI with its text fields, portraits and animator.
+        static DialogUI DialogBox()
+        {
+            return Build<DialogUI>("DialogUI", ui =>
+            {
+                GameObject go = ((Component)ui).gameObject;
+                Set(ui, "m_name", Child<TextMeshProUGUI>(go, "Name"));
+                Set(ui, "m_dialogText", Child<TextMeshProUGUI>(go, "Text"));
+                Set(ui, "m_tutorialText", Child<TextMeshProUGUI>(go, "Tutorial"));
+                Set(ui, "m_portrait", Child<Image>(go, "Portrait"));
+                Set(ui, "m_portraitBG", Child<Image>(go, "PortraitBG"));
+                Set(ui, "m_title", Child<Image>(go, "Title"));
+                Set(ui, "m_portraitContainer", Child<Transform>(go, "PortraitContainer").gameObject);
+                Set(ui, "m_animator", go.AddComponent<Animator>());
+                Set(ui, "m_potraitNames", new List<string> { "Finn" });
+                Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
+                Set(ui, "m_potraitBGColors", new List<Color> { Color.white });
+            });
+        }
+
+        static DialogNode Line(string text, string voice)
+        {
+            var line = ScriptableObject.CreateInstance<DialogNode>();
+            line.text = text;
+            line.fabricID = voice;
+            line.disableInput = false;
+            return line;
+        }
+
+        [Fact]
+        public void TalkingToAPawnShowsItsFirstAvailableDialogLineByLine()
+        {
+            Engine.Reset();
+            TestScene.FreshSaveFolder();
+            StartGame(Quests());
+            DialogUI ui = DialogBox();
+
+            DialogNode hello = Line("Hello", "VO_Greeting_01");
+            DialogNode bye = Line("Bye", "VO_Greeting_02");
+            var locked = ScriptableObject.CreateInstance<Dialog>();
+            Set(locked, "m_questConditions", new[] { new QuestCondition { quest = NewQuest("Q_Later", "TID_Objective_Later", 1), status = Quest.Status.Completed } });
+            var greeting = ScriptableObject.CreateInstance<Dialog>();
+            Set(greeting, "m_lines", new List<DialogNode> { hello, bye });
+            ATAIPawn npc = Build<ATAIPawn>("npc", p => Set(p, "m_dialog", new[] { locked, greeting }));
+            bool finished = false;
+            greeting.OnDialogFinished += () => finished = true;
+
+            // The pawn offers a talk: the player walks into its interaction volume.
+            Engine.RunFrames(1);
+            Transform interact = ((Component)npc).transform.Find("Interact");
+            interact.gameObject.SendMessage("OnTriggerEnter", Player());
+            Assert.False(locked.showing);
+            Assert.True(greeting.showing);
+            Assert.True(ui.IsShowing(hello));
+
+            // A voiced line ends once its text is out and its voice has finished.
+            ui.TimeToWrite();   // the box's intro animation ends
+            Assert.True(Engine.RunUntil(() => !ui.IsShowing(hello), 300));
+            Assert.True(ui.IsShowing(bye));
+            Assert.False(Fabric.EventManager.Instance.IsEventActive("VO_Greeting_01", null));
+            Assert.True(Fabric.EventManager.Instance.IsEventActive("VO_Greeting_02", null));
+            Assert.True(Engine.RunUntil(() => finished, 300));
+            Assert.False(ui.IsShowingAnyDialog());
+            Assert.False(greeting.showing);
+        }
+
+        // A volume fires once per object however many colliders it has, and its exit handlers only
+        // for an object that entered; a call delay holds the handlers back, a trigger count of 1
+        // lets it fire once.
+        [Fact]
+        public void EventTriggerEntersOncePerObjectExitsAfterEnterAndKeepsDelayAndCount()
+        {
+            Engine.Reset();
+            GameObject lamp = Off("lamp"), door = Off("door"), trap = Off("trap");
+            Sellaren.EventTrigger volume = Build<Sellaren.EventTrigger>("volume", t =>
+            {
+                t.handlers.Add(Activator(lamp, ChangeState.Toggle));
+                t.exitHandlers.Add(Activator(door, ChangeState.Toggle));
+                t.SetSupportedLayers(1 << PlayerLayer);
+            });
+            Collider body = Player();
+            Collider feet = body.gameObject.AddComponent<BoxCollider>();
+            Engine.RunFrames(1);
+
+            volume.gameObject.SendMessage("OnTriggerExit", feet);
+            Assert.False(door.activeSelf);
+            volume.gameObject.SendMessage("OnTriggerEnter", body);
+            volume.gameObject.SendMessage("OnTriggerEnter", feet);
+            Assert.True(lamp.activeSelf);
+            volume.gameObject.SendMessage("OnTriggerExit", body);
+            volume.gameObject.SendMessage("OnTriggerExit", feet);
+            Assert.True(door.activeSelf);
+
+            Sellaren.EventTrigger once = Build<Sellaren.EventTrigger>("once", t =>
+            {
+                t.handlers.Add(Activator(trap, ChangeState.Toggle));
+                t.SetSupportedLayers(1 << PlayerLayer);
+                t.SetTriggerCount(1);
+                Set(t, "m_handlersCallDelay", 0.5f);
+            });
+            Engine.RunFrames(1);
+            once.gameObject.SendMessage("OnTriggerEnter", body);
+            Engine.RunFrames(20);
+            Assert.False(trap.activeSelf);
+            Engine.RunFrames(20);
+            Assert.True(trap.activeSelf);
+            once.gameObject.SendMessage("OnTriggerExit", body);
+            once.gameObject.SendMessage("OnTriggerEnter", body);
+            Engine.RunFrames(40);
+            Assert.True(trap.activeSelf);
+        }
+
+        // A timed trigger starts each enter and exit event once its time has passed since the
+        // player crossed the volume, an event at time 0 at once.
+        [Fact]
+        public void TimedEventTriggerStartsEachEventAfterItsTime()
+        {
+            Engine.Reset();
+            GameObject now = Off("now"), later = Off("later"), leaving = Off("leaving");
+            TimedEventTrigger timed = Build<TimedEventTrigger>("timed", t =>
+            {
+                t.enterEvents.Add(new TimedEvent.TimedTrigger { time = 0f, handler = Activator(now) });
+                t.enterEvents.Add(new TimedEvent.TimedTrigger { time = 0.5f, handler = Activator(later) });
+                t.exitEvents.Add(new TimedEvent.TimedTrigger { time = 0.25f, handler = Activator(leaving) });
+            });
+            Collider player = Player();
+            Engine.RunFrames(1);
+
+            timed.gameObject.SendMessage("OnTriggerEnter", player);
+            Assert.True(now.activeSelf);
+            Engine.RunFrames(27);
+            Assert.False(later.activeSelf);
+            timed.gameObject.SendMessage("OnTriggerExit", player);
+            Engine.RunFrames(6);
+            Assert.True(later.activeSelf);
+            Assert.False(leaving.activeSelf);
+            Engine.RunFrames(12);
+            Assert.True(leaving.activeSelf);
+        }
+
+        // A side quest given by an event is only offered: objectives do not count until the
+        // player starts it, then they complete it.
+        [Fact]
+        public void OfferedSideQuestCountsObjectivesOnlyOnceStarted()
+        {
+            Engine.Reset();
+            TestScene.FreshSaveFolder();
+            Quest side = NewQuest("Q_Side", "TID_Objective_Shells", 2);
+            side.isSideQuest = true;
+            SelveNexGame game = StartGame(Quests(side));
+            AddLeader(game);
+            QuestLog log = game.playerProgress.questLog;
+            var offered = new QuestCondition { quest = side, status = Quest.Status.Available };
+
+            Handler<StartQuestEvent>(h => Set(h, "m_quest", side)).Trigger(null, null);
+            Assert.True(offered.IsValid());
+            AddToObjective(side, 2).Trigger(null, null);
+            Assert.False(log.HasCompletedQuest(side));
+            Assert.Null(log.currentSideQuest);
+
+            Handler<StartQuestEvent>(h =>
+            {
+                Set(h, "m_quest", side);
+                Set(h, "m_forceStartSidequest", true);
+            }).Trigger(null, null);
+            Assert.Same(side, log.currentSideQuest);
+            AddToObjective(side, 2).Trigger(null, null);
+            Assert.True(log.HasCompletedQuest(side));
+            Assert.Null(log.currentSideQuest);
+        }
+
+        // A pawn offers to talk only while one of its dialogs can activate: here while its
+        // errand is active, not before and not once it is done.
+        [Fact]
+        public void PawnOffersTalkOnlyWhileItsDialogsQuestConditionHolds()
+        {
+            Engine.Reset();
+            TestScene.FreshSaveFolder();
+            Quest errand = NewQuest("Q_Errand", "TID_Objective_Errand", 1);
+            SelveNexGame game = StartGame(Quests(errand));
+            AddLeader(game);
+            var hint = ScriptableObject.CreateInstance<Dialog>();
+            Set(hint, "m_questConditions", new[] { new QuestCondition { quest = errand, status = Quest.Status.Active } });
+            ATAIPawn npc = Build<ATAIPawn>("npc", p => Set(p, "m_dialog", new[] { hint }));
+            Engine.RunFrames(1);
+            Assert.Null(((Component)npc).transform.Find("Interact"));
+
+            Handler<StartQuestEvent>(h => Set(h, "m_quest", errand)).Trigger(null, null);
+            Transform interact = ((Component)npc).transform.Find("Interact");
+            Assert.True(interact.gameObject.activeSelf);
+
+            Handler<CompleteQuestEvent>(h => Set(h, "m_quest", errand)).Trigger(null, null);
+            Assert.False(interact.gameObject.activeSelf);
+        }
+    }
+}
