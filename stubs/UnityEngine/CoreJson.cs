@@ -97,6 +97,31 @@ namespace UnityEngine
             return IsSerializableType(t, false);
         }
 
+        // Unity's serializer leaves no serialized field of the game's types null: strings are empty, lists and
+        // arrays empty, [Serializable] classes made (to a depth of seven, as Unity stops there).
+        internal static void FillDefaults(object target) { FillDefaults(target, 0); }
+
+        static void FillDefaults(object target, int depth)
+        {
+            if (depth > 7) return;
+            foreach (var f in Fields(target.GetType()))
+            {
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(target) != null) continue;
+                Type t = f.FieldType;
+                object value = null;
+                if (t == typeof(string)) value = "";
+                else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
+                else if (!t.IsValueType && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false))
+                {
+                    value = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                        ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                    FillDefaults(value, depth + 1);
+                }
+                if (value != null) f.SetValue(target, value);
+            }
+        }
+
         // Copying (Instantiate) --------------------------------------------------------------------------------
         internal static void CopySerializedFields(object source, object target, Dictionary<object, object> map)
         {

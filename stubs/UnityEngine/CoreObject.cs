@@ -77,7 +77,11 @@ namespace UnityEngine
             GameObject clone = sourceGo.CloneHierarchy(objectMap, created);
             foreach (var pair in objectMap.ToList())
             {
-                if (pair.Key is Component src) FieldSerializer.CopySerializedFields(src, pair.Value, objectMap);
+                if (pair.Key is Component src)
+                {
+                    FieldSerializer.CopySerializedFields(src, pair.Value, objectMap);
+                    FieldSerializer.FillDefaults(pair.Value);
+                }
             }
             clone.name = sourceGo.name + "(Clone)";
             if (parent != null)
@@ -140,9 +144,7 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(go)) result.Add(go);
                 foreach (var c in go.m_components)
                 {
-                    if (c.m_destroyed || !type.IsInstanceOfType(c)) continue;
-                    if (c is Behaviour b && !b.enabled) continue;
-                    result.Add(c);
+                    if (!c.m_destroyed && type.IsInstanceOfType(c)) result.Add(c);
                 }
             }
             return result.ToArray();
@@ -301,6 +303,7 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            FieldSerializer.FillDefaults(so);
             so.Created();
             return so;
         }
@@ -392,6 +395,7 @@ namespace UnityEngine
             }
             var component = (Component)Activator.CreateInstance(componentType);
             component.m_gameObject = this;
+            FieldSerializer.FillDefaults(component);
             m_components.Add(component);
             component.RefreshEnabledState();
             return component;

@@ -209,18 +209,33 @@ namespace UnityEngine
             string key = path + "|" + systemTypeInstance.FullName;
             if (s_loaded.TryGetValue(key, out var cached) && cached) return cached;
             string file = Path.Combine(Root, path.Replace('/', Path.DirectorySeparatorChar) + ".json");
-            if (!File.Exists(file) || systemTypeInstance.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(systemTypeInstance)) return null;
-            var asset = LoadFile(file, systemTypeInstance);
+            if (!File.Exists(file)) return null;
+            string json = File.ReadAllText(file);
+            Type type = ScriptType(json, systemTypeInstance) ?? systemTypeInstance;
+            if (type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
+            var asset = ScriptableObject.CreateInstance(type);
+            asset.name = Path.GetFileNameWithoutExtension(file);
+            JsonUtility.FromJsonOverwrite(json, asset);
             s_loaded[key] = asset;
             return asset;
         }
 
-        static Object LoadFile(string file, Type type)
+        static IEnumerable<Type> Types(System.Reflection.Assembly assembly)
         {
-            var asset = ScriptableObject.CreateInstance(type);
-            asset.name = Path.GetFileNameWithoutExtension(file);
-            JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
-            return asset;
+            try { return assembly.GetTypes(); }
+            catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
+        }
+
+        // An asset of a derived class names it, as Unity's asset files do, in "m_Script": "ClassName".
+        static Type ScriptType(string json, Type requested)
+        {
+            using (var doc = System.Text.Json.JsonDocument.Parse(json))
+            {
+                if (!doc.RootElement.TryGetProperty("m_Script", out var script)) return null;
+                string name = script.GetString();
+                return AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+                    .FirstOrDefault(t => (t.Name == name || t.FullName == name) && requested.IsAssignableFrom(t));
+            }
         }
 
         public static T[] LoadAll<T>(string path) where T : Object

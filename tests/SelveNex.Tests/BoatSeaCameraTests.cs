@@ -1,12 +1,11 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
@@ -24,8 +23,7 @@ namespace SelveNex.Tests
         [Fact]
         public void LandingAtADockAndBoardingAgainFollowTheGameState()
         {
-            var errors = StartGame();
-            var game = SelveNexGame.ATInstance;
+            var game = TestScene.StartGame();
             Engine.RunFrames(2);
             var dock = new GameObject("GelatoDock").AddComponent<Dock>();
             dock.sceneName = "SmallIslandGelato";
@@ -54,7 +52,7 @@ namespace SelveNex.Tests
             Assert.Equal(InGameState.Boat, game.inGameState);
             Assert.True(Engine.RunUntil(() => boarded, 600));
             Assert.False(SceneManager.GetSceneByName("SmallIslandGelato_P").isLoaded);
-            Assert.Equal(new string[0], errors);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         // Sea loot placed below the water rises onto the wave surface around Poseidon's level,
@@ -62,11 +60,11 @@ namespace SelveNex.Tests
         [Fact]
         public void FloatingLootRidesTheWaves()
         {
-            var errors = StartGame();
+            TestScene.StartGame();
             var water = new Material();
             water.SetFloat("_WaveHeight", 1f);
             water.SetFloat("_ExternalTime", 0f);
-            var tile = Prefab("WaterTile");
+            var tile = Prefab(TestScene.Prefabs, "WaterTile");
             tile.AddComponent<MeshRenderer>().sharedMaterial = water;
             var poseidon = Build<Poseidon>("Poseidon", p =>
             {
@@ -94,7 +92,7 @@ namespace SelveNex.Tests
             Assert.InRange(before.y, 1f, 3f);
             Assert.InRange(after.y, 1f, 3f);
             Assert.True(Math.Abs(before.y - after.y) > 0.01f);
-            Assert.Equal(new string[0], errors);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         // When the leader enters a reposition zone, the camera pans to the zone's view over the
@@ -103,13 +101,8 @@ namespace SelveNex.Tests
         [Fact]
         public void CameraZonePansToItsViewThroughTheScaleFunction()
         {
-            var errors = StartGame();
-            var camera = Build<ATCameraController>("Camera", c =>
-            {
-                ((Component)c).gameObject.AddComponent<Camera>();
-                FieldInfo parameters = Field(c, "m_cameraParameters");
-                parameters.SetValue(c, Activator.CreateInstance(parameters.FieldType));
-            });
+            TestScene.StartGame();
+            var camera = TestScene.GameCamera("Camera");
             var view = new GameObject("View").transform;
             view.position = new Vector3(10f, 5f, -4f);
             var lookAt = new GameObject("LookAt").transform;
@@ -138,7 +131,7 @@ namespace SelveNex.Tests
             Assert.False(camera.IsCameraAnimating());
             Assert.Equal(view.position, cam.position);
             Assert.True(Vector3.Angle(cam.forward, lookAt.position - view.position) < 0.01f);
-            Assert.Equal(new string[0], errors);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         // A higher-priority zone entered during a pan waits until that pan has ended, then takes
@@ -146,13 +139,8 @@ namespace SelveNex.Tests
         [Fact]
         public void CameraZoneSwitchWaitsForThePanAndLeavingFreesTheCamera()
         {
-            var errors = StartGame();
-            var camera = Build<ATCameraController>("Camera", c =>
-            {
-                ((Component)c).gameObject.AddComponent<Camera>();
-                FieldInfo parameters = Field(c, "m_cameraParameters");
-                parameters.SetValue(c, Activator.CreateInstance(parameters.FieldType));
-            });
+            TestScene.StartGame();
+            var camera = TestScene.GameCamera("Camera");
             var lookAt = new GameObject("LookAt").transform;
             OverrideCameraZone low = Zone(1, new Vector3(10f, 5f, -4f), lookAt);
             OverrideCameraZone high = Zone(2, new Vector3(-6f, 3f, -2f), lookAt);
@@ -173,7 +161,7 @@ namespace SelveNex.Tests
             manager.DequeueCameraZone(low);
             Engine.RunFrames(2);
             Assert.False(camera.IsFrozen);
-            Assert.Equal(new string[0], errors);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         static OverrideCameraZone Zone(int priority, Vector3 view, Transform lookAt)
@@ -188,82 +176,6 @@ namespace SelveNex.Tests
                 Set(z, "m_targetPosition", lookAt);
                 Set(z, "m_panningAnimTime", 0.5f);
             });
-        }
-
-        static List<string> StartGame()
-        {
-            Engine.Reset();
-            Directory.CreateDirectory(TestScene.FreshSaveFolder());
-            var errors = new List<string>();
-            Application.logMessageReceived += (msg, stack, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) errors.Add(msg);
-            };
-            var prefabs = new GameObject("[Prefabs]");
-            prefabs.SetActive(false);
-            s_prefabs = prefabs.transform;
-            Build<SelveNexGame>("Game", game =>
-            {
-                Set(game, "m_audioManagerPrefab", AudioManagerPrefab());
-                game.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
-                game.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
-            });
-            return errors;
-        }
-
-        static Transform s_prefabs;
-
-        static GameObject Prefab(string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(s_prefabs, false);
-            return go;
-        }
-
-        // A scene object: fields set before it wakes.
-        static T Build<T>(string name, Action<T> setup) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            setup(component);
-            go.SetActive(true);
-            return component;
-        }
-
-        static GameObject AudioManagerPrefab()
-        {
-            var mix = Prefab("AudioManager").AddComponent<MixSystemController>();
-            var mixer = new UnityEngine.Audio.AudioMixer();
-            Set(mix, "m_masterMixer", mixer);
-            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
-            for (int i = 0; i < snapshots.Length; i++)
-            {
-                FieldInfo field = Field(mix, "m_mixerSnap" + snapshots[i]);
-                object settings = Activator.CreateInstance(field.FieldType, true);
-                Set(settings, "snapshotType", (MixerSnapshotType)i);
-                Set(settings, "snapshot", new UnityEngine.Audio.AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
-                field.SetValue(mix, settings);
-            }
-            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
-            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
-            ((Component)mix).gameObject.AddComponent<MusicSystemController>();
-            return ((Component)mix).gameObject;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            Field(target, field).SetValue(target, value);
-        }
-
-        static FieldInfo Field(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name + "." + field);
         }
     }
 }

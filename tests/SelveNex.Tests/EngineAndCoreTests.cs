@@ -98,14 +98,6 @@ namespace SelveNex.Tests
             return pump.manager;
         }
 
-        static StorageResult Await(Action<Action<StorageResult>> operation)
-        {
-            StorageResult result = null;
-            operation(r => result = r);
-            Assert.True(Engine.RunUntil(() => result != null, 5));
-            return result;
-        }
-
         #endregion
 
         [Fact]
@@ -227,23 +219,12 @@ namespace SelveNex.Tests
             Assert.False((bool)Call(director, "IsLoaded", "Sea"));
             Assert.Equal(scenesBefore, SceneManager.sceneCount);
 
-            var errors = new List<string>();
-            Application.LogCallback onLog = (message, stack, type) => { if (type != LogType.Log && type != LogType.Warning) errors.Add(message); };
-            Application.logMessageReceived += onLog;
-            bool quiet = UnityEngine.Debug.quiet;
+            TestScene.Errors.Clear();
             UnityEngine.Debug.quiet = true;
-            try
-            {
-                Call(director, "OpenScene", "NoSuchArea");
-                Call(director, "OpenScene", "Sea");
-                Assert.True(Engine.RunUntil(() => (bool)Call(director, "IsLoaded", "Sea") && !director.isBusy, 300));
-            }
-            finally
-            {
-                Application.logMessageReceived -= onLog;
-                UnityEngine.Debug.quiet = quiet;
-            }
-            Assert.Equal(new[] { "Scenes not found for: NoSuchArea" }, errors);
+            Call(director, "OpenScene", "NoSuchArea");
+            Call(director, "OpenScene", "Sea");
+            Assert.True(Engine.RunUntil(() => (bool)Call(director, "IsLoaded", "Sea") && !director.isBusy, 300));
+            Assert.Equal(new[] { "Scenes not found for: NoSuchArea" }, TestScene.Errors);
             Assert.False((bool)Call(director, "IsLoaded", "NoSuchArea"));
             Assert.True(SceneManager.GetSceneByName("Sea_Audio").isLoaded);
         }
@@ -259,12 +240,12 @@ namespace SelveNex.Tests
             saved.coins = 7;
             saved.islands.Add("Ocean");
 
-            Assert.Equal(StorageResult.Type.Saved, Await(done => saved.Save(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Saved, TestScene.Await(done => saved.Save(r => done(r))).type);
             Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "notes.dat")));
 
             Notes loaded = new Notes(storage);
             loaded.Init(user);
-            Assert.Equal(StorageResult.Type.Loaded, Await(done => loaded.Load(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Loaded, TestScene.Await(done => loaded.Load(r => done(r))).type);
             Assert.True(loaded.isLoaded);
             Assert.Equal(7, loaded.coins);
             Assert.Equal(new[] { "Ocean" }, loaded.islands);
@@ -281,22 +262,22 @@ namespace SelveNex.Tests
             Notes old = new Notes(storage);
             old.Init(user);
             old.coins = 7;
-            Await(done => old.Save(r => done(r)));
+            TestScene.Await(done => old.Save(r => done(r)));
 
             Notes current = new Notes(storage);
             current.layout = 2;
             current.Init(user);
-            Await(done => current.Load(r => done(r)));
+            TestScene.Await(done => current.Load(r => done(r)));
             Assert.Equal(1, current.upgradedFrom);
 
             string path = Path.Combine(Application.persistentDataPath, "notes.dat");
             File.WriteAllText(path, File.ReadAllText(path).Replace("7", "99"));
             current.coins = 0;
-            Assert.Equal(StorageResult.Type.Loaded, Await(done => current.Load(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Loaded, TestScene.Await(done => current.Load(r => done(r))).type);
             Assert.Equal(7, current.coins);
 
             current.Init(user);
-            Await(done => current.Load(r => done(r)));
+            TestScene.Await(done => current.Load(r => done(r)));
             Assert.Equal(99, current.coins);
         }
 
@@ -311,13 +292,13 @@ namespace SelveNex.Tests
             Notes notes = new Notes(storage);
             notes.Init(user);
 
-            Assert.Equal(StorageResult.Type.LoadNotFound, Await(done => notes.Load(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.LoadNotFound, TestScene.Await(done => notes.Load(r => done(r))).type);
             Assert.False(notes.isLoaded);
 
-            Await(done => notes.Save(r => done(r)));
-            Assert.Equal(StorageResult.Type.Deleted, Await(done => notes.DeleteSaved(r => done(r))).type);
+            TestScene.Await(done => notes.Save(r => done(r)));
+            Assert.Equal(StorageResult.Type.Deleted, TestScene.Await(done => notes.DeleteSaved(r => done(r))).type);
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "notes.dat")));
-            Assert.Equal(StorageResult.Type.DeleteNotFound, Await(done => notes.DeleteSaved(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.DeleteNotFound, TestScene.Await(done => notes.DeleteSaved(r => done(r))).type);
         }
 
         // States step by frame through their found methods: the enter of the first state on Start,

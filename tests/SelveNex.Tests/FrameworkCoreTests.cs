@@ -1,10 +1,7 @@
-using System;
 using System.IO;
-using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
-using UnityEngine.Audio;
 using Xunit;
 
 namespace SelveNex.Tests
@@ -38,70 +35,13 @@ namespace SelveNex.Tests
             return new GameObject(name).AddComponent<Counter>();
         }
 
-        // Sets a serialized field, public or private, as the scene file would.
-        static void Set(object target, string field, object value)
-        {
-            Field(target, field).SetValue(target, value);
-        }
-
-        static FieldInfo Field(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name + "." + field);
-        }
-
-        // The audio manager prefab the game instantiates: the mixer with a snapshot per mix state.
-        static GameObject AudioManagerPrefab()
-        {
-            GameObject prefabs = new GameObject("[Prefabs]");
-            prefabs.SetActive(false);
-            GameObject go = new GameObject("AudioManager");
-            go.transform.SetParent(prefabs.transform, false);
-            MixSystemController mix = go.AddComponent<MixSystemController>();
-            AudioMixer mixer = new AudioMixer();
-            Set(mix, "m_masterMixer", mixer);
-            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
-            for (int i = 0; i < snapshots.Length; i++)
-            {
-                FieldInfo field = Field(mix, "m_mixerSnap" + snapshots[i]);
-                object settings = Activator.CreateInstance(field.FieldType, true);
-                Set(settings, "snapshotType", (MixerSnapshotType)i);
-                Set(settings, "snapshot", new AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
-                field.SetValue(mix, settings);
-            }
-            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
-            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
-            go.AddComponent<MusicSystemController>();
-            return go;
-        }
-
         // The game object of the first scene, started with a fresh save folder until its config and
         // progress are loaded.
         static SelveNexGame BootGame()
         {
-            TestScene.FreshSaveFolder();
-            Engine.Reset();
-            GameObject go = new GameObject("Game");
-            go.SetActive(false);
-            SelveNexGame game = go.AddComponent<SelveNexGame>();
-            Set(game, "m_audioManagerPrefab", AudioManagerPrefab());
-            game.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
-            game.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
-            go.SetActive(true);
+            SelveNexGame game = TestScene.StartGame();
             Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded && game.playerConfig.isLoaded, 30));
             return game;
-        }
-
-        static StorageResult Await(Action<Action<StorageResult>> operation)
-        {
-            StorageResult result = null;
-            operation(r => result = r);
-            Assert.True(Engine.RunUntil(() => result != null, 5));
-            return result;
         }
 
         #endregion
@@ -181,15 +121,15 @@ namespace SelveNex.Tests
             game.playerConfig.showSubtitles = false;
             game.playerProgress.marcelineUnlocked = true;
             game.playerProgress.finnLevel = 5;
-            Assert.Equal(StorageResult.Type.Saved, Await(done => game.playerConfig.Save(r => done(r))).type);
-            Assert.Equal(StorageResult.Type.Saved, Await(done => game.playerProgress.Save(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Saved, TestScene.Await(done => game.playerConfig.Save(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Saved, TestScene.Await(done => game.playerProgress.Save(r => done(r))).type);
 
             PlayerConfig config = new PlayerConfig(game.storageManager, true);
             PlayerProgress progress = new PlayerProgress(game.storageManager, true, null);
             config.Init(game.userManager.currentUser);
             progress.Init(game.userManager.currentUser);
-            Assert.Equal(StorageResult.Type.Loaded, Await(done => config.Load(r => done(r))).type);
-            Assert.Equal(StorageResult.Type.Loaded, Await(done => progress.Load(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Loaded, TestScene.Await(done => config.Load(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Loaded, TestScene.Await(done => progress.Load(r => done(r))).type);
 
             Assert.False(config.showSubtitles);
             Assert.False(progress.newGame);
@@ -210,7 +150,7 @@ namespace SelveNex.Tests
             PlayerConfig config = new PlayerConfig(game.storageManager, true);
             config.Init(user);
             config.showSubtitles = false;
-            Assert.Equal(StorageResult.Type.Loaded, Await(done => config.Load(r => done(r))).type);
+            Assert.Equal(StorageResult.Type.Loaded, TestScene.Await(done => config.Load(r => done(r))).type);
 
             Assert.True(config.isLoaded);
             Assert.True(config.showSubtitles);

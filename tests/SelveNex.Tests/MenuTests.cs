@@ -1,22 +1,19 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
+using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
     // The menu framework: MenuManager's stack with focus and the game's menu callbacks, a button press
     // reaching the current menu's action, the popup dialog's answer, and volumes kept by PlayerConfig.
     [Collection("Engine")]
-    public class MenuTests : IDisposable
+    public class MenuTests
     {
         // The game as the first scene holds it, counting the menu callbacks MenuManager makes.
         public class CountingGame : SelveNexGame
@@ -36,51 +33,26 @@ namespace SelveNex.Tests
 
         public class OtherMenu : RecordingMenu { }
 
-        List<string> m_errors = new List<string>();
-        GameObject m_prefabs;
-
-        public MenuTests()
-        {
-            Application.logMessageReceived += OnLog;
-        }
-
-        public void Dispose()
-        {
-            Application.logMessageReceived -= OnLog;
-        }
-
-        void OnLog(string message, string stack, LogType type)
-        {
-            if (type == LogType.Error || type == LogType.Exception) m_errors.Add(message);
-        }
-
         // Input actions of Resources/Buttons/ATInputActionsDB: 0 is Confirm (ButtonA), 1 is Back (ButtonB).
         const int Confirm = 0, Back = 1;
 
-        CountingGame Boot(string dataDir = null)
+        // The game as the first scene holds it, with its default volumes and the event system;
+        // again, it starts over the saves of the last boot.
+        static CountingGame Boot(bool again = false)
         {
-            Engine.Reset();
-            UnityEngine.Debug.quiet = true;
-            Environment.SetEnvironmentVariable("SELVENEX_DATA", dataDir ?? NewDataDir());
-            m_prefabs = new GameObject("[Prefabs]");
-            m_prefabs.SetActive(false);
-            new GameObject("EventSystem").AddComponent<EventSystem>();
-            CountingGame game = Build<CountingGame>("Game", g =>
+            Action<CountingGame> setup = g =>
             {
-                Set(g, "m_audioManagerPrefab", AudioManagerPrefab());
-                g.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
-                g.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
-            });
+                UnityEngine.Debug.quiet = true;
+                GameObject audio = (GameObject)Field(g, "m_audioManagerPrefab").GetValue(g);
+                Set(audio.GetComponent<MixSystemController>(), "m_defaultVolumeSettings", new VolumeSettings { master = -1f, SFX = -2f, music = -3f, VO = -4f });
+            };
+            CountingGame game = again ? TestScene.RestartGame(setup) : TestScene.StartGame(setup);
+            new GameObject("EventSystem").AddComponent<EventSystem>();
             Engine.RunUntil(() => game.playerConfig.isLoaded, 120);
             return game;
         }
 
-        static string NewDataDir()
-        {
-            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "menutests-" + Guid.NewGuid().ToString("N"))).FullName;
-        }
-
-        MenuManager Menus(params FrontendMenu[] prefabs)
+        static MenuManager Menus(params FrontendMenu[] prefabs)
         {
             List<FrontendMenuDef> defs = new List<FrontendMenuDef>();
             foreach (FrontendMenu prefab in prefabs)
@@ -92,51 +64,16 @@ namespace SelveNex.Tests
             return menuManager;
         }
 
-        T Template<T>(string name) where T : Component
+        static T MenuPrefab<T>(params MenuActionDef[] actions) where T : FrontendMenu
         {
-            GameObject go = new GameObject(name);
-            go.transform.SetParent(m_prefabs.transform, false);
-            return go.AddComponent<T>();
-        }
-
-        T MenuPrefab<T>(params MenuActionDef[] actions) where T : FrontendMenu
-        {
-            T menu = Template<T>(typeof(T).Name);
+            T menu = Template<T>(TestScene.Prefabs, typeof(T).Name);
             Set(menu, "globalActionDefinitions", new List<MenuActionDef>(actions));
             return menu;
         }
 
-        PopupDialog PopupPrefab()
+        static PopupDialog PopupPrefab()
         {
-            FrontendMenuOption option = Template<Button>("Option").gameObject.AddComponent<FrontendMenuOption>();
-            PopupDialog popup = Template<PopupDialog>("PopupDialog");
-            Set(popup, "optionPrefab", option);
-            Set(popup, "optionDefinitions", new List<MenuOptionDef>());
-            Set(popup, "m_titleText", Text(((Component)popup).transform));
-            Set(popup, "m_bodyText", Text(((Component)popup).transform));
-            Set(popup, "m_okOptionDefs", new[] { Option(PopUpDialogResult.Confirm) });
-            Set(popup, "m_yesNoOptionDefs", new[] { Option(PopUpDialogResult.Confirm), Option(PopUpDialogResult.Cancel) });
-            return popup;
-        }
-
-        static Localizable Text(Transform parent)
-        {
-            GameObject go = new GameObject("Text");
-            go.transform.SetParent(parent, false);
-            Localizable text = go.AddComponent<Localizable>();
-            Set(text, "m_text", go.AddComponent<TextMeshProUGUI>());
-            Set(text, "m_translateAutomatically", false);
-            return text;
-        }
-
-        static MenuOptionDef Option(PopUpDialogResult result)
-        {
-            return new MenuOptionDef { textId = result.ToString(), actions = new List<MenuActionDef> { Action(Confirm, (int)result) } };
-        }
-
-        static MenuActionDef Action(int inputAction, int menuAction)
-        {
-            return new MenuActionDef { inputActionTagIndex = new InputActionTagIndex { value = inputAction }, menuAction = new MenuActionType(menuAction) };
+            return PopupDialogPrefab(TestScene.Prefabs, OptionPrefab(TestScene.Prefabs));
         }
 
         // The pad button held for one frame, then released.
@@ -153,53 +90,6 @@ namespace SelveNex.Tests
         static FrontendMenuOption[] Options(PopupDialog popup)
         {
             return popup.GetComponentsInChildren<FrontendMenuOption>();
-        }
-
-        // The audio manager prefab the game instantiates: a mixer with its snapshots and default volumes.
-        GameObject AudioManagerPrefab()
-        {
-            MixSystemController mix = Template<MixSystemController>("AudioManager");
-            AudioMixer mixer = new AudioMixer();
-            Set(mix, "m_masterMixer", mixer);
-            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
-            for (int i = 0; i < snapshots.Length; i++)
-            {
-                FieldInfo field = Field(mix, "m_mixerSnap" + snapshots[i]);
-                object settings = Activator.CreateInstance(field.FieldType, true);
-                Set(settings, "snapshotType", (MixerSnapshotType)i);
-                Set(settings, "snapshot", new AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
-                field.SetValue(mix, settings);
-            }
-            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
-            Set(mix, "m_defaultVolumeSettings", new VolumeSettings { master = -1f, SFX = -2f, music = -3f, VO = -4f });
-            ((Component)mix).gameObject.AddComponent<MusicSystemController>();
-            return ((Component)mix).gameObject;
-        }
-
-        // A scene object: its fields are in place before it wakes.
-        static T Build<T>(string name, Action<T> setup) where T : Component
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            setup(component);
-            go.SetActive(true);
-            return component;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            Field(target, field).SetValue(target, value);
-        }
-
-        static FieldInfo Field(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name + "." + field);
         }
 
         [Fact]
@@ -221,7 +111,7 @@ namespace SelveNex.Tests
             Assert.True(first.IsActive);
             Assert.False(((Component)second).gameObject.activeSelf);
             Assert.Equal(1, game.closed);
-            Assert.Empty(m_errors);
+            Assert.Empty(TestScene.Errors);
         }
 
         [Fact]
@@ -241,7 +131,7 @@ namespace SelveNex.Tests
 
             Assert.Equal(new List<int> { 3 }, menu.executed);
             Assert.Empty(lower.executed);
-            Assert.Empty(m_errors);
+            Assert.Empty(TestScene.Errors);
         }
 
         [Fact]
@@ -262,7 +152,7 @@ namespace SelveNex.Tests
 
             Assert.Equal(new List<PopUpDialogResult> { PopUpDialogResult.Cancel, PopUpDialogResult.Confirm }, results);
             Assert.Null(menus.CurrentMenu);
-            Assert.Empty(m_errors);
+            Assert.Empty(TestScene.Errors);
         }
 
         // A dialog shown over another answers first with its own choice; the one below then shows again.
@@ -284,27 +174,26 @@ namespace SelveNex.Tests
             Press(game.inputManager, InputManager.ButtonFlags.ButtonA);
             Assert.Equal(new List<string> { "upper Confirm", "lower Cancel" }, results);
             Assert.Null(menus.CurrentMenu);
-            Assert.Empty(m_errors);
+            Assert.Empty(TestScene.Errors);
         }
 
         [Fact]
         public void ChangedVolumeIsSavedAndAppliedAfterLoad()
         {
-            string dataDir = NewDataDir();
-            CountingGame game = Boot(dataDir);
+            CountingGame game = Boot();
             Assert.Equal(-3f, MixSystemController.Instance.MusicVolume);
             MixSystemController.Instance.MusicVolume = -12f;
             game.playerConfig.SaveAudioSettings();
             Engine.RunFrames(2);
 
             // The next start reads the saved settings and sets the mixer from them.
-            game = Boot(dataDir);
+            game = Boot(true);
             float mixerMusic;
             ((AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance)).GetFloat("m_musicVol", out mixerMusic);
             Assert.Equal(-12f, MixSystemController.Instance.MusicVolume);
             Assert.Equal(-12f, mixerMusic);
             Assert.Equal(-2f, MixSystemController.Instance.SFXVolume);
-            Assert.Empty(m_errors);
+            Assert.Empty(TestScene.Errors);
         }
     }
 }

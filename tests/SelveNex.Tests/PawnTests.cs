@@ -5,6 +5,7 @@ using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
 using Xunit;
+using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
@@ -96,12 +97,11 @@ namespace SelveNex.Tests
 
         static GameObject Marker(ATPlayerPawn.PlayerType type, Vector3 position)
         {
-            var marker = new GameObject(type + "Spawn");
-            marker.SetActive(false);
-            marker.transform.position = position;
-            Set(marker.AddComponent<ATPlayerSpawner>(), "m_playerType", type);
-            marker.SetActive(true);
-            return marker;
+            return ((Component)Build<ATPlayerSpawner>(type + "Spawn", s =>
+            {
+                ((Component)s).transform.position = position;
+                Set(s, "m_playerType", type);
+            })).gameObject;
         }
 
         // Pickups, cutscenes and menus lock the player with a pushed ControlState and unlock with
@@ -137,15 +137,8 @@ namespace SelveNex.Tests
         {
             var errors = StartGame();
             var game = SelveNexGame.ATInstance;
-            var indicators = new GameObject("EnemyLevelIndicators");
-            indicators.SetActive(false);
-            Set(indicators.AddComponent<EnemyLevelIndicatorController>(), "m_conditions", new EnemyIndicatorCondition[0]);
-            indicators.SetActive(true);
-            var poolGo = new GameObject("EnemiesPool");
-            poolGo.SetActive(false);
-            var pool = poolGo.AddComponent<EnemiesPool>();
-            pool.m_enemiesPool = new[] { new EnemyPoolObject { type = AIType.Gnome, defaultPrefab = AIPrefab(), startingPoolSize = 1 } };
-            poolGo.SetActive(true);
+            Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c => Set(c, "m_conditions", new EnemyIndicatorCondition[0]));
+            var pool = Build<EnemiesPool>("EnemiesPool", p => p.m_enemiesPool = new[] { new EnemyPoolObject { type = AIType.Gnome, defaultPrefab = AIPrefab(), startingPoolSize = 1 } });
             Engine.RunFrames(2);
             Assert.Equal(1, TotalPawns(game));
 
@@ -172,7 +165,7 @@ namespace SelveNex.Tests
 
         static ATAIPawn AIPrefab()
         {
-            var go = Prefab("Gnome");
+            var go = Prefab(TestScene.Prefabs, "Gnome");
             go.AddComponent<Animator>();
             go.AddComponent<CapsuleCollider>();
             go.AddComponent<UnityEngine.AI.NavMeshAgent>();
@@ -186,81 +179,26 @@ namespace SelveNex.Tests
             return pawn;
         }
 
-        static readonly List<string> s_errors = new List<string>();
-
-        static PawnTests()
-        {
-            Application.logMessageReceived += (msg, stack, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) s_errors.Add(msg + "\n" + stack);
-            };
-        }
-
-        // A fresh play session: Engine.Reset destroys the objects, but singletons reached from
-        // OnDestroy while a scene is torn down stay cached in Singleton<T>'s statics, as they would
-        // not after Unity reloads its domain; so those statics are cleared too, before and after.
-        static void NewSession()
-        {
-            Engine.Reset();
-            foreach (Type type in typeof(Singleton<>).Assembly.GetTypes())
-            {
-                for (Type t = type; t != null && !type.ContainsGenericParameters; t = t.BaseType)
-                {
-                    if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Singleton<>))
-                    {
-                        t.GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-                        t.GetField("applicationIsQuitting").SetValue(null, false);
-                    }
-                }
-            }
-        }
-
         public void Dispose()
         {
-            NewSession();
+            TestScene.NewSession();
         }
 
+        // The game, and the main camera the pawns look for.
         static List<string> StartGame()
         {
-            NewSession();
-            TestScene.FreshSaveFolder();
-            s_errors.Clear();
-            var prefabs = new GameObject("[Prefabs]");
-            prefabs.SetActive(false);
-            s_prefabs = prefabs.transform;
-            var go = new GameObject("Game");
-            go.SetActive(false);
-            var game = go.AddComponent<SelveNexGame>();
-            Set(game, "m_audioManagerPrefab", AudioManagerPrefab());
-            game.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
-            game.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
-            go.SetActive(true);
-
-            // Unity fills serializable class fields from the scene even when left at defaults.
-            var camera = new GameObject("Main Camera");
-            camera.SetActive(false);
-            camera.tag = "MainCamera";
-            camera.AddComponent<Camera>();
-            var cameraController = camera.AddComponent<ATCameraController>();
-            FieldInfo parameters = Field(cameraController, "m_cameraParameters");
-            parameters.SetValue(cameraController, Activator.CreateInstance(parameters.FieldType, true));
-            Set(cameraController, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
-            camera.SetActive(true);
-            return s_errors;
-        }
-
-        static Transform s_prefabs;
-
-        static GameObject Prefab(string name)
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(s_prefabs, false);
-            return go;
+            TestScene.StartGame();
+            TestScene.GameCamera("Main Camera", c =>
+            {
+                ((Component)c).gameObject.tag = "MainCamera";
+                Set(c, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
+            });
+            return TestScene.Errors;
         }
 
         static ATPlayerPawn PlayerPrefab(string name, string entityId)
         {
-            var go = Prefab(name);
+            var go = Prefab(TestScene.Prefabs, name);
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
             go.AddComponent<CapsuleCollider>();
@@ -288,41 +226,6 @@ namespace SelveNex.Tests
             foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
                 Set(anchor.AddComponent<ActionExecutor>(), "m_abilityID", id);
             return anchor.GetComponents<ActionExecutor>();
-        }
-
-        static GameObject AudioManagerPrefab()
-        {
-            var mix = Prefab("AudioManager").AddComponent<MixSystemController>();
-            var mixer = new UnityEngine.Audio.AudioMixer();
-            Set(mix, "m_masterMixer", mixer);
-            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
-            for (int i = 0; i < snapshots.Length; i++)
-            {
-                FieldInfo field = Field(mix, "m_mixerSnap" + snapshots[i]);
-                object settings = Activator.CreateInstance(field.FieldType, true);
-                Set(settings, "snapshotType", (MixerSnapshotType)i);
-                Set(settings, "snapshot", new UnityEngine.Audio.AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
-                field.SetValue(mix, settings);
-            }
-            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
-            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
-            ((Component)mix).gameObject.AddComponent<MusicSystemController>();
-            return ((Component)mix).gameObject;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            Field(target, field).SetValue(target, value);
-        }
-
-        static FieldInfo Field(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name + "." + field);
         }
     }
 }

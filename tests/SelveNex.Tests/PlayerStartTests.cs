@@ -35,8 +35,7 @@ namespace SelveNex.Tests
         [Fact]
         public void NewGameThenContinueOnceSaved()
         {
-            string saves = Path.Combine(Path.GetTempPath(), "selvenex-start-" + Guid.NewGuid().ToString("N"));
-            TestScene.UseSaveFolder(saves);
+            string saves = TestScene.FreshSaveFolder();
 
             int exitCode;
             string first = Run("enter\n", out exitCode);

@@ -1,11 +1,9 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
 using Xunit;
+using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
@@ -124,7 +122,7 @@ namespace SelveNex.Tests
         [Fact]
         public void CinemaCutscenePlaysToItsEndAndRaisesFinished()
         {
-            var errors = StartGame();
+            TestScene.StartGame();
             Engine.RunFrames(2);
             var mixer = (UnityEngine.Audio.AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance);
             MixSystemController.Instance.PushMixerSnapshot(MixerSnapshotType.Default);
@@ -147,7 +145,7 @@ namespace SelveNex.Tests
             Assert.Equal(1, finished.calls);
             Assert.False(((Component)cutscene).gameObject.activeSelf);
             Assert.Equal("Default", mixer.currentSnapshot.name);
-            Assert.Equal(new string[0], errors);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         // A handler that only counts its calls, standing where a scene's next trigger would be.
@@ -186,74 +184,6 @@ namespace SelveNex.Tests
                 q.duration = duration;
                 q.tweenFunction = scale;
             });
-        }
-
-        static List<string> StartGame()
-        {
-            Engine.Reset();
-            Directory.CreateDirectory(TestScene.FreshSaveFolder());
-            var errors = new List<string>();
-            Application.logMessageReceived += (msg, stack, type) =>
-            {
-                if (type == LogType.Exception || type == LogType.Error) errors.Add(msg);
-            };
-            var prefabs = new GameObject("[Prefabs]");
-            prefabs.SetActive(false);
-            Build<SelveNexGame>("Game", game =>
-            {
-                Set(game, "m_audioManagerPrefab", AudioManagerPrefab(prefabs.transform));
-                game.questDatabase = ScriptableObject.CreateInstance<QuestDatabase>();
-                game.gameRegionDatabase = ScriptableObject.CreateInstance<GameRegionDatabase>();
-            });
-            return errors;
-        }
-
-        // A scene object: fields set before it wakes.
-        static T Build<T>(string name, Action<T> setup) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            setup(component);
-            go.SetActive(true);
-            return component;
-        }
-
-        static GameObject AudioManagerPrefab(Transform prefabs)
-        {
-            var go = new GameObject("AudioManager");
-            go.transform.SetParent(prefabs, false);
-            var mix = go.AddComponent<MixSystemController>();
-            var mixer = new UnityEngine.Audio.AudioMixer();
-            Set(mix, "m_masterMixer", mixer);
-            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
-            for (int i = 0; i < snapshots.Length; i++)
-            {
-                FieldInfo field = Field(mix, "m_mixerSnap" + snapshots[i]);
-                object settings = Activator.CreateInstance(field.FieldType, true);
-                Set(settings, "snapshotType", (MixerSnapshotType)i);
-                Set(settings, "snapshot", new UnityEngine.Audio.AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
-                field.SetValue(mix, settings);
-            }
-            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
-            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
-            go.AddComponent<MusicSystemController>();
-            return go;
-        }
-
-        static void Set(object target, string field, object value)
-        {
-            Field(target, field).SetValue(target, value);
-        }
-
-        static FieldInfo Field(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new MissingFieldException(target.GetType().Name + "." + field);
         }
     }
 }

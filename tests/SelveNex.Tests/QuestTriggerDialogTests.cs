@@ -1,11 +1,11 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
@@ -15,75 +15,19 @@ namespace SelveNex.Tests
     {
         const int PlayerLayer = 8;
 
-        // Sets a serialized field, public or private, as the scene file would.
-        static void Set(object target, string field, object value)
-        {
-            for (System.Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return;
-                }
-            }
-            throw new System.MissingFieldException(target.GetType().Name + "." + field);
-        }
-
-        // A GameObject with its component, fields set before it wakes, as a scene loads it.
-        static T Build<T>(string name, System.Action<T> setup) where T : Component
-        {
-            var go = new GameObject(name);
-            go.SetActive(false);
-            T component = go.AddComponent<T>();
-            setup(component);
-            go.SetActive(true);
-            return component;
-        }
-
-        static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            var go = new GameObject(name);
-            go.transform.SetParent(parent.transform, false);
-            return go.AddComponent<T>();
-        }
-
         // The game object of the first scene with the quest assets, its progress loaded from the
-        // save folder, and the world loaded (saving waits for it).
-        static SelveNexGame StartGame(QuestDatabase quests)
+        // save folder (a fresh one, or the last session's again), and the world loaded (saving waits for it).
+        static SelveNexGame StartGame(QuestDatabase quests, bool again = false)
         {
-            var prefabs = new GameObject("[Prefabs]");
-            prefabs.SetActive(false);
-            SelveNexGame game = Build<SelveNexGame>("Game", g =>
+            System.Action<SelveNexGame> setup = g =>
             {
-                Set(g, "m_audioManagerPrefab", AudioManager(prefabs));
-                Set(g, "m_speechBalloonPrefab", Child<Transform>(prefabs, "SpeechBalloon").gameObject);
+                Set(g, "m_speechBalloonPrefab", Prefab(TestScene.Prefabs, "SpeechBalloon"));
                 g.questDatabase = quests;
-            });
+            };
+            SelveNexGame game = again ? TestScene.RestartGame(setup) : TestScene.StartGame(setup);
             Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 100));
             game.worldLoadedFirstTime = true;
             return game;
-        }
-
-        // The mixer with one snapshot a mix state, as in the first scene.
-        static GameObject AudioManager(GameObject prefabs)
-        {
-            MixSystemController mix = Child<MixSystemController>(prefabs, "AudioManager");
-            var mixer = new UnityEngine.Audio.AudioMixer();
-            Set(mix, "m_masterMixer", mixer);
-            string[] snapshots = { "Default", "Pause", "Cutscene", "Battle", "Interrogation", "Loading", "Map", "Shop" };
-            for (int i = 0; i < snapshots.Length; i++)
-            {
-                FieldInfo field = typeof(MixSystemController).GetField("m_mixerSnap" + snapshots[i], BindingFlags.Instance | BindingFlags.NonPublic);
-                object settings = System.Activator.CreateInstance(field.FieldType, true);
-                Set(settings, "snapshotType", (MixerSnapshotType)i);
-                Set(settings, "snapshot", new UnityEngine.Audio.AudioMixerSnapshot { name = snapshots[i], audioMixer = mixer });
-                field.SetValue(mix, settings);
-            }
-            Set(mix, "m_defaultReverbSettings", new ReverbSettings());
-            Set(mix, "m_defaultVolumeSettings", new VolumeSettings());
-            ((Component)mix).gameObject.AddComponent<MusicSystemController>();
-            return ((Component)mix).gameObject;
         }
 
         static QuestDatabase Quests(params Quest[] quests)
@@ -177,8 +121,6 @@ namespace SelveNex.Tests
         [Fact]
         public void QuestObjectiveCompletesQuestWithRewardAndFollowUpAndSurvivesSaveAndLoad()
         {
-            Engine.Reset();
-            TestScene.FreshSaveFolder();
             Quest fetch = NewQuest("Q_Fetch", "TID_Objective_Coins", 3);
             fetch.rewards = new[] { new Reward(RewardType.Money, string.Empty, 50, UpgradeType.None, ATItemsManager.ItemsList.None, ATPlayerPawn.PlayerType.None) };
             Quest next = NewQuest("Q_Next", "TID_Objective_Bells", 2);
@@ -202,8 +144,7 @@ namespace SelveNex.Tests
 
             // The next session loads the save and starts the level.
             Engine.RunFrames(2);
-            Engine.Reset();
-            game = StartGame(quests);
+            game = StartGame(quests, true);
             AddLeader(game);
             game.playerProgress.OnLevelStart();
             log = game.playerProgress.questLog;
@@ -252,13 +193,13 @@ namespace SelveNex.Tests
             return Build<DialogUI>("DialogUI", ui =>
             {
                 GameObject go = ((Component)ui).gameObject;
-                Set(ui, "m_name", Child<TextMeshProUGUI>(go, "Name"));
-                Set(ui, "m_dialogText", Child<TextMeshProUGUI>(go, "Text"));
-                Set(ui, "m_tutorialText", Child<TextMeshProUGUI>(go, "Tutorial"));
-                Set(ui, "m_portrait", Child<Image>(go, "Portrait"));
-                Set(ui, "m_portraitBG", Child<Image>(go, "PortraitBG"));
-                Set(ui, "m_title", Child<Image>(go, "Title"));
-                Set(ui, "m_portraitContainer", Child<Transform>(go, "PortraitContainer").gameObject);
+                Set(ui, "m_name", Template<TextMeshProUGUI>(go, "Name"));
+                Set(ui, "m_dialogText", Template<TextMeshProUGUI>(go, "Text"));
+                Set(ui, "m_tutorialText", Template<TextMeshProUGUI>(go, "Tutorial"));
+                Set(ui, "m_portrait", Template<Image>(go, "Portrait"));
+                Set(ui, "m_portraitBG", Template<Image>(go, "PortraitBG"));
+                Set(ui, "m_title", Template<Image>(go, "Title"));
+                Set(ui, "m_portraitContainer", Template<Transform>(go, "PortraitContainer").gameObject);
                 Set(ui, "m_animator", go.AddComponent<Animator>());
                 Set(ui, "m_potraitNames", new List<string> { "Finn" });
                 Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
@@ -278,8 +219,6 @@ namespace SelveNex.Tests
         [Fact]
         public void TalkingToAPawnShowsItsFirstAvailableDialogLineByLine()
         {
-            Engine.Reset();
-            TestScene.FreshSaveFolder();
             StartGame(Quests());
             DialogUI ui = DialogBox();
 
@@ -391,8 +330,6 @@ namespace SelveNex.Tests
         [Fact]
         public void OfferedSideQuestCountsObjectivesOnlyOnceStarted()
         {
-            Engine.Reset();
-            TestScene.FreshSaveFolder();
             Quest side = NewQuest("Q_Side", "TID_Objective_Shells", 2);
             side.isSideQuest = true;
             SelveNexGame game = StartGame(Quests(side));
@@ -422,8 +359,6 @@ namespace SelveNex.Tests
         [Fact]
         public void PawnOffersTalkOnlyWhileItsDialogsQuestConditionHolds()
         {
-            Engine.Reset();
-            TestScene.FreshSaveFolder();
             Quest errand = NewQuest("Q_Errand", "TID_Objective_Errand", 1);
             SelveNexGame game = StartGame(Quests(errand));
             AddLeader(game);
