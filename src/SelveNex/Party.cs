@@ -63,7 +63,7 @@ namespace Sellaren.SelveNex
 			get { return m_becomeLeaderQueued; }
 		}
 
-		public bool PawnLeaderQueued
+		public ATPlayerPawn PawnLeaderQueued
 		{
 			get { return members[m_queuedLeaderIndex]; }
 		}

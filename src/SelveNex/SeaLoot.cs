@@ -35,6 +35,7 @@ namespace Sellaren.SelveNex
         public void SetRewards(int dosh)
         {
             m_DoshReward = dosh;
+            m_ItemReward.amount = 0;
         }
 
         public void SetRewards(int dosh, ATItemsManager.ItemsList item)

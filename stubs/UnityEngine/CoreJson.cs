@@ -148,7 +148,8 @@ namespace UnityEngine
             }
             if (t.Assembly == typeof(Object).Assembly && !t.IsValueType) return value;
             if (!t.IsValueType && !t.IsDefined(typeof(SerializableAttribute), false)) return value;
-            object result = t.IsValueType ? value : Activator.CreateInstance(t, true);
+            object result = t.IsValueType ? value : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
             if (t.IsValueType)
             {
                 object boxed = result;

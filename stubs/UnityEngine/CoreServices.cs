@@ -211,6 +211,11 @@ namespace UnityEngine
             string file = Path.Combine(Root, path.Replace('/', Path.DirectorySeparatorChar) + ".json");
             if (!File.Exists(file)) return null;
             string json = File.ReadAllText(file);
+            if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+            {
+                var prefab = LoadPrefab(json, Path.GetFileNameWithoutExtension(file));
+                if (prefab != null) { s_loaded[key] = prefab; return prefab; }
+            }
             Type type = ScriptType(json, systemTypeInstance) ?? systemTypeInstance;
             if (type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
             var asset = ScriptableObject.CreateInstance(type);
@@ -225,6 +230,29 @@ namespace UnityEngine
             try { return assembly.GetTypes(); }
             catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
+
+        // A prefab asset lists its components by class, as {"m_Components": ["Animator"]}: it is made under an
+        // inactive root, so it stays an asset until the game instantiates it.
+        static GameObject LoadPrefab(string json, string name)
+        {
+            using (var doc = System.Text.Json.JsonDocument.Parse(json))
+            {
+                if (!doc.RootElement.TryGetProperty("m_Components", out var components)) return null;
+                if (!s_prefabRoot) { s_prefabRoot = new GameObject("[Resources]"); s_prefabRoot.SetActive(false); }
+                var prefab = new GameObject(name);
+                prefab.transform.SetParent(s_prefabRoot.transform, false);
+                foreach (var component in components.EnumerateArray())
+                {
+                    string typeName = component.GetString();
+                    Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
+                        .FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
+                    if (type != null) prefab.AddComponent(type);
+                }
+                return prefab;
+            }
+        }
+
+        static GameObject s_prefabRoot;
 
         // An asset of a derived class names it, as Unity's asset files do, in "m_Script": "ClassName".
         static Type ScriptType(string json, Type requested)

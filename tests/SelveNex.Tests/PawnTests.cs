@@ -76,10 +76,10 @@ namespace SelveNex.Tests
         [Fact]
         public void PlayerSpawnerPlacesLockedHeroAtMarker()
         {
-            var errors = StartGame();
+            var errors = TestScene.StartGameWithCamera();
             var game = SelveNexGame.ATInstance;
-            Set(game, "m_marcelinePrefab", PlayerPrefab("Marceline", "HERO_Marceline"));
-            Set(game, "m_jakePrefab", PlayerPrefab("Jake", "HERO_Jake"));
+            Set(game, "m_marcelinePrefab", TestScene.PlayerPrefab("Marceline", "HERO_Marceline"));
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
             GameObject marceline = Marker(ATPlayerPawn.PlayerType.Marceline, new Vector3(4, 0, 7));
             GameObject jake = Marker(ATPlayerPawn.PlayerType.Jake, Vector3.zero);
             Assert.False(game.playerProgress.isLoaded);
@@ -135,10 +135,10 @@ namespace SelveNex.Tests
         [Fact]
         public void EnemiesPoolHandsOutRegisteredPawns()
         {
-            var errors = StartGame();
+            var errors = TestScene.StartGameWithCamera();
             var game = SelveNexGame.ATInstance;
             Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c => Set(c, "m_conditions", new EnemyIndicatorCondition[0]));
-            var pool = Build<EnemiesPool>("EnemiesPool", p => p.m_enemiesPool = new[] { new EnemyPoolObject { type = AIType.Gnome, defaultPrefab = AIPrefab(), startingPoolSize = 1 } });
+            var pool = Build<EnemiesPool>("EnemiesPool", p => p.m_enemiesPool = new[] { new EnemyPoolObject { type = AIType.Gnome, defaultPrefab = TestScene.AIPrefab(), startingPoolSize = 1 } });
             Engine.RunFrames(2);
             Assert.Equal(1, TotalPawns(game));
 
@@ -163,69 +163,9 @@ namespace SelveNex.Tests
             return (int)typeof(PawnManager).GetProperty("totalPawns", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(game.pawnManager);
         }
 
-        static ATAIPawn AIPrefab()
-        {
-            var go = Prefab(TestScene.Prefabs, "Gnome");
-            go.AddComponent<Animator>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            var info = go.AddComponent<AIPawnInfo>();
-            Set(info, "m_ID", "NME_FireGiant_1");
-            var pawn = go.AddComponent<ATAIPawn>();
-            Set(pawn, "m_pawnInfo", info);
-            Set(pawn, "m_dialog", new Dialog[0]);
-            Set(pawn, "m_actionExecutors", BattleActions(go));
-            return pawn;
-        }
-
         public void Dispose()
         {
             TestScene.NewSession();
-        }
-
-        // The game, and the main camera the pawns look for.
-        static List<string> StartGame()
-        {
-            TestScene.StartGame();
-            TestScene.GameCamera("Main Camera", c =>
-            {
-                ((Component)c).gameObject.tag = "MainCamera";
-                Set(c, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
-            });
-            return TestScene.Errors;
-        }
-
-        static ATPlayerPawn PlayerPrefab(string name, string entityId)
-        {
-            var go = Prefab(TestScene.Prefabs, name);
-            go.AddComponent<Animator>();
-            go.AddComponent<Rigidbody>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            Set(go.AddComponent<PlayerPawnInfo>(), "m_ID", entityId);
-            // The hero updates only once a party registers it (OnPartyRegistered enables these).
-            var pawn = go.AddComponent<ATPlayerPawn>();
-            pawn.enabled = false;
-            Set(pawn, "m_actionExecutors", BattleActions(go));
-            go.AddComponent<ATPlayerController>().enabled = false;
-            var states = go.AddComponent<ATPawnStateMachine>();
-            var playerStates = go.AddComponent<ATPlayerStateMachine>();
-            playerStates.enabled = false;
-            Set(states, "m_mainStateMachine", playerStates);
-            Set(states, "m_animationController", new RuntimeAnimatorController());
-            return pawn;
-        }
-
-        // The "BattleActions" child with an executor for each battle action, as the prefab caches them.
-        static ActionExecutor[] BattleActions(GameObject pawn)
-        {
-            var anchor = new GameObject("BattleActions");
-            anchor.transform.SetParent(pawn.transform, false);
-            foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
-                Set(anchor.AddComponent<ActionExecutor>(), "m_abilityID", id);
-            return anchor.GetComponents<ActionExecutor>();
         }
     }
 }

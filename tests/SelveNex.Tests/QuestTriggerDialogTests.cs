@@ -187,26 +187,6 @@ namespace SelveNex.Tests
             Assert.True(bridge.activeSelf);
         }
 
-        // The dialog box of the in-game UI with its text fields, portraits and animator.
-        static DialogUI DialogBox()
-        {
-            return Build<DialogUI>("DialogUI", ui =>
-            {
-                GameObject go = ((Component)ui).gameObject;
-                Set(ui, "m_name", Template<TextMeshProUGUI>(go, "Name"));
-                Set(ui, "m_dialogText", Template<TextMeshProUGUI>(go, "Text"));
-                Set(ui, "m_tutorialText", Template<TextMeshProUGUI>(go, "Tutorial"));
-                Set(ui, "m_portrait", Template<Image>(go, "Portrait"));
-                Set(ui, "m_portraitBG", Template<Image>(go, "PortraitBG"));
-                Set(ui, "m_title", Template<Image>(go, "Title"));
-                Set(ui, "m_portraitContainer", Template<Transform>(go, "PortraitContainer").gameObject);
-                Set(ui, "m_animator", go.AddComponent<Animator>());
-                Set(ui, "m_potraitNames", new List<string> { "Finn" });
-                Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
-                Set(ui, "m_potraitBGColors", new List<Color> { Color.white });
-            });
-        }
-
         static DialogNode Line(string text, string voice)
         {
             var line = ScriptableObject.CreateInstance<DialogNode>();
@@ -220,7 +200,7 @@ namespace SelveNex.Tests
         public void TalkingToAPawnShowsItsFirstAvailableDialogLineByLine()
         {
             StartGame(Quests());
-            DialogUI ui = DialogBox();
+            DialogUI ui = TestScene.DialogBox();
 
             DialogNode hello = Line("Hello", "VO_Greeting_01");
             DialogNode bye = Line("Bye", "VO_Greeting_02");

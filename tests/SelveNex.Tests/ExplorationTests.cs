@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Sellaren;
+using Sellaren.SelveNex;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Tests
+{
+    // What a player does on land: the party leader walks where the stick points and jumps with
+    // the A button, the bumpers hand the lead to the next hero, and a leader that falls for too
+    // long is put back where it last stood.
+    // The engine stand-in has no physics: Physics.Raycast hits nothing, so the ground checks fail,
+    // and a Rigidbody never moves by its velocity. The leader's motion is therefore seen as the
+    // velocity the controller hands its body.
+    [Collection("Engine")]
+    public class ExplorationTests : IDisposable
+    {
+        // Reports a floor under the hero, as the physics ground checks would on flat ground.
+        public class GroundedController : ATPlayerController
+        {
+            public override bool MaintainingGround() { return true; }
+            public override bool AcquiringGround() { return true; }
+        }
+
+        // The stick walks the leader where it points (seen from the camera) at its run speed and
+        // turns it that way; letting go stops it; A jumps it up and it lands again.
+        [Fact]
+        public void LeaderWalksWithTheStickAndJumpsWithA()
+        {
+            var errors = Explore();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab<GroundedController>("Finn", "HERO_Finn"));
+            ATPlayerPawn finn = SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
+            var states = finn.GetComponent<ATPlayerStateMachine>();
+            var body = finn.GetComponent<Rigidbody>();
+            Assert.True(Engine.RunUntil(() => Is(states, ATPlayerStateMachine.States.Idle), 10));
+
+            InputManager input = game.inputManager;
+            string stickX = input.GetAxisName(InputManager.Axis.LeftStickX);
+            Input.SetAxis(stickX, 1f);
+            Engine.RunFrames(2);
+            Assert.True(Is(states, ATPlayerStateMachine.States.Walk));
+            Assert.Equal(new Vector3(finn.runSpeed, 0f, 0f), body.velocity);
+            Assert.True(Vector3.Distance(Vector3.right, ((Component)finn).transform.forward) < 0.001f);
+
+            Input.SetAxis(stickX, 0f);
+            Engine.RunFrames(2);
+            Assert.True(Is(states, ATPlayerStateMachine.States.Idle));
+            Assert.Equal(Vector3.zero, body.velocity);
+
+            Input.SetButton(input.GetButtonName(InputManager.ButtonFlags.ButtonA), true);
+            Engine.RunFrames(2);
+            Input.SetButton(input.GetButtonName(InputManager.ButtonFlags.ButtonA), false);
+            Assert.True(Is(states, ATPlayerStateMachine.States.Jump));
+            Assert.True(body.velocity.y > 10f);
+            Assert.True(Engine.RunUntil(() => Is(states, ATPlayerStateMachine.States.Idle), 60));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The right bumper makes the next hero the leader (the old one turns to following it and
+        // the camera follows the new one, the HUD's party wheel turning); the left bumper goes back.
+        [Fact]
+        public void BumpersSwitchThePartyLeader()
+        {
+            var errors = Explore();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
+            Set(game, "m_marcelinePrefab", TestScene.PlayerPrefab("Marceline", "HERO_Marceline"));
+            ATPlayerPawn[] party = SpawnParty(game, ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Marceline);
+            ATPlayerPawn finn = party[0], marceline = party[1];
+            Engine.RunFrames(3);
+            Assert.Same(finn, game.party.leader);
+
+            string next = game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonRB);
+            Input.SetButton(next, true);
+            Engine.RunFrames(2);
+            Input.SetButton(next, false);
+            Assert.Same(marceline, game.party.leader);
+            Assert.True(marceline.IsLeader);
+            Assert.False(finn.IsLeader);
+            Assert.True(Is(finn.GetComponent<ATPlayerStateMachine>(), ATPlayerStateMachine.States.PartyFollow));
+            Assert.Same(((Component)marceline).transform, Singleton<CameraController>.Instance.Target);
+
+            Engine.RunFrames(2);
+            string previous = game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonLB);
+            Input.SetButton(previous, true);
+            Engine.RunFrames(2);
+            Input.SetButton(previous, false);
+            Assert.Same(finn, game.party.leader);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // With no ground under it the leader falls, and the stick does not steer the fall; after
+        // the pawn's maxFalltime the game fades it back to the oldest of its safe positions (where
+        // it became leader), half a unit up, and plays the fall-respawn voice.
+        [Fact]
+        public void LeaderFallingTooLongIsPutBackWhereItStood()
+        {
+            var errors = Explore();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn prefab = TestScene.PlayerPrefab("Finn", "HERO_Finn");
+            Set(prefab, "m_sndOnFallRespawnVOEvent", "VO_Finn_FallRespawn");
+            Set(game, "m_playerPrefab", prefab);
+            ATPlayerPawn finn = SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
+            var states = finn.GetComponent<ATPlayerStateMachine>();
+            Transform transform = ((Component)finn).transform;
+            Input.SetAxis(game.inputManager.GetAxisName(InputManager.Axis.LeftStickX), 1f);
+            Assert.True(Engine.RunUntil(() => Is(states, ATPlayerStateMachine.States.Fall), 10));
+            Engine.RunFrames(2);
+            Assert.Equal(0f, finn.GetComponent<Rigidbody>().velocity.x);
+
+            transform.position = new Vector3(4f, -30f, 7f); // where the fall has taken it
+            Assert.True(Engine.RunUntil(() => transform.position.y > -30f, (int)(finn.maxFalltime * 60) + 120));
+            Assert.Equal(new Vector3(4f, 0.5f, 7f), transform.position);
+            Assert.True(Fabric.EventManager.Instance.IsEventActive("VO_Finn_FallRespawn", ((Component)finn).gameObject));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The game with the camera and the in-game UI a level holds, in exploration.
+        static List<string> Explore()
+        {
+            var errors = TestScene.StartGameWithCamera();
+            ListenerOnCamera();
+            SelveNexGame.ATInstance.SetGameState(InGameState.Exploration);
+            Hud();
+            TestScene.Transitions();
+            return errors;
+        }
+
+        static bool Is(ATPlayerStateMachine states, ATPlayerStateMachine.States state)
+        {
+            return states.currentState != null && (ATPlayerStateMachine.States)states.currentState == state;
+        }
+
+        // The heroes spawned at (4, 0, 7) and registered as SelveNexGame.DoStartGame does, the
+        // first made leader.
+        static ATPlayerPawn[] SpawnParty(SelveNexGame game, params ATPlayerPawn.PlayerType[] types)
+        {
+            var pawns = new List<ATPlayerPawn>();
+            foreach (ATPlayerPawn.PlayerType type in types)
+            {
+                var pawn = (ATPlayerPawn)Call(game, "SpawnPlayer", type, new Vector3(4f, 0f, 7f), false);
+                if (pawns.Count == 0) pawn.SetLeader(true, true);
+                Call(game, "RegisterPartyMember", pawn);
+                if (pawns.Count == 0) Call(game.party, "SetLeader", type);
+                pawns.Add(pawn);
+            }
+            return pawns.ToArray();
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (m.Name == method && m.GetParameters().Length == args.Length)
+                    return m.Invoke(target, args);
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
+
+        // The audio listener the camera carries, which it moves with the game state.
+        static void ListenerOnCamera()
+        {
+            ATCameraController camera = ATCameraController.ATInstance;
+            Set(camera, "m_audioListener", Build<ThirdPersonAudioListener>("Listener", ((Component)camera).transform,
+                l => l.audioListener = ((Component)l).gameObject.AddComponent<AudioListener>()));
+        }
+
+        // The in-game UI with the exploration HUD's party wheel (an icon a hero) and the portraits
+        // it shows.
+        static void Hud()
+        {
+            GameObject prefabs = TestScene.Prefabs;
+            Build<PortraitIcons>("PortraitIcons", p =>
+            {
+                var sprites = new List<Sprite>();
+                foreach (PortraitIcons.PortraitIconTypes t in Enum.GetValues(typeof(PortraitIcons.PortraitIconTypes)))
+                    sprites.Add(new Sprite());
+                Set(p, "finnIcons", sprites);
+                Set(p, "marcelineIcons", sprites);
+            });
+            ExplorationHUD hud = Template<ExplorationHUD>(prefabs, "ExplorationHUD");
+            Prompt prompt = Template<Prompt>(((Component)hud).gameObject, "Prompt");
+            prompt.gameObject.AddComponent<Animator>();
+            Set(prompt, "m_animator", prompt.gameObject.AddComponent<AnimatorWrapper>());
+            Set(hud, "m_interactionPrompt", prompt);
+            HUDCharacterSelection wheel = Template<HUDCharacterSelection>(((Component)hud).gameObject, "Characters");
+            wheel.gameObject.AddComponent<Animator>();
+            Set(wheel, "m_buttonsAnimator", wheel.gameObject.AddComponent<Animator>());
+            Set(wheel, "m_planksAnimator", wheel.gameObject.AddComponent<Animator>());
+            var icons = new HUDCharacterIcon[2];
+            for (int i = 0; i < icons.Length; i++)
+            {
+                icons[i] = Template<HUDCharacterIcon>(wheel.gameObject, "Icon" + i);
+                icons[i].gameObject.AddComponent<Animator>();
+                Set(icons[i], "m_portrait", Template<Image>(icons[i].gameObject, "Portrait"));
+                Set(icons[i], "m_portraitBG", Template<Image>(icons[i].gameObject, "PortraitBG"));
+                Set(icons[i], "m_abilityGlow", Prefab(icons[i].gameObject, "Glow"));
+            }
+            Set(wheel, "m_characterIcons", icons);
+            Set(hud, "m_characterSelection", wheel);
+            Build<InGameUI>("InGameUI", ui =>
+            {
+                Set(ui, "m_inputBarPrefab", Template<InputBar>(prefabs, "InputBar"));
+                Set(ui, "m_explorationHUDPrefab", hud);
+                Set(ui, "m_cursorPrefab", Template<MenuCursor>(prefabs, "Cursor"));
+            });
+        }
+
+        public void Dispose()
+        {
+            Input.ReleaseAll();
+            TestScene.NewSession();
+        }
+    }
+}

@@ -1,0 +1,295 @@
+using System.Collections.Generic;
+using Sellaren;
+using Sellaren.SelveNex;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Tests
+{
+    // The menus of play: the in-game menu InGameUI pushes, the notebook pause menu it opens, and
+    // the shop.
+    [Collection("Engine")]
+    public class InGameMenuTests
+    {
+        // Input actions of Resources/Buttons/ATInputActionsDB: 0 Confirm (A), 1 Back (B), 6 Start, 7 Select.
+        const int Confirm = 0, Back = 1, Start = 6, Select = 7;
+
+        static readonly int Visible = Animator.StringToHash("Visible");
+        static readonly int Active = Animator.StringToHash("Active");
+        static readonly int Animating = Animator.StringToHash("IsAnimating");
+
+        // A menu's open and close clips: once one has played, Active follows Visible.
+        public class MenuClips : MonoBehaviour
+        {
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                animator.SetBool(Active, animator.GetBool(Visible));
+            }
+        }
+
+        // The game in exploration with what its scenes hold for play: the items manager, the menus
+        // and the in-game UI, which has pushed its menu.
+        static SelveNexGame InGame()
+        {
+            SelveNexGame game = TestScene.StartGame(g => UnityEngine.Debug.quiet = true);
+            GameObject prefabs = TestScene.Prefabs;
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<CameraController>();
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            Transform canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
+            Build<MenuManager>("MenuManager", m => Set(m, "menuDefs", new List<FrontendMenuDef>
+            {
+                new FrontendMenuDef { prefab = InGameUIMenuPrefab(prefabs), locator = canvas },
+                new FrontendMenuDef { prefab = PauseMenuPrefab(prefabs), locator = canvas },
+                new FrontendMenuDef { prefab = ShopMenuPrefab(prefabs), locator = canvas },
+            }));
+            TestScene.InGameUI(canvas);
+            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 120));
+            game.worldLoadedFirstTime = true;
+            Assert.True(Engine.RunUntil(() => MenuManager.Instance.CurrentMenu is InGameUIMenu, 10));
+            Engine.RunFrames(1);
+            game.SetGameState(InGameState.Exploration);
+            return game;
+        }
+
+        static InGameUIMenu InGameUIMenuPrefab(GameObject prefabs)
+        {
+            InGameUIMenu menu = Template<InGameUIMenu>(prefabs, "InGameUIMenu");
+            Set(menu, "globalActionDefinitions", new List<MenuActionDef>
+            {
+                Action(Start, (int)InGameUIMenu.MenuAction.Pause),
+                Action(Select, (int)InGameUIMenu.MenuAction.Map),
+            });
+            return menu;
+        }
+
+        // The notebook with its Main tab; B closes it.
+        static PauseMenuContainer PauseMenuPrefab(GameObject prefabs)
+        {
+            PauseMenuContainer menu = Template<PauseMenuContainer>(prefabs, "PauseMenu");
+            GameObject go = Go(menu);
+            go.AddComponent<AnimatorWrapper>();
+            go.AddComponent<MenuClips>();
+            Set(menu, "globalActionDefinitions", new List<MenuActionDef> { Action(Back, (int)PauseMenuContainer.MenuAction.CloseMenu) });
+            Set(menu, "subMenuDefinitions", new List<FrontendMenuDef> { new FrontendMenuDef { prefab = PauseMenuMainPrefab(prefabs) } });
+            Set(menu, "m_tabAnimators", new[] { Template<Animator>(go, "TabMain") });
+            Set(menu, "m_buttonTabLeftAnimator", Template<Animator>(go, "TabLeft"));
+            Set(menu, "m_buttonTabRightAnimator", Template<Animator>(go, "TabRight"));
+            return menu;
+        }
+
+        static PauseMenuMain PauseMenuMainPrefab(GameObject prefabs)
+        {
+            PauseMenuMain menu = Template<PauseMenuMain>(prefabs, "PauseMenuMain");
+            GameObject go = Go(menu);
+            go.AddComponent<Canvas>();
+            PauseMenuButton button = Template<PauseMenuButton>(prefabs, "PauseMenuButton");
+            Go(button).AddComponent<Button>();
+            Set(button, "bgImage", Go(button).AddComponent<Image>());
+            Set(menu, "optionPrefab", button);
+            Set(menu, "optionDefinitions", new List<MenuOptionDef>
+            {
+                new MenuOptionDef { textId = "TID_Pause_Resume", actions = new List<MenuActionDef> { Action(Confirm, (int)PauseMenuMain.MenuAction.Resume) } },
+            });
+            Set(menu, "m_objectiveNameText", Text(go, "ObjectiveName"));
+            Set(menu, "m_objectiveDescriptionText", Text(go, "ObjectiveDescription"));
+            Set(menu, "m_objectiveImage", Template<Image>(go, "ObjectiveImage"));
+            Set(menu, "m_doshText", Template<TextMeshProUGUI>(go, "Dosh"));
+            return menu;
+        }
+
+        // The shop: the item grid with four slots in a row; A buys the selected item, B leaves.
+        static ShopMenu ShopMenuPrefab(GameObject prefabs)
+        {
+            ShopMenu menu = Template<ShopMenu>(prefabs, "ShopMenu");
+            GameObject go = Go(menu);
+            Set(menu, "globalActionDefinitions", new List<MenuActionDef> { Action(Back, (int)ShopMenu.MenuAction.Exit) });
+            Set(menu, "optionDefinitions", new List<MenuOptionDef>
+            {
+                new MenuOptionDef { actions = new List<MenuActionDef> { Action(Confirm, (int)ShopMenu.MenuAction.Buy) } },
+            });
+            ShopHUD grid = Template<ShopHUD>(go, "ShopGrid");
+            GameObject gridGo = Go(grid);
+            var slots = new Transform[4];
+            for (int i = 0; i < slots.Length; i++) slots[i] = Prefab(gridGo, "Slot" + i).transform;
+            Set(grid, "m_buttonLocators", slots);
+            Set(grid, "m_buttonPrefab", InventoryButtonPrefab(prefabs));
+            Set(grid, "m_tabNameText", Text(gridGo, "TabName"));
+            Set(grid, "m_nameText", Template<TextMeshProUGUI>(gridGo, "Name"));
+            Set(grid, "m_descriptionText", Template<TextMeshProUGUI>(gridGo, "Description"));
+            Set(grid, "m_tabAnimators", new[] { Template<Animator>(gridGo, "TabHealing") });
+            Set(grid, "m_tabButtons", new Animator[0]);
+            Set(grid, "m_tabColors", new[] { Color.white });
+            Set(grid, "m_headerBackgrounds", new Image[0]);
+            Set(grid, "m_arrows", new[] { Template<Animator>(gridGo, "ArrowLeft"), Template<Animator>(gridGo, "ArrowRight") });
+            Set(grid, "m_selectedItemZoomedImage", Template<Image>(gridGo, "Zoomed"));
+            Set(grid, "m_selectedItemQuantityText", Template<TextMeshProUGUI>(gridGo, "Quantity"));
+            Set(grid, "m_doshText", Template<TextMeshProUGUI>(gridGo, "Dosh"));
+            Set(menu, "m_shopItemsGrid", grid);
+            return menu;
+        }
+
+        static InventoryButton InventoryButtonPrefab(GameObject prefabs)
+        {
+            InventoryButton button = Template<InventoryButton>(prefabs, "InventoryButton");
+            GameObject go = Go(button);
+            go.AddComponent<Button>();
+            go.AddComponent<AnimatorWrapper>();
+            Set(button, "m_icon", Template<Image>(go, "Icon"));
+            Set(button, "m_text", Template<TextMeshProUGUI>(go, "Count"));
+            Set(button, "m_textGO", Prefab(go, "CountBox"));
+            Set(button, "m_hightlight", Template<Image>(go, "Highlight"));
+            Set(button, "m_costText", Template<TextMeshProUGUI>(go, "Cost"));
+            return button;
+        }
+
+        // BaseObject shadows gameObject with a field set in Awake: prefabs are read through Component.
+        static GameObject Go(Component component)
+        {
+            return component.gameObject;
+        }
+
+        static Localizable Text(GameObject parent, string name)
+        {
+            Localizable text = Template<Localizable>(parent, name);
+            Set(text, "m_text", Go(text).AddComponent<TextMeshProUGUI>());
+            Set(text, "m_translateAutomatically", false);
+            return text;
+        }
+
+        // The pad button held for one frame, then released.
+        static void Press(SelveNexGame game, InputManager.ButtonFlags button)
+        {
+            string name = game.inputManager.GetButtonName(button);
+            Input.SetButton(name, true);
+            Engine.RunFrames(1);
+            Input.SetButton(name, false);
+            Engine.RunFrames(2);
+        }
+
+        static string MixSnapshot()
+        {
+            return ((AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance)).currentSnapshot.name;
+        }
+
+        // The player has the money and opens the shop: what ShopTrigger does on B (the shop handed
+        // to the shop menu, which is pushed); the grid fills when the open clip calls Open.
+        static ShopHUD OpenShop(SelveNexGame game, ATShop shop, int money)
+        {
+            game.playerProgress.money = money;
+            game.uiEventBus.FireEvent(new ATUIEvent.ShopOpenEvent(shop));
+            ShopMenu menu = (ShopMenu)MenuManager.Instance.PushMenu(typeof(ShopMenu));
+            ShopHUD grid = menu.GetComponentInChildren<ShopHUD>();
+            grid.Open();
+            Engine.RunFrames(2);
+            return grid;
+        }
+
+        // A shop of the Candy Kingdom, its stock rolled from the seed.
+        static ATShop Shop(SelveNexGame game)
+        {
+            game.random = new Sellaren.Random(7);
+            return Build<ATShop>("Shop", s => Set(s, "m_shopLocation", GameRegion.CandyKingdom));
+        }
+
+        // The purchase clip of a grid button: it animates, then ends.
+        static void PlayPurchaseClip(InventoryButton button)
+        {
+            Animator animator = button.GetComponent<Animator>();
+            animator.SetBool(Animating, true);
+            Engine.RunFrames(1);
+            animator.SetBool(Animating, false);
+            Engine.RunFrames(1);
+        }
+
+        static int ItemsBought()
+        {
+            return (int)Field(AchievementManager.Instance, "m_itemsBought").GetValue(AchievementManager.Instance);
+        }
+
+        static void PressRight(SelveNexGame game)
+        {
+            string stick = game.inputManager.GetAxisName(InputManager.Axis.LeftStickX);
+            Input.SetAxis(stick, 1f);
+            Engine.RunFrames(1);
+            Input.SetAxis(stick, 0f);
+            Engine.RunFrames(1);
+        }
+
+        [Fact]
+        public void StartPausesIntoTheNotebookAndBackResumes()
+        {
+            SelveNexGame game = InGame();
+            Assert.True(InGameUI.Instance.ExplorationHUD.IsVisible);
+
+            Press(game, InputManager.ButtonFlags.ButtonStart);
+            Assert.IsType<PauseMenuMain>(MenuManager.Instance.CurrentMenu);
+            Assert.True(game.IsPaused);
+            Assert.Equal("Pause", MixSnapshot());
+            Assert.False(InGameUI.Instance.ExplorationHUD.IsVisible);
+
+            Press(game, InputManager.ButtonFlags.ButtonB);
+            Assert.True(Engine.RunUntil(() => MenuManager.Instance.CurrentMenu is InGameUIMenu, 10));
+            Assert.False(game.IsPaused);
+            Assert.Equal("Default", MixSnapshot());
+            Assert.True(InGameUI.Instance.ExplorationHUD.IsVisible);
+            Assert.Empty(TestScene.Errors);
+        }
+
+        [Fact]
+        public void BuyingTheSelectedItemSpendsItsCostAndAddsItToTheInventory()
+        {
+            SelveNexGame game = InGame();
+            ATShop shop = Shop(game);
+            ShopHUD grid = OpenShop(game, shop, 1000);
+            ATInventoryItem item = grid.GetSelectedItem();
+            int stock = shop.GetStock().healingItems[item];
+
+            Press(game, InputManager.ButtonFlags.ButtonA);
+
+            Assert.Equal(1000 - item.cost, game.playerProgress.money);
+            Assert.Equal(1, ATItemsManager.Instance.GetItemQuantity(item.id));
+            Assert.Equal(stock - 1, shop.GetStock().healingItems[item]);
+            Assert.Equal(1, ItemsBought());
+            Assert.Empty(TestScene.Errors);
+        }
+
+        // The first item bought out, with its price left over: it is refused as sold out; the
+        // next item dearer than that is refused as too dear.
+        [Fact]
+        public void ShopRefusesSoldOutItemsAndItemsThePlayerCannotAfford()
+        {
+            SelveNexGame game = InGame();
+            ATShop shop = Shop(game);
+            var stock = new List<KeyValuePair<ATInventoryItem, int>>(shop.GetStock().healingItems);
+            ATInventoryItem first = stock[0].Key;
+            int dear = stock.FindIndex(s => s.Key.cost > first.cost);
+            Assert.True(dear > 0);
+            ShopHUD grid = OpenShop(game, shop, first.cost * (stock[0].Value + 1));
+            InventoryButton button = grid.GetGridElements()[0];
+            for (int i = 0; i < stock[0].Value; i++)
+            {
+                Press(game, InputManager.ButtonFlags.ButtonA);
+                PlayPurchaseClip(button);
+            }
+            Assert.True(button.SoldOut);
+
+            Press(game, InputManager.ButtonFlags.ButtonA);
+            for (int i = 0; i < dear; i++) PressRight(game);
+            Assert.Same(stock[dear].Key, grid.GetSelectedItem());
+            Press(game, InputManager.ButtonFlags.ButtonA);
+
+            Assert.Equal(first.cost, game.playerProgress.money);
+            Assert.Equal(stock[0].Value, ATItemsManager.Instance.GetItemQuantity(first.id));
+            Assert.Equal(0, ATItemsManager.Instance.GetItemQuantity(stock[dear].Key.id));
+            Assert.Equal(stock[0].Value, ItemsBought());
+            Assert.Empty(TestScene.Errors);
+        }
+    }
+}

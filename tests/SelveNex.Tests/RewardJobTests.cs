@@ -1,0 +1,377 @@
+using System.Collections.Generic;
+using System.Linq;
+using Sellaren;
+using Sellaren.SelveNex;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Tests
+{
+    // What a player earns and spends: training upgrades bought with dosh, loot caught at sea, and
+    // chests only Marceline opens; each counted for achievements.
+    [Collection("Engine")]
+    public class RewardJobTests
+    {
+        // The game of the first scene and the main camera the heroes look for, its progress loaded
+        // (fresh saves) and the world loaded (saving waits for it); setup sets more before the game
+        // wakes.
+        static SelveNexGame StartGame(System.Action<SelveNexGame> setup = null)
+        {
+            TestScene.StartGameWithCamera(setup);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 100));
+            game.worldLoadedFirstTime = true;
+            return game;
+        }
+
+        static int Count(string counter)
+        {
+            AchievementManager achievements = Singleton<AchievementManager>.Instance;
+            return (int)Field(achievements, counter).GetValue(achievements);
+        }
+
+        // A hero made from its prefab (awake, not playing until a party registers it); its stats
+        // come from the upgrade manager once that has loaded.
+        static ATPlayerPawn Hero(ATPlayerPawn.PlayerType type)
+        {
+            ATPlayerPawn prefab = TestScene.PlayerPrefab(type.ToString(), "HERO_" + type);
+            prefab.playerType = type;
+            return Object.Instantiate(prefab);
+        }
+
+        static T Child<T>(GameObject parent, string name) where T : Component
+        {
+            return ChildObject(parent, name).AddComponent<T>();
+        }
+
+        static GameObject ChildObject(GameObject parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        #region Training
+
+        // The training scene's stats view for Finn, who has reached level 2 (at level 1 no stat can
+        // rise yet): two anchors, Basic Attack (list entry 0) and the special (entry 4), as the
+        // training HUD sets them up from the scene's ability table.
+        static TrainingRadialGroup TrainingStats(SelveNexGame game, int money, out ATPlayerPawn finn)
+        {
+            game.playerProgress.finnLevel = 2;
+            game.playerProgress.money = money;
+            Assert.True(Engine.RunUntil(() => UpgradeManager.Instance.isLoadingComplete, 10));
+            finn = Hero(ATPlayerPawn.PlayerType.Finn);
+
+            var abilities = new List<TrainingAbility>();
+            AbilityType[] types = { AbilityType.AbilityType_Attack, AbilityType.AbilityType_Heart, AbilityType.AbilityType_Dodge, AbilityType.AbilityType_Accuracy, AbilityType.AbilityType_Blocking, AbilityType.AbilityType_Blocking, AbilityType.AbilityType_Blocking };
+            foreach (AbilityType type in types)
+                abilities.Add(new TrainingAbility { Type = type });
+            Build<TrainingAbilities>("TrainingAbilities", t => Set(t, "TrainingAbilityList", abilities));
+
+            TrainingRadialGroup group = Build<TrainingRadialGroup>("StatsRadialGroup", g =>
+            {
+                GameObject go = ((Component)g).gameObject;
+                Set(g, "m_menuAnimator", go.AddComponent<Animator>());
+                Set(g, "m_TrainingButtonAnchors", new List<TrainingButtonAnchor> { Child<TrainingButtonAnchor>(go, "Anchor0"), Child<TrainingButtonAnchor>(go, "Anchor1") });
+                Set(g, "m_backgroundColors", new List<BackgroundColor>());
+            });
+            group.Init(TrainingButtonPrefab());
+            group.Setup(finn, TrainingType.Stats);
+            return group;
+        }
+
+        static TrainingButton TrainingButtonPrefab()
+        {
+            TrainingButton button = Template<TrainingButton>(TestScene.Prefabs, "TrainingButton");
+            GameObject go = button.gameObject;
+            go.AddComponent<Animator>();
+            Set(button, "m_buttonAnimator", Child<Animator>(go, "Tile"));
+            Set(button, "m_backgroundImage", Child<Image>(go, "Background"));
+            Set(button, "m_iconImage", Child<Image>(go, "Icon"));
+            Set(button, "m_cost", Child<TextMeshProUGUI>(go, "Cost"));
+            Set(button, "m_progression", Child<TextMeshProUGUI>(go, "Progression"));
+            Set(button, "m_abilityLevelText", Child<TextMeshProUGUI>(go, "Level"));
+            Set(button, "m_abilityLevelFillImage", Child<Image>(go, "Fill"));
+            Set(button, "m_abilityLevelFillImageHL", Child<Image>(go, "FillHighlight"));
+            Set(button, "m_inputIcon", ChildObject(go, "InputIcon"));
+            Set(button, "m_doshRoot", ChildObject(go, "Dosh"));
+            Set(button, "m_progressRoot", ChildObject(go, "Progress"));
+            Set(button, "m_level3", Child<TrainingButtonLevel>(go, "Level3"));
+            Set(button, "m_level5", Child<TrainingButtonLevel>(go, "Level5"));
+            Set(button, "m_level7", Child<TrainingButtonLevel>(go, "Level7"));
+            Set(button, "m_positionalAnimators", new List<AnimatorOverrideController>());
+            return button;
+        }
+
+        static bool Posted(Component source, string sound)
+        {
+            return Fabric.EventManager.Instance.IsEventActive(sound, ((Component)source).gameObject);
+        }
+
+        // Confirming Basic Attack on the training screen pays its dosh cost (50 at this level, from
+        // the Upgrades sheet), adds a point to Finn's saved upgrades, and the upgrade manager
+        // rebuilds his stats from the sheet: his attack power rises by the row's increment.
+        [Fact]
+        public void TrainingBuysUpgradeWithDoshAndRaisesHeroStat()
+        {
+            SelveNexGame game = StartGame();
+            ATPlayerPawn finn;
+            TrainingRadialGroup training = TrainingStats(game, 60, out finn);
+            var info = (PlayerPawnInfo)finn.info;
+            Assert.Equal(50, info.upgradeInfo.GetHeroStatForAbility(AbilityType.AbilityType_Attack).doshCost);
+            Assert.Equal(10f, info.attackPower);
+
+            training.OnConfirm((int)TrainingHUD.RadialMenuIconSelection.BUTTON_0);
+
+            Assert.Equal(10, game.playerProgress.money);
+            Assert.Equal(1, game.playerProgress.finnStats.basicAttack);
+            Assert.Equal(1, info.upgradeInfo.basicAttack.currentValue);
+            Assert.Equal(11f, info.attackPower);
+            Assert.True(Posted(training, "sfx/gui/battle/gen/menu_hlight_lock"));
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
+        // One dosh short of the cost, the upgrade is refused: no dosh taken, no point added, the
+        // error sound plays.
+        [Fact]
+        public void TrainingWithoutEnoughDoshBuysNothing()
+        {
+            SelveNexGame game = StartGame();
+            ATPlayerPawn finn;
+            TrainingRadialGroup training = TrainingStats(game, 49, out finn);
+
+            training.OnConfirm((int)TrainingHUD.RadialMenuIconSelection.BUTTON_0);
+
+            Assert.Equal(49, game.playerProgress.money);
+            Assert.Equal(0, game.playerProgress.finnStats.basicAttack);
+            Assert.Equal(10f, finn.info.attackPower);
+            Assert.True(Posted(training, "sfx/gui/battle/gen/menu_error"));
+            Assert.False(Posted(training, "sfx/gui/battle/gen/menu_hlight_lock"));
+        }
+
+        #endregion
+
+        #region Sea loot
+
+        // The shared loot pool (crates, bottles, and the fish side quests use, whose objective
+        // is set on its prefab) and the items manager that items are given through.
+        static void SeaLootScene(Sellaren.Objective fishObjective = null)
+        {
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            SeaLoot fish = LootPrefab("Fish");
+            Set(fish, "m_SideQuestObjective", fishObjective);
+            Build<LootPool>("LootPool", p => p.poolObjects = new[]
+            {
+                new LootPoolObject { type = LootPool.ObjectType.Crate, defaultPrefab = LootPrefab("Crate"), startingPoolSize = 2 },
+                new LootPoolObject { type = LootPool.ObjectType.Bottle, defaultPrefab = LootPrefab("Bottle"), startingPoolSize = 2 },
+                new LootPoolObject { type = LootPool.ObjectType.Fish, defaultPrefab = fish, startingPoolSize = 2 },
+            });
+        }
+
+        static SeaLoot LootPrefab(string name)
+        {
+            SeaLoot loot = Template<SeaLoot>(TestScene.Prefabs, name);
+            Set(loot, "m_ItemReward", new ItemReward());
+            return loot;
+        }
+
+        // A one-shot loot area the boat sails into: it fills with its loot.
+        static List<SeaLoot> SailInto(int count, System.Action<SeaLootArea> setup)
+        {
+            SeaLootArea area = Build<SeaLootArea>("SeaLootArea", a =>
+            {
+                SphereCollider sphere = ((Component)a).gameObject.AddComponent<SphereCollider>();
+                sphere.radius = 10;
+                Set(a, "m_SpawnArea", sphere);
+                Set(a, "m_NumberOfLootToSpawn", count);
+                Set(a, "m_ItemsToReward", new ATItemsManager.ItemsList[0]);
+                Set(a, "m_TimeToFullRespawn", -1f);
+                setup(a);
+            });
+            Engine.RunFrames(1);
+            var boat = new GameObject("Boat");
+            boat.tag = "Boat";
+            area.gameObject.SendMessage("OnTriggerEnter", boat.AddComponent<BoxCollider>());
+            return Object.FindObjectsOfType<SeaLoot>().ToList();
+        }
+
+        // Jake catches the loot an area spawned: each piece pays its dosh, goes back to the pool
+        // and counts as sea loot collected.
+        [Fact]
+        public void SeaLootCaughtGivesDoshAndCounts()
+        {
+            SelveNexGame game = StartGame();
+            SeaLootScene();
+            List<SeaLoot> loot = SailInto(2, a =>
+            {
+                Set(a, "m_MinDoshReward", 10);
+                Set(a, "m_MaxDoshReward", 11);
+            });
+            Assert.Equal(2, loot.Count);
+
+            foreach (SeaLoot piece in loot)
+                piece.Catch();
+
+            Assert.Equal(20, game.playerProgress.money);
+            Assert.All(loot, piece => Assert.False(piece.gameObject.activeSelf));
+            Assert.Equal(2, Count("m_seaLootCollected"));
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
+        // Loot from an area that gives items gives the item and no dosh; the fish of a side-quest
+        // area advance their objective and give neither.
+        [Fact]
+        public void SeaLootGivesItemOrQuestProgressInsteadOfDosh()
+        {
+            var quest = ScriptableObject.CreateInstance<Quest>();
+            quest.id = "Q_Fish";
+            var objective = ScriptableObject.CreateInstance<Sellaren.Objective>();
+            objective.nameID = "TID_Objective_Fish";
+            quest.requirement = new Quest.Requirement { objective = objective, value = 1 };
+            var quests = ScriptableObject.CreateInstance<QuestDatabase>();
+            quests.questList = new List<Quest> { quest };
+            quests.questObjectives = new List<Sellaren.Objective> { objective };
+            SelveNexGame game = StartGame(g => g.questDatabase = quests);
+            SeaLootScene(objective);
+            Assert.True(Engine.RunUntil(() => UpgradeManager.Instance.isLoadingComplete, 10));
+            game.party.AddMember(Hero(ATPlayerPawn.PlayerType.Jake));
+            Build<StartQuestEvent>("StartQuest", h => Set(h, "m_quest", quest)).Trigger(null, null);
+            int sand = Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Attack_BagOfSand);
+
+            SailInto(1, a =>
+            {
+                Set(a, "m_ProbabilityOfItem", 100);
+                Set(a, "m_ItemsToReward", new[] { ATItemsManager.ItemsList.Attack_BagOfSand });
+                Set(a, "m_MinDoshReward", 10);
+                Set(a, "m_MaxDoshReward", 11);
+            }).Single().Catch();
+            Assert.Equal(sand + 1, Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Attack_BagOfSand));
+
+            SailInto(1, a => Set(a, "m_SideQuestFishArea", true)).Single().Catch();
+            Assert.True(game.playerProgress.questLog.HasCompletedQuest(quest));
+
+            Assert.Equal(0, game.playerProgress.money);
+            Assert.Equal(2, Count("m_seaLootCollected"));
+        }
+
+        // The pool hands a caught piece on to the next area that fills: from an area that gives
+        // dosh it pays dosh, not the item it carried for the last area.
+        [Fact]
+        public void PooledSeaLootFromDoshAreaGivesDoshNotItsLastItem()
+        {
+            SelveNexGame game = StartGame();
+            SeaLootScene();
+            SeaLoot first = SailInto(1, a =>
+            {
+                Set(a, "m_ProbabilityOfItem", 100);
+                Set(a, "m_ItemsToReward", new[] { ATItemsManager.ItemsList.Attack_BagOfSand });
+            }).Single();
+            first.Catch();
+            Engine.RunFrames(2);
+
+            SeaLoot again = SailInto(1, a =>
+            {
+                Set(a, "m_MinDoshReward", 10);
+                Set(a, "m_MaxDoshReward", 11);
+            }).Single();
+            Assert.Same(first, again);
+            again.Catch();
+
+            Assert.Equal(10, game.playerProgress.money);
+            Assert.Equal(1, Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Attack_BagOfSand));
+        }
+
+        #endregion
+
+        #region Chests
+
+        // A lookout with one locked chest (100 dosh and a bag of sand inside), as a level holds
+        // them: the chest sits under its root, which shakes with it.
+        static LockedChest ChestUnderLookout()
+        {
+            LockedChest chest = null;
+            Build<PirateLookout>("Lookout", l =>
+            {
+                GameObject root = ChildObject(((Component)l).gameObject, "ChestRoot");
+                chest = Build<LockedChest>("Chest", root.transform, c =>
+                {
+                    ((Component)c).gameObject.AddComponent<Animator>();
+                    Set(c, "uniqueId", "chest-1");
+                    Set(c, "m_rewards", new[]
+                    {
+                        new Reward(RewardType.Money, string.Empty, 100, UpgradeType.None, ATItemsManager.ItemsList.None, ATPlayerPawn.PlayerType.None),
+                        new Reward(RewardType.Item, string.Empty, 1, UpgradeType.None, ATItemsManager.ItemsList.Attack_BagOfSand, ATPlayerPawn.PlayerType.None),
+                    });
+                });
+                Set(l, "uniqueId", "lookout-1");
+                Set(l, "m_activeVFX", ChildObject(((Component)l).gameObject, "VFX"));
+                l.m_isMapTracked = false;
+                l.m_lockedChestToMap = new List<LockedChest> { chest };
+            });
+            Engine.RunFrames(1);
+            return chest;
+        }
+
+        static SelveNexGame StartChestGame(out ATPlayerPawn marceline)
+        {
+            SelveNexGame game = StartGame();
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            Assert.True(Engine.RunUntil(() => UpgradeManager.Instance.isLoadingComplete, 10));
+            marceline = Hero(ATPlayerPawn.PlayerType.Marceline);
+            game.party.AddMember(marceline);
+            // The boat a save asks for its passengers once the party has members.
+            var boat = new GameObject("Boat");
+            boat.SetActive(false);
+            Set(boat.AddComponent<Boat>(), "m_passengers", new SidequestPassengerDropoff[0]);
+            Set(game, "boat", boat.GetComponent<Boat>());
+            return game;
+        }
+
+        // Marceline's hit opens the chest: its rewards are given, it counts as a chest collected,
+        // and the save holds it opened, so in the next session it loads open.
+        [Fact]
+        public void MarcelineOpensChestForRewardsAndItStaysOpened()
+        {
+            ATPlayerPawn marceline;
+            SelveNexGame game = StartChestGame(out marceline);
+            LockedChest chest = ChestUnderLookout();
+
+            chest.Hurt(1, false, ((Component)marceline).gameObject);
+
+            Assert.False(chest.IsAlive());
+            Assert.Equal(100, game.playerProgress.money);
+            Assert.Equal(1, Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Attack_BagOfSand));
+            Assert.Equal(1, Count("m_chestsCollected"));
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+
+            Engine.RunFrames(5);
+            game = TestScene.RestartGame<SelveNexGame>(null);
+            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 100));
+            Assert.Equal(100, game.playerProgress.money);
+            Assert.False(ChestUnderLookout().IsAlive());
+        }
+
+        // Any other hero only shakes the chest: it stays shut, gives nothing and counts nothing.
+        [Fact]
+        public void ChestOnlyShakesForOtherHeroes()
+        {
+            ATPlayerPawn marceline;
+            SelveNexGame game = StartChestGame(out marceline);
+            ATPlayerPawn finn = Hero(ATPlayerPawn.PlayerType.Finn);
+            LockedChest chest = ChestUnderLookout();
+
+            chest.Hurt(1, false, ((Component)finn).gameObject);
+
+            Assert.True(chest.IsAlive());
+            Assert.Equal(0, game.playerProgress.money);
+            Assert.Equal(0, Count("m_chestsCollected"));
+            Assert.Null(game.playerProgress.GetSavePirateLookoutAndChests("lookout-1"));
+        }
+
+        #endregion
+    }
+}
