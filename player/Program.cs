@@ -42,6 +42,7 @@ namespace SelveNex.Player
         {
             Console.WriteLine("SelveNex: saves in " + Application.persistentDataPath);
             SelveNexGame game = FirstScene.Create();
+            game.OnGameStateChanged += (state, previous) => Console.WriteLine("[game state] " + state);
 
             Engine.RunUntil(() => Application.isQuitRequested || (MenuManager.HasInstance && MenuManager.Instance.CurrentMenu != null), BootFrames);
             PrintMenu();
@@ -76,9 +77,11 @@ namespace SelveNex.Player
             return rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.StartsWith("\u001b") ? t : t.ToLowerInvariant());
         }
 
-        // One key: held for one frame, then released while the game runs on for a moment.
+        // One key: held for one frame, then released while the game runs on for a moment. While the
+        // game takes no input (loading, a transition), the key waits, as a player would.
         static void Press(InputManager input, string key)
         {
+            Engine.RunUntil(() => Application.isQuitRequested || input.inputEnabled, BootFrames);
             InputManager.ButtonFlags button;
             Vector2 direction;
             if (s_buttons.TryGetValue(key, out button))

@@ -37,25 +37,25 @@ namespace Google2u
 			{
 				m_lookUpTable.Add(rowNames[i], (rowIds)i);
 			}
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_OutOfTurnFinn_1", "1", "0", "Finn", "OutOfTurnFinn", "0", "1", "", "", "", "", "Jake", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_OutOfTurnJake_1", "1", "0", "Jake", "OutOfTurnJake", "0", "1", "", "", "", "", "Finn", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_OutOfTurnNPC_1", "1", "0", "NPC", "OutOfTurnNPC", "0", "1", "", "", "Confused", "Confused", "LastSpoken", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_NPCLine_1", "1", "1", "NPC", "NPCLine", "1", "1", "GoodCop", "", "", "", "None", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_GoodCopFinn_1", "1", "1", "Finn", "GoodCopFinn", "1", "1", "", "", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_GoodCopJake_1", "1", "1", "Jake", "GoodCopJake", "1", "1", "", "", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_BadCopFinn_1", "1", "1", "Finn", "BadCopFinn", "1", "1", "", "", "Angry", "Angry", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_BadCopJake_1", "1", "1", "Jake", "BadCopJake", "1", "1", "", "", "Aggressive", "Aggressive", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_CorrectReply_1", "1", "1", "NPC", "CorrectReply", "1", "1", "", "", "Sad", "Sad", "LastSpoken", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_WrongReply_1", "1", "1", "NPC", "WrongReply", "1", "1", "", "", "Angry", "Angry", "LastSpoken", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_NPCLine_1", "1", "2", "NPC", "NPCLine", "1", "1", "BadCop", "", "", "", "None", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_GoodCopFinn_1", "1", "2", "Finn", "GoodCopFinn", "1", "1", "", "", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_GoodCopJake_1", "1", "2", "Jake", "GoodCopJake", "1", "1", "", "", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_BadCopFinn_1", "1", "2", "Finn", "BadCopFinn", "1", "1", "", "", "Angry", "Angry", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_BadCopJake_1", "1", "2", "Jake", "BadCopJake", "1", "1", "", "", "Aggressive", "Aggressive", "NPC", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_CorrectReply_1", "1", "2", "NPC", "CorrectReply", "1", "1", "", "", "Sad", "Sad", "LastSpoken", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_WrongReply_1", "1", "2", "NPC", "WrongReply", "1", "1", "", "", "Angry", "Angry", "LastSpoken", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_Pass_1", "1", "0", "NPC", "Pass", "0", "1", "", "", "Lossing", "Lossing", "None", "0", "0", "0", "0", ""));
-			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_Fail_1", "1", "0", "NPC", "Fail", "0", "1", "", "", "Winning", "Winning", "None", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_OutOfTurnFinn_1", "1", "0", "Finn", "OutOfTurnFinn", "0", "1", "", "VO/Interrogation_01/TID_Interrogation_01_OutOfTurnFinn_1", "", "", "Jake", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_OutOfTurnJake_1", "1", "0", "Jake", "OutOfTurnJake", "0", "1", "", "VO/Interrogation_01/TID_Interrogation_01_OutOfTurnJake_1", "", "", "Finn", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_OutOfTurnNPC_1", "1", "0", "NPC", "OutOfTurnNPC", "0", "1", "", "VO/Interrogation_01/TID_Interrogation_01_OutOfTurnNPC_1", "Confused", "Confused", "LastSpoken", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_NPCLine_1", "1", "1", "NPC", "NPCLine", "1", "1", "GoodCop", "VO/Interrogation_01/TID_Interrogation_01_T1_NPCLine_1", "", "", "None", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_GoodCopFinn_1", "1", "1", "Finn", "GoodCopFinn", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T1_GoodCopFinn_1", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_GoodCopJake_1", "1", "1", "Jake", "GoodCopJake", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T1_GoodCopJake_1", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_BadCopFinn_1", "1", "1", "Finn", "BadCopFinn", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T1_BadCopFinn_1", "Angry", "Angry", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_BadCopJake_1", "1", "1", "Jake", "BadCopJake", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T1_BadCopJake_1", "", "Aggressive", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_CorrectReply_1", "1", "1", "NPC", "CorrectReply", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T1_CorrectReply_1", "", "Sad", "LastSpoken", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T1_WrongReply_1", "1", "1", "NPC", "WrongReply", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T1_WrongReply_1", "Angry", "Angry", "LastSpoken", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_NPCLine_1", "1", "2", "NPC", "NPCLine", "1", "1", "BadCop", "VO/Interrogation_01/TID_Interrogation_01_T2_NPCLine_1", "", "", "None", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_GoodCopFinn_1", "1", "2", "Finn", "GoodCopFinn", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T2_GoodCopFinn_1", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_GoodCopJake_1", "1", "2", "Jake", "GoodCopJake", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T2_GoodCopJake_1", "Happy", "Happy", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_BadCopFinn_1", "1", "2", "Finn", "BadCopFinn", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T2_BadCopFinn_1", "Angry", "Angry", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_BadCopJake_1", "1", "2", "Jake", "BadCopJake", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T2_BadCopJake_1", "", "Aggressive", "NPC", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_CorrectReply_1", "1", "2", "NPC", "CorrectReply", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T2_CorrectReply_1", "", "Sad", "LastSpoken", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_T2_WrongReply_1", "1", "2", "NPC", "WrongReply", "1", "1", "", "VO/Interrogation_01/TID_Interrogation_01_T2_WrongReply_1", "Angry", "Angry", "LastSpoken", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_Pass_1", "1", "0", "NPC", "Pass", "0", "1", "", "VO/Interrogation_01/TID_Interrogation_01_Pass_1", "", "Lossing", "None", "0", "0", "0", "0", ""));
+			Rows.Add(new InterrogationTextRow("TID_Interrogation_01_Fail_1", "1", "0", "NPC", "Fail", "0", "1", "", "VO/Interrogation_01/TID_Interrogation_01_Fail_1", "", "Winning", "None", "0", "0", "0", "0", ""));
 		}
 		public static InterrogationText Instance
 		{

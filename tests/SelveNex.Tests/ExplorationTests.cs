@@ -4,7 +4,6 @@ using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static SelveNex.Player.FirstScene;
 
@@ -126,8 +125,7 @@ namespace SelveNex.Tests
             var errors = TestScene.StartGameWithCamera();
             ListenerOnCamera();
             SelveNexGame.ATInstance.SetGameState(InGameState.Exploration);
-            Hud();
-            TestScene.Transitions();
+            TestScene.InGameUI(new GameObject("Canvas").AddComponent<Canvas>().transform);
             return errors;
         }
 
@@ -166,47 +164,6 @@ namespace SelveNex.Tests
             ATCameraController camera = ATCameraController.ATInstance;
             Set(camera, "m_audioListener", Build<ThirdPersonAudioListener>("Listener", ((Component)camera).transform,
                 l => l.audioListener = ((Component)l).gameObject.AddComponent<AudioListener>()));
-        }
-
-        // The in-game UI with the exploration HUD's party wheel (an icon a hero) and the portraits
-        // it shows.
-        static void Hud()
-        {
-            GameObject prefabs = TestScene.Prefabs;
-            Build<PortraitIcons>("PortraitIcons", p =>
-            {
-                var sprites = new List<Sprite>();
-                foreach (PortraitIcons.PortraitIconTypes t in Enum.GetValues(typeof(PortraitIcons.PortraitIconTypes)))
-                    sprites.Add(new Sprite());
-                Set(p, "finnIcons", sprites);
-                Set(p, "marcelineIcons", sprites);
-            });
-            ExplorationHUD hud = Template<ExplorationHUD>(prefabs, "ExplorationHUD");
-            Prompt prompt = Template<Prompt>(((Component)hud).gameObject, "Prompt");
-            prompt.gameObject.AddComponent<Animator>();
-            Set(prompt, "m_animator", prompt.gameObject.AddComponent<AnimatorWrapper>());
-            Set(hud, "m_interactionPrompt", prompt);
-            HUDCharacterSelection wheel = Template<HUDCharacterSelection>(((Component)hud).gameObject, "Characters");
-            wheel.gameObject.AddComponent<Animator>();
-            Set(wheel, "m_buttonsAnimator", wheel.gameObject.AddComponent<Animator>());
-            Set(wheel, "m_planksAnimator", wheel.gameObject.AddComponent<Animator>());
-            var icons = new HUDCharacterIcon[2];
-            for (int i = 0; i < icons.Length; i++)
-            {
-                icons[i] = Template<HUDCharacterIcon>(wheel.gameObject, "Icon" + i);
-                icons[i].gameObject.AddComponent<Animator>();
-                Set(icons[i], "m_portrait", Template<Image>(icons[i].gameObject, "Portrait"));
-                Set(icons[i], "m_portraitBG", Template<Image>(icons[i].gameObject, "PortraitBG"));
-                Set(icons[i], "m_abilityGlow", Prefab(icons[i].gameObject, "Glow"));
-            }
-            Set(wheel, "m_characterIcons", icons);
-            Set(hud, "m_characterSelection", wheel);
-            Build<InGameUI>("InGameUI", ui =>
-            {
-                Set(ui, "m_inputBarPrefab", Template<InputBar>(prefabs, "InputBar"));
-                Set(ui, "m_explorationHUDPrefab", hud);
-                Set(ui, "m_cursorPrefab", Template<MenuCursor>(prefabs, "Cursor"));
-            });
         }
 
         public void Dispose()

@@ -16,22 +16,10 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class InGameMenuTests
     {
-        // Input actions of Resources/Buttons/ATInputActionsDB: 0 Confirm (A), 1 Back (B), 6 Start, 7 Select.
-        const int Confirm = 0, Back = 1, Start = 6, Select = 7;
+        // Input actions of Resources/Buttons/ATInputActionsDB: 0 Confirm (A), 1 Back (B).
+        const int Confirm = 0, Back = 1;
 
-        static readonly int Visible = Animator.StringToHash("Visible");
-        static readonly int Active = Animator.StringToHash("Active");
         static readonly int Animating = Animator.StringToHash("IsAnimating");
-
-        // A menu's open and close clips: once one has played, Active follows Visible.
-        public class MenuClips : MonoBehaviour
-        {
-            void Update()
-            {
-                Animator animator = GetComponent<Animator>();
-                animator.SetBool(Active, animator.GetBool(Visible));
-            }
-        }
 
         // The game in exploration with what its scenes hold for play: the items manager, the menus
         // and the in-game UI, which has pushed its menu.
@@ -56,52 +44,6 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
             game.SetGameState(InGameState.Exploration);
             return game;
-        }
-
-        static InGameUIMenu InGameUIMenuPrefab(GameObject prefabs)
-        {
-            InGameUIMenu menu = Template<InGameUIMenu>(prefabs, "InGameUIMenu");
-            Set(menu, "globalActionDefinitions", new List<MenuActionDef>
-            {
-                Action(Start, (int)InGameUIMenu.MenuAction.Pause),
-                Action(Select, (int)InGameUIMenu.MenuAction.Map),
-            });
-            return menu;
-        }
-
-        // The notebook with its Main tab; B closes it.
-        static PauseMenuContainer PauseMenuPrefab(GameObject prefabs)
-        {
-            PauseMenuContainer menu = Template<PauseMenuContainer>(prefabs, "PauseMenu");
-            GameObject go = Go(menu);
-            go.AddComponent<AnimatorWrapper>();
-            go.AddComponent<MenuClips>();
-            Set(menu, "globalActionDefinitions", new List<MenuActionDef> { Action(Back, (int)PauseMenuContainer.MenuAction.CloseMenu) });
-            Set(menu, "subMenuDefinitions", new List<FrontendMenuDef> { new FrontendMenuDef { prefab = PauseMenuMainPrefab(prefabs) } });
-            Set(menu, "m_tabAnimators", new[] { Template<Animator>(go, "TabMain") });
-            Set(menu, "m_buttonTabLeftAnimator", Template<Animator>(go, "TabLeft"));
-            Set(menu, "m_buttonTabRightAnimator", Template<Animator>(go, "TabRight"));
-            return menu;
-        }
-
-        static PauseMenuMain PauseMenuMainPrefab(GameObject prefabs)
-        {
-            PauseMenuMain menu = Template<PauseMenuMain>(prefabs, "PauseMenuMain");
-            GameObject go = Go(menu);
-            go.AddComponent<Canvas>();
-            PauseMenuButton button = Template<PauseMenuButton>(prefabs, "PauseMenuButton");
-            Go(button).AddComponent<Button>();
-            Set(button, "bgImage", Go(button).AddComponent<Image>());
-            Set(menu, "optionPrefab", button);
-            Set(menu, "optionDefinitions", new List<MenuOptionDef>
-            {
-                new MenuOptionDef { textId = "TID_Pause_Resume", actions = new List<MenuActionDef> { Action(Confirm, (int)PauseMenuMain.MenuAction.Resume) } },
-            });
-            Set(menu, "m_objectiveNameText", Text(go, "ObjectiveName"));
-            Set(menu, "m_objectiveDescriptionText", Text(go, "ObjectiveDescription"));
-            Set(menu, "m_objectiveImage", Template<Image>(go, "ObjectiveImage"));
-            Set(menu, "m_doshText", Template<TextMeshProUGUI>(go, "Dosh"));
-            return menu;
         }
 
         // The shop: the item grid with four slots in a row; A buys the selected item, B leaves.
@@ -153,14 +95,6 @@ namespace SelveNex.Tests
         static GameObject Go(Component component)
         {
             return component.gameObject;
-        }
-
-        static Localizable Text(GameObject parent, string name)
-        {
-            Localizable text = Template<Localizable>(parent, name);
-            Set(text, "m_text", Go(text).AddComponent<TextMeshProUGUI>());
-            Set(text, "m_translateAutomatically", false);
-            return text;
         }
 
         // The pad button held for one frame, then released.

@@ -7,7 +7,8 @@ using Xunit;
 namespace SelveNex.Tests
 {
     // The program's own start, run headless with scripted keys: it boots to the title menu, offers
-    // continue only once a game is saved, and starts the game through the loading packets.
+    // continue only once a game is saved, and starts the game through the loading packets into the
+    // world their scenes hold, the party on the boat.
     [Collection("Engine")]
     public class PlayerStartTests
     {
@@ -38,25 +39,31 @@ namespace SelveNex.Tests
             string saves = TestScene.FreshSaveFolder();
 
             int exitCode;
-            string first = Run("enter\n", out exitCode);
+            string first = Run("enter\nwait\nwait\nwait\n", out exitCode);
             Assert.Equal(0, exitCode);
             Assert.Contains("[MainMenu] > New game |  Quit", first);
             Assert.Contains("Loading: Overworld", first);
-            PlayerProgress progress = SelveNexGame.ATInstance.playerProgress;
+            Assert.Contains("[game state] Boat", first);
+            Assert.True(!first.Contains("[Exception]"), first);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Boat, game.inGameState);
+            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
+            Assert.Equal(2, game.party.partySize);
+            PlayerProgress progress = game.playerProgress;
             Assert.True(progress.newGame);
+            // Starting a game saves nothing; once the world has loaded, a save is written.
             Assert.False(File.Exists(Path.Combine(saves, "progress.dat")));
-
-            // Once the world has loaded, the game saves its progress.
-            SelveNexGame.ATInstance.worldLoadedFirstTime = true;
             progress.money = 25;
             progress.Save();
             Engine.RunFrames(5);
             Assert.True(File.Exists(Path.Combine(saves, "progress.dat")));
 
-            string second = Run("down\nenter\n", out exitCode);
+            string second = Run("down\nenter\nwait\nwait\nwait\n", out exitCode);
             Assert.Contains("[MainMenu] > New game |  Continue |  Quit", second);
             Assert.Contains("[MainMenu]   New game |> Continue |  Quit", second);
             Assert.Contains("Loading: Overworld", second);
+            Assert.Contains("[game state] Boat", second);
+            Assert.True(!second.Contains("[Exception]"), second);
             Assert.False(SelveNexGame.ATInstance.playerProgress.newGame);
             Assert.Equal(25, SelveNexGame.ATInstance.playerProgress.money);
 

@@ -79,13 +79,7 @@ namespace SelveNex.Tests
         // A camera with its controller, whose serializable parameters Unity fills from the scene.
         public static ATCameraController GameCamera(string name, Action<ATCameraController> setup = null)
         {
-            return FirstScene.Build<ATCameraController>(name, c =>
-            {
-                ((Component)c).gameObject.AddComponent<Camera>();
-                FieldInfo parameters = FirstScene.Field(c, "m_cameraParameters");
-                parameters.SetValue(c, Activator.CreateInstance(parameters.FieldType, true));
-                if (setup != null) setup(c);
-            });
+            return WorldScenes.GameCamera(name, setup);
         }
 
         // The game, and the main camera the pawns look for.
@@ -108,26 +102,7 @@ namespace SelveNex.Tests
         // A hero prefab under Prefabs, with the controller the test asks for.
         public static ATPlayerPawn PlayerPrefab<TController>(string name, string entityId) where TController : ATPlayerController
         {
-            var go = FirstScene.Prefab(Prefabs, name);
-            go.AddComponent<Animator>();
-            go.AddComponent<Rigidbody>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            var info = go.AddComponent<PlayerPawnInfo>();
-            FirstScene.Set(info, "m_ID", entityId);
-            FirstScene.Set(info, "neck", FirstScene.Prefab(go, "Neck").transform);
-            // The hero updates only once a party registers it (OnPartyRegistered enables these).
-            var pawn = go.AddComponent<ATPlayerPawn>();
-            pawn.enabled = false;
-            FirstScene.Set(pawn, "m_actionExecutors", BattleActions(go));
-            go.AddComponent<TController>().enabled = false;
-            var states = go.AddComponent<ATPawnStateMachine>();
-            var playerStates = go.AddComponent<ATPlayerStateMachine>();
-            playerStates.enabled = false;
-            FirstScene.Set(states, "m_mainStateMachine", playerStates);
-            FirstScene.Set(states, "m_animationController", new RuntimeAnimatorController());
-            return pawn;
+            return WorldScenes.HeroPrefab<TController>(Prefabs, name, entityId);
         }
 
         public static ATAIPawn AIPrefab()
@@ -142,99 +117,27 @@ namespace SelveNex.Tests
             var pawn = go.AddComponent<ATAIPawn>();
             FirstScene.Set(pawn, "m_pawnInfo", info);
             FirstScene.Set(pawn, "m_dialog", new Dialog[0]);
-            FirstScene.Set(pawn, "m_actionExecutors", BattleActions(go));
+            FirstScene.Set(pawn, "m_actionExecutors", WorldScenes.BattleActions(go));
             return pawn;
-        }
-
-        // The "BattleActions" child with an executor for each battle action, as the prefab caches them.
-        static ActionExecutor[] BattleActions(GameObject pawn)
-        {
-            var anchor = new GameObject("BattleActions");
-            anchor.transform.SetParent(pawn.transform, false);
-            foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
-                FirstScene.Set(anchor.AddComponent<ActionExecutor>(), "m_abilityID", id);
-            return anchor.GetComponents<ActionExecutor>();
         }
 
         // The dialog box of the in-game UI with its text fields, portraits and animator.
         public static DialogUI DialogBox()
         {
-            return FirstScene.Build<DialogUI>("DialogUI", ui =>
-            {
-                GameObject go = ((Component)ui).gameObject;
-                FirstScene.Set(ui, "m_name", FirstScene.Template<TMPro.TextMeshProUGUI>(go, "Name"));
-                FirstScene.Set(ui, "m_dialogText", FirstScene.Template<TMPro.TextMeshProUGUI>(go, "Text"));
-                FirstScene.Set(ui, "m_tutorialText", FirstScene.Template<TMPro.TextMeshProUGUI>(go, "Tutorial"));
-                FirstScene.Set(ui, "m_portrait", FirstScene.Template<UnityEngine.UI.Image>(go, "Portrait"));
-                FirstScene.Set(ui, "m_portraitBG", FirstScene.Template<UnityEngine.UI.Image>(go, "PortraitBG"));
-                FirstScene.Set(ui, "m_title", FirstScene.Template<UnityEngine.UI.Image>(go, "Title"));
-                FirstScene.Set(ui, "m_portraitContainer", FirstScene.Template<Transform>(go, "PortraitContainer").gameObject);
-                FirstScene.Set(ui, "m_animator", go.AddComponent<Animator>());
-                FirstScene.Set(ui, "m_potraitNames", new List<string> { "Finn" });
-                FirstScene.Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
-                FirstScene.Set(ui, "m_potraitBGColors", new List<Color> { Color.white });
-            });
+            return WorldScenes.DialogBox();
         }
 
         // The transition controller of the game scenes, with its HUD prefab and no transitions set up.
         public static TransitionController Transitions()
         {
-            return FirstScene.Build<TransitionController>("TransitionController", t =>
-            {
-                TransitionHUD hud = FirstScene.Template<TransitionHUD>(Prefabs, "TransitionHUD");
-                FirstScene.Set(hud, "m_background", ((Component)hud).gameObject.AddComponent<UnityEngine.UI.Image>());
-                FirstScene.Set(t, "m_transitionPrefab", ((Component)hud).gameObject);
-                FirstScene.Set(t, "m_configurations", new List<TransitionConfiguration>());
-            });
+            return WorldScenes.Transitions(Prefabs);
         }
 
         // The in-game UI of the game scenes (exploration HUD, cursor, input bar under the canvas),
-        // with the dialog box and the transition controller it reaches.
+        // with the dialog box, the transition controller and the portraits it reaches.
         public static InGameUI InGameUI(Transform canvas)
         {
-            DialogBox();
-            Transitions();
-            return FirstScene.Build<InGameUI>("InGameUI", ui =>
-            {
-                FirstScene.Set(ui, "m_inputBarPrefab", FirstScene.InputBarPrefab(Prefabs));
-                FirstScene.Set(ui, "m_inputBarLocator", canvas);
-                FirstScene.Set(ui, "m_explorationHUDPrefab", ExplorationHUDPrefab(Prefabs));
-                FirstScene.Set(ui, "m_explorationHUDLocator", canvas);
-                FirstScene.Set(ui, "m_cursorPrefab", FirstScene.Template<MenuCursor>(Prefabs, "Cursor"));
-                FirstScene.Set(ui, "m_cursorLocator", canvas);
-            });
-        }
-
-        // The exploration HUD: party portraits, compass, main and side objective, prompt.
-        static ExplorationHUD ExplorationHUDPrefab(GameObject prefabs)
-        {
-            ExplorationHUD hud = FirstScene.Template<ExplorationHUD>(prefabs, "ExplorationHUD");
-            GameObject go = ((Component)hud).gameObject;
-            HUDCharacterSelection characters = FirstScene.Template<HUDCharacterSelection>(go, "Characters");
-            ((Component)characters).gameObject.AddComponent<Animator>();
-            FirstScene.Set(characters, "m_characterIcons", new HUDCharacterIcon[0]);
-            FirstScene.Set(characters, "m_planksAnimator", FirstScene.Template<Animator>(go, "Planks"));
-            FirstScene.Set(characters, "m_buttonsAnimator", FirstScene.Template<Animator>(go, "Buttons"));
-            HUDCompass compass = FirstScene.Template<HUDCompass>(go, "Compass");
-            FirstScene.Set(compass, "m_animator", ((Component)compass).gameObject.GetComponent<Animator>());
-            FirstScene.Set(compass, "m_compassIcon", FirstScene.Template<UnityEngine.UI.Image>(prefabs, "CompassIcon").gameObject);
-            Prompt prompt = FirstScene.Template<Prompt>(go, "Prompt");
-            FirstScene.Set(prompt, "m_animator", ((Component)prompt).gameObject.AddComponent<AnimatorWrapper>());
-            FirstScene.Set(hud, "m_characterSelection", characters);
-            FirstScene.Set(hud, "m_compass", compass);
-            FirstScene.Set(hud, "m_objective", Objective(go, "Objective"));
-            FirstScene.Set(hud, "m_objectiveSecondary", Objective(go, "SideObjective"));
-            FirstScene.Set(hud, "m_interactionPrompt", prompt);
-            return hud;
-        }
-
-        static HUDObjective Objective(GameObject parent, string name)
-        {
-            HUDObjective objective = FirstScene.Template<HUDObjective>(parent, name);
-            FirstScene.Set(objective, "m_animator", ((Component)objective).gameObject.AddComponent<Animator>());
-            FirstScene.Set(objective, "m_name", FirstScene.Template<TMPro.TextMeshProUGUI>(((Component)objective).gameObject, "Name"));
-            FirstScene.Set(objective, "m_requirements", FirstScene.Template<TMPro.TextMeshProUGUI>(((Component)objective).gameObject, "Requirements"));
-            return objective;
+            return WorldScenes.InGameUI(Prefabs, canvas);
         }
 
         // Runs a StorageManager operation over frames to its answer.

@@ -1,0 +1,324 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Sellaren;
+using Sellaren.SelveNex;
+using TMPro;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Player
+{
+    /// <summary>
+    /// What the streamed scenes of the game's world hold, made in their plainest working form when the
+    /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the boat
+    /// with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, and the
+    /// in-game UI with its HUD, dialog box and transitions. No art and no islands; only what the code
+    /// looks up. Objects are made inside the loaded scene, so closing it destroys them as Unity would.
+    /// Also the hero prefabs the game spawns its party from.
+    /// </summary>
+    public static class WorldScenes
+    {
+        public const string OverworldScene = "Overworld_P";
+
+        static GameObject s_prefabs;
+
+        // Fills the world scenes as they load; prefabs is the current session's inactive root.
+        public static void Register(GameObject prefabs)
+        {
+            s_prefabs = prefabs;
+            SceneManager.sceneLoaded -= HandleSceneLoaded;
+            SceneManager.sceneLoaded += HandleSceneLoaded;
+        }
+
+        static void HandleSceneLoaded(Scene scene, LoadSceneMode mode)
+        {
+            // A session that ended (Engine.Reset) has destroyed its prefabs: its scenes are not ours.
+            if (s_prefabs == null || scene.name != OverworldScene) return;
+            Scene active = SceneManager.GetActiveScene();
+            SceneManager.SetActiveScene(scene);
+            try
+            {
+                Overworld(s_prefabs);
+            }
+            finally
+            {
+                SceneManager.SetActiveScene(active);
+            }
+        }
+
+        // The overworld: the actors' root, the camera, the sea, the boat and the in-game UI.
+        public static void Overworld(GameObject prefabs)
+        {
+            new GameObject("[Actors]");
+            GameCamera("Main Camera", c =>
+            {
+                ((Component)c).gameObject.tag = "MainCamera";
+                Set(c, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
+                // The fader: a full-screen image over the view, faded in and out.
+                Set(((Component)c).gameObject.AddComponent<ScreenFader>(), "m_fadeImage", Build<Image>("Fade", ((Component)c).transform, i => { }));
+                Set(c, "m_audioListener", Build<ThirdPersonAudioListener>("Listener", ((Component)c).transform,
+                    l => l.audioListener = ((Component)l).gameObject.AddComponent<AudioListener>()));
+            });
+            Sea(prefabs);
+            Boat(prefabs);
+            Transform canvas = new GameObject("GameCanvas").AddComponent<Canvas>().transform;
+            InGameUI(prefabs, canvas);
+        }
+
+        // Poseidon with its pool of water tiles, whose material carries the wave parameters, and the
+        // ocean map baked for it: a calm sea, water everywhere, over two kilometres square about
+        // the origin (a map cell every 20 units; one more row and column for the far edges).
+        public static Poseidon Sea(GameObject prefabs)
+        {
+            const int mapCells = 100;
+            var heights = new float[(mapCells + 1) * (mapCells + 1)];
+            var allowed = new bool[heights.Length];
+            for (int i = 0; i < heights.Length; i++)
+            {
+                heights[i] = 0.5f;
+                allowed[i] = true;
+            }
+            GameObject tile = Prefab(prefabs, "WaterTile");
+            Material water = new Material();
+            water.SetFloat("_WaveHeight", 1f);
+            water.SetFloat("_ExternalTime", 0f);
+            tile.AddComponent<MeshRenderer>().sharedMaterial = water;
+            return Build<Poseidon>("Poseidon", p =>
+            {
+                Set(p, "m_waterTilePrefab", tile);
+                Set(p, "m_tileCount", 4);
+                Set(p, "m_tileSize", 40);
+                Set(p, "m_tilePoolSize", 36);
+                Set(p, "m_mapSize", new Vector2(2000f, 2000f));
+                Set(p, "m_size", mapCells);
+                Set(p, "m_minCorner", new Vector3(-1000f, 0f, -1000f));
+                Set(p, "m_textureSize", new Vector3(2000f, 0f, 2000f));
+                Set(p, "m_heightmap", heights);
+                Set(p, "m_tileAllowed", allowed);
+            });
+        }
+
+        // The boat: a mount for each hero and two passengers, the cannon with its ball, the bow wave,
+        // the wake effects, the hatch and wheel, and the tuning values it is driven by.
+        public static Boat Boat(GameObject prefabs)
+        {
+            return Build<Boat>("Boat", b =>
+            {
+                GameObject go = ((Component)b).gameObject;
+                go.AddComponent<Rigidbody>().isKinematic = true;
+                Set(b, "m_collider", go.AddComponent<BoxCollider>());
+                Set(b, "m_finnMountTransform", Part(go, "FinnMount"));
+                Set(b, "m_jakeMountTransform", Part(go, "JakeMount"));
+                Set(b, "m_bmoMountTransform", Part(go, "BMOMount"));
+                Set(b, "m_marcelineMountTransform", Part(go, "MarcelineMount"));
+                Set(b, "m_passengerMountTransforms", new[] { Part(go, "PassengerMount0"), Part(go, "PassengerMount1") });
+                Set(b, "m_passengerPrefabs", new SidequestPassengerDropoff[0]);
+                Set(b, "m_princessBubblegum", Part(go, "PrincessBubblegum").gameObject);
+                Set(b, "m_cannonAnimator", Part(go, "Cannon").gameObject.AddComponent<Animator>());
+                Set(b, "m_hatchAnimator", Part(go, "Hatch").gameObject.AddComponent<Animator>());
+                Transform muzzle = Part(go, "CannonFiringPosition");
+                muzzle.localPosition = new Vector3(0f, 1f, 2f);
+                Set(b, "m_cannonFiringPosition", muzzle);
+                Set(b, "m_shootingProjectile", Build<BoatCannonProjectile>("Cannonball", ((Component)b).transform, p => { }));
+                Set(b, "m_shootingCooldown", 1f);
+                Set(b, "m_shootingMissingTime", 2f);
+                Set(b, "m_shootingSpeed", 30f);
+                Transform front = Part(go, "FrontAnchor");
+                front.localPosition = new Vector3(0f, 0f, 3f);
+                Set(b, "m_frontAnchorPoint", front);
+                b.lookAtBoatTransform = Part(go, "LookAt");
+                Set(b, "m_wheel", Part(go, "Wheel"));
+                Set(b, "m_bowWaveRenderer", Part(go, "BowWave").gameObject.AddComponent<MeshRenderer>());
+                Set(b, "m_boatTrail", Part(go, "Trail"));
+                Set(b, "m_boatStationaryVfx", Part(go, "StationaryVfx"));
+                Set(b, "m_bmoNavigationApp", Build<BMONavigationApp>("BMONavigationApp", ((Component)b).transform, a =>
+                {
+                    Part(((Component)a).gameObject, "Screen").gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material();
+                    Set(a, "m_navigationRadius", Part(((Component)a).gameObject, "Radius"));
+                    Set(a, "m_fadeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+                }));
+                Set(b, "m_boatConfiguration", new BoatConfiguration
+                {
+                    maxSpeed = 12f, maxSpeedSlowLoading = 6f, maxReverseSpeed = 4f,
+                    acceleration = 6f, reverseAcceleration = 6f, brakingSpeed = 10f, drag = 2f,
+                    standardSteeringSpeed = 60f, maxSteeringSpeed = 90f, maxSteerSpeedIncreaseTime = 1f, maxSteerSpeedDecreaseTime = 0.5f,
+                    percentageSteeringStopped = 30f,
+                    bobbingSpeed = 1f, bobbingHeight = 0.1f, swayingSpeed = 1f, swayingDistance = 2f,
+                    swayCenterMaxDistance = 5f, swayCenterMoveSpeed = 5f,
+                });
+            });
+        }
+
+        static Transform Part(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            return go.transform;
+        }
+
+        // A camera with its controller, whose serializable parameters Unity fills from the scene.
+        public static ATCameraController GameCamera(string name, Action<ATCameraController> setup = null)
+        {
+            return Build<ATCameraController>(name, c =>
+            {
+                ((Component)c).gameObject.AddComponent<Camera>();
+                FieldInfo parameters = Field(c, "m_cameraParameters");
+                parameters.SetValue(c, Activator.CreateInstance(parameters.FieldType, true));
+                if (setup != null) setup(c);
+            });
+        }
+
+        // A hero prefab under prefabs, with the controller asked for; Jake carries his two models
+        // (on land and on the boat).
+        public static ATPlayerPawn HeroPrefab<TController>(GameObject prefabs, string name, string entityId) where TController : ATPlayerController
+        {
+            var go = Prefab(prefabs, name);
+            go.AddComponent<Animator>();
+            go.AddComponent<Rigidbody>();
+            var body = go.AddComponent<CapsuleCollider>();
+            var agent = go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+            var info = go.AddComponent<PlayerPawnInfo>();
+            Set(info, "m_ID", entityId);
+            Set(info, "neck", Prefab(go, "Neck").transform);
+            if (entityId == "HERO_Jake")
+            {
+                Prefab(go, "Jake_MASTER");
+                Prefab(go, "JakeX_MASTER").AddComponent<Animator>();
+            }
+            // The hero updates only once a party registers it (OnPartyRegistered enables these).
+            var pawn = go.AddComponent<ATPlayerPawn>();
+            pawn.enabled = false;
+            Set(pawn, "m_actionExecutors", BattleActions(go));
+            Set(pawn, "m_collider", body);
+            Set(pawn, "m_agent", agent);
+            go.AddComponent<TController>().enabled = false;
+            var states = go.AddComponent<ATPawnStateMachine>();
+            var playerStates = go.AddComponent<ATPlayerStateMachine>();
+            playerStates.enabled = false;
+            Set(states, "m_mainStateMachine", playerStates);
+            Set(states, "m_animationController", new RuntimeAnimatorController());
+            return pawn;
+        }
+
+        // The "BattleActions" child with an executor for each battle action, as the prefab caches them.
+        public static ActionExecutor[] BattleActions(GameObject pawn)
+        {
+            var anchor = new GameObject("BattleActions");
+            anchor.transform.SetParent(pawn.transform, false);
+            foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
+                Set(anchor.AddComponent<ActionExecutor>(), "m_abilityID", id);
+            return anchor.GetComponents<ActionExecutor>();
+        }
+
+        // The dialog box of the in-game UI with its text fields, portraits and animator.
+        public static DialogUI DialogBox()
+        {
+            return Build<DialogUI>("DialogUI", ui =>
+            {
+                GameObject go = ((Component)ui).gameObject;
+                Set(ui, "m_name", Template<TextMeshProUGUI>(go, "Name"));
+                Set(ui, "m_dialogText", Template<TextMeshProUGUI>(go, "Text"));
+                Set(ui, "m_tutorialText", Template<TextMeshProUGUI>(go, "Tutorial"));
+                Set(ui, "m_portrait", Template<Image>(go, "Portrait"));
+                Set(ui, "m_portraitBG", Template<Image>(go, "PortraitBG"));
+                Set(ui, "m_title", Template<Image>(go, "Title"));
+                Set(ui, "m_portraitContainer", Template<Transform>(go, "PortraitContainer").gameObject);
+                Set(ui, "m_animator", go.AddComponent<Animator>());
+                Set(ui, "m_potraitNames", new List<string> { "Finn" });
+                Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
+                Set(ui, "m_potraitBGColors", new List<Color> { Color.white });
+            });
+        }
+
+        // The transition controller of the game scenes, with its HUD prefab and no transitions set up.
+        public static TransitionController Transitions(GameObject prefabs)
+        {
+            return Build<TransitionController>("TransitionController", t =>
+            {
+                TransitionHUD hud = Template<TransitionHUD>(prefabs, "TransitionHUD");
+                Set(hud, "m_background", ((Component)hud).gameObject.AddComponent<Image>());
+                Set(t, "m_transitionPrefab", ((Component)hud).gameObject);
+                Set(t, "m_configurations", new List<TransitionConfiguration>());
+            });
+        }
+
+        // The in-game UI of the game scenes (exploration HUD, cursor, input bar under the canvas),
+        // with the dialog box and the transition controller it reaches.
+        public static InGameUI InGameUI(GameObject prefabs, Transform canvas)
+        {
+            DialogBox();
+            Transitions(prefabs);
+            Portraits();
+            return Build<InGameUI>("InGameUI", ui =>
+            {
+                Set(ui, "m_inputBarPrefab", InputBarPrefab(prefabs));
+                Set(ui, "m_inputBarLocator", canvas);
+                Set(ui, "m_explorationHUDPrefab", ExplorationHUDPrefab(prefabs));
+                Set(ui, "m_explorationHUDLocator", canvas);
+                Set(ui, "m_cursorPrefab", Template<MenuCursor>(prefabs, "Cursor"));
+                Set(ui, "m_cursorLocator", canvas);
+            });
+        }
+
+        // The portraits of each hero, one a portrait kind.
+        public static PortraitIcons Portraits()
+        {
+            return Build<PortraitIcons>("PortraitIcons", p =>
+            {
+                var sprites = new List<Sprite>();
+                foreach (PortraitIcons.PortraitIconTypes t in Enum.GetValues(typeof(PortraitIcons.PortraitIconTypes)))
+                    sprites.Add(new Sprite());
+                Set(p, "finnIcons", sprites);
+                Set(p, "jakeIcons", sprites);
+                Set(p, "bmoIcons", sprites);
+                Set(p, "marcelineIcons", sprites);
+            });
+        }
+
+        // The exploration HUD: party portraits, compass, main and side objective, prompt.
+        static ExplorationHUD ExplorationHUDPrefab(GameObject prefabs)
+        {
+            ExplorationHUD hud = Template<ExplorationHUD>(prefabs, "ExplorationHUD");
+            GameObject go = ((Component)hud).gameObject;
+            HUDCharacterSelection characters = Template<HUDCharacterSelection>(go, "Characters");
+            ((Component)characters).gameObject.AddComponent<Animator>();
+            // An icon a hero: the party wheel shows up to four.
+            var icons = new HUDCharacterIcon[4];
+            for (int i = 0; i < icons.Length; i++)
+            {
+                icons[i] = Template<HUDCharacterIcon>(((Component)characters).gameObject, "Icon" + i);
+                icons[i].gameObject.AddComponent<Animator>();
+                Set(icons[i], "m_portrait", Template<Image>(icons[i].gameObject, "Portrait"));
+                Set(icons[i], "m_portraitBG", Template<Image>(icons[i].gameObject, "PortraitBG"));
+                Set(icons[i], "m_abilityGlow", Prefab(icons[i].gameObject, "Glow"));
+            }
+            Set(characters, "m_characterIcons", icons);
+            Set(characters, "m_planksAnimator", Template<Animator>(go, "Planks"));
+            Set(characters, "m_buttonsAnimator", Template<Animator>(go, "Buttons"));
+            HUDCompass compass = Template<HUDCompass>(go, "Compass");
+            Set(compass, "m_animator", ((Component)compass).gameObject.GetComponent<Animator>());
+            Set(compass, "m_compassIcon", Template<Image>(prefabs, "CompassIcon").gameObject);
+            Prompt prompt = Template<Prompt>(go, "Prompt");
+            Set(prompt, "m_animator", ((Component)prompt).gameObject.AddComponent<AnimatorWrapper>());
+            Set(hud, "m_characterSelection", characters);
+            Set(hud, "m_compass", compass);
+            Set(hud, "m_objective", Objective(go, "Objective"));
+            Set(hud, "m_objectiveSecondary", Objective(go, "SideObjective"));
+            Set(hud, "m_interactionPrompt", prompt);
+            return hud;
+        }
+
+        static HUDObjective Objective(GameObject parent, string name)
+        {
+            HUDObjective objective = Template<HUDObjective>(parent, name);
+            Set(objective, "m_animator", ((Component)objective).gameObject.AddComponent<Animator>());
+            Set(objective, "m_name", Template<TextMeshProUGUI>(((Component)objective).gameObject, "Name"));
+            Set(objective, "m_requirements", Template<TextMeshProUGUI>(((Component)objective).gameObject, "Requirements"));
+            return objective;
+        }
+    }
+}

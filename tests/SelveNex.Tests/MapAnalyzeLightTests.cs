@@ -1,0 +1,437 @@
+using System.Collections.Generic;
+using Sellaren;
+using Sellaren.SelveNex;
+using TMPro;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Tests
+{
+    // The world map the Map button opens, BMO's analyze screen and the lights that follow the
+    // party leader.
+    [Collection("Engine")]
+    public class MapAnalyzeLightTests
+    {
+        // Input actions of Resources/Buttons/ATInputActionsDB: 1 Back (B), 2 X, 3 Y.
+        const int Back = 1, ActionX = 2, ActionY = 3;
+
+        // ---- World map ----
+
+        // Exploring, the player has a quest waypoint 100 m east and 200 m north of the middle of
+        // the sea's map collider (1000 m square, drawn 2000 units wide): Select opens the map
+        // over the paused game, with the waypoint's marker where the map draws that spot (the
+        // map's axes point west and south: -200, -400) and its row in the legend; B closes it.
+        [Fact]
+        public void MapButtonOpensTheWorldMapWithTrackedObjectsAndBackClosesIt()
+        {
+            SelveNexGame game = InGame(MapPrefab);
+            Transform waypoint = Build<MapTrackedObject>("Waypoint", t => Set(t, "m_trackingPhase", ObjectTrackingPhase.ExplorationOnly)).transform;
+            waypoint.position = new Vector3(100f, 0f, 200f);
+            Engine.RunFrames(2);
+
+            Press(game, InputManager.ButtonFlags.ButtonSelect);
+
+            WorldMap map = Assert.IsType<WorldMap>(MenuManager.Instance.CurrentMenu);
+            Assert.True(game.IsPaused);
+            Assert.Equal("Map", MixSnapshot());
+            Assert.False(InGameUI.Instance.ExplorationHUD.IsVisible);
+            MapObjectMarker marker = Assert.Single(((Component)map).GetComponentsInChildren<MapObjectMarker>());
+            Assert.True(Go(marker).activeInHierarchy);
+            Assert.Equal(new Vector3(-200f, -400f, 0f), Go(marker).transform.localPosition);
+            MapLegendItem legend = Assert.Single(((Component)map).GetComponentsInChildren<MapLegendItem>());
+            Assert.Equal("Objective", legend.iconName.Text.text);
+
+            Press(game, InputManager.ButtonFlags.ButtonB);
+            Assert.True(Engine.RunUntil(() => MenuManager.Instance.CurrentMenu is InGameUIMenu, 10));
+            Assert.False(game.IsPaused);
+            Assert.Equal("Default", MixSnapshot());
+            Assert.True(InGameUI.Instance.ExplorationHUD.IsVisible);
+            Assert.Empty(TestScene.Errors);
+        }
+
+        // The game in exploration with what its scenes hold for play: the items manager, the map
+        // colliders, the menus (the in-game menu and the one the test gives) and the in-game UI,
+        // which has pushed its menu.
+        static SelveNexGame InGame(System.Func<GameObject, FrontendMenu> menu)
+        {
+            SelveNexGame game = TestScene.StartGame(g => UnityEngine.Debug.quiet = true);
+            GameObject prefabs = TestScene.Prefabs;
+            new GameObject("EventSystem").AddComponent<EventSystem>();
+            new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<CameraController>();
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            Build<MapColliders>("MapColliders", m =>
+            {
+                BoxCollider sea = Template<BoxCollider>(Go(m), "Ocean");
+                sea.size = new Vector3(1000f, 10f, 1000f);
+                Set(m, "m_maps", new List<MapColliderDef> { new MapColliderDef { islandType = GameRegion.Ocean, mapCollider = sea } });
+            });
+            Transform canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
+            Build<MenuManager>("MenuManager", m => Set(m, "menuDefs", new List<FrontendMenuDef>
+            {
+                new FrontendMenuDef { prefab = InGameUIMenuPrefab(prefabs), locator = canvas },
+                new FrontendMenuDef { prefab = menu(prefabs), locator = canvas },
+            }));
+            TestScene.InGameUI(canvas);
+            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 120));
+            game.worldLoadedFirstTime = true;
+            Assert.True(Engine.RunUntil(() => MenuManager.Instance.CurrentMenu is InGameUIMenu, 10));
+            Engine.RunFrames(1);
+            game.SetGameState(InGameState.Exploration);
+            return game;
+        }
+
+        // The world map: the sea view with its compass, the (empty) island view, the marker panel
+        // with an objective marker, the objective panel and the legend; B closes the map.
+        static FrontendMenu MapPrefab(GameObject prefabs)
+        {
+            WorldMap map = Template<WorldMap>(prefabs, "WorldMap");
+            GameObject go = Go(map);
+            Set(map, "globalActionDefinitions", new List<MenuActionDef>
+            {
+                Action(Back, (int)WorldMap.MenuAction.CloseMap),
+                Action(ActionX, (int)WorldMap.MenuAction.CloseIsland),
+                Action(ActionY, (int)WorldMap.MenuAction.SideQuestActivate),
+                Action(ActionY, (int)WorldMap.MenuAction.SideQuestDeactivate),
+            });
+            Set(map, "optionDefinitions", new List<MenuOptionDef> { new MenuOptionDef { actions = new List<MenuActionDef>() } });
+            GameObject container = Prefab(go, "Map");
+            container.AddComponent<RectTransform>();
+            Set(map, "m_mapContainer", container);
+            Set(map, "m_mapOverworldContainer", Prefab(container, "Ocean"));
+            Set(map, "m_mapIslandContainer", Template<AnimatorWrapper>(container, "Island").gameObject);
+            Set(map, "m_mapIslandNavigationPanel", Prefab(go, "IslandNavigation"));
+            Set(map, "m_mapIslandName", Template<TextMeshProUGUI>(go, "IslandName"));
+            Set(map, "m_mapIslandLevelNumber", Template<TextMeshProUGUI>(go, "IslandLevel"));
+            Set(map, "m_mapIslandButtonPrevAnimator", Template<Animator>(go, "Prev"));
+            Set(map, "m_mapIslandButtonNextAnimator", Template<Animator>(go, "Next"));
+            Set(map, "m_compass", Prefab(go, "Compass"));
+            Set(map, "m_mapImageWidth", 2000f);
+            Set(map, "m_mapImageHeight", 2000f);
+            Set(map, "m_islandButtonDefs", new List<WorldMap.MapIslandDef>
+            {
+                new WorldMap.MapIslandDef { nameId = "TID_MapNames_Ocean", islandType = GameRegion.Ocean, levelData = new WorldMap.LevelData[0] },
+            });
+
+            MapObjectMarker marker = Template<MapObjectMarker>(prefabs, "Marker");
+            Set(marker, "m_iconImage", Go(marker).AddComponent<Image>());
+            MapObjectMarkerPanel markers = Template<MapObjectMarkerPanel>(container, "Markers");
+            Set(markers, "m_markerDefs", new List<MapObjectMarkerDef>
+            {
+                new MapObjectMarkerDef { markerType = ObjectMarkerType.Objective, markerPrefab = marker, iconSprite = new Sprite(), iconName = "Objective", highlightSoundEvent = "UI_Map_Highlight" },
+            });
+            Set(map, "m_markerPanel", markers);
+
+            MapObjectivePanel objective = Template<MapObjectivePanel>(go, "Objective");
+            Go(objective).AddComponent<Animator>();
+            Set(objective, "m_titleText", Text(Go(objective), "Title"));
+            Set(objective, "m_objectiveImage", Template<Image>(Go(objective), "Image"));
+            Set(objective, "m_nameText", Text(Go(objective), "Name"));
+            Set(objective, "m_descriptionText", Text(Go(objective), "Description"));
+            Set(objective, "m_questValueText", Text(Go(objective), "Value"));
+            Set(map, "m_objectivePanel", objective);
+
+            MapLegendPanel legend = Template<MapLegendPanel>(go, "Legend");
+            Go(legend).AddComponent<AnimatorWrapper>();
+            MapLegendItem item = Template<MapLegendItem>(prefabs, "LegendItem");
+            item.iconImage = Template<Image>(Go(item), "Icon");
+            item.iconName = Text(Go(item), "Name");
+            Set(legend, "m_markerOrder", new List<MapLegentIconOrder> { new MapLegentIconOrder { type = ObjectMarkerType.Objective } });
+            Set(legend, "m_legendItemPrefab", item);
+            Set(legend, "m_legendItemsHolder", Prefab(Go(legend), "Items").transform);
+            Set(legend, "m_legendButtonAnimator", Template<Animator>(Go(legend), "Button"));
+            Set(map, "m_legendPanel", legend);
+            return map;
+        }
+
+        // ---- Analyze ----
+
+        // BMO analyzes a battle against two Fire Giants: the screen shows the first one's name,
+        // level, tip and, from its Entities row, ice strong against it, flames weak and physical
+        // neutral, and (a Fire Giant) immunity to all but Boggled and Frozen; the analyze camera
+        // looks at it. RB moves on to the second giant once the panel has hidden; B ends it.
+        // The screen's clips are played by the test: the entry clip enables input and sets the
+        // IDLE state, the hide clip calls OnInterfaceHiddenAnimated. The battle itself (the
+        // teams SetArena builds, BMO's action whose "Start" clip event calls Begin) is left as
+        // its state: the enemy team and the arena.
+        [Fact]
+        public void AnalyzeShowsEachEnemysWeaknessesImmunitiesAndTipAndCyclesWithRB()
+        {
+            SelveNexGame game = TestScene.StartGame(g => UnityEngine.Debug.quiet = true);
+            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 120));
+            new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<CameraController>();
+            new GameObject("[Actors]");
+            PlayerBattleDirector director = Build<PlayerBattleDirector>("PlayerBattleDirector", d => { });
+            director.enabled = false;
+            BattleController battle = Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector", director));
+            AnalyzeCamera camera = Build<AnalyzeCamera>("AnalyzeCamera", c =>
+            {
+                Go(c).AddComponent<Animator>();
+                Set(c, "m_camera", Go(c).AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
+                for (int i = 0; i < 3; i++) Template<Cinemachine.CinemachineVirtualCamera>(Go(c), "LookAt" + i);
+            });
+            // The arena as SetArena left it (its Start calls SetArena, which also needs the party).
+            Arena arena = Template<Arena>(TestScene.Prefabs, "Arena");
+            arena.analyzeCamera = camera;
+            ATAIPawn prefab = TestScene.AIPrefab();
+            ATAIPawn first = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, 5f), Quaternion.identity);
+            ATAIPawn second = UnityEngine.Object.Instantiate(prefab, new Vector3(3f, 0f, 5f), Quaternion.identity);
+            AnalyzeController analyze = UnityEngine.Object.Instantiate(AnalyzePrefab(TestScene.Prefabs));
+            Engine.RunFrames(2);
+            Assert.False(Go(analyze).activeSelf);
+            Set(battle, "m_enemyTeam", new List<IBattlePawn> { first, second });
+            Set(battle, "m_currentArena", arena);
+
+            analyze.Begin();
+            Assert.True(Go(analyze).activeSelf);
+            Assert.Equal("Fire Giant", Texts(analyze, "Name")[0].text);
+            Assert.Equal("Fire does little to it. Try ice.", Texts(analyze, "Tip")[0].text);
+            Assert.Equal("LVL 5", ((TextMeshProUGUI)Field(analyze, "m_enemyLevel").GetValue(analyze)).text);
+            Assert.Equal("Strong against", Weakness(analyze, AttackType.Ice));
+            Assert.Equal("Weak against", Weakness(analyze, AttackType.Flames));
+            Assert.Null(Weakness(analyze, AttackType.Physical));
+            Assert.Equal("Immune to Sleepy", Immunity(analyze, BunkEffectType.Sleepy));
+            Assert.Equal("Prone to Frozen", Immunity(analyze, BunkEffectType.Freeze));
+            Assert.Equal("Prone to Boggled", Immunity(analyze, BunkEffectType.Boggled));
+            Assert.True(((Behaviour)Field(camera, "m_camera").GetValue(camera)).enabled);
+            Assert.Same(((Component)first).transform, ((Component)camera).GetComponentsInChildren<Cinemachine.CinemachineVirtualCamera>()[0].LookAt);
+            Animator cameraStates = Go(camera).GetComponent<Animator>();
+            Assert.Equal(1, cameraStates.GetInteger(Animator.StringToHash("TargetID")));
+
+            PlayEntryClip(analyze);
+            Press(game, InputManager.ButtonFlags.ButtonRB);
+            Assert.Equal(1, cameraStates.GetInteger(Animator.StringToHash("TargetID")));
+            analyze.OnInterfaceHiddenAnimated();
+            Assert.Equal(2, cameraStates.GetInteger(Animator.StringToHash("TargetID")));
+            Assert.Equal("Fire Giant", Texts(analyze, "Name")[0].text);
+
+            bool ended = false;
+            analyze.OnAnalyzeEnd += () => ended = true;
+            PlayEntryClip(analyze);
+            Press(game, InputManager.ButtonFlags.ButtonB);
+            Assert.True(ended);
+            Assert.False(((Behaviour)Field(camera, "m_camera").GetValue(camera)).enabled);
+            Assert.True(Engine.RunUntil(() => !Go(analyze).activeSelf, 30));
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
+        // The entry clip of the analyze screen ends in IDLE and enables its input.
+        static void PlayEntryClip(AnalyzeController analyze)
+        {
+            Go(analyze).GetComponent<Animator>().Play("Base Layer.IDLE");
+            analyze.OnEntryAnimated();
+            Go(analyze).SendMessage("SetInputEnabled", 1);
+        }
+
+        static TextMeshProUGUI[] Texts(AnalyzeController analyze, string element)
+        {
+            AnalyzeTextElement text = ((Component)analyze).transform.Find(element).GetComponent<AnalyzeTextElement>();
+            return (TextMeshProUGUI[])Field(text, "m_text").GetValue(text);
+        }
+
+        // The label an attack type's row shows, or null when it shows none (neutral).
+        static string Weakness(AnalyzeController analyze, AttackType type)
+        {
+            AnalyzeAttackTypeElement row = ((Component)analyze).transform.Find("Weaknesses/" + type).GetComponent<AnalyzeAttackTypeElement>();
+            var background = (Image)Field(row, "m_strengthBackground").GetValue(row);
+            return background.gameObject.activeSelf ? ((TextMeshProUGUI)Field(row, "m_strengthText").GetValue(row)).text : null;
+        }
+
+        static string Immunity(AnalyzeController analyze, BunkEffectType effect)
+        {
+            AnalyzeBunkImmunityElement row = ((Component)analyze).transform.Find("Immunities/" + effect).GetComponent<AnalyzeBunkImmunityElement>();
+            return ((TextMeshProUGUI)Field(row, "m_text").GetValue(row)).text;
+        }
+
+        // The analyze screen BattleUI instantiates: level, health, a row per attack type (Physical
+        // to Jinx), name and tip, a row per bunk effect's immunity, and the active bunk effects
+        // with their descriptor.
+        static AnalyzeController AnalyzePrefab(GameObject prefabs)
+        {
+            GameObject go = Prefab(prefabs, "Analyze");
+            go.AddComponent<Animator>();
+            Set(go.AddComponent<AnalyzeTextController>(), "m_groupFactAssociations", new GroupFactAssociation[0]);
+            AnalyzeController analyze = go.AddComponent<AnalyzeController>();
+            Set(analyze, "m_toggleButton", Prefab(go, "Toggle"));
+            Set(analyze, "m_cancelButton", Prefab(go, "Cancel"));
+            Set(analyze, "m_attackTypeIcons", Sprites(9));
+            Set(analyze, "m_arrowIcons", Sprites(2));
+            Set(analyze, "m_bunkEffectIcons", Sprites(9));
+            Set(analyze, "m_enemyLevel", Template<TextMeshProUGUI>(go, "Level"));
+            Set(analyze, "m_enemyHealth", new[] { Template<TextMeshProUGUI>(go, "Health") });
+            Set(analyze, "m_healthFill", Template<Image>(go, "HealthFill"));
+
+            AnalyzeElementContainer weaknesses = Template<AnalyzeElementContainer>(go, "Weaknesses");
+            var rows = new List<AnalyzeElement>();
+            for (AttackType type = AttackType.Physical; type <= AttackType.Jinx; type++)
+            {
+                AnalyzeAttackTypeElement row = Template<AnalyzeAttackTypeElement>(Go(weaknesses), type.ToString());
+                GameObject rowGo = Go(row);
+                rowGo.AddComponent<Animator>();
+                foreach (string image in new[] { "m_iconBackground", "m_iconImage", "m_iconArrow", "m_strengthBackground" })
+                    Set(row, image, Template<Image>(rowGo, image));
+                Set(row, "m_strengthText", Template<TextMeshProUGUI>(rowGo, "Strength"));
+                Set(row, "m_awesomeAnchor", Prefab(rowGo, "Awesome").transform);
+                Set(row, "m_weakAnchor", Prefab(rowGo, "Weak").transform);
+                rows.Add(row);
+            }
+            Set(weaknesses, "m_elements", rows.ToArray());
+
+            AnalyzeImmunityContainer immunities = Template<AnalyzeImmunityContainer>(go, "Immunities");
+            var immunityRows = new List<AnalyzeElement>();
+            for (int bit = 0; bit < 9; bit++)
+            {
+                AnalyzeBunkImmunityElement row = Template<AnalyzeBunkImmunityElement>(Go(immunities), ((BunkEffectType)(1 << bit)).ToString());
+                Set(row, "m_effectIcon", Template<Image>(Go(row), "Icon"));
+                Set(row, "m_text", Template<TextMeshProUGUI>(Go(row), "Text"));
+                Set(row, "m_effectIconbackground", Template<Image>(Go(row), "Background"));
+                Set(row, "m_backgroundSprites", Sprites(2));
+                immunityRows.Add(row);
+            }
+            Set(immunities, "m_elements", immunityRows.ToArray());
+
+            AnalyzeBunkEffectContainer effects = Template<AnalyzeBunkEffectContainer>(go, "BunkEffects");
+            Set(effects, "m_elements", new AnalyzeElement[0]);
+            AnalyzeTextElement descriptor = TextElement(Go(effects), "Descriptor", AnalyzeTextElement.TextType.BunkEffectActive, 2);
+            Go(descriptor).AddComponent<Animator>();
+            Set(effects, "bunkDescriptor", descriptor);
+
+            Set(analyze, "m_elements", new AnalyzeElement[]
+            {
+                weaknesses,
+                TextElement(go, "Name", AnalyzeTextElement.TextType.NameHeader, 1),
+                TextElement(go, "Tip", AnalyzeTextElement.TextType.Tip, 1),
+                immunities,
+                effects,
+            });
+            return analyze;
+        }
+
+        static AnalyzeTextElement TextElement(GameObject parent, string name, AnalyzeTextElement.TextType type, int texts)
+        {
+            AnalyzeTextElement element = Template<AnalyzeTextElement>(parent, name);
+            Set(element, "m_textType", type);
+            var fields = new TextMeshProUGUI[texts];
+            for (int i = 0; i < texts; i++) fields[i] = Template<TextMeshProUGUI>(Go(element), "Text" + i);
+            Set(element, "m_text", fields);
+            return element;
+        }
+
+        static Sprite[] Sprites(int count)
+        {
+            var sprites = new Sprite[count];
+            for (int i = 0; i < count; i++) sprites[i] = new Sprite();
+            return sprites;
+        }
+
+        // ---- Lights ----
+
+        // The lights manager follows the party leader: once Finn leads at (4, 0, 7), a point
+        // light 2 m from him fades on within a refresh cycle (1 s) and fade (1 s) and one 50 m
+        // off stays off; moved next to the far one, the near one fades out and the far one in.
+        // Finn is spawned, registered and made leader as SelveNexGame.DoStartGame does.
+        [Fact]
+        public void PointLightsNearThePartyLeaderTurnOnAndFarOnesOff()
+        {
+            List<string> errors = TestScene.StartGameWithCamera(g => UnityEngine.Debug.quiet = true);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            PartyHud();
+            Build<ATLightManager>("LightManager", m =>
+            {
+                Set(m, "m_pointLightsActivationRadius", 10);
+                Set(m, "m_pointLightsFadeTime", 1);
+            });
+            Light near = PointLightAt(new Vector3(4f, 0f, 9f));
+            Light far = PointLightAt(new Vector3(4f, 0f, 57f));
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab<ExplorationTests.GroundedController>("Finn", "HERO_Finn"));
+            var finn = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Finn, new Vector3(4f, 0f, 7f), false);
+            finn.SetLeader(true, true);
+            Call(game, "RegisterPartyMember", finn);
+            Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Finn);
+
+            Engine.RunFrames(130);
+            Assert.True(near.enabled);
+            Assert.Equal(2f, near.intensity);
+            Assert.False(far.enabled);
+
+            ((Component)finn).transform.position = new Vector3(4f, 0f, 55f);
+            Engine.RunFrames(130);
+            Assert.Equal(0f, near.intensity);
+            Assert.True(far.enabled);
+            Assert.Equal(2f, far.intensity);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The level's in-game UI, its party wheel with one hero's icon and the portraits it shows.
+        static void PartyHud()
+        {
+            TestScene.InGameUI(new GameObject("Canvas").AddComponent<Canvas>().transform);
+            Build<PortraitIcons>("PortraitIcons", p => Set(p, "finnIcons", new List<Sprite>(Sprites(8))));
+            HUDCharacterSelection wheel = ((Component)InGameUI.Instance.ExplorationHUD).GetComponentInChildren<HUDCharacterSelection>(true);
+            HUDCharacterIcon icon = Build<HUDCharacterIcon>("Icon", ((Component)wheel).transform, i =>
+            {
+                Go(i).AddComponent<Animator>();
+                Set(i, "m_portrait", Template<Image>(Go(i), "Portrait"));
+                Set(i, "m_portraitBG", Template<Image>(Go(i), "PortraitBG"));
+                Set(i, "m_abilityGlow", Prefab(Go(i), "Glow"));
+            });
+            Set(wheel, "m_characterIcons", new[] { icon });
+        }
+
+        // A point light of the level, off until the manager turns it on, at full intensity 2.
+        static Light PointLightAt(Vector3 position)
+        {
+            GameObject go = new GameObject("PointLight");
+            go.SetActive(false);
+            go.transform.position = position;
+            Light light = go.AddComponent<Light>();
+            light.intensity = 2f;
+            go.AddComponent<Sellaren.PointLight>();
+            light.enabled = false;
+            go.SetActive(true);
+            return light;
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            foreach (System.Reflection.MethodInfo m in target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+                if (m.Name == method && m.GetParameters().Length == args.Length)
+                    return m.Invoke(target, args);
+            throw new System.MissingMethodException(target.GetType().Name, method);
+        }
+
+        // ---- Helpers ----
+
+        // BaseObject shadows gameObject with a field set in Awake: prefabs are read through Component.
+        static GameObject Go(Component component)
+        {
+            return component.gameObject;
+        }
+
+        static Localizable Text(GameObject parent, string name)
+        {
+            Localizable text = Template<Localizable>(parent, name);
+            Set(text, "m_text", Go(text).AddComponent<TextMeshProUGUI>());
+            Set(text, "m_translateAutomatically", false);
+            return text;
+        }
+
+        // The pad button held for one frame, then released.
+        static void Press(SelveNexGame game, InputManager.ButtonFlags button)
+        {
+            string name = game.inputManager.GetButtonName(button);
+            Input.SetButton(name, true);
+            Engine.RunFrames(1);
+            Input.SetButton(name, false);
+            Engine.RunFrames(2);
+        }
+
+        static string MixSnapshot()
+        {
+            return ((AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance)).currentSnapshot.name;
+        }
+    }
+}
