@@ -14,10 +14,11 @@ namespace SelveNex.Player
     /// <summary>
     /// What the streamed scenes of the game's world hold, made in their plainest working form when the
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the boat
-    /// with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, and the
-    /// in-game UI with its HUD, dialog box and transitions. No art and no islands; only what the code
-    /// looks up. Objects are made inside the loaded scene, so closing it destroys them as Unity would.
-    /// Also the hero prefabs the game spawns its party from.
+    /// with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, and a new
+    /// game's intro with its cutscene. No art and no islands; only what the code looks up. Objects are
+    /// made inside the loaded scene, so closing it destroys them as Unity would. Also the hero prefabs
+    /// the game spawns its party from, and the in-game UI and map colliders the first scene holds (the
+    /// world map, made with the first scene's menus, reaches both as it is made).
     /// </summary>
     public static class WorldScenes
     {
@@ -49,7 +50,7 @@ namespace SelveNex.Player
             }
         }
 
-        // The overworld: the actors' root, the camera, the sea, the boat and the in-game UI.
+        // The overworld: the actors' root, the camera, the sea, the boat and the intro.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
@@ -64,8 +65,84 @@ namespace SelveNex.Player
             });
             Sea(prefabs);
             Boat(prefabs);
-            Transform canvas = new GameObject("GameCanvas").AddComponent<Canvas>().transform;
-            InGameUI(prefabs, canvas);
+            Intro();
+        }
+
+        // The colliders the world map draws each region from: the sea, as wide as Poseidon's map.
+        public static MapColliders MapColliders()
+        {
+            return Build<MapColliders>("MapColliders", m =>
+            {
+                BoxCollider sea = Template<BoxCollider>(((Component)m).gameObject, "Ocean");
+                sea.size = new Vector3(2000f, 10f, 2000f);
+                Set(m, "m_maps", new List<MapColliderDef> { new MapColliderDef { islandType = GameRegion.Ocean, mapCollider = sea } });
+            });
+        }
+
+        // A timeline asset of a given length; its tracks (the animation of the scene) are art.
+        public class Timeline : UnityEngine.Playables.PlayableAsset
+        {
+            public double length;
+
+            public override double duration
+            {
+                get { return length; }
+            }
+
+            public override UnityEngine.Playables.Playable CreatePlayable(UnityEngine.Playables.PlayableGraph graph, GameObject owner)
+            {
+                return default(UnityEngine.Playables.Playable);
+            }
+        }
+
+        public const float IntroDuration = 2f;
+
+        // A new game's intro. Asked for the intro, the handler takes the party off the boat where it
+        // stands, hides the boat and starts its events: the cutscene, whose timeline holds Finn and
+        // Jake for its length, and a timer that, as the timeline ends, fires the end event; the end
+        // boards the party for the first time and shows the boat tutorial.
+        public static IntroCutsceneHandler Intro()
+        {
+            Transform intro = new GameObject("Intro").transform;
+            Cutscene cutscene = Build<Cutscene>("IntroCutsceneTimeline", intro, c =>
+            {
+                Timeline timeline = ScriptableObject.CreateInstance<Timeline>();
+                timeline.length = IntroDuration;
+                ((Component)c).gameObject.GetComponent<UnityEngine.Playables.PlayableDirector>().playableAsset = timeline;
+                c.mapping = new[]
+                {
+                    new Cutscene.Mapping { key = "Finn", playerType = ATPlayerPawn.PlayerType.Finn },
+                    new Cutscene.Mapping { key = "Jake", playerType = ATPlayerPawn.PlayerType.Jake },
+                };
+            });
+            StartCutsceneEvent start = Build<StartCutsceneEvent>("StartIntroCutscene", intro, e => Set(e, "m_cutscene", cutscene));
+            EndIntroCutsceneEvent end = Build<EndIntroCutsceneEvent>("EndIntroCutscene", intro, e => { });
+            TimedEvent timer = Build<TimedEvent>("IntroCutsceneEnd", intro, t =>
+                t.timedTriggers = new List<TimedEvent.TimedTrigger> { new TimedEvent.TimedTrigger { time = IntroDuration, handler = end } });
+            Build<IntroCutscene>("IntroCutscene", intro, c => Set(c, "m_boatTutorial", BoatTutorial(intro)));
+            IntroCutsceneHandler handler = Build<IntroCutsceneHandler>("IntroCutsceneHandler", intro, h =>
+            {
+                Set(h, "m_cutsceneType", CutsceneType.Intro);
+                Set(h, "m_triggerEvents", new List<TriggerEvent> { start, timer });
+            });
+            ((Component)handler).transform.position = new Vector3(0f, 0f, 6f);
+            return handler;
+        }
+
+        // The boat tutorial: a tip on accelerating, shown in the dialog box.
+        static TutorialEvent BoatTutorial(Transform parent)
+        {
+            DialogNode line = ScriptableObject.CreateInstance<DialogNode>();
+            line.text = "TID_Tutorial_BoatAcceleration";
+            line.disableInput = false;
+            Dialog dialog = ScriptableObject.CreateInstance<Dialog>();
+            Set(dialog, "m_lines", new List<DialogNode> { line });
+            Set(dialog, "m_isTutorial", true);
+            return Build<TutorialEvent>("BoatTutorial", parent, t =>
+            {
+                Set(t, "tutorialType", Tutorial.Type.BoatAcceleration);
+                Set(t, "tutorialDialog", dialog);
+            });
         }
 
         // Poseidon with its pool of water tiles, whose material carries the wave parameters, and the
@@ -234,7 +311,7 @@ namespace SelveNex.Player
             });
         }
 
-        // The transition controller of the game scenes, with its HUD prefab and no transitions set up.
+        // The transition controller of the first scene, with its HUD prefab and no transitions set up.
         public static TransitionController Transitions(GameObject prefabs)
         {
             return Build<TransitionController>("TransitionController", t =>
@@ -246,7 +323,7 @@ namespace SelveNex.Player
             });
         }
 
-        // The in-game UI of the game scenes (exploration HUD, cursor, input bar under the canvas),
+        // The in-game UI of the first scene (exploration HUD, cursor, input bar under the canvas),
         // with the dialog box and the transition controller it reaches.
         public static InGameUI InGameUI(GameObject prefabs, Transform canvas)
         {
@@ -302,6 +379,8 @@ namespace SelveNex.Player
             HUDCompass compass = Template<HUDCompass>(go, "Compass");
             Set(compass, "m_animator", ((Component)compass).gameObject.GetComponent<Animator>());
             Set(compass, "m_compassIcon", Template<Image>(prefabs, "CompassIcon").gameObject);
+            // Saved hidden: ShowHUD turns it on in game, when it finds the camera it turns with.
+            ((Component)compass).gameObject.SetActive(false);
             Prompt prompt = Template<Prompt>(go, "Prompt");
             Set(prompt, "m_animator", ((Component)prompt).gameObject.AddComponent<AnimatorWrapper>());
             Set(hud, "m_characterSelection", characters);

@@ -291,9 +291,17 @@ namespace UnityEngine
         public static void Reset()
         {
             // OnDestroy handlers may make new objects (a singleton found missing is created again): destroy those too.
-            for (int round = 0; round < 10 && GameObject.s_all.Count > 0; round++)
+            Debug.muted = true;
+            try
             {
-                foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
+                for (int round = 0; round < 10 && GameObject.s_all.Count > 0; round++)
+                {
+                    foreach (var go in GameObject.s_all.ToArray()) if (go.transform.parent == null) go.DestroyNow();
+                }
+            }
+            finally
+            {
+                Debug.muted = false;
             }
             foreach (var go in GameObject.s_all.ToArray()) go.m_destroyed = true;
             GameObject.s_all.Clear();

@@ -14,8 +14,12 @@ namespace UnityEngine
         public static bool isDebugBuild { get; set; } = true;
         public static bool quiet { get; set; }
 
+        // Set while the player is torn down (Engine.Reset), whose teardown order is not the game's.
+        internal static bool muted;
+
         static void Write(LogType type, object message, Object context)
         {
+            if (muted) return;
             string text = message == null ? "Null" : message.ToString();
             Application.RaiseLog(text, type);
             if (quiet) return;

@@ -16,9 +16,6 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class MapAnalyzeLightTests
     {
-        // Input actions of Resources/Buttons/ATInputActionsDB: 1 Back (B), 2 X, 3 Y.
-        const int Back = 1, ActionX = 2, ActionY = 3;
-
         // ---- World map ----
 
         // Exploring, the player has a quest waypoint 100 m east and 200 m north of the middle of
@@ -28,7 +25,7 @@ namespace SelveNex.Tests
         [Fact]
         public void MapButtonOpensTheWorldMapWithTrackedObjectsAndBackClosesIt()
         {
-            SelveNexGame game = InGame(MapPrefab);
+            SelveNexGame game = InGame(WorldMapPrefab);
             Transform waypoint = Build<MapTrackedObject>("Waypoint", t => Set(t, "m_trackingPhase", ObjectTrackingPhase.ExplorationOnly)).transform;
             waypoint.position = new Vector3(100f, 0f, 200f);
             Engine.RunFrames(2);
@@ -82,69 +79,6 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
             game.SetGameState(InGameState.Exploration);
             return game;
-        }
-
-        // The world map: the sea view with its compass, the (empty) island view, the marker panel
-        // with an objective marker, the objective panel and the legend; B closes the map.
-        static FrontendMenu MapPrefab(GameObject prefabs)
-        {
-            WorldMap map = Template<WorldMap>(prefabs, "WorldMap");
-            GameObject go = Go(map);
-            Set(map, "globalActionDefinitions", new List<MenuActionDef>
-            {
-                Action(Back, (int)WorldMap.MenuAction.CloseMap),
-                Action(ActionX, (int)WorldMap.MenuAction.CloseIsland),
-                Action(ActionY, (int)WorldMap.MenuAction.SideQuestActivate),
-                Action(ActionY, (int)WorldMap.MenuAction.SideQuestDeactivate),
-            });
-            Set(map, "optionDefinitions", new List<MenuOptionDef> { new MenuOptionDef { actions = new List<MenuActionDef>() } });
-            GameObject container = Prefab(go, "Map");
-            container.AddComponent<RectTransform>();
-            Set(map, "m_mapContainer", container);
-            Set(map, "m_mapOverworldContainer", Prefab(container, "Ocean"));
-            Set(map, "m_mapIslandContainer", Template<AnimatorWrapper>(container, "Island").gameObject);
-            Set(map, "m_mapIslandNavigationPanel", Prefab(go, "IslandNavigation"));
-            Set(map, "m_mapIslandName", Template<TextMeshProUGUI>(go, "IslandName"));
-            Set(map, "m_mapIslandLevelNumber", Template<TextMeshProUGUI>(go, "IslandLevel"));
-            Set(map, "m_mapIslandButtonPrevAnimator", Template<Animator>(go, "Prev"));
-            Set(map, "m_mapIslandButtonNextAnimator", Template<Animator>(go, "Next"));
-            Set(map, "m_compass", Prefab(go, "Compass"));
-            Set(map, "m_mapImageWidth", 2000f);
-            Set(map, "m_mapImageHeight", 2000f);
-            Set(map, "m_islandButtonDefs", new List<WorldMap.MapIslandDef>
-            {
-                new WorldMap.MapIslandDef { nameId = "TID_MapNames_Ocean", islandType = GameRegion.Ocean, levelData = new WorldMap.LevelData[0] },
-            });
-
-            MapObjectMarker marker = Template<MapObjectMarker>(prefabs, "Marker");
-            Set(marker, "m_iconImage", Go(marker).AddComponent<Image>());
-            MapObjectMarkerPanel markers = Template<MapObjectMarkerPanel>(container, "Markers");
-            Set(markers, "m_markerDefs", new List<MapObjectMarkerDef>
-            {
-                new MapObjectMarkerDef { markerType = ObjectMarkerType.Objective, markerPrefab = marker, iconSprite = new Sprite(), iconName = "Objective", highlightSoundEvent = "UI_Map_Highlight" },
-            });
-            Set(map, "m_markerPanel", markers);
-
-            MapObjectivePanel objective = Template<MapObjectivePanel>(go, "Objective");
-            Go(objective).AddComponent<Animator>();
-            Set(objective, "m_titleText", Text(Go(objective), "Title"));
-            Set(objective, "m_objectiveImage", Template<Image>(Go(objective), "Image"));
-            Set(objective, "m_nameText", Text(Go(objective), "Name"));
-            Set(objective, "m_descriptionText", Text(Go(objective), "Description"));
-            Set(objective, "m_questValueText", Text(Go(objective), "Value"));
-            Set(map, "m_objectivePanel", objective);
-
-            MapLegendPanel legend = Template<MapLegendPanel>(go, "Legend");
-            Go(legend).AddComponent<AnimatorWrapper>();
-            MapLegendItem item = Template<MapLegendItem>(prefabs, "LegendItem");
-            item.iconImage = Template<Image>(Go(item), "Icon");
-            item.iconName = Text(Go(item), "Name");
-            Set(legend, "m_markerOrder", new List<MapLegentIconOrder> { new MapLegentIconOrder { type = ObjectMarkerType.Objective } });
-            Set(legend, "m_legendItemPrefab", item);
-            Set(legend, "m_legendItemsHolder", Prefab(Go(legend), "Items").transform);
-            Set(legend, "m_legendButtonAnimator", Template<Animator>(Go(legend), "Button"));
-            Set(map, "m_legendPanel", legend);
-            return map;
         }
 
         // ---- Analyze ----

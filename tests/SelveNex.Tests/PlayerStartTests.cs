@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Sellaren.SelveNex;
 using UnityEngine;
 using Xunit;
@@ -8,7 +9,7 @@ namespace SelveNex.Tests
 {
     // The program's own start, run headless with scripted keys: it boots to the title menu, offers
     // continue only once a game is saved, and starts the game through the loading packets into the
-    // world their scenes hold, the party on the boat.
+    // world their scenes hold, the party on the boat after a new game's intro.
     [Collection("Engine")]
     public class PlayerStartTests
     {
@@ -71,6 +72,33 @@ namespace SelveNex.Tests
             Assert.Equal(0, exitCode);
             Assert.True(Application.isQuitRequested);
             Assert.DoesNotContain("Loading: Overworld", third);
+        }
+
+        // A new game plays its intro: the party leaves the boat for the cutscene and, as it ends,
+        // boards it again with the controls back; then the map key opens the world map and B
+        // closes it.
+        [Fact]
+        public void NewGameIntroEndsAboardThenMapOpens()
+        {
+            TestScene.FreshSaveFolder();
+
+            int exitCode;
+            string output = Run("enter\n" + string.Concat(Enumerable.Repeat("wait\n", 10)) + "m\nesc\n", out exitCode);
+            Assert.True(!output.Contains("[Exception]"), output);
+            int intro = output.IndexOf("[game state] Exploration", StringComparison.Ordinal);
+            Assert.True(intro > 0, output);
+            int introEnd = output.IndexOf("[game state] Boat", intro, StringComparison.Ordinal);
+            Assert.True(introEnd > intro, output);
+            int map = output.IndexOf("[WorldMap]", introEnd, StringComparison.Ordinal);
+            Assert.True(map > introEnd, output);
+            Assert.Contains("[InGameUIMenu]", output.Substring(map));
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Boat, game.inGameState);
+            Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
+            Assert.Same(((Component)boat).transform, ((Component)game.party.leader).transform.parent);
+            Assert.True(game.inputManager.inputEnabled);
+            Assert.False(boat.isPaused);
+            Assert.True(game.party.leader.GetController().currentControlState.movementEnabled);
         }
     }
 }
