@@ -192,7 +192,7 @@ namespace SelveNex.Player
                 Set(b, "m_bmoMountTransform", Part(go, "BMOMount"));
                 Set(b, "m_marcelineMountTransform", Part(go, "MarcelineMount"));
                 Set(b, "m_passengerMountTransforms", new[] { Part(go, "PassengerMount0"), Part(go, "PassengerMount1") });
-                Set(b, "m_passengerPrefabs", new SidequestPassengerDropoff[0]);
+                Set(b, "m_passengerPrefabs", Passengers(prefabs));
                 Set(b, "m_princessBubblegum", Part(go, "PrincessBubblegum").gameObject);
                 Set(b, "m_cannonAnimator", Part(go, "Cannon").gameObject.AddComponent<Animator>());
                 Set(b, "m_hatchAnimator", Part(go, "Hatch").gameObject.AddComponent<Animator>());
@@ -227,6 +227,20 @@ namespace SelveNex.Player
                     swayCenterMaxDistance = 5f, swayCenterMoveSpeed = 5f,
                 });
             });
+        }
+
+        // The side-quest passengers the boat can seat: a prefab for each kind of passenger.
+        static SidequestPassengerDropoff[] Passengers(GameObject prefabs)
+        {
+            var passengers = new List<SidequestPassengerDropoff>();
+            foreach (SubPassengerType kind in Enum.GetValues(typeof(SubPassengerType)))
+            {
+                SidequestPassengerDropoff passenger = Template<SidequestPassengerDropoff>(prefabs, kind.ToString());
+                Set(passenger, "m_pickupType", kind == SubPassengerType.Penguin ? PassengerType.Penguin : PassengerType.CandyKid);
+                Set(passenger, "m_subPickupType", kind);
+                passengers.Add(passenger);
+            }
+            return passengers.ToArray();
         }
 
         static Transform Part(GameObject parent, string name)
@@ -383,6 +397,14 @@ namespace SelveNex.Player
             ((Component)compass).gameObject.SetActive(false);
             Prompt prompt = Template<Prompt>(go, "Prompt");
             Set(prompt, "m_animator", ((Component)prompt).gameObject.AddComponent<AnimatorWrapper>());
+            Set(prompt, "m_text", Text(((Component)prompt).gameObject, "Text"));
+            Set(prompt, "m_buttonText", Template<TextMeshProUGUI>(((Component)prompt).gameObject, "ButtonText"));
+            // The action button is Confirm (A) and the ability button ActionX (X), as Resources/Buttons/ATInputActionsDB lists them.
+            Set(prompt, "m_buttonDefinitions", new List<Prompt.PromptButtonAction>
+            {
+                new Prompt.PromptButtonAction { button = Prompt.Button.Action, actionTagIndex = new InputActionTagIndex { value = 0 } },
+                new Prompt.PromptButtonAction { button = Prompt.Button.Ability, actionTagIndex = new InputActionTagIndex { value = 2 } },
+            });
             Set(hud, "m_characterSelection", characters);
             Set(hud, "m_compass", compass);
             Set(hud, "m_objective", Objective(go, "Objective"));

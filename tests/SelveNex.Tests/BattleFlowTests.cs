@@ -181,7 +181,7 @@ namespace SelveNex.Tests
 
         // ---- The scene a battle needs ----
 
-        List<string> Scene()
+        internal static List<string> Scene()
         {
             List<string> errors = TestScene.StartGameWithCamera();
             SelveNexGame game = SelveNexGame.ATInstance;
@@ -451,7 +451,7 @@ namespace SelveNex.Tests
         }
 
         // What the battle scene holds: the arena with its spots and its camera.
-        static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
+        internal static void OnSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             if (scene.name != BattleScene + "_Gameplay") return;
             BattleCamera camera = Build<BattleCamera>("BattleCamera", c =>
@@ -483,7 +483,7 @@ namespace SelveNex.Tests
         }
 
         // Finn, leading the party, with his battle state machine and his basic attack's executor.
-        static ATPlayerPawn Finn(SelveNexGame game)
+        internal static ATPlayerPawn Finn(SelveNexGame game)
         {
             ATPlayerPawn prefab = TestScene.PlayerPrefab("Finn", "HERO_Finn");
             GameObject go = ((Component)prefab).gameObject;
@@ -499,7 +499,7 @@ namespace SelveNex.Tests
             return finn;
         }
 
-        static ATAIPawn Giant()
+        internal static ATAIPawn Giant()
         {
             ATAIPawn prefab = TestScene.AIPrefab();
             GameObject go = ((Component)prefab).gameObject;

@@ -30,33 +30,33 @@ namespace SelveNex.Tests
         [Fact]
         public void LeaderWalksWithTheStickAndJumpsWithA()
         {
-            var errors = Explore();
+            var errors = TestScene.Explore();
             SelveNexGame game = SelveNexGame.ATInstance;
             Set(game, "m_playerPrefab", TestScene.PlayerPrefab<GroundedController>("Finn", "HERO_Finn"));
-            ATPlayerPawn finn = SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
+            ATPlayerPawn finn = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
             var states = finn.GetComponent<ATPlayerStateMachine>();
             var body = finn.GetComponent<Rigidbody>();
-            Assert.True(Engine.RunUntil(() => Is(states, ATPlayerStateMachine.States.Idle), 10));
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
 
             InputManager input = game.inputManager;
             string stickX = input.GetAxisName(InputManager.Axis.LeftStickX);
             Input.SetAxis(stickX, 1f);
             Engine.RunFrames(2);
-            Assert.True(Is(states, ATPlayerStateMachine.States.Walk));
+            Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Walk));
             Assert.Equal(new Vector3(finn.runSpeed, 0f, 0f), body.velocity);
             Assert.True(Vector3.Distance(Vector3.right, ((Component)finn).transform.forward) < 0.001f);
 
             Input.SetAxis(stickX, 0f);
             Engine.RunFrames(2);
-            Assert.True(Is(states, ATPlayerStateMachine.States.Idle));
+            Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Idle));
             Assert.Equal(Vector3.zero, body.velocity);
 
             Input.SetButton(input.GetButtonName(InputManager.ButtonFlags.ButtonA), true);
             Engine.RunFrames(2);
             Input.SetButton(input.GetButtonName(InputManager.ButtonFlags.ButtonA), false);
-            Assert.True(Is(states, ATPlayerStateMachine.States.Jump));
+            Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Jump));
             Assert.True(body.velocity.y > 10f);
-            Assert.True(Engine.RunUntil(() => Is(states, ATPlayerStateMachine.States.Idle), 60));
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 60));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -65,11 +65,11 @@ namespace SelveNex.Tests
         [Fact]
         public void BumpersSwitchThePartyLeader()
         {
-            var errors = Explore();
+            var errors = TestScene.Explore();
             SelveNexGame game = SelveNexGame.ATInstance;
             Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
             Set(game, "m_marcelinePrefab", TestScene.PlayerPrefab("Marceline", "HERO_Marceline"));
-            ATPlayerPawn[] party = SpawnParty(game, ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Marceline);
+            ATPlayerPawn[] party = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Marceline);
             ATPlayerPawn finn = party[0], marceline = party[1];
             Engine.RunFrames(3);
             Assert.Same(finn, game.party.leader);
@@ -81,7 +81,7 @@ namespace SelveNex.Tests
             Assert.Same(marceline, game.party.leader);
             Assert.True(marceline.IsLeader);
             Assert.False(finn.IsLeader);
-            Assert.True(Is(finn.GetComponent<ATPlayerStateMachine>(), ATPlayerStateMachine.States.PartyFollow));
+            Assert.True(TestScene.Is(finn.GetComponent<ATPlayerStateMachine>(), ATPlayerStateMachine.States.PartyFollow));
             Assert.Same(((Component)marceline).transform, Singleton<CameraController>.Instance.Target);
 
             Engine.RunFrames(2);
@@ -99,16 +99,16 @@ namespace SelveNex.Tests
         [Fact]
         public void LeaderFallingTooLongIsPutBackWhereItStood()
         {
-            var errors = Explore();
+            var errors = TestScene.Explore();
             SelveNexGame game = SelveNexGame.ATInstance;
             ATPlayerPawn prefab = TestScene.PlayerPrefab("Finn", "HERO_Finn");
             Set(prefab, "m_sndOnFallRespawnVOEvent", "VO_Finn_FallRespawn");
             Set(game, "m_playerPrefab", prefab);
-            ATPlayerPawn finn = SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
+            ATPlayerPawn finn = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
             var states = finn.GetComponent<ATPlayerStateMachine>();
             Transform transform = ((Component)finn).transform;
             Input.SetAxis(game.inputManager.GetAxisName(InputManager.Axis.LeftStickX), 1f);
-            Assert.True(Engine.RunUntil(() => Is(states, ATPlayerStateMachine.States.Fall), 10));
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Fall), 10));
             Engine.RunFrames(2);
             Assert.Equal(0f, finn.GetComponent<Rigidbody>().velocity.x);
 
@@ -117,53 +117,6 @@ namespace SelveNex.Tests
             Assert.Equal(new Vector3(4f, 0.5f, 7f), transform.position);
             Assert.True(Fabric.EventManager.Instance.IsEventActive("VO_Finn_FallRespawn", ((Component)finn).gameObject));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
-        }
-
-        // The game with the camera and the in-game UI a level holds, in exploration.
-        static List<string> Explore()
-        {
-            var errors = TestScene.StartGameWithCamera();
-            ListenerOnCamera();
-            SelveNexGame.ATInstance.SetGameState(InGameState.Exploration);
-            TestScene.InGameUI(new GameObject("Canvas").AddComponent<Canvas>().transform);
-            return errors;
-        }
-
-        static bool Is(ATPlayerStateMachine states, ATPlayerStateMachine.States state)
-        {
-            return states.currentState != null && (ATPlayerStateMachine.States)states.currentState == state;
-        }
-
-        // The heroes spawned at (4, 0, 7) and registered as SelveNexGame.DoStartGame does, the
-        // first made leader.
-        static ATPlayerPawn[] SpawnParty(SelveNexGame game, params ATPlayerPawn.PlayerType[] types)
-        {
-            var pawns = new List<ATPlayerPawn>();
-            foreach (ATPlayerPawn.PlayerType type in types)
-            {
-                var pawn = (ATPlayerPawn)Call(game, "SpawnPlayer", type, new Vector3(4f, 0f, 7f), false);
-                if (pawns.Count == 0) pawn.SetLeader(true, true);
-                Call(game, "RegisterPartyMember", pawn);
-                if (pawns.Count == 0) Call(game.party, "SetLeader", type);
-                pawns.Add(pawn);
-            }
-            return pawns.ToArray();
-        }
-
-        static object Call(object target, string method, params object[] args)
-        {
-            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (m.Name == method && m.GetParameters().Length == args.Length)
-                    return m.Invoke(target, args);
-            throw new MissingMethodException(target.GetType().Name, method);
-        }
-
-        // The audio listener the camera carries, which it moves with the game state.
-        static void ListenerOnCamera()
-        {
-            ATCameraController camera = ATCameraController.ATInstance;
-            Set(camera, "m_audioListener", Build<ThirdPersonAudioListener>("Listener", ((Component)camera).transform,
-                l => l.audioListener = ((Component)l).gameObject.AddComponent<AudioListener>()));
         }
 
         public void Dispose()

@@ -13,7 +13,7 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class PlayerStartTests
     {
-        static string Run(string keys, out int exitCode)
+        internal static string Run(string keys, out int exitCode)
         {
             Engine.Reset();
             TextReader oldIn = Console.In;

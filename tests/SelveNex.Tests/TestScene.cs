@@ -94,6 +94,49 @@ namespace SelveNex.Tests
             return Errors;
         }
 
+        // The game with the camera (and its audio listener) and the in-game UI a level holds, in
+        // exploration.
+        public static List<string> Explore()
+        {
+            var errors = StartGameWithCamera();
+            ATCameraController camera = ATCameraController.ATInstance;
+            FirstScene.Set(camera, "m_audioListener", FirstScene.Build<ThirdPersonAudioListener>("Listener", ((Component)camera).transform,
+                l => l.audioListener = ((Component)l).gameObject.AddComponent<AudioListener>()));
+            SelveNexGame.ATInstance.SetGameState(InGameState.Exploration);
+            InGameUI(new GameObject("Canvas").AddComponent<Canvas>().transform);
+            return errors;
+        }
+
+        // The heroes spawned at (4, 0, 7) and registered as SelveNexGame.DoStartGame does, the
+        // first made leader.
+        public static ATPlayerPawn[] SpawnParty(SelveNexGame game, params ATPlayerPawn.PlayerType[] types)
+        {
+            var pawns = new List<ATPlayerPawn>();
+            foreach (ATPlayerPawn.PlayerType type in types)
+            {
+                var pawn = (ATPlayerPawn)Call(game, "SpawnPlayer", type, new Vector3(4f, 0f, 7f), false);
+                if (pawns.Count == 0) pawn.SetLeader(true, true);
+                Call(game, "RegisterPartyMember", pawn);
+                if (pawns.Count == 0) Call(game.party, "SetLeader", type);
+                pawns.Add(pawn);
+            }
+            return pawns.ToArray();
+        }
+
+        public static bool Is(ATPlayerStateMachine states, ATPlayerStateMachine.States state)
+        {
+            return states.currentState != null && (ATPlayerStateMachine.States)states.currentState == state;
+        }
+
+        // Calls a method of the game's that only the game's own code may reach.
+        public static object Call(object target, string method, params object[] args)
+        {
+            foreach (MethodInfo m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (m.Name == method && m.GetParameters().Length == args.Length)
+                    return m.Invoke(target, args);
+            throw new MissingMethodException(target.GetType().Name, method);
+        }
+
         public static ATPlayerPawn PlayerPrefab(string name, string entityId)
         {
             return PlayerPrefab<ATPlayerController>(name, entityId);

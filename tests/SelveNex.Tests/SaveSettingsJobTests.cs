@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Sellaren;
+using Sellaren.SelveNex;
+using UnityEngine;
+using Xunit;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Tests
+{
+    // Saves a player makes without a menu and settings kept between starts: a checkpoint the
+    // leader walks into, which a continued game starts from; the screen mode and the camera
+    // controls, saved by PlayerConfig and applied again as the next start loads them.
+    [Collection("Engine")]
+    public class SaveSettingsJobTests
+    {
+        // The game with the settings interfaces a scene holds (default camera speed a quarter of
+        // its range, Y not inverted), once the config has been loaded and applied through them.
+        static SelveNexGame BootWithSettings(bool again)
+        {
+            Action<SelveNexGame> setup = g => UnityEngine.Debug.quiet = true;
+            SelveNexGame game = again ? TestScene.RestartGame(setup) : TestScene.StartGame(setup);
+            Build<VideoSettingsInterface>("VideoSettings", v => { });
+            Build<InputSettingsInterface>("InputSettings", i => Set(i, "m_defaultInputSettings", new InputSettings { cameraSpeedMultiplier = 0.25f, invertYAxis = false }));
+            Assert.True(Engine.RunUntil(() => game.playerConfig.isInitialized, 120));
+            return game;
+        }
+
+        // Ashore after docking, a checkpoint saves where the leader stands (the save point facing
+        // most like the leader), not when another hero walks in, and not again from the same
+        // checkpoint within 10 s; continuing starts the party there, the boat at its anchor.
+        // Left out: the stand-in has no physics, so the continued start finds no ground (logged).
+        [Fact]
+        public void CheckpointSavedByLeaderAndContinuedFromThere()
+        {
+            TestScene.FreshSaveFolder();
+            int exitCode;
+            string output = PlayerStartTests.Run("enter\n" + string.Concat(Enumerable.Repeat("wait\n", 10)), out exitCode);
+            Assert.True(!output.Contains("[Exception]"), output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime && game.inGameState == InGameState.Boat, 600));
+            TestScene.Errors.Clear();
+            Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
+            PlayerProgress progress = game.playerProgress;
+
+            Dock dock = Build<Dock>("Dock", d => d.transform.position = new Vector3(50f, 0f, 30f));
+            BoatAnchor anchor = Build<BoatAnchor>("Anchor", a => a.transform.position = new Vector3(45f, 0f, 30f));
+            Build<DisembarkBoatEvent>("Disembark", e => { e.SetDock(dock); e.SetAnchor(anchor); })
+                .Trigger(((Component)boat).GetComponent<BoxCollider>(), null);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Exploration && !progress.onBoat, 300));
+            Assert.Equal(dock.transform.position, progress.playerLastCheckpointPosition);
+
+            Transform north = new GameObject("SaveNorth").transform;
+            north.position = new Vector3(60f, 0f, 30f);
+            Transform south = new GameObject("SaveSouth").transform;
+            south.position = new Vector3(62f, 0f, 30f);
+            south.rotation = Quaternion.Euler(0f, 180f, 0f);
+            SaveCheckpointTrigger checkpoint = Build<SaveCheckpointTrigger>("Checkpoint", t => Set(t, "m_saveTransform", new List<Transform> { north, south }));
+            ATPlayerPawn leader = game.party.leader;
+            ATPlayerPawn jake = game.party.members.First(m => m != leader);
+            Transform leaderTransform = ((Component)leader).transform;
+
+            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)jake).GetComponent<Collider>());
+            Assert.Equal(dock.transform.position, progress.playerLastCheckpointPosition);
+            leaderTransform.rotation = Quaternion.identity;
+            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            Assert.Equal(north.position, progress.playerLastCheckpointPosition);
+            leaderTransform.rotation = Quaternion.Euler(0f, 180f, 0f);
+            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            Assert.Equal(north.position, progress.playerLastCheckpointPosition);
+            Engine.RunFrames(610);
+            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            Assert.Equal(south.position, progress.playerLastCheckpointPosition);
+            Assert.Equal(south.position, progress.playerPosition);
+            Engine.RunFrames(5);
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n", TestScene.Errors));
+
+            output = PlayerStartTests.Run("down\nenter\nwait\nwait\nwait\n", out exitCode);
+            Assert.Contains("[MainMenu]   New game |> Continue |  Quit", output);
+            Assert.True(!output.Contains("[Exception]"), output);
+            game = SelveNexGame.ATInstance;
+            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
+            Assert.Equal(InGameState.Exploration, game.inGameState);
+            Vector3 position = ((Component)game.party.leader).transform.position;
+            Assert.Equal(new Vector2(62f, 30f), new Vector2(position.x, position.z));
+            Assert.Equal(anchor.transform.position.x, ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform.position.x);
+        }
+
+        [Fact]
+        public void ChangedVideoSettingsAreSavedAndAppliedAfterLoad()
+        {
+            try
+            {
+                SelveNexGame game = BootWithSettings(false);
+                VideoSettingsInterface video = VideoSettingsInterface.Instance;
+                video.Resolution = new Resolution { width = 1280, height = 720, refreshRate = 60 };
+                video.FullScreen = false;
+                video.VSync = false;
+                game.playerConfig.SaveVideoSettings();
+                Engine.RunFrames(2);
+
+                // The next start: the display in its own mode until the saved settings are applied.
+                Screen.SetResolution(1920, 1080, true);
+                QualitySettings.vSyncCount = 1;
+                BootWithSettings(true);
+                Assert.Equal(1280, Screen.width);
+                Assert.Equal(720, Screen.height);
+                Assert.False(Screen.fullScreen);
+                Assert.Equal(0, QualitySettings.vSyncCount);
+                Assert.Empty(TestScene.Errors);
+            }
+            finally
+            {
+                Screen.SetResolution(1920, 1080, true);
+                QualitySettings.vSyncCount = 1;
+            }
+        }
+
+        // Camera speed 0..1 maps onto look sensitivity 0.5..1.5; the first start applies the defaults.
+        [Fact]
+        public void CameraSpeedAndInvertYAreSavedAndAppliedAfterLoad()
+        {
+            SelveNexGame game = BootWithSettings(false);
+            Assert.Equal(0.75f, game.inputManager.lookXSensitivity, 3);
+            InputSettingsInterface.Instance.CameraSpeedMultiplier = 1f;
+            InputSettingsInterface.Instance.InvertYAxis = true;
+            game.playerConfig.SaveInputSettings();
+            Engine.RunFrames(2);
+
+            game = BootWithSettings(true);
+            Assert.Equal(1.5f, game.inputManager.lookXSensitivity, 3);
+            Assert.True(game.inputManager.invertLookY);
+            Assert.Empty(TestScene.Errors);
+        }
+    }
+}
