@@ -78,10 +78,12 @@ namespace SelveNex.Player
         }
 
         // One key: held for one frame, then released while the game runs on for a moment. While the
-        // game takes no input (loading, a transition), the key waits, as a player would.
+        // game takes no input or loads scenes (a transition, the way back to the title), the key waits,
+        // as a player would.
         static void Press(InputManager input, string key)
         {
-            Engine.RunUntil(() => Application.isQuitRequested || input.inputEnabled, BootFrames);
+            Engine.RunUntil(() => Application.isQuitRequested || (input.inputEnabled && !StreamDirector.Instance.isBusy), BootFrames);
+            PrintMenu();
             InputManager.ButtonFlags button;
             Vector2 direction;
             if (s_buttons.TryGetValue(key, out button))

@@ -15,7 +15,8 @@ namespace SelveNex.Player
     /// What the streamed scenes of the game's world hold, made in their plainest working form when the
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the boat
     /// with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, and a new
-    /// game's intro with its cutscene. No art and no islands; only what the code looks up. Objects are
+    /// game's intro with its cutscene; the "Frontend" packet's scene, reopened on quitting to the title,
+    /// holds the frontend UI. No art and no islands; only what the code looks up. Objects are
     /// made inside the loaded scene, so closing it destroys them as Unity would. Also the hero prefabs
     /// the game spawns its party from, and the in-game UI and map colliders the first scene holds (the
     /// world map, made with the first scene's menus, reaches both as it is made).
@@ -23,6 +24,7 @@ namespace SelveNex.Player
     public static class WorldScenes
     {
         public const string OverworldScene = "Overworld_P";
+        public const string FrontendScene = "Frontend";
 
         static GameObject s_prefabs;
 
@@ -37,17 +39,27 @@ namespace SelveNex.Player
         static void HandleSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             // A session that ended (Engine.Reset) has destroyed its prefabs: its scenes are not ours.
-            if (s_prefabs == null || scene.name != OverworldScene) return;
+            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene)) return;
+            // A game starts: the frontend closes with its scene. At the first boot the first scene's
+            // frontend UI stands for that scene, so it goes as the world loads.
+            if (scene.name == OverworldScene && FrontendUI.HasInstance) UnityEngine.Object.Destroy(((Component)FrontendUI.Instance).gameObject);
             Scene active = SceneManager.GetActiveScene();
             SceneManager.SetActiveScene(scene);
             try
             {
-                Overworld(s_prefabs);
+                if (scene.name == FrontendScene) Frontend(s_prefabs);
+                else Overworld(s_prefabs);
             }
             finally
             {
                 SceneManager.SetActiveScene(active);
             }
+        }
+
+        // The frontend, reopened when a game quits to the title: its UI, which pushes the title menu.
+        public static FrontendUI Frontend(GameObject prefabs)
+        {
+            return FirstScene.Frontend(prefabs, new GameObject("Canvas").AddComponent<Canvas>().transform);
         }
 
         // The overworld: the actors' root, the camera, the sea, the boat and the intro.

@@ -84,6 +84,10 @@ namespace Google2u
 			"TID_Popup_Ok",
 			"TID_Popup_Yes",
 			"TID_Popup_No",
+			"TID_Pause_Resume",
+			"TID_Pause_QuitToMain",
+			"TID_Pause_QuitTitle",
+			"TID_Pause_QuitBody",
 		};
 		private LocalizationData()
 		{
@@ -170,6 +174,10 @@ namespace Google2u
 			Rows.Add(new LocalizationDataRow("TID_Popup_Ok", "OK", "", "", "", "", ""));
 			Rows.Add(new LocalizationDataRow("TID_Popup_Yes", "Yes", "", "", "", "", ""));
 			Rows.Add(new LocalizationDataRow("TID_Popup_No", "No", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Pause_Resume", "Resume", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Pause_QuitToMain", "Quit to main menu", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Pause_QuitTitle", "Quit", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Pause_QuitBody", "Quit to the main menu? Progress since the last save will be lost.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -248,6 +256,10 @@ namespace Google2u
 			TID_Popup_Ok = 72,
 			TID_Popup_Yes = 73,
 			TID_Popup_No = 74,
+			TID_Pause_Resume = 75,
+			TID_Pause_QuitToMain = 76,
+			TID_Pause_QuitTitle = 77,
+			TID_Pause_QuitBody = 78,
 		}
 	}
 }

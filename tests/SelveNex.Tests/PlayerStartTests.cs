@@ -9,7 +9,8 @@ namespace SelveNex.Tests
 {
     // The program's own start, run headless with scripted keys: it boots to the title menu, offers
     // continue only once a game is saved, and starts the game through the loading packets into the
-    // world their scenes hold, the party on the boat after a new game's intro.
+    // world their scenes hold, the party on the boat after a new game's intro, and quits back to the
+    // title from the pause menu.
     [Collection("Engine")]
     public class PlayerStartTests
     {
@@ -99,6 +100,28 @@ namespace SelveNex.Tests
             Assert.True(game.inputManager.inputEnabled);
             Assert.False(boat.isPaused);
             Assert.True(game.party.leader.GetController().currentControlState.movementEnabled);
+        }
+
+        // The pause menu's "Quit to main menu" asks first (No is selected); Yes tears the world down
+        // and the frontend comes back with the title menu, nothing saved so no Continue.
+        [Fact]
+        public void PauseMenuQuitsToTitle()
+        {
+            TestScene.FreshSaveFolder();
+
+            int exitCode;
+            string output = Run("enter\n" + string.Concat(Enumerable.Repeat("wait\n", 10)) + "p\ndown\nenter\nup\nenter\nwait\n", out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            int popup = output.IndexOf("[PopupDialog]   Yes |> No", StringComparison.Ordinal);
+            Assert.True(output.IndexOf("[PauseMenuMain]   Resume |> Quit to main menu", StringComparison.Ordinal) < popup && popup > 0, output);
+            int title = output.IndexOf("[MainMenu] > New game |  Quit", popup, StringComparison.Ordinal);
+            Assert.True(title > popup, output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.None, game.inGameState);
+            Assert.IsType<MainMenu>(Sellaren.MenuManager.Instance.CurrentMenu);
+            Assert.Null(UnityEngine.Object.FindObjectOfType<Boat>());
+            Assert.Equal(1f, Time.timeScale);
+            Assert.True(game.inputManager.inputEnabled);
         }
     }
 }
