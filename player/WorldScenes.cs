@@ -66,7 +66,16 @@ namespace SelveNex.Player
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
-            GameCamera("Main Camera", c =>
+            MainCamera();
+            Sea(prefabs);
+            Boat(prefabs);
+            Intro();
+        }
+
+        // A level's main camera with its fader and audio listener.
+        public static ATCameraController MainCamera()
+        {
+            return GameCamera("Main Camera", c =>
             {
                 ((Component)c).gameObject.tag = "MainCamera";
                 Set(c, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
@@ -75,9 +84,6 @@ namespace SelveNex.Player
                 Set(c, "m_audioListener", Build<ThirdPersonAudioListener>("Listener", ((Component)c).transform,
                     l => l.audioListener = ((Component)l).gameObject.AddComponent<AudioListener>()));
             });
-            Sea(prefabs);
-            Boat(prefabs);
-            Intro();
         }
 
         // The colliders the world map draws each region from: the sea, as wide as Poseidon's map.
@@ -229,6 +235,8 @@ namespace SelveNex.Player
                     Set(a, "m_navigationRadius", Part(((Component)a).gameObject, "Radius"));
                     Set(a, "m_fadeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
                 }));
+                // Saved hidden: the app is on while its object is, from BMO's ping to its stop.
+                ((Component)Field(b, "m_bmoNavigationApp").GetValue(b)).gameObject.SetActive(false);
                 Set(b, "m_boatConfiguration", new BoatConfiguration
                 {
                     maxSpeed = 12f, maxSpeedSlowLoading = 6f, maxReverseSpeed = 4f,

@@ -16,21 +16,6 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class BoatJobTests : IDisposable
     {
-        static readonly string Waits = string.Concat(Enumerable.Repeat("wait\n", 10));
-
-        // A new game, played to the end of its intro: the party aboard the boat.
-        static SelveNexGame Aboard(string keys)
-        {
-            int exitCode;
-            string output = PlayerStartTests.Run(keys + Waits, out exitCode);
-            Assert.True(!output.Contains("[Exception]"), output);
-            SelveNexGame game = SelveNexGame.ATInstance;
-            Assert.Equal(InGameState.Boat, game.inGameState);
-            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
-            TestScene.Errors.Clear();
-            return game;
-        }
-
         static SidequestPassengerDropoff Seated(Boat boat)
         {
             return ((Component)boat).GetComponentsInChildren<SidequestPassengerDropoff>().SingleOrDefault();
@@ -46,7 +31,7 @@ namespace SelveNex.Tests
         public void PassengerCarriedAboardIsSavedAndDroppedOffForItsSideQuest()
         {
             TestScene.FreshSaveFolder();
-            SelveNexGame game = Aboard("enter\n");
+            SelveNexGame game = TestScene.Aboard("enter\n");
             ATPlayerPawn finn = game.party.leader;
             GameObject kidOnLand = new GameObject("CandyKid");
             SidequestPassengerPickup kid = Build<SidequestPassengerPickup>("Pickup", kidOnLand.transform, p =>
@@ -65,7 +50,7 @@ namespace SelveNex.Tests
             Assert.Equal(new[] { SubPassengerType.CandyKid_3 }, game.playerProgress.boatPassengers);
             Engine.RunFrames(5);
 
-            game = Aboard("down\nenter\n");
+            game = TestScene.Aboard("down\nenter\n");
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             Assert.True(boat.HasPassengers(PassengerType.CandyKid));
             Quest rescue = ScriptableObject.CreateInstance<Quest>();
@@ -111,7 +96,7 @@ namespace SelveNex.Tests
         public void ThrottleDrivesTheBoatAheadAndAstern()
         {
             TestScene.FreshSaveFolder();
-            SelveNexGame game = Aboard("enter\n");
+            SelveNexGame game = TestScene.Aboard("enter\n");
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             Rigidbody body = ((Component)boat).GetComponent<Rigidbody>();
             string throttle = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);

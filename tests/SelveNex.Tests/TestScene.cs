@@ -183,6 +183,22 @@ namespace SelveNex.Tests
             return WorldScenes.InGameUI(Prefabs, canvas);
         }
 
+        static readonly string Waits = string.Concat(System.Linq.Enumerable.Repeat("wait\n", 10));
+
+        // The start program run with the keys (a new game or continue from the title), played to
+        // the end of its intro: the party aboard the boat, the world loaded.
+        public static SelveNexGame Aboard(string keys)
+        {
+            int exitCode;
+            string output = PlayerStartTests.Run(keys + Waits, out exitCode);
+            Assert.True(!output.Contains("[Exception]"), output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Boat, game.inGameState);
+            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
+            Errors.Clear();
+            return game;
+        }
+
         // Runs a StorageManager operation over frames to its answer.
         public static StorageResult Await(Action<Action<StorageResult>> operation)
         {
