@@ -390,7 +390,7 @@ namespace SelveNex.Player
             });
         }
 
-        // The exploration HUD: party portraits, compass, main and side objective, prompt.
+        // The exploration HUD: party portraits, compass, main and side objective, discovery banner, prompt.
         static ExplorationHUD ExplorationHUDPrefab(GameObject prefabs)
         {
             ExplorationHUD hud = Template<ExplorationHUD>(prefabs, "ExplorationHUD");
@@ -412,7 +412,8 @@ namespace SelveNex.Player
             Set(characters, "m_buttonsAnimator", Template<Animator>(go, "Buttons"));
             HUDCompass compass = Template<HUDCompass>(go, "Compass");
             Set(compass, "m_animator", ((Component)compass).gameObject.GetComponent<Animator>());
-            Set(compass, "m_compassIcon", Template<Image>(prefabs, "CompassIcon").gameObject);
+            Set(compass, "m_compassMain", Template<Image>(((Component)compass).gameObject, "Strip"));
+            Set(compass, "m_compassIcon", CompassIconPrefab(prefabs));
             // Saved hidden: ShowHUD turns it on in game, when it finds the camera it turns with.
             ((Component)compass).gameObject.SetActive(false);
             Prompt prompt = Template<Prompt>(go, "Prompt");
@@ -425,12 +426,37 @@ namespace SelveNex.Player
                 new Prompt.PromptButtonAction { button = Prompt.Button.Action, actionTagIndex = new InputActionTagIndex { value = 0 } },
                 new Prompt.PromptButtonAction { button = Prompt.Button.Ability, actionTagIndex = new InputActionTagIndex { value = 2 } },
             });
+            DiscoveryBanner(go);
             Set(hud, "m_characterSelection", characters);
             Set(hud, "m_compass", compass);
             Set(hud, "m_objective", Objective(go, "Objective"));
             Set(hud, "m_objectiveSecondary", Objective(go, "SideObjective"));
             Set(hud, "m_interactionPrompt", prompt);
             return hud;
+        }
+
+        // The icon the compass marks a quest or waypoint with: its image, and its distance in two texts.
+        static GameObject CompassIconPrefab(GameObject prefabs)
+        {
+            HUDCompassIcon icon = Template<HUDCompassIcon>(prefabs, "CompassIcon");
+            GameObject go = ((Component)icon).gameObject;
+            Template<Image>(go, "Icon");
+            GameObject distance = Prefab(go, "Distance");
+            Set(icon, "m_distance", distance);
+            Set(icon, "m_distanceTextItem", Template<TextMeshProUGUI>(distance, "Text"));
+            Set(icon, "m_distanceTextOutlineItem", Template<TextMeshProUGUI>(distance, "Outline"));
+            return go;
+        }
+
+        // The banner naming a region the boat sails into, with its art left and right.
+        static HUDDiscoveryBanner DiscoveryBanner(GameObject parent)
+        {
+            HUDDiscoveryBanner banner = Template<HUDDiscoveryBanner>(parent, "DiscoveryBanner");
+            GameObject go = ((Component)banner).gameObject;
+            Set(banner, "m_localizable", Text(go, "Name"));
+            Set(banner, "m_bannerLeft", Template<Image>(go, "Left"));
+            Set(banner, "m_bannerRight", Template<Image>(go, "Right"));
+            return banner;
         }
 
         static HUDObjective Objective(GameObject parent, string name)

@@ -1,0 +1,106 @@
+using System;
+using System.Collections.Generic;
+using Sellaren;
+using Sellaren.SelveNex;
+using UnityEngine;
+using Xunit;
+using static SelveNex.Player.FirstScene;
+
+namespace SelveNex.Tests
+{
+    // The exploration HUD in the world the start program builds: the compass marking the current
+    // quest's objective, and the banner naming an island the boat sails into.
+    [Collection("Engine")]
+    public class HudJobTests : IDisposable
+    {
+        // A quest started with its objective in the world, 40.5 units ahead of the leader: once
+        // the compass is idle it shows one icon reading the distance in whole units; completing
+        // the quest takes the icon away. The compass's idle clip is not played: the test plays its
+        // part, the idle state's behaviour entering.
+        [Fact]
+        public void CompassShowsTheQuestObjectivesDistanceUntilTheQuestIsCompleted()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Aboard("enter\n");
+            Quest quest = ScriptableObject.CreateInstance<Quest>();
+            quest.id = "Q_Lighthouse";
+            quest.requirement = new Quest.Requirement { objective = ScriptableObject.CreateInstance<Sellaren.Objective>(), value = 1 };
+            game.questDatabase.questList.Add(quest);
+            Build<StartQuestEvent>("StartQuest", e => Set(e, "m_quest", quest)).Trigger(null, null);
+            Vector3 ahead = ((Component)game.party.leader).transform.position + new Vector3(0f, 0f, 40.5f);
+            Build<QuestObjectiveManager>("Objectives", m =>
+            {
+                Set(m, "m_multipleObjectivesQuest", new List<QuestObjective>());
+                Build<QuestObjective>("Lighthouse", ((Component)m).transform, o =>
+                {
+                    Set(o, "questCondition", new QuestCondition { quest = quest });
+                    o.disappearRadius = 5f;
+                    ((Component)o).transform.position = ahead;
+                });
+            });
+            HUDCompass compass = InGameUI.Instance.ExplorationHUD.Compass;
+            ScriptableObject.CreateInstance<HUDCompassBehaviorState>().OnStateEnter(compass.GetComponent<Animator>(), new AnimatorStateInfo(), 0);
+            Engine.RunFrames(3);
+
+            HUDCompassIcon icon = Assert.Single(compass.GetComponentsInChildren<HUDCompassIcon>());
+            Assert.Equal("40", icon.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+
+            Build<CompleteQuestEvent>("CompleteQuest", e => Set(e, "m_quest", quest)).Trigger(null, null);
+            Engine.RunFrames(1);
+            Assert.Empty(compass.GetComponentsInChildren<HUDCompassIcon>());
+            Assert.Equal(new string[0], TestScene.Errors);
+        }
+
+        // The boat sails into the Ice Kingdom's region: the banner names it and the island is
+        // explored and saved, once; the banner's clip ends and hides it. Continuing the game and
+        // sailing in again shows the name again but explores nothing new. The boat's entry is the
+        // trigger message the volume would get.
+        [Fact]
+        public void SailingIntoAnIslandNamesItAndExploresItOnlyOnce()
+        {
+            TestScene.FreshSaveFolder();
+            var explored = new List<GameRegion>();
+            HUDDiscoveryBanner banner = SailInto(TestScene.Aboard("enter\n"), explored);
+            Assert.True(((Component)banner).gameObject.activeSelf);
+            Assert.Equal("Ice Kingdom", banner.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+            Assert.Equal(new[] { GameRegion.IceKingdom }, explored);
+            Animator clip = banner.GetComponent<Animator>();
+            clip.SetBool("Active", true);
+            Engine.RunFrames(1);
+            clip.SetBool("Active", false);
+            Engine.RunFrames(1);
+            Assert.False(((Component)banner).gameObject.activeSelf);
+            Engine.RunFrames(5);
+
+            explored.Clear();
+            SelveNexGame game = TestScene.Aboard("down\nenter\n");
+            Assert.True(game.playerProgress.WasIslandExplored(GameRegion.IceKingdom));
+            banner = SailInto(game, explored);
+            Assert.True(((Component)banner).gameObject.activeSelf);
+            Assert.Empty(explored);
+            Assert.Equal(new[] { GameRegion.IceKingdom }, game.playerProgress.exploredIslands);
+            Assert.Equal(new string[0], TestScene.Errors);
+        }
+
+        // The region's name in the game's table, its trigger in the sea, and the boat entering it.
+        static HUDDiscoveryBanner SailInto(SelveNexGame game, List<GameRegion> explored)
+        {
+            Set(game.gameRegionDatabase, "regions", new List<GameRegionEntry> { new GameRegionEntry { regionType = GameRegion.IceKingdom, regionName = "Ice Kingdom" } });
+            game.playerProgress.OnIslandUnlockedChanged += explored.Add;
+            GameRegionExploredTrigger shore = Build<GameRegionExploredTrigger>("IceKingdomShore", t =>
+            {
+                ((Component)t).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                Set(t, "exploredRegion", new GameRegionBannerEntry { regionType = GameRegion.IceKingdom, bannerLeft = new Sprite(), bannerRight = new Sprite() });
+            });
+            Engine.RunFrames(1);
+            ((Component)shore).gameObject.SendMessage("OnTriggerEnter", UnityEngine.Object.FindObjectOfType<Boat>().GetComponent<BoxCollider>());
+            return ((Component)InGameUI.Instance.ExplorationHUD).GetComponentInChildren<HUDDiscoveryBanner>(true);
+        }
+
+        public void Dispose()
+        {
+            Input.ReleaseAll();
+            TestScene.NewSession();
+        }
+    }
+}
