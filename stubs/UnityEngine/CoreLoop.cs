@@ -17,13 +17,8 @@ namespace UnityEngine
         public static float time { get; internal set; }
         public static float unscaledTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
-        public static float timeSinceLevelLoad { get { return time; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get; internal set; }
-        public static float fixedUnscaledDeltaTime { get { return fixedDeltaTime; } }
-        public static float smoothDeltaTime { get { return deltaTime; } }
         public static int frameCount { get; internal set; }
-        public static float maximumDeltaTime { get; set; } = 0.3333333f;
     }
 
     public class YieldInstruction { }
@@ -233,7 +228,6 @@ namespace UnityEngine
             while (Time.fixedDeltaTime > 0f && s_fixedAccumulator >= Time.fixedDeltaTime)
             {
                 s_fixedAccumulator -= Time.fixedDeltaTime;
-                Time.fixedTime += Time.fixedDeltaTime;
                 foreach (var mb in Behaviours()) if (mb.m_started && mb.isActiveAndEnabled) Messages.Call(mb, "FixedUpdate");
                 StepCoroutines(Coroutine.Phase.FixedUpdate);
             }
@@ -310,7 +304,7 @@ namespace UnityEngine
             s_destroyQueue.Clear();
             s_fixedAccumulator = 0f;
             Time.timeScale = 1f;
-            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = Time.fixedTime = 0f;
+            Time.time = Time.unscaledTime = Time.realtimeSinceStartup = 0f;
             Time.frameCount = 0;
             Input.ResetAll();
             Resources.ClearCache();

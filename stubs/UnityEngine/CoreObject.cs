@@ -163,7 +163,6 @@ namespace UnityEngine
         public bool CompareTag(string tag) { return m_gameObject.CompareTag(tag); }
         public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
         public Component[] GetComponents(Type type) { return m_gameObject.GetComponents(type); }
         public void GetComponents<T>(List<T> results) { m_gameObject.GetComponents(results); }
@@ -175,15 +174,10 @@ namespace UnityEngine
         public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_gameObject.GetComponentsInChildren(includeInactive, results); }
         public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
         public Component GetComponentInParent(Type type) { return m_gameObject.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>() { return m_gameObject.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_gameObject.GetComponentsInParent<T>(includeInactive); }
         public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, object value, SendMessageOptions options) { m_gameObject.SendMessage(methodName, value, options); }
         public void SendMessage(string methodName, SendMessageOptions options) { m_gameObject.SendMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName) { m_gameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { m_gameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_gameObject.BroadcastMessage(methodName, parameter, options); }
 
         // Lifecycle state that the engine keeps for every component.
         internal bool m_awoken;
@@ -246,6 +240,8 @@ namespace UnityEngine
         }
         public bool isActiveAndEnabled { get { return !m_destroyed && m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; } }
         internal override bool IsEnabledForMessages { get { return m_enabled; } }
+        // A clone takes its original's state before it wakes, without the enable messages.
+        internal void SetEnabledSilently(bool value) { m_enabled = value; }
     }
 
     public class MonoBehaviour : Behaviour
@@ -253,8 +249,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> m_coroutines = new List<Coroutine>();
         internal readonly List<KeyValuePair<string, float>> m_invokes = new List<KeyValuePair<string, float>>();
         internal bool m_started;
-
-        public bool useGUILayout { get; set; }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -279,10 +273,6 @@ namespace UnityEngine
             foreach (var c in m_coroutines.ToList()) if (c.Root == routine) c.Stop();
         }
         public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (var c in m_coroutines.ToList()) if (c.Root != null && c.Root.GetType().Name.Contains("<" + methodName + ">")) c.Stop();
-        }
         public void StopAllCoroutines()
         {
             foreach (var c in m_coroutines.ToList()) c.Stop();
@@ -291,11 +281,6 @@ namespace UnityEngine
 
         public void Invoke(string methodName, float time) { m_invokes.Add(new KeyValuePair<string, float>(methodName, Time.time + time)); Engine.Register(this); }
         public void CancelInvoke() { m_invokes.Clear(); }
-        public void CancelInvoke(string methodName) { m_invokes.RemoveAll(i => i.Key == methodName); }
-        public bool IsInvoking(string methodName) { return m_invokes.Any(i => i.Key == methodName); }
-        public bool IsInvoking() { return m_invokes.Count > 0; }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class ScriptableObject : Object
@@ -411,11 +396,6 @@ namespace UnityEngine
             foreach (var c in m_components) if (!c.m_destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_components) if (!c.m_destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return m_components.Where(c => !c.m_destroyed).OfType<T>().ToArray(); }
         public Component[] GetComponents(Type type) { return m_components.Where(c => !c.m_destroyed && type.IsInstanceOfType(c)).ToArray(); }
         public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
@@ -459,8 +439,6 @@ namespace UnityEngine
             foreach (var go in SelfAndAncestors()) { if (!go.activeInHierarchy) continue; var c = go.GetComponent(type); if (c != null) return c; }
             return null;
         }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return SelfAndAncestors().Where(go => includeInactive || go.activeInHierarchy).SelectMany(go => go.GetComponents<T>()).ToArray(); }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
@@ -473,12 +451,6 @@ namespace UnityEngine
                 received |= Messages.CallWithValue(c, methodName, value);
             }
             if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            foreach (var go in SelfAndDescendants(false).ToList()) go.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
         }
 
         public static GameObject Find(string name)
@@ -496,9 +468,6 @@ namespace UnityEngine
             }
             return s_all.FirstOrDefault(go => !go.m_destroyed && go.activeInHierarchy && go.name == name);
         }
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-        public static GameObject FindGameObjectWithTag(string tag) { return s_all.FirstOrDefault(go => !go.m_destroyed && go.activeInHierarchy && go.tag == tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return s_all.Where(go => !go.m_destroyed && go.activeInHierarchy && go.tag == tag).ToArray(); }
 
         internal GameObject CloneHierarchy(Dictionary<object, object> map, List<GameObject> created)
         {
@@ -541,14 +510,6 @@ namespace UnityEngine
         }
     }
 
-    public static class BehaviourExtensionsForEngine
-    {
-        internal static void SetEnabledSilently(this Behaviour behaviour, bool value)
-        {
-            typeof(Behaviour).GetField("m_enabled", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(behaviour, value);
-        }
-    }
-
     // Finds and calls Unity's messages (Awake, Start, Update, ...) by name on public and private methods, as Unity does.
     internal static class Messages
     {
@@ -568,8 +529,6 @@ namespace UnityEngine
             s_cache[key] = found;
             return found;
         }
-
-        internal static bool Has(Object target, string name) { return Find(target.GetType(), name, 0) != null; }
 
         internal static bool Call(Object target, string name)
         {

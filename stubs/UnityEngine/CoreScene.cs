@@ -17,8 +17,6 @@ namespace UnityEngine
         public int priority { get; set; }
         public event Action<AsyncOperation> completed;
 
-        internal Func<bool> m_finish;
-
         internal void Complete()
         {
             if (m_done) return;
@@ -80,7 +78,6 @@ namespace UnityEngine.SceneManagement
 
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
         public static event Action<Scene> sceneUnloaded;
-        public static event Action<Scene, Scene> activeSceneChanged;
 
         static SceneManager() { ResetAll(); }
 
@@ -114,9 +111,7 @@ namespace UnityEngine.SceneManagement
         public static bool SetActiveScene(Scene scene)
         {
             if (!scene.isLoaded) return false;
-            var previous = GetActiveScene();
             s_active = scene.handle;
-            activeSceneChanged?.Invoke(previous, scene);
             return true;
         }
         public static Scene GetSceneByName(string name)

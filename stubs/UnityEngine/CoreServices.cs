@@ -29,24 +29,12 @@ namespace UnityEngine
 
         public static void Log(object message) { Write(LogType.Log, message, null); }
         public static void Log(object message, Object context) { Write(LogType.Log, message, context); }
-        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args), null); }
         public static void LogWarning(object message) { Write(LogType.Warning, message, null); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message, context); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args), null); }
         public static void LogError(object message) { Write(LogType.Error, message, null); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message, context); }
-        public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args), null); }
         public static void LogException(Exception exception) { Write(LogType.Exception, exception, null); }
         public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception, context); }
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed", null); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message, null); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-        public static void Break() { }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32, PS5 = 44 }
@@ -61,9 +49,6 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static bool isPlaying { get { return true; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isFocused { get; set; } = true;
-        public static bool runInBackground { get; set; }
         public static string version { get; set; } = "1.0";
         public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
@@ -79,7 +64,6 @@ namespace UnityEngine
                 return path;
             }
         }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
 
         public static void Quit()
         {
@@ -88,7 +72,6 @@ namespace UnityEngine
             Engine.SendApplicationMessage("OnApplicationQuit", null);
             quitting?.Invoke();
         }
-        public static void Quit(int exitCode) { Quit(); }
 
         internal static void ResetQuit() { isQuitRequested = false; }
         internal static void RaiseLog(string message, LogType type) { logMessageReceived?.Invoke(message, "", type); }
@@ -116,7 +99,6 @@ namespace UnityEngine
         static string[] s_joysticks = new string[0];
 
         public static Vector3 mousePosition { get; set; }
-        public static bool anyKey { get { return s_frameKeys.Count > 0 || s_frameButtons.Values.Any(v => v); } }
 
         public static void SetButton(string name, bool pressed) { s_buttons[name] = pressed; }
         public static void SetAxis(string name, float value) { s_axes[name] = value; }
@@ -174,7 +156,6 @@ namespace UnityEngine
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
         public static bool fullScreen { get; set; } = true;
-        public static float dpi { get { return 96f; } }
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;

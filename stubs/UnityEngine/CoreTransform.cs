@@ -16,11 +16,9 @@ namespace UnityEngine
 
         internal List<Transform> Children { get { return m_children; } }
 
-        public bool hasChanged { get; set; }
-
-        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; hasChanged = true; } }
-        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; hasChanged = true; } }
-        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; hasChanged = true; } }
+        public Vector3 localPosition { get { return m_localPosition; } set { m_localPosition = value; } }
+        public Quaternion localRotation { get { return m_localRotation; } set { m_localRotation = value; } }
+        public Vector3 localScale { get { return m_localScale; } set { m_localScale = value; } }
         public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 lossyScale
@@ -76,7 +74,7 @@ namespace UnityEngine
                 }
             }
             if (parent == null && gameObject != null) gameObject.m_scene = oldScene;
-            hasChanged = true;
+           
             if (gameObject != null && !gameObject.m_constructing) gameObject.RefreshActivation();
         }
 
@@ -89,7 +87,6 @@ namespace UnityEngine
         }
 
         public Transform GetChild(int index) { return m_children[index]; }
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
         public void SetSiblingIndex(int index)
         {
             if (m_parent == null) return;
@@ -97,13 +94,11 @@ namespace UnityEngine
             m_parent.m_children.Insert(Mathf.Clamp(index, 0, m_parent.m_children.Count), this);
         }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public bool IsChildOf(Transform parent)
         {
             for (var t = this; t != null; t = t.m_parent) if (t == parent) return true;
             return false;
         }
-        public void DetachChildren() { foreach (var child in m_children.ToArray()) child.SetParent(null, true); }
 
         public Transform Find(string n)
         {
@@ -117,7 +112,6 @@ namespace UnityEngine
             }
             return current;
         }
-        public Transform FindChild(string n) { return Find(n); }
 
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
@@ -130,7 +124,6 @@ namespace UnityEngine
             return new Vector3(Div(local.x, s.x), Div(local.y, s.y), Div(local.z, s.z));
         }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
         public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
         public Vector3 InverseTransformVector(Vector3 v)
         {
