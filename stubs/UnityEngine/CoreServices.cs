@@ -216,6 +216,20 @@ namespace UnityEngine
             catch (System.Reflection.ReflectionTypeLoadException e) { return e.Types.Where(t => t != null); }
         }
 
+        static readonly Dictionary<string, List<Type>> s_typesByName = new Dictionary<string, List<Type>>();
+
+        // The class an asset names, by its name or full name, of the kind asked for; the assemblies are
+        // read once a name.
+        static Type FindType(string name, Type kind)
+        {
+            if (!s_typesByName.TryGetValue(name, out var types))
+            {
+                types = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types).Where(t => t.Name == name || t.FullName == name).ToList();
+                s_typesByName[name] = types;
+            }
+            return types.FirstOrDefault(kind.IsAssignableFrom);
+        }
+
         // A prefab asset lists its components by class, as {"m_Components": ["Animator"]}: it is made under an
         // inactive root, so it stays an asset until the game instantiates it.
         static GameObject LoadPrefab(string json, string name)
@@ -229,8 +243,7 @@ namespace UnityEngine
                 foreach (var component in components.EnumerateArray())
                 {
                     string typeName = component.GetString();
-                    Type type = AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
-                        .FirstOrDefault(t => (t.Name == typeName || t.FullName == typeName) && typeof(Component).IsAssignableFrom(t));
+                    Type type = FindType(typeName, typeof(Component));
                     if (type != null) prefab.AddComponent(type);
                 }
                 return prefab;
@@ -246,8 +259,7 @@ namespace UnityEngine
             {
                 if (!doc.RootElement.TryGetProperty("m_Script", out var script)) return null;
                 string name = script.GetString();
-                return AppDomain.CurrentDomain.GetAssemblies().SelectMany(Types)
-                    .FirstOrDefault(t => (t.Name == name || t.FullName == name) && requested.IsAssignableFrom(t));
+                return FindType(name, requested);
             }
         }
 
