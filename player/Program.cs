@@ -77,9 +77,10 @@ namespace SelveNex.Player
             return rest.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).Select(t => t.StartsWith("\u001b") ? t : t.ToLowerInvariant());
         }
 
-        // One key: held for one frame, then released while the game runs on for a moment. While the
-        // game takes no input or loads scenes (a transition, the way back to the title), the key waits,
-        // as a player would.
+        // One key: a button held for one frame, then released while the game runs on for a moment; a
+        // direction held for that moment, long enough to sail or walk, and released, so a menu moves
+        // its selection by one step. While the game takes no input or loads scenes (a transition, the
+        // way back to the title), the key waits, as a player would.
         static void Press(InputManager input, string key)
         {
             Engine.RunUntil(() => Application.isQuitRequested || (input.inputEnabled && !StreamDirector.Instance.isBusy), BootFrames);
@@ -96,8 +97,10 @@ namespace SelveNex.Player
             else if (s_directions.TryGetValue(key, out direction))
             {
                 SetDirection(input, direction);
-                RunFrames(1);
+                RunFrames(FramesPerKey);
                 SetDirection(input, Vector2.zero);
+                RunFrames(1);
+                return;
             }
             else if (key != "wait")
             {

@@ -62,14 +62,56 @@ namespace SelveNex.Player
             return FirstScene.Frontend(prefabs, new GameObject("Canvas").AddComponent<Canvas>().transform);
         }
 
-        // The overworld: the actors' root, the camera, the sea, the boat and the intro.
+        // The overworld: the actors' root, the items manager, the camera, the battle controller, the
+        // sea, the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
             MainCamera();
+            // The battle controller with the player's director, which it turns on for a battle.
+            Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
+                Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
             Sea(prefabs);
             Boat(prefabs);
             Intro();
+            Island();
+        }
+
+        // One island straight ahead of the boat's start: its ground, on the Default layer the heroes
+        // walk on, from 30 to 70 units ahead; the jetty's trigger, where the boat sailing in lands the
+        // party at the dock and is parked at its anchor, facing the open sea; and the trigger at the
+        // shore that boards the party again when a hero walks into it.
+        public static Dock Island()
+        {
+            Transform island = new GameObject("Island").transform;
+            Build<BoxCollider>("Ground", island, g => g.size = new Vector3(40f, 2f, 40f)).transform.position = new Vector3(0f, -1f, 50f);
+            Dock dock = Build<Dock>("Dock", island, d => ((Component)d).transform.position = new Vector3(0f, 0f, 34f));
+            BoatAnchor anchor = Build<BoatAnchor>("BoatAnchor", island, a => a.transform.SetPositionAndRotation(new Vector3(0f, 0f, 18f), Quaternion.Euler(0f, 180f, 0f)));
+            Trigger<DisembarkBoatEvent>("Jetty", island, new Vector3(0f, 0f, 24f), new Vector3(20f, 10f, 6f), "Default", e =>
+            {
+                e.SetDock(dock);
+                e.SetAnchor(anchor);
+            });
+            Trigger<BoardBoatEvent>("Shore", island, new Vector3(0f, 1f, 31f), new Vector3(6f, 2f, 2f), "Player", e => { });
+            return dock;
+        }
+
+        // A trigger volume that hands what enters it, of the layer given, to its handler.
+        static T Trigger<T>(string name, Transform parent, Vector3 position, Vector3 size, string layer, Action<T> setup) where T : TriggerEvent
+        {
+            return Build<T>(name, parent, e =>
+            {
+                GameObject go = ((Component)e).gameObject;
+                go.transform.position = position;
+                BoxCollider volume = go.AddComponent<BoxCollider>();
+                volume.size = size;
+                volume.isTrigger = true;
+                Sellaren.EventTrigger trigger = go.AddComponent<Sellaren.EventTrigger>();
+                trigger.handlers.Add(e);
+                trigger.SetSupportedLayers(1 << LayerMask.NameToLayer(layer));
+                setup(e);
+            });
         }
 
         // A level's main camera with its fader and audio listener.
@@ -203,8 +245,17 @@ namespace SelveNex.Player
             return Build<Boat>("Boat", b =>
             {
                 GameObject go = ((Component)b).gameObject;
+                go.tag = "Boat";
                 go.AddComponent<Rigidbody>().isKinematic = true;
                 Set(b, "m_collider", go.AddComponent<BoxCollider>());
+                // The reach of Jake's fishing hand: loot it touches can be caught.
+                SphereCollider reach = Part(go, "CatchSphereDetector").gameObject.AddComponent<SphereCollider>();
+                reach.gameObject.layer = LayerMask.NameToLayer("Trigger");
+                reach.isTrigger = true;
+                reach.radius = 5f;
+                GameObject hand = Part(go, "JakeFishHand").gameObject;
+                hand.AddComponent<Animator>();
+                Set(b, "m_jakeFishHand", hand);
                 Set(b, "m_finnMountTransform", Part(go, "FinnMount"));
                 Set(b, "m_jakeMountTransform", Part(go, "JakeMount"));
                 Set(b, "m_bmoMountTransform", Part(go, "BMOMount"));
@@ -282,11 +333,14 @@ namespace SelveNex.Player
             });
         }
 
-        // A hero prefab under prefabs, with the controller asked for; Jake carries his two models
-        // (on land and on the boat).
+        // A hero prefab under prefabs, with the controller asked for: on the Player layer, walking on
+        // the Default layer, with a slot for the props it carries, its footsteps and the abilities
+        // its pawn uses; Jake carries his two models (on land and on the boat).
         public static ATPlayerPawn HeroPrefab<TController>(GameObject prefabs, string name, string entityId) where TController : ATPlayerController
         {
             var go = Prefab(prefabs, name);
+            go.layer = LayerMask.NameToLayer("Player");
+            go.tag = "Player";
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
             var body = go.AddComponent<CapsuleCollider>();
@@ -295,6 +349,7 @@ namespace SelveNex.Player
             var info = go.AddComponent<PlayerPawnInfo>();
             Set(info, "m_ID", entityId);
             Set(info, "neck", Prefab(go, "Neck").transform);
+            info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
             if (entityId == "HERO_Jake")
             {
                 Prefab(go, "Jake_MASTER");
@@ -306,13 +361,91 @@ namespace SelveNex.Player
             Set(pawn, "m_actionExecutors", BattleActions(go));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
-            go.AddComponent<TController>().enabled = false;
+            pawn.propTransform = Prefab(go, "Prop").transform;
+            GameObject attack = Prefab(go, "AttackCollider");
+            attack.AddComponent<SphereCollider>().isTrigger = true;
+            Set(pawn, "attackCollider", attack);
+            var controller = go.AddComponent<TController>();
+            controller.enabled = false;
+            controller.walkableLayer = 1 << LayerMask.NameToLayer("Default");
+            Abilities(pawn, info.playerType);
+            go.AddComponent<ATAnimSoundTrigger>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
             playerStates.enabled = false;
             Set(states, "m_mainStateMachine", playerStates);
             Set(states, "m_animationController", new RuntimeAnimatorController());
             return pawn;
+        }
+
+        // The hero's abilities: X for the first, B for the second where a level offers it, and BMO's torch.
+        static void Abilities(ATPlayerPawn pawn, ATPlayerPawn.PlayerType hero)
+        {
+            GameObject go = ((Component)pawn).gameObject;
+            switch (hero)
+            {
+                case ATPlayerPawn.PlayerType.Finn:
+                    Set(pawn, "m_primaryAbility", go.AddComponent<AttackAbility>());
+                    Set(pawn, "m_secondaryAbility", go.AddComponent<FinnLookoutAbility>());
+                    break;
+                case ATPlayerPawn.PlayerType.Jake:
+                    Set(pawn, "m_primaryAbility", Scooter(pawn));
+                    JakeStretchMoveAbility stretch = go.AddComponent<JakeStretchMoveAbility>();
+                    GameObject jakeX = go.transform.Find("JakeX_MASTER").gameObject;
+                    Set(stretch, "m_jakeModel", go.transform.Find("Jake_MASTER").gameObject);
+                    Set(stretch, "m_jakeXModel", jakeX);
+                    Set(stretch, "m_finnAttachmentPoint", Part(jakeX, "FinnHand"));
+                    Set(stretch, "m_marcelineAttachmentPoint", Part(jakeX, "MarcelineHand"));
+                    Set(stretch, "m_bmoAttachmentPoint", Part(jakeX, "BMOHand"));
+                    Set(pawn, "m_secondaryAbility", stretch);
+                    break;
+                case ATPlayerPawn.PlayerType.Marceline:
+                    Set(pawn, "m_primaryAbility", go.AddComponent<AttackAbility>());
+                    Material material = new Material();
+                    material.SetFloat("_Opacity", 1f);
+                    MarcelineInvisibilityAbility invisibility = go.AddComponent<MarcelineInvisibilityAbility>();
+                    Set(invisibility, "m_marcelineMaterial", material);
+                    Set(pawn, "m_secondaryAbility", invisibility);
+                    break;
+                case ATPlayerPawn.PlayerType.BMO:
+                    Set(pawn, "m_primaryAbility", go.AddComponent<BMOSmashAbility>());
+                    Set(pawn, "m_secondaryAbility", go.AddComponent<BMOElectroChargeAbility>());
+                    GameObject torch = Prefab(go, "Torch");
+                    torch.SetActive(false);
+                    BMOTorchAbility light = go.AddComponent<BMOTorchAbility>();
+                    Set(light, "m_torch", torch);
+                    Set(pawn, "m_bmoTorchAbility", light);
+                    break;
+            }
+        }
+
+        // Jake's scooter: the models Jake turns into, its wheels, the seats the others ride on, and
+        // the parts of Jake it drives.
+        static JakeScooterAbility Scooter(ATPlayerPawn jake)
+        {
+            GameObject go = ((Component)jake).gameObject;
+            JakeScooterAbility scooter = go.AddComponent<JakeScooterAbility>();
+            GameObject jakeX = go.transform.Find("JakeX_MASTER").gameObject;
+            Transform parent = Part(go, "Scooter");
+            Transform model = Part(parent.gameObject, "ScooterModel");
+            Set(scooter, "m_jakeModel", go.transform.Find("Jake_MASTER").gameObject);
+            Set(scooter, "m_jakeXModel", jakeX);
+            Set(scooter, "m_jakeXAnimator", jakeX.GetComponent<Animator>());
+            Set(scooter, "m_scooterModelParent", parent.gameObject);
+            Set(scooter, "m_scooterModel", model.gameObject);
+            Set(scooter, "m_scooterAnimator", model.gameObject.AddComponent<Animator>());
+            Set(scooter, "m_finnAttachmentPoint", Part(parent.gameObject, "FinnSeat"));
+            Set(scooter, "m_marcelineAttachmentPoint", Part(parent.gameObject, "MarcelineSeat"));
+            Set(scooter, "m_bmoAttachmentPoint", Part(parent.gameObject, "BMOSeat"));
+            Set(scooter, "m_frontWheel", Part(model.gameObject, "FrontWheel"));
+            Set(scooter, "m_rearWheel", Part(model.gameObject, "RearWheel"));
+            Set(scooter, "m_frontWheelX", Part(jakeX, "FrontWheelX"));
+            Set(scooter, "m_rearWheelX", Part(jakeX, "RearWheelX"));
+            Set(scooter, "m_jakeController", go.GetComponent<ATPlayerController>());
+            Set(scooter, "m_jakePawn", jake);
+            Set(scooter, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
+            Set(scooter, "m_jakeNavMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
+            return scooter;
         }
 
         // The "BattleActions" child with an executor for each battle action, as the prefab caches them.

@@ -21,7 +21,6 @@ namespace SelveNex.Tests
         {
             System.Action<SelveNexGame> setup = g =>
             {
-                Set(g, "m_speechBalloonPrefab", Prefab(TestScene.Prefabs, "SpeechBalloon"));
                 g.questDatabase = quests;
             };
             SelveNexGame game = again ? TestScene.RestartGame(setup) : TestScene.StartGame(setup);
