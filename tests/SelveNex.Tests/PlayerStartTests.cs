@@ -75,6 +75,32 @@ namespace SelveNex.Tests
             Assert.DoesNotContain("Loading: Overworld", third);
         }
 
+        // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
+        // the menus follow the input method in use.
+        [Fact]
+        public void PadStickMovesTheTitleMenuSelection()
+        {
+            Engine.Reset();
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = SelveNex.Player.FirstScene.Create();
+            Assert.True(Engine.RunUntil(() => Sellaren.MenuManager.HasInstance && Sellaren.MenuManager.Instance.CurrentMenu is MainMenu, 1200));
+            Input.SetJoystickNames("Pad");
+            Engine.RunFrames(180); // the game looks for pads every two seconds
+            try
+            {
+                Input.SetAxis("joystick 1 analog 1", 1f); // the stick held down
+                Input.SetAxis("joystick 1 gui vertical", -1f);
+                Engine.RunFrames(3);
+                Assert.Equal(Sellaren.InputManager.InputMethod.Joystick, game.inputManager.currentInputMethod);
+                Assert.Equal("[MainMenu]   New game |> Quit", SelveNex.Player.Program.DescribeMenu());
+            }
+            finally
+            {
+                Input.ReleaseAll();
+                Input.SetJoystickNames();
+            }
+        }
+
         // A new game plays its intro: the party leaves the boat for the cutscene and, as it ends,
         // boards it again with the controls back; then the map key opens the world map and B
         // closes it.
