@@ -13,18 +13,19 @@ namespace SelveNex.Player
 {
     /// <summary>
     /// What the streamed scenes of the game's world hold, made in their plainest working form when the
-    /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the boat
-    /// with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, and a new
-    /// game's intro with its cutscene; the "Frontend" packet's scene, reopened on quitting to the title,
-    /// holds the frontend UI. No art and no islands; only what the code looks up. Objects are
+    /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the
+    /// in-game UI, the map colliders and the in-game menus, the boat with its mounts and parts, the sea
+    /// (Poseidon), the main camera with its audio listener, and a new game's intro with its cutscene; the
+    /// "Loading" scene holds the loading screen; the "Frontend" packet's scene, reopened on quitting to
+    /// the title, holds the frontend. No art and no islands; only what the code looks up. Objects are
     /// made inside the loaded scene, so closing it destroys them as Unity would. Also the hero prefabs
-    /// the game spawns its party from, and the in-game UI and map colliders the first scene holds (the
-    /// world map, made with the first scene's menus, reaches both as it is made).
+    /// the game spawns its party from.
     /// </summary>
     public static class WorldScenes
     {
         public const string OverworldScene = "Overworld_P";
         public const string FrontendScene = "Frontend";
+        public const string LoadingScene = "Loading";
 
         static GameObject s_prefabs;
 
@@ -39,15 +40,17 @@ namespace SelveNex.Player
         static void HandleSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             // A session that ended (Engine.Reset) has destroyed its prefabs: its scenes are not ours.
-            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene)) return;
+            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene && scene.name != LoadingScene)) return;
             // A game starts: the frontend closes with its scene. At the first boot the first scene's
-            // frontend UI stands for that scene, so it goes as the world loads.
-            if (scene.name == OverworldScene && FrontendUI.HasInstance) UnityEngine.Object.Destroy(((Component)FrontendUI.Instance).gameObject);
+            // frontend (its canvas with the UI and the menus) stands for that scene, so it goes as the
+            // world loads, before the world's menus wake.
+            if (scene.name == OverworldScene && FrontendUI.HasInstance) UnityEngine.Object.DestroyImmediate(((Component)FrontendUI.Instance).transform.root.gameObject);
             Scene active = SceneManager.GetActiveScene();
             SceneManager.SetActiveScene(scene);
             try
             {
                 if (scene.name == FrontendScene) Frontend(s_prefabs);
+                else if (scene.name == LoadingScene) Loading();
                 else Overworld(s_prefabs);
             }
             finally
@@ -62,10 +65,24 @@ namespace SelveNex.Player
             return FirstScene.Frontend(prefabs, new GameObject("Canvas").AddComponent<Canvas>().transform);
         }
 
-        // The overworld: the actors' root, the camera, the sea, the boat and the intro.
+        // The loading scene, open from the first load on: the loading screen, shown while a world loads.
+        public static LoadingScreen Loading()
+        {
+            return Build<LoadingScreen>("LoadingScreen", l => l.gameObject.AddComponent<AnimatorWrapper>());
+        }
+
+        // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
+        // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
+        // menus reach, the camera, the sea, the boat and the intro.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
+            Transform canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
+            InGameUI(prefabs, canvas);
+            MapColliders();
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            Pool(prefabs);
+            Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
             Sea(prefabs);
             Boat(prefabs);
@@ -93,7 +110,16 @@ namespace SelveNex.Player
             {
                 BoxCollider sea = Template<BoxCollider>(((Component)m).gameObject, "Ocean");
                 sea.size = new Vector3(2000f, 10f, 2000f);
-                Set(m, "m_maps", new List<MapColliderDef> { new MapColliderDef { islandType = GameRegion.Ocean, mapCollider = sea } });
+                var maps = new List<MapColliderDef> { new MapColliderDef { islandType = GameRegion.Ocean, mapCollider = sea } };
+                // Each island's map, two hundred units square.
+                foreach (GameRegion region in Enum.GetValues(typeof(GameRegion)))
+                {
+                    if (region == GameRegion.Ocean) continue;
+                    BoxCollider island = Template<BoxCollider>(((Component)m).gameObject, region.ToString());
+                    island.size = new Vector3(200f, 10f, 200f);
+                    maps.Add(new MapColliderDef { islandType = region, mapCollider = island });
+                }
+                Set(m, "m_maps", maps);
             });
         }
 
@@ -113,6 +139,19 @@ namespace SelveNex.Player
             }
         }
 
+        // The fade track of the intro's timeline: as the timeline starts to play, the screen fades in.
+        public class FadeTrack : MonoBehaviour
+        {
+            bool m_played;
+
+            void Update()
+            {
+                if (m_played || GetComponent<UnityEngine.Playables.PlayableDirector>().state != UnityEngine.Playables.PlayState.Playing) return;
+                m_played = true;
+                SelveNexGame.ATInstance.StartCoroutine(CameraController.Instance.FadeIn());
+            }
+        }
+
         public const float IntroDuration = 2f;
 
         // A new game's intro. Asked for the intro, the handler takes the party off the boat where it
@@ -127,6 +166,7 @@ namespace SelveNex.Player
                 Timeline timeline = ScriptableObject.CreateInstance<Timeline>();
                 timeline.length = IntroDuration;
                 ((Component)c).gameObject.GetComponent<UnityEngine.Playables.PlayableDirector>().playableAsset = timeline;
+                ((Component)c).gameObject.AddComponent<FadeTrack>();
                 c.mapping = new[]
                 {
                     new Cutscene.Mapping { key = "Finn", playerType = ATPlayerPawn.PlayerType.Finn },
@@ -345,7 +385,7 @@ namespace SelveNex.Player
             });
         }
 
-        // The transition controller of the first scene, with its HUD prefab and no transitions set up.
+        // The transition controller of the world, with its HUD prefab and no transitions set up.
         public static TransitionController Transitions(GameObject prefabs)
         {
             return Build<TransitionController>("TransitionController", t =>
@@ -357,8 +397,8 @@ namespace SelveNex.Player
             });
         }
 
-        // The in-game UI of the first scene (exploration HUD, cursor, input bar under the canvas),
-        // with the dialog box and the transition controller it reaches.
+        // The in-game UI of the world (exploration HUD, cursor, input bar, subtitles, loading ticker and
+        // autosave icon under the canvas), with the dialog box and the transition controller it reaches.
         public static InGameUI InGameUI(GameObject prefabs, Transform canvas)
         {
             DialogBox();
@@ -372,6 +412,17 @@ namespace SelveNex.Player
                 Set(ui, "m_explorationHUDLocator", canvas);
                 Set(ui, "m_cursorPrefab", Template<MenuCursor>(prefabs, "Cursor"));
                 Set(ui, "m_cursorLocator", canvas);
+                Set(ui, "m_subtitlesUI", Subtitles(canvas));
+                Set(ui, "m_loadingTicker", Build<LoadingTicker>("LoadingTicker", canvas, t =>
+                {
+                    t.gameObject.AddComponent<MenuClips>();
+                    Set(t, "m_animator", t.gameObject.AddComponent<AnimatorWrapper>());
+                }));
+                Set(ui, "m_autosaveIcon", Build<AutoSaveIcon>("AutosaveIcon", canvas, a =>
+                {
+                    a.gameObject.AddComponent<OnceClip>();
+                    Set(a, "m_animator", a.gameObject.AddComponent<AnimatorWrapper>());
+                }));
             });
         }
 

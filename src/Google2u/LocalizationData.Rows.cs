@@ -88,6 +88,19 @@ namespace Google2u
 			"TID_Pause_QuitToMain",
 			"TID_Pause_QuitTitle",
 			"TID_Pause_QuitBody",
+			"TID_Tutorial_BoatAcceleration",
+			"TID_MapNames_Ocean",
+			"TID_MapNames_IceKingdom",
+			"TID_MapNames_CandyKingdom",
+			"TID_MapNames_EvilForest",
+			"TID_MapNames_FireKingdom",
+			"TID_MapNames_FirebreakIsland",
+			"TID_MapNames_MatchbookIsland",
+			"TID_MapNames_Badlands",
+			"TID_MapNames_GelatoIsland",
+			"TID_MapNames_MushroomIsland",
+			"TID_MapNames_PrismoRoom",
+			"TID_MapNames_Grasslands",
 		};
 		private LocalizationData()
 		{
@@ -178,6 +191,19 @@ namespace Google2u
 			Rows.Add(new LocalizationDataRow("TID_Pause_QuitToMain", "Quit to main menu", "", "", "", "", ""));
 			Rows.Add(new LocalizationDataRow("TID_Pause_QuitTitle", "Quit", "", "", "", "", ""));
 			Rows.Add(new LocalizationDataRow("TID_Pause_QuitBody", "Quit to the main menu? Progress since the last save will be lost.", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_Tutorial_BoatAcceleration", "Push the stick forward to speed up the boat.", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_Ocean", "Ocean", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_IceKingdom", "Ice Kingdom", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_CandyKingdom", "Candy Kingdom", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_EvilForest", "Evil Forest", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_FireKingdom", "Fire Kingdom", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_FirebreakIsland", "Firebreak Island", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_MatchbookIsland", "Matchbook Island", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_Badlands", "Badlands", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_GelatoIsland", "Gelato Island", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_MushroomIsland", "Mushroom Island", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_PrismoRoom", "Prismo's Room", "", "", "", "", ""));
+			Rows.Add(new LocalizationDataRow("TID_MapNames_Grasslands", "Grasslands", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -260,6 +286,19 @@ namespace Google2u
 			TID_Pause_QuitToMain = 76,
 			TID_Pause_QuitTitle = 77,
 			TID_Pause_QuitBody = 78,
+			TID_Tutorial_BoatAcceleration = 79,
+			TID_MapNames_Ocean = 80,
+			TID_MapNames_IceKingdom = 81,
+			TID_MapNames_CandyKingdom = 82,
+			TID_MapNames_EvilForest = 83,
+			TID_MapNames_FireKingdom = 84,
+			TID_MapNames_FirebreakIsland = 85,
+			TID_MapNames_MatchbookIsland = 86,
+			TID_MapNames_Badlands = 87,
+			TID_MapNames_GelatoIsland = 88,
+			TID_MapNames_MushroomIsland = 89,
+			TID_MapNames_PrismoRoom = 90,
+			TID_MapNames_Grasslands = 91,
 		}
 	}
 }

@@ -77,20 +77,6 @@ namespace SelveNex.Tests
             return menu;
         }
 
-        static InventoryButton InventoryButtonPrefab(GameObject prefabs)
-        {
-            InventoryButton button = Template<InventoryButton>(prefabs, "InventoryButton");
-            GameObject go = Go(button);
-            go.AddComponent<Button>();
-            go.AddComponent<AnimatorWrapper>();
-            Set(button, "m_icon", Template<Image>(go, "Icon"));
-            Set(button, "m_text", Template<TextMeshProUGUI>(go, "Count"));
-            Set(button, "m_textGO", Prefab(go, "CountBox"));
-            Set(button, "m_hightlight", Template<Image>(go, "Highlight"));
-            Set(button, "m_costText", Template<TextMeshProUGUI>(go, "Cost"));
-            return button;
-        }
-
         // BaseObject shadows gameObject with a field set in Awake: prefabs are read through Component.
         static GameObject Go(Component component)
         {

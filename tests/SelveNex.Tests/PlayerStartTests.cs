@@ -35,6 +35,9 @@ namespace SelveNex.Tests
             return output.ToString();
         }
 
+        static readonly string Waits = string.Concat(Enumerable.Repeat("wait\n", 10));
+        const int Apple = (int)ATItemsManager.ItemsList.Healing_Apple;
+
         [Fact]
         public void NewGameThenContinueOnceSaved()
         {
@@ -56,11 +59,13 @@ namespace SelveNex.Tests
             // Starting a game saves nothing; once the world has loaded, a save is written.
             Assert.False(File.Exists(Path.Combine(saves, "progress.dat")));
             progress.money = 25;
+            Sellaren.Singleton<ATItemsManager>.Instance.AddItem(Apple, 3);
             progress.Save();
             Engine.RunFrames(5);
             Assert.True(File.Exists(Path.Combine(saves, "progress.dat")));
 
-            string second = Run("down\nenter\nwait\nwait\nwait\n", out exitCode);
+            // Continued, the pause menu's inventory page lists the saved apples.
+            string second = Run("down\nenter\n" + Waits + "p\ne\n", out exitCode);
             Assert.Contains("[MainMenu] > New game |  Continue |  Quit", second);
             Assert.Contains("[MainMenu]   New game |> Continue |  Quit", second);
             Assert.Contains("Loading: Overworld", second);
@@ -68,6 +73,10 @@ namespace SelveNex.Tests
             Assert.True(!second.Contains("[Exception]"), second);
             Assert.False(SelveNexGame.ATInstance.playerProgress.newGame);
             Assert.Equal(25, SelveNexGame.ATInstance.playerProgress.money);
+            PauseMenuInventory inventory = Assert.IsType<PauseMenuInventory>(Sellaren.MenuManager.Instance.CurrentMenu);
+            InventoryButton slot = ((Component)inventory).GetComponentInChildren<InventoryButton>();
+            Assert.Equal(Apple, slot.item.id);
+            Assert.Equal("25", ((TMPro.TextMeshProUGUI)SelveNex.Player.FirstScene.Field(inventory, "m_doshText").GetValue(inventory)).text);
 
             string third = Run("down\ndown\nenter\nenter\n", out exitCode);
             Assert.Equal(0, exitCode);
@@ -76,8 +85,8 @@ namespace SelveNex.Tests
         }
 
         // A new game plays its intro: the party leaves the boat for the cutscene and, as it ends,
-        // boards it again with the controls back; then the map key opens the world map and B
-        // closes it.
+        // boards it again with the controls back and the screen faded in; then the map key opens
+        // the world map and B closes it.
         [Fact]
         public void NewGameIntroEndsAboardThenMapOpens()
         {
@@ -100,22 +109,30 @@ namespace SelveNex.Tests
             Assert.True(game.inputManager.inputEnabled);
             Assert.False(boat.isPaused);
             Assert.True(game.party.leader.GetController().currentControlState.movementEnabled);
+            Assert.True(ATCameraController.ATInstance.isFadedIn);
         }
 
-        // The pause menu's "Quit to main menu" asks first (No is selected); Yes tears the world down
-        // and the frontend comes back with the title menu, nothing saved so no Continue.
+        // The pause menu's pages turn on the bumpers: the inventory, then a page for each hero, and
+        // back. Its "Quit to main menu" asks first (No is selected); Yes tears the world down and the
+        // frontend comes back with the title menu, nothing saved so no Continue; in the next game
+        // the quit asks again.
         [Fact]
         public void PauseMenuQuitsToTitle()
         {
             TestScene.FreshSaveFolder();
 
             int exitCode;
-            string output = Run("enter\n" + string.Concat(Enumerable.Repeat("wait\n", 10)) + "p\ndown\nenter\nup\nenter\nwait\n", out exitCode);
+            string output = Run("enter\n" + Waits + "p\ne\ne\nq\nq\ndown\nenter\nup\nenter\nwait\nenter\n" + Waits + "p\ndown\nenter\nup\nenter\nwait\n", out exitCode);
             Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            int inventory = output.IndexOf("[PauseMenuInventory]", StringComparison.Ordinal);
+            int heroes = output.IndexOf("[PauseMenuHeroes] > HeroPage(Clone) |  HeroPage(Clone)", StringComparison.Ordinal);
+            int main = output.IndexOf("[PauseMenuMain] > Resume |  Quit to main menu", output.IndexOf("[PauseMenuInventory]", heroes, StringComparison.Ordinal), StringComparison.Ordinal);
+            Assert.True(inventory > 0 && heroes > inventory && main > heroes, output);
             int popup = output.IndexOf("[PopupDialog]   Yes |> No", StringComparison.Ordinal);
-            Assert.True(output.IndexOf("[PauseMenuMain]   Resume |> Quit to main menu", StringComparison.Ordinal) < popup && popup > 0, output);
+            Assert.True(output.IndexOf("[PauseMenuMain]   Resume |> Quit to main menu", StringComparison.Ordinal) < popup && popup > main, output);
             int title = output.IndexOf("[MainMenu] > New game |  Quit", popup, StringComparison.Ordinal);
             Assert.True(title > popup, output);
+            Assert.True(output.IndexOf("[PopupDialog]   Yes |> No", title, StringComparison.Ordinal) > title, output);
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.Equal(InGameState.None, game.inGameState);
             Assert.IsType<MainMenu>(Sellaren.MenuManager.Instance.CurrentMenu);

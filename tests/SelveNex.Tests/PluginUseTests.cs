@@ -117,31 +117,39 @@ namespace SelveNex.Tests
             Assert.Equal(new Vector3(3f, 2f, 0f), go.transform.localPosition);
         }
 
-        // A cutscene started by its trigger plays over its duration under the cutscene mix, then
+        // At sea in the start's world, a cutscene started by its trigger plays over its duration
+        // under the cutscene mix, the in-game UI showing its subtitle line while the line lasts, then
         // raises its finished events, closes, and gives the mix back.
         [Fact]
         public void CinemaCutscenePlaysToItsEndAndRaisesFinished()
         {
-            TestScene.StartGame();
-            Engine.RunFrames(2);
+            TestScene.FreshSaveFolder();
+            TestScene.Aboard("enter\n");
             var mixer = (UnityEngine.Audio.AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance);
-            MixSystemController.Instance.PushMixerSnapshot(MixerSnapshotType.Default);
             var finished = Probe("AfterCutscene");
+            ShowSubtitles line = null;
             var cutscene = Build<CinemaCutscene>("Cutscene", c =>
             {
                 ((Component)c).gameObject.AddComponent<CinemaDirector.Cutscene>().Duration = 1f;
+                line = Build<ShowSubtitles>("Line", ((Component)c).transform, l => Set(l, "m_localizationText", "TID_Cinematic_01_BMO_1"));
+                line.Duration = 0.5f;
                 Set(c, "m_audioAssetsToLoad", new Fabric.AssetLoaderItem[0]);
                 Set(c, "m_finishedEvents", new List<TriggerEvent> { finished });
             });
             var start = Build<StartCinemaCutscene>("StartCutscene", s => Set(s, "m_cutscene", cutscene));
+            var subtitles = (SubtitlesUI)Field(InGameUI.Instance, "m_subtitlesUI").GetValue(InGameUI.Instance);
+            var text = (TMPro.TextMeshProUGUI)Field(subtitles, "m_text").GetValue(subtitles);
 
             start.Trigger(null, new GameObject("Finn"));
-            Engine.RunFrames(30);
+            Assert.True(Engine.RunUntil(() => subtitles.gameObject.activeSelf, 120));
+            Assert.Equal("YAWN!", text.text);
             Assert.True(((Component)cutscene).gameObject.activeSelf);
             Assert.Equal("Cutscene", mixer.currentSnapshot.name);
             Assert.Equal(0, finished.calls);
+            Assert.True(Engine.RunUntil(() => !subtitles.gameObject.activeSelf, 40));
+            Assert.Equal(0, finished.calls);
 
-            Assert.True(Engine.RunUntil(() => finished.calls > 0, 60));
+            Assert.True(Engine.RunUntil(() => finished.calls > 0, 120));
             Assert.Equal(1, finished.calls);
             Assert.False(((Component)cutscene).gameObject.activeSelf);
             Assert.Equal("Default", mixer.currentSnapshot.name);

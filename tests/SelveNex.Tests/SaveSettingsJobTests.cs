@@ -15,14 +15,19 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class SaveSettingsJobTests
     {
-        // The game with the settings interfaces a scene holds (default camera speed a quarter of
-        // its range, Y not inverted), once the config has been loaded and applied through them.
+        // The start to its title menu, with the settings interfaces its first scene holds (camera
+        // speed in the middle of its range, Y not inverted), once the config has been loaded and
+        // applied through them; again, over the saves of the last start.
         static SelveNexGame BootWithSettings(bool again)
         {
-            Action<SelveNexGame> setup = g => UnityEngine.Debug.quiet = true;
-            SelveNexGame game = again ? TestScene.RestartGame(setup) : TestScene.StartGame(setup);
-            Build<VideoSettingsInterface>("VideoSettings", v => { });
-            Build<InputSettingsInterface>("InputSettings", i => Set(i, "m_defaultInputSettings", new InputSettings { cameraSpeedMultiplier = 0.25f, invertYAxis = false }));
+            if (!again)
+            {
+                TestScene.FreshSaveFolder();
+                TestScene.Errors.Clear();
+            }
+            int exitCode;
+            PlayerStartTests.Run("", out exitCode);
+            SelveNexGame game = SelveNexGame.ATInstance;
             Assert.True(Engine.RunUntil(() => game.playerConfig.isInitialized, 120));
             return game;
         }
@@ -122,7 +127,7 @@ namespace SelveNex.Tests
         public void CameraSpeedAndInvertYAreSavedAndAppliedAfterLoad()
         {
             SelveNexGame game = BootWithSettings(false);
-            Assert.Equal(0.75f, game.inputManager.lookXSensitivity, 3);
+            Assert.Equal(1f, game.inputManager.lookXSensitivity, 3);
             InputSettingsInterface.Instance.CameraSpeedMultiplier = 1f;
             InputSettingsInterface.Instance.InvertYAxis = true;
             game.playerConfig.SaveInputSettings();
