@@ -504,7 +504,7 @@ namespace SelveNex.Player
         {
             HUDDiscoveryBanner banner = Template<HUDDiscoveryBanner>(parent, "DiscoveryBanner");
             GameObject go = ((Component)banner).gameObject;
-            Set(banner, "m_localizable", Text(go, "Name"));
+            Set(banner, "m_localizable", Text(go.transform, "Name"));
             Set(banner, "m_bannerLeft", Template<Image>(go, "Left"));
             Set(banner, "m_bannerRight", Template<Image>(go, "Right"));
             return banner;
