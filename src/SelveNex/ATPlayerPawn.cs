@@ -1696,8 +1696,9 @@ namespace Sellaren.SelveNex
 		public void OnBeforeSerialize()
 		{
 			// Caches the executors under the child named "BattleActions" at serialization time. If
-			// that child is missing, Find returns null and the lookup throws.
-			Transform anchor = transform.Find("BattleActions");
+			// that child is missing, Find returns null and the lookup throws. The component's own
+			// transform is used: the cached one is only set by Awake, which a prefab never gets.
+			Transform anchor = ((UnityEngine.Component)this).transform.Find("BattleActions");
 			m_actionExecutors = anchor.GetComponents<ActionExecutor>();
 		}
 

@@ -1,4 +1,11 @@
-// Stand-in for UnityEngine's physics (Rigidbody, colliders, Collision, Physics, Physics2D, hits): keeps what the game sets and gives it back; there is no simulation and every query hits nothing.
+// Stand-in for UnityEngine's physics (Rigidbody, colliders, Collision, Physics, Physics2D, hits), in its plainest form:
+// in the fixed step a non-kinematic body moves by its velocity (no gravity, no collision response), and a trigger
+// collider and another whose world bounds begin or stop overlapping (a Rigidbody on one side) both get
+// OnTriggerEnter / OnTriggerExit. Rays and overlaps test the enabled colliders of the loaded scenes by their world
+// bounds, honouring the layer mask; like Unity's default, they hit triggers too, and a ray starting inside a
+// collider does not hit it. Physics2D's ray hits nothing.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     [System.Flags]
@@ -37,7 +44,7 @@ namespace UnityEngine
             }
         }
 
-        // Without a simulation the body is where its transform is.
+        // The body is where its transform is.
         public Vector3 position
         {
             get { return transform.position; }
@@ -99,17 +106,40 @@ namespace UnityEngine
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
 
-        // Not a Unity member: the game calls it on its capsule as an overlap query; like every
-        // query of the stand-in it finds nothing.
-        public int OverlapCapsuleNonAlloc(Collider[] results, int layerMask)
+        // Upright along the transform's Y axis: the box around its two end spheres.
+        public override Bounds bounds
         {
-            return 0;
+            get
+            {
+                Vector3 scale = transform.lossyScale;
+                float r = radius * Mathf.Max(Mathf.Abs(scale.x), Mathf.Abs(scale.z));
+                float h = Mathf.Max(height * Mathf.Abs(scale.y), 2f * r);
+                return new Bounds(transform.TransformPoint(center), new Vector3(2f * r, h, 2f * r));
+            }
         }
     }
 
     public class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
+
+        // The box around the mesh's vertices in the world; without a mesh, a point at the transform.
+        public override Bounds bounds
+        {
+            get
+            {
+                if (sharedMesh == null || sharedMesh.vertices.Length == 0) return base.bounds;
+                Vector3 min = transform.TransformPoint(sharedMesh.vertices[0]);
+                Vector3 max = min;
+                foreach (Vector3 vertex in sharedMesh.vertices)
+                {
+                    Vector3 p = transform.TransformPoint(vertex);
+                    min = new Vector3(Mathf.Min(min.x, p.x), Mathf.Min(min.y, p.y), Mathf.Min(min.z, p.z));
+                    max = new Vector3(Mathf.Max(max.x, p.x), Mathf.Max(max.y, p.y), Mathf.Max(max.z, p.z));
+                }
+                return new Bounds((min + max) * 0.5f, max - min);
+            }
+        }
     }
 
     public class Collision
@@ -146,42 +176,191 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = -5;
         public const int AllLayers = -1;
 
+        // The pairs of colliders, one a trigger, whose bounds overlapped at the last fixed step.
+        static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return false;
+            RaycastHit hitInfo;
+            return Raycast(origin, direction, out hitInfo, maxDistance, layerMask);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            List<RaycastHit> hits = Hits(origin, direction, maxDistance, layerMask);
+            hitInfo = hits.Count > 0 ? hits[0] : default(RaycastHit);
+            return hits.Count > 0;
         }
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         }
 
+        // The nearest hits, as many as results holds.
         public static int RaycastNonAlloc(Vector3 origin, Vector3 direction, RaycastHit[] results, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
-            return 0;
+            List<RaycastHit> hits = Hits(origin, direction, maxDistance, layerMask);
+            int count = Mathf.Min(hits.Count, results.Length);
+            hits.CopyTo(0, results, 0, count);
+            return count;
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers)
         {
-            return false;
+            RaycastHit hitInfo;
+            return Linecast(start, end, out hitInfo, layerMask);
         }
 
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers)
         {
-            hitInfo = default(RaycastHit);
-            return false;
+            return Raycast(start, end - start, out hitInfo, Vector3.Distance(start, end), layerMask);
         }
 
+        // The colliders whose bounds come within radius of position.
         public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask = AllLayers)
         {
-            return 0;
+            int count = 0;
+            foreach (Collider collider in Colliders(layerMask))
+            {
+                if (count == results.Length) break;
+                Bounds box = collider.bounds;
+                Vector3 nearest = new Vector3(Mathf.Clamp(position.x, box.min.x, box.max.x), Mathf.Clamp(position.y, box.min.y, box.max.y), Mathf.Clamp(position.z, box.min.z, box.max.z));
+                if ((nearest - position).sqrMagnitude <= radius * radius) results[count++] = collider;
+            }
+            return count;
+        }
+
+        // The colliders whose bounds overlap the box around the capsule from point0 to point1.
+        public static int OverlapCapsuleNonAlloc(Vector3 point0, Vector3 point1, float radius, Collider[] results, int layerMask = AllLayers)
+        {
+            Vector3 reach = new Vector3(radius, radius, radius);
+            Vector3 min = new Vector3(Mathf.Min(point0.x, point1.x), Mathf.Min(point0.y, point1.y), Mathf.Min(point0.z, point1.z)) - reach;
+            Vector3 max = new Vector3(Mathf.Max(point0.x, point1.x), Mathf.Max(point0.y, point1.y), Mathf.Max(point0.z, point1.z)) + reach;
+            Bounds capsule = new Bounds((min + max) * 0.5f, max - min);
+            int count = 0;
+            foreach (Collider collider in Colliders(layerMask))
+            {
+                if (count == results.Length) break;
+                if (Overlap(capsule, collider.bounds)) results[count++] = collider;
+            }
+            return count;
+        }
+
+        static IEnumerable<Collider> Colliders(int layerMask)
+        {
+            foreach (Collider collider in Engine.Live<Collider>())
+            {
+                if (collider.enabled && (layerMask & (1 << collider.gameObject.layer)) != 0) yield return collider;
+            }
+        }
+
+        static bool Overlap(Bounds a, Bounds b)
+        {
+            return a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z;
+        }
+
+        // Where the ray enters each collider's box within maxDistance, nearest first; a box the
+        // ray starts inside is not hit.
+        static List<RaycastHit> Hits(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
+        {
+            var hits = new List<RaycastHit>();
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero) return hits;
+            float[] o = { origin.x, origin.y, origin.z };
+            float[] d = { dir.x, dir.y, dir.z };
+            foreach (Collider collider in Colliders(layerMask))
+            {
+                Bounds box = collider.bounds;
+                float[] lo = { box.min.x, box.min.y, box.min.z };
+                float[] hi = { box.max.x, box.max.y, box.max.z };
+                float enter = float.NegativeInfinity;
+                float exit = maxDistance;
+                int face = -1;
+                for (int i = 0; i < 3 && enter <= exit; i++)
+                {
+                    if (d[i] == 0f)
+                    {
+                        if (o[i] < lo[i] || o[i] > hi[i]) exit = float.NegativeInfinity;
+                        continue;
+                    }
+                    float near = ((d[i] > 0f ? lo[i] : hi[i]) - o[i]) / d[i];
+                    float far = ((d[i] > 0f ? hi[i] : lo[i]) - o[i]) / d[i];
+                    if (near > enter)
+                    {
+                        enter = near;
+                        face = i;
+                    }
+                    exit = Mathf.Min(exit, far);
+                }
+                if (face < 0 || enter < 0f || enter > exit) continue;
+                float[] normal = new float[3];
+                normal[face] = d[face] > 0f ? -1f : 1f;
+                hits.Add(new RaycastHit { point = origin + dir * enter, normal = new Vector3(normal[0], normal[1], normal[2]), distance = enter, collider = collider });
+            }
+            hits.Sort((a, b) => a.distance.CompareTo(b.distance));
+            return hits;
+        }
+
+        // The fixed step: bodies move, then the trigger pairs that began or stopped overlapping
+        // are reported to both sides.
+        internal static void Simulate(float step)
+        {
+            foreach (Rigidbody body in Engine.Live<Rigidbody>())
+            {
+                if (body.isKinematic) continue;
+                Vector3 move = body.velocity * step;
+                RigidbodyConstraints frozen = body.constraints;
+                if ((frozen & RigidbodyConstraints.FreezePositionX) != 0) move.x = 0f;
+                if ((frozen & RigidbodyConstraints.FreezePositionY) != 0) move.y = 0f;
+                if ((frozen & RigidbodyConstraints.FreezePositionZ) != 0) move.z = 0f;
+                body.transform.position += move;
+                body.velocity *= Mathf.Clamp01(1f - body.drag * step);
+            }
+
+            var colliders = new List<Collider>(Colliders(AllLayers));
+            var touching = new HashSet<KeyValuePair<Collider, Collider>>();
+            foreach (Collider trigger in colliders)
+            {
+                if (!trigger.isTrigger) continue;
+                Rigidbody triggerBody = trigger.GetComponentInParent<Rigidbody>();
+                foreach (Collider other in colliders)
+                {
+                    if (other == trigger || (other.isTrigger && other.GetInstanceID() < trigger.GetInstanceID())) continue;
+                    Rigidbody otherBody = other.GetComponentInParent<Rigidbody>();
+                    if ((triggerBody == null && otherBody == null) || triggerBody == otherBody || !Overlap(trigger.bounds, other.bounds)) continue;
+                    touching.Add(new KeyValuePair<Collider, Collider>(trigger, other));
+                }
+            }
+            var before = s_touching;
+            s_touching = touching;
+            foreach (var pair in touching)
+            {
+                if (!before.Contains(pair)) Report("OnTriggerEnter", pair.Key, pair.Value);
+            }
+            // A collider that was disabled or destroyed inside a trigger reports no exit, as in Unity.
+            foreach (var pair in before)
+            {
+                if (!touching.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report("OnTriggerExit", pair.Key, pair.Value);
+            }
+        }
+
+        static bool Enabled(Collider collider)
+        {
+            return collider && collider.enabled && collider.gameObject.activeInHierarchy;
+        }
+
+        // Both colliders' objects hear of the other, and so does a body the collider belongs to.
+        static void Report(string message, Collider a, Collider b)
+        {
+            foreach (var side in new[] { new KeyValuePair<Collider, Collider>(a, b), new KeyValuePair<Collider, Collider>(b, a) })
+            {
+                if (!side.Key) continue;
+                GameObject self = side.Key.gameObject;
+                self.SendMessage(message, side.Value, SendMessageOptions.DontRequireReceiver);
+                Rigidbody body = side.Key.GetComponentInParent<Rigidbody>();
+                if (body != null && body.gameObject != self) body.gameObject.SendMessage(message, side.Value, SendMessageOptions.DontRequireReceiver);
+            }
         }
     }
 

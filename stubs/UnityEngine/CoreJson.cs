@@ -123,9 +123,12 @@ namespace UnityEngine
         }
 
         // Copying (Instantiate) --------------------------------------------------------------------------------
+        // The original is serialized and the copy deserialized, so both hear of it as in Unity.
         internal static void CopySerializedFields(object source, object target, Dictionary<object, object> map)
         {
+            (source as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             foreach (var f in Fields(source.GetType())) f.SetValue(target, CopyValue(f.GetValue(source), map));
+            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, Time, coroutines and yield instructions. Engine.RunFrames is the one
-// entry the player program and the tests call to run frames: Start, FixedUpdate, Update, coroutines,
-// Invoke, LateUpdate, end-of-frame coroutines and destruction, in Unity's order.
+// entry the player program and the tests call to run frames: Start, FixedUpdate, the physics step,
+// Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines and destruction, in Unity's order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -186,6 +186,15 @@ namespace UnityEngine
             }
         }
 
+        // The live components of a kind on active objects.
+        internal static IEnumerable<T> Live<T>() where T : Component
+        {
+            for (int i = 0; i < s_live.Count; i++)
+            {
+                if (s_live[i] is T component && !component.m_destroyed && component.gameObject.activeInHierarchy) yield return component;
+            }
+        }
+
         /// <summary>Runs the given number of frames.</summary>
         public static void RunFrames(int frames)
         {
@@ -229,6 +238,7 @@ namespace UnityEngine
             {
                 s_fixedAccumulator -= Time.fixedDeltaTime;
                 foreach (var mb in Behaviours()) if (mb.m_started && mb.isActiveAndEnabled) Messages.Call(mb, "FixedUpdate");
+                Physics.Simulate(Time.fixedDeltaTime);
                 StepCoroutines(Coroutine.Phase.FixedUpdate);
             }
 
