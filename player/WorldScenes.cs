@@ -287,6 +287,8 @@ namespace SelveNex.Player
         public static ATPlayerPawn HeroPrefab<TController>(GameObject prefabs, string name, string entityId) where TController : ATPlayerController
         {
             var go = Prefab(prefabs, name);
+            go.layer = LayerMask.NameToLayer("Player");
+            go.tag = "Player";
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
             var body = go.AddComponent<CapsuleCollider>();
@@ -306,7 +308,10 @@ namespace SelveNex.Player
             Set(pawn, "m_actionExecutors", BattleActions(go));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
-            go.AddComponent<TController>().enabled = false;
+            // It walks on the default layer, where the ground's colliders are.
+            TController controller = go.AddComponent<TController>();
+            controller.walkableLayer = 1 << LayerMask.NameToLayer("Default");
+            controller.enabled = false;
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
             playerStates.enabled = false;

@@ -10,32 +10,25 @@ using static SelveNex.Player.FirstScene;
 namespace SelveNex.Tests
 {
     // What a player does on land: the party leader walks where the stick points and jumps with
-    // the A button, the bumpers hand the lead to the next hero, and a leader that falls for too
-    // long is put back where it last stood.
-    // The engine stand-in has no physics: Physics.Raycast hits nothing, so the ground checks fail,
-    // and a Rigidbody never moves by its velocity. The leader's motion is therefore seen as the
-    // velocity the controller hands its body.
+    // the A button, the bumpers hand the lead to the next hero, a leader walked onto an ability
+    // spot gets its prompt and uses the ability, and a leader that falls for too long is put back
+    // where it last stood. The heroes stand on a box collider, as the engine's physics sees them.
     [Collection("Engine")]
     public class ExplorationTests : IDisposable
     {
-        // Reports a floor under the hero, as the physics ground checks would on flat ground.
-        public class GroundedController : ATPlayerController
-        {
-            public override bool MaintainingGround() { return true; }
-            public override bool AcquiringGround() { return true; }
-        }
-
         // The stick walks the leader where it points (seen from the camera) at its run speed and
-        // turns it that way; letting go stops it; A jumps it up and it lands again.
+        // turns it that way; letting go stops it; A jumps it up and it lands on the ground again.
         [Fact]
         public void LeaderWalksWithTheStickAndJumpsWithA()
         {
             var errors = TestScene.Explore();
             SelveNexGame game = SelveNexGame.ATInstance;
-            Set(game, "m_playerPrefab", TestScene.PlayerPrefab<GroundedController>("Finn", "HERO_Finn"));
+            TestScene.Ground();
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
             ATPlayerPawn finn = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
             var states = finn.GetComponent<ATPlayerStateMachine>();
             var body = finn.GetComponent<Rigidbody>();
+            Transform transform = ((Component)finn).transform;
             Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
 
             InputManager input = game.inputManager;
@@ -44,7 +37,9 @@ namespace SelveNex.Tests
             Engine.RunFrames(2);
             Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Walk));
             Assert.Equal(new Vector3(finn.runSpeed, 0f, 0f), body.velocity);
-            Assert.True(Vector3.Distance(Vector3.right, ((Component)finn).transform.forward) < 0.001f);
+            Assert.True(Vector3.Distance(Vector3.right, transform.forward) < 0.001f);
+            Engine.RunFrames(30);
+            Assert.InRange(transform.position.x, 4f + finn.runSpeed * 0.4f, 4f + finn.runSpeed * 0.6f);
 
             Input.SetAxis(stickX, 0f);
             Engine.RunFrames(2);
@@ -56,7 +51,9 @@ namespace SelveNex.Tests
             Input.SetButton(input.GetButtonName(InputManager.ButtonFlags.ButtonA), false);
             Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Jump));
             Assert.True(body.velocity.y > 10f);
-            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 60));
+            Assert.True(Engine.RunUntil(() => transform.position.y > 1f, 30));
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 120));
+            Assert.InRange(transform.position.y, -0.05f, 0.1f);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 

@@ -280,7 +280,8 @@ namespace SelveNex.Tests
             });
             Light near = PointLightAt(new Vector3(4f, 0f, 9f));
             Light far = PointLightAt(new Vector3(4f, 0f, 57f));
-            Set(game, "m_playerPrefab", TestScene.PlayerPrefab<ExplorationTests.GroundedController>("Finn", "HERO_Finn"));
+            TestScene.Ground();
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
             var finn = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Finn, new Vector3(4f, 0f, 7f), false);
             finn.SetLeader(true, true);
             Call(game, "RegisterPartyMember", finn);

@@ -10,8 +10,7 @@ namespace SelveNex.Tests
 {
     // What a level asks of the party on land: split it and bring it together again, hold a gate
     // open by standing on its button, and be fetched back to land after falling into the water.
-    // The engine stand-in has no physics, so a hero stepping into a trigger volume is delivered as
-    // the OnTriggerEnter/OnTriggerExit message the volume would get.
+    // A hero is put in or out of a trigger volume, and the engine's physics reports it.
     [Collection("Engine")]
     public class PartyPuzzleTests : IDisposable
     {
@@ -70,10 +69,12 @@ namespace SelveNex.Tests
         {
             var errors = TestScene.Explore();
             SelveNexGame game = SelveNexGame.ATInstance;
-            Set(game, "m_playerPrefab", TestScene.PlayerPrefab<ExplorationTests.GroundedController>("Finn", "HERO_Finn"));
-            Set(game, "m_jakePrefab", TestScene.PlayerPrefab<ExplorationTests.GroundedController>("Jake", "HERO_Jake"));
+            TestScene.Ground();
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
             ATPlayerPawn[] heroes = TestScene.SpawnParty(game, Finn, Jake);
-            Collider finn = HeroCollider(heroes[0]), jake = HeroCollider(heroes[1]);
+            Transform finn = ((Component)heroes[0]).transform, jake = ((Component)heroes[1]).transform;
+            Vector3 onButton = new Vector3(-10f, 0f, 0f), away = finn.position;
 
             Vector3 closed = new Vector3(0f, 0f, 20f), open = new Vector3(0f, 4f, 20f);
             var gate = new GameObject("Gate");
@@ -86,6 +87,7 @@ namespace SelveNex.Tests
             PuzzleButtonEventTrigger button = Build<PuzzleButtonEventTrigger>("Button", b =>
             {
                 ((Component)b).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                ((Component)b).transform.position = onButton;
                 plate.transform.SetParent(((Component)b).transform, false);
                 Set(b, "m_buttonDownAnimation", pressing);
                 Set(b, "m_buttonUpAnimation", releasing);
@@ -96,18 +98,18 @@ namespace SelveNex.Tests
             Engine.RunFrames(2);
             Assert.Equal(closed, gate.transform.localPosition);
 
-            ((Component)button).gameObject.SendMessage("OnTriggerEnter", finn);
+            finn.position = onButton;
             Engine.RunFrames(70);
             Assert.Equal(down, plate.transform.localPosition);
             Assert.Equal(open, gate.transform.localPosition);
 
-            ((Component)button).gameObject.SendMessage("OnTriggerEnter", jake);
-            ((Component)button).gameObject.SendMessage("OnTriggerExit", finn);
+            jake.position = onButton;
+            finn.position = away;
             Engine.RunFrames(70);
             Assert.Equal(down, plate.transform.localPosition);
             Assert.Equal(open, gate.transform.localPosition);
 
-            ((Component)button).gameObject.SendMessage("OnTriggerExit", jake);
+            jake.position = away;
             Engine.RunFrames(70);
             Assert.Equal(up, plate.transform.localPosition);
             Assert.Equal(closed, gate.transform.localPosition);
@@ -127,7 +129,7 @@ namespace SelveNex.Tests
             try
             {
                 SelveNexGame game = SelveNexGame.ATInstance;
-                ATPlayerPawn prefab = TestScene.PlayerPrefab<ExplorationTests.GroundedController>("Finn", "HERO_Finn");
+                ATPlayerPawn prefab = TestScene.PlayerPrefab("Finn", "HERO_Finn");
                 Set(prefab, "m_sndOnWaterRespawnVOEvent", "VO_Finn_WaterRespawn");
                 Set(game, "m_playerPrefab", prefab);
                 ATPlayerPawn finn = TestScene.SpawnParty(game, Finn)[0];
@@ -136,20 +138,23 @@ namespace SelveNex.Tests
 
                 Transform shore = new GameObject("Shore").transform;
                 shore.position = new Vector3(2f, 1f, 3f);
+                Vector3 inWater = new Vector3(4f, -1f, 30f);
                 TeleportToLand water = Build<TeleportToLand>("SeaDeathBox", t =>
                 {
+                    ((Component)t).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                    ((Component)t).transform.position = inWater;
                     Set(t, "m_respawnPosition", shore);
                     Set(t, "m_triggerSndEvent", "SFX_Splash");
                     Set(t, "m_reason", ATPlayerController.TeleportReason.WaterRespawn);
                 });
 
-                Vector3 inWater = new Vector3(4f, -1f, 30f);
                 transform.position = inWater;
-                ((Component)water).gameObject.SendMessage("OnTriggerEnter", HeroCollider(finn));
-                Assert.Equal(inWater, transform.position);   // until the view has faded out
-                Assert.True(Fabric.EventManager.Instance.IsEventActive("SFX_Splash", ((Component)finn).gameObject));
                 Engine.RunFrames(2);
-                ((Component)water).gameObject.SendMessage("OnTriggerEnter", HeroCollider(finn));
+                Assert.True(Fabric.EventManager.Instance.IsEventActive("SFX_Splash", ((Component)finn).gameObject));
+                Assert.True(transform.position.z == inWater.z);   // until the view has faded out
+                transform.position = Vector3.zero;
+                Engine.RunFrames(2);
+                transform.position = inWater;
 
                 Vector3 landed = shore.position + Vector3.up * 0.5f;
                 Assert.True(Engine.RunUntil(() => transform.position == landed, 300));
@@ -172,14 +177,6 @@ namespace SelveNex.Tests
             Set(camera, "m_screenFader", fader);
             camera.StartCoroutine(camera.FadeIn());
             Assert.True(Engine.RunUntil(() => !camera.isFaded, 120));
-        }
-
-        // The hero as trigger volumes see it: its body collider, tagged as the player's.
-        static Collider HeroCollider(ATPlayerPawn hero)
-        {
-            GameObject go = ((Component)hero).gameObject;
-            go.tag = "Player";
-            return go.GetComponent<CapsuleCollider>();
         }
 
         // A quick animation moving the object from one place to another in a second; the second

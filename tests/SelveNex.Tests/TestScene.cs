@@ -123,6 +123,15 @@ namespace SelveNex.Tests
             return pawns.ToArray();
         }
 
+        // The ground the heroes stand on: a box on the default layer, its top at y 0.
+        public static BoxCollider Ground()
+        {
+            var ground = new GameObject("Ground").AddComponent<BoxCollider>();
+            ground.transform.position = new Vector3(0f, -0.5f, 0f);
+            ground.size = new Vector3(1000f, 1f, 1000f);
+            return ground;
+        }
+
         public static bool Is(ATPlayerStateMachine states, ATPlayerStateMachine.States state)
         {
             return states.currentState != null && (ATPlayerStateMachine.States)states.currentState == state;
