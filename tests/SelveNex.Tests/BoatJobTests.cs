@@ -91,7 +91,7 @@ namespace SelveNex.Tests
         }
 
         // W (the keyboard's forward axis) drives the boat ahead: it gains speed and its rigidbody
-        // moves along its heading; S brakes it and then backs it up to its top reverse speed.
+        // sails along its heading; S brakes it and then backs it up to its top reverse speed.
         [Fact]
         public void ThrottleDrivesTheBoatAheadAndAstern()
         {
@@ -101,6 +101,7 @@ namespace SelveNex.Tests
             Rigidbody body = ((Component)boat).GetComponent<Rigidbody>();
             string throttle = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);
             Assert.Equal(0f, boat.GetCurrentSpeed());
+            Vector3 start = body.position;
 
             Input.SetAxis(throttle, 1f);
             Engine.RunFrames(60);
@@ -109,6 +110,7 @@ namespace SelveNex.Tests
             Vector3 heading = ((Component)boat).transform.forward;
             heading.y = 0f;
             Assert.True((body.velocity - heading.normalized * speed).magnitude < 0.01f);
+            Assert.InRange(Vector3.Dot(body.position - start, heading.normalized), 1.5f, 2.5f); // 0 to 4 m/s in a second
 
             Input.SetAxis(throttle, -1f);
             Engine.RunFrames(180);

@@ -57,6 +57,52 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // Walked onto an ability spot, the leader is offered its ability; B uses it: Finn's lookout ends at once, with a fresh look at the ground under him, and he
+        // stands idle again. Switching the lead away and back finds the spot by the hero's capsule.
+        [Fact]
+        public void LeaderWalkedOntoAnAbilitySpotUsesItsAbility()
+        {
+            var errors = TestScene.Explore();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            TestScene.Ground();
+            ATPlayerPawn prefab = TestScene.PlayerPrefab("Finn", "HERO_Finn");
+            Set(prefab, "m_primaryAbility", ((Component)prefab).gameObject.AddComponent<AttackAbility>());
+            Set(prefab, "m_secondaryAbility", ((Component)prefab).gameObject.AddComponent<FinnLookoutAbility>());
+            Set(game, "m_playerPrefab", prefab);
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
+            ATPlayerPawn finn = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Jake)[0];
+            var states = finn.GetComponent<ATPlayerStateMachine>();
+            Build<AbilityTrigger>("LookoutSpot", t =>
+            {
+                ((Component)t).gameObject.layer = LayerMask.NameToLayer("Trigger");
+                ((Component)t).gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+                ((Component)t).GetComponent<BoxCollider>().isTrigger = true;
+                ((Component)t).transform.position = new Vector3(8f, 0f, 7f);
+            });
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
+            Assert.False(finn.canUseSecondaryAbility);
+
+            InputManager input = game.inputManager;
+            Input.SetAxis(input.GetAxisName(InputManager.Axis.LeftStickX), 1f);
+            Assert.True(Engine.RunUntil(() => finn.canUseSecondaryAbility, 120));
+            Input.SetAxis(input.GetAxisName(InputManager.Axis.LeftStickX), 0f);
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
+
+            string b = input.GetButtonName(InputManager.ButtonFlags.ButtonB);
+            Input.SetButton(b, true);
+            Engine.RunFrames(2);
+            Input.SetButton(b, false);
+            Engine.RunFrames(2);
+            Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Idle));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+
+            TestScene.Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Jake);
+            finn.canUseSecondaryAbility = false;
+            TestScene.Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Finn);
+            Assert.True(finn.canUseSecondaryAbility);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // The right bumper makes the next hero the leader (the old one turns to following it and
         // the camera follows the new one, the HUD's party wheel turning); the left bumper goes back.
         [Fact]

@@ -53,8 +53,7 @@ namespace SelveNex.Tests
 
         // The boat sails into the Ice Kingdom's region: the banner names it and the island is
         // explored and saved, once; the banner's clip ends and hides it. Continuing the game and
-        // sailing in again shows the name again but explores nothing new. The boat's entry is the
-        // trigger message the volume would get.
+        // sailing in again shows the name again but explores nothing new.
         [Fact]
         public void SailingIntoAnIslandNamesItAndExploresItOnlyOnce()
         {
@@ -82,19 +81,25 @@ namespace SelveNex.Tests
             Assert.Equal(new string[0], TestScene.Errors);
         }
 
-        // The region's name in the game's table, its trigger in the sea, and the boat entering it.
+        // The region's name in the game's table, its trigger in the sea ahead of the boat, and the
+        // boat sailing into it.
         static HUDDiscoveryBanner SailInto(SelveNexGame game, List<GameRegion> explored)
         {
             Set(game.gameRegionDatabase, "regions", new List<GameRegionEntry> { new GameRegionEntry { regionType = GameRegion.IceKingdom, regionName = "Ice Kingdom" } });
             game.playerProgress.OnIslandUnlockedChanged += explored.Add;
-            GameRegionExploredTrigger shore = Build<GameRegionExploredTrigger>("IceKingdomShore", t =>
+            Transform boat = ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform;
+            Build<GameRegionExploredTrigger>("IceKingdomShore", t =>
             {
                 ((Component)t).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                ((Component)t).transform.position = boat.position + boat.forward * 6f;
                 Set(t, "exploredRegion", new GameRegionBannerEntry { regionType = GameRegion.IceKingdom, bannerLeft = new Sprite(), bannerRight = new Sprite() });
             });
-            Engine.RunFrames(1);
-            ((Component)shore).gameObject.SendMessage("OnTriggerEnter", UnityEngine.Object.FindObjectOfType<Boat>().GetComponent<BoxCollider>());
-            return ((Component)InGameUI.Instance.ExplorationHUD).GetComponentInChildren<HUDDiscoveryBanner>(true);
+            HUDDiscoveryBanner banner = ((Component)InGameUI.Instance.ExplorationHUD).GetComponentInChildren<HUDDiscoveryBanner>(true);
+            string throttle = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);
+            Input.SetAxis(throttle, 1f);
+            Assert.True(Engine.RunUntil(() => ((Component)banner).gameObject.activeSelf, 240));
+            Input.SetAxis(throttle, 0f);
+            return banner;
         }
 
         public void Dispose()
