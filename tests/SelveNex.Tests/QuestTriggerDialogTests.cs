@@ -84,20 +84,40 @@ namespace SelveNex.Tests
             return go;
         }
 
-        static Sellaren.EventTrigger Volume(string name, params TriggerEvent[] handlers)
+        // A trigger volume where it stands, reacting to the Player layer.
+        static Sellaren.EventTrigger Volume(string name, Vector3 at, params TriggerEvent[] handlers)
         {
             return Build<Sellaren.EventTrigger>(name, t =>
             {
                 t.handlers.AddRange(handlers);
                 t.SetSupportedLayers(1 << PlayerLayer);
+                Trigger(t, at);
             });
         }
 
+        static void Trigger(Component volume, Vector3 at)
+        {
+            volume.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            volume.transform.position = at;
+        }
+
+        // The player's body, far from every volume until put in one.
         static Collider Player()
         {
             var player = new GameObject("player");
             player.layer = PlayerLayer;
+            player.AddComponent<Rigidbody>().isKinematic = true;
+            player.transform.position = Away;
             return player.AddComponent<CapsuleCollider>();
+        }
+
+        static readonly Vector3 Away = new Vector3(0f, 0f, -100f);
+
+        // Moves the thing to the place and lets a physics step see it there.
+        static void Put(Component thing, Vector3 at)
+        {
+            thing.transform.position = at;
+            Engine.RunFrames(2);
         }
 
         // The leader the party walks behind, and the boat the game saves its passengers from.
@@ -162,29 +182,32 @@ namespace SelveNex.Tests
             Engine.Reset();
             Collider player = Player();
             var crate = new GameObject("crate").AddComponent<BoxCollider>();
+            crate.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            crate.transform.position = Away;
 
             // A volume reacting to the Player layer, whose handler opens a door.
             GameObject door = Off("door");
-            Sellaren.EventTrigger volume = Volume("volume", Activator(door));
+            Vector3 inVolume = new Vector3(10f, 0f, 0f), onA = new Vector3(20f, 0f, 0f), onB = new Vector3(30f, 0f, 0f);
+            Volume("volume", inVolume, Activator(door));
             Engine.RunFrames(1);
-            volume.gameObject.SendMessage("OnTriggerEnter", crate);
+            Put(crate, inVolume);
             Assert.False(door.activeSelf);
-            volume.gameObject.SendMessage("OnTriggerEnter", player);
+            Put(player, inVolume);
             Assert.True(door.activeSelf);
 
             // An AND gate fed by two pressure plates fires only when both have fired; the plates
             // register with the gate when they start.
             GameObject bridge = Off("bridge");
             LogicGateANDEvent gate = Build<LogicGateANDEvent>("gate", g => g.handlers.Add(Activator(bridge)));
-            Sellaren.EventTrigger plateA = Volume("plateA", gate);
-            Sellaren.EventTrigger plateB = Volume("plateB", gate);
+            Volume("plateA", onA, gate);
+            Volume("plateB", onB, gate);
             Engine.RunFrames(1);
 
-            plateA.gameObject.SendMessage("OnTriggerEnter", player);
-            plateA.gameObject.SendMessage("OnTriggerExit", player);
-            plateA.gameObject.SendMessage("OnTriggerEnter", player);
+            Put(player, onA);
+            Put(player, Away);
+            Put(player, onA);
             Assert.False(bridge.activeSelf);
-            plateB.gameObject.SendMessage("OnTriggerEnter", player);
+            Put(player, onB);
             Assert.True(bridge.activeSelf);
         }
 
@@ -215,8 +238,7 @@ namespace SelveNex.Tests
 
             // The pawn offers a talk: the player walks into its interaction volume.
             Engine.RunFrames(1);
-            Transform interact = ((Component)npc).transform.Find("Interact");
-            interact.gameObject.SendMessage("OnTriggerEnter", Player());
+            Put(Player(), ((Component)npc).transform.position);
             Assert.False(locked.showing);
             Assert.True(greeting.showing);
             Assert.True(ui.IsShowing(hello));
@@ -240,40 +262,40 @@ namespace SelveNex.Tests
         {
             Engine.Reset();
             GameObject lamp = Off("lamp"), door = Off("door"), trap = Off("trap");
-            Sellaren.EventTrigger volume = Build<Sellaren.EventTrigger>("volume", t =>
+            Build<Sellaren.EventTrigger>("volume", t =>
             {
                 t.handlers.Add(Activator(lamp, ChangeState.Toggle));
                 t.exitHandlers.Add(Activator(door, ChangeState.Toggle));
                 t.SetSupportedLayers(1 << PlayerLayer);
+                Trigger(t, Vector3.zero);
             });
             Collider body = Player();
-            Collider feet = body.gameObject.AddComponent<BoxCollider>();
+            body.gameObject.AddComponent<BoxCollider>();   // its feet
             Engine.RunFrames(1);
 
-            volume.gameObject.SendMessage("OnTriggerExit", feet);
-            Assert.False(door.activeSelf);
-            volume.gameObject.SendMessage("OnTriggerEnter", body);
-            volume.gameObject.SendMessage("OnTriggerEnter", feet);
+            Put(body, Vector3.zero);
             Assert.True(lamp.activeSelf);
-            volume.gameObject.SendMessage("OnTriggerExit", body);
-            volume.gameObject.SendMessage("OnTriggerExit", feet);
+            Assert.False(door.activeSelf);
+            Put(body, Away);
+            Assert.True(lamp.activeSelf);
             Assert.True(door.activeSelf);
 
-            Sellaren.EventTrigger once = Build<Sellaren.EventTrigger>("once", t =>
+            Build<Sellaren.EventTrigger>("once", t =>
             {
                 t.handlers.Add(Activator(trap, ChangeState.Toggle));
                 t.SetSupportedLayers(1 << PlayerLayer);
                 t.SetTriggerCount(1);
                 Set(t, "m_handlersCallDelay", 0.5f);
+                Trigger(t, Vector3.zero);
             });
             Engine.RunFrames(1);
-            once.gameObject.SendMessage("OnTriggerEnter", body);
-            Engine.RunFrames(20);
+            Put(body, Vector3.zero);
+            Engine.RunFrames(18);
             Assert.False(trap.activeSelf);
             Engine.RunFrames(20);
             Assert.True(trap.activeSelf);
-            once.gameObject.SendMessage("OnTriggerExit", body);
-            once.gameObject.SendMessage("OnTriggerEnter", body);
+            Put(body, Away);
+            Put(body, Vector3.zero);
             Engine.RunFrames(40);
             Assert.True(trap.activeSelf);
         }
@@ -285,21 +307,22 @@ namespace SelveNex.Tests
         {
             Engine.Reset();
             GameObject now = Off("now"), later = Off("later"), leaving = Off("leaving");
-            TimedEventTrigger timed = Build<TimedEventTrigger>("timed", t =>
+            Build<TimedEventTrigger>("timed", t =>
             {
                 t.enterEvents.Add(new TimedEvent.TimedTrigger { time = 0f, handler = Activator(now) });
                 t.enterEvents.Add(new TimedEvent.TimedTrigger { time = 0.5f, handler = Activator(later) });
                 t.exitEvents.Add(new TimedEvent.TimedTrigger { time = 0.25f, handler = Activator(leaving) });
+                Trigger(t, Vector3.zero);
             });
             Collider player = Player();
             Engine.RunFrames(1);
 
-            timed.gameObject.SendMessage("OnTriggerEnter", player);
+            Put(player, Vector3.zero);
             Assert.True(now.activeSelf);
-            Engine.RunFrames(27);
+            Engine.RunFrames(25);
             Assert.False(later.activeSelf);
-            timed.gameObject.SendMessage("OnTriggerExit", player);
-            Engine.RunFrames(6);
+            Put(player, Away);
+            Engine.RunFrames(4);
             Assert.True(later.activeSelf);
             Assert.False(leaving.activeSelf);
             Engine.RunFrames(12);

@@ -186,6 +186,7 @@ namespace SelveNex.Tests
             {
                 SphereCollider sphere = ((Component)a).gameObject.AddComponent<SphereCollider>();
                 sphere.radius = 10;
+                sphere.isTrigger = true;
                 Set(a, "m_SpawnArea", sphere);
                 Set(a, "m_NumberOfLootToSpawn", count);
                 Set(a, "m_ItemsToReward", new ATItemsManager.ItemsList[0]);
@@ -195,7 +196,10 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
             var boat = new GameObject("Boat");
             boat.tag = "Boat";
-            area.gameObject.SendMessage("OnTriggerEnter", boat.AddComponent<BoxCollider>());
+            boat.AddComponent<Rigidbody>().isKinematic = true;
+            boat.AddComponent<BoxCollider>();
+            boat.transform.position = ((Component)area).transform.position;
+            Engine.RunFrames(2);
             return Object.FindObjectsOfType<SeaLoot>().ToList();
         }
 

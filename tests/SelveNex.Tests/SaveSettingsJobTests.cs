@@ -30,7 +30,8 @@ namespace SelveNex.Tests
         // Ashore after docking, a checkpoint saves where the leader stands (the save point facing
         // most like the leader), not when another hero walks in, and not again from the same
         // checkpoint within 10 s; continuing starts the party there, the boat at its anchor.
-        // Left out: the stand-in has no physics, so the continued start finds no ground (logged).
+        // The heroes are put in and out of the checkpoint's volume, standing on a box collider. Left
+        // out: the world's scenes hold no ground, so the continued start finds none (logged).
         [Fact]
         public void CheckpointSavedByLeaderAndContinuedFromThere()
         {
@@ -41,6 +42,7 @@ namespace SelveNex.Tests
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime && game.inGameState == InGameState.Boat, 600));
             TestScene.Errors.Clear();
+            TestScene.Ground();
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             PlayerProgress progress = game.playerProgress;
 
@@ -56,21 +58,36 @@ namespace SelveNex.Tests
             Transform south = new GameObject("SaveSouth").transform;
             south.position = new Vector3(62f, 0f, 30f);
             south.rotation = Quaternion.Euler(0f, 180f, 0f);
-            SaveCheckpointTrigger checkpoint = Build<SaveCheckpointTrigger>("Checkpoint", t => Set(t, "m_saveTransform", new List<Transform> { north, south }));
+            Vector3 inCheckpoint = new Vector3(61f, 0f, 30f);
+            Build<SaveCheckpointTrigger>("Checkpoint", t =>
+            {
+                Set(t, "m_saveTransform", new List<Transform> { north, south });
+                ((Component)t).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                ((Component)t).transform.position = inCheckpoint;
+            });
             ATPlayerPawn leader = game.party.leader;
-            ATPlayerPawn jake = game.party.members.First(m => m != leader);
+            Transform jake = ((Component)game.party.members.First(m => m != leader)).transform;
             Transform leaderTransform = ((Component)leader).transform;
+            Vector3 ashore = leaderTransform.position;
 
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)jake).GetComponent<Collider>());
+            jake.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(dock.transform.position, progress.playerLastCheckpointPosition);
+            jake.position = ashore;
             leaderTransform.rotation = Quaternion.identity;
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            leaderTransform.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(north.position, progress.playerLastCheckpointPosition);
+            leaderTransform.position = ashore;
+            Engine.RunFrames(2);
             leaderTransform.rotation = Quaternion.Euler(0f, 180f, 0f);
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            leaderTransform.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(north.position, progress.playerLastCheckpointPosition);
+            leaderTransform.position = ashore;
             Engine.RunFrames(610);
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            leaderTransform.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(south.position, progress.playerLastCheckpointPosition);
             Assert.Equal(south.position, progress.playerPosition);
             Engine.RunFrames(5);

@@ -12,8 +12,6 @@ namespace SelveNex.Tests
 {
     // Jobs at sea with the heroes unlocked later: Marceline's cannon against the Kraken, and BMO's
     // navigation app pinging the beacons around the boat.
-    // The stand-in engine has no physics: the tests deliver the trigger enters a physics step
-    // would (OnTriggerEnter with the other collider) once the shapes overlap.
     [Collection("Engine")]
     public class SeaFightNavTests : IDisposable
     {
@@ -83,8 +81,8 @@ namespace SelveNex.Tests
         // it reaches the surfaced Kraken, whose health drops by one hit, and the loss is saved.
         // Continuing that save, the Kraken surfaces again with the loss still on it.
         // Left out: the turret and emerge animations, whose events the test plays (the turret
-        // state's behaviour enabling the cannon, the Kraken's FinishEmerge); the hit is delivered
-        // as the ball's trigger enter once the ball is inside the Kraken's collider.
+        // state's behaviour enabling the cannon, the Kraken's FinishEmerge); the ball's trigger
+        // collider is the test's.
         [Fact]
         public void CannonballHitsTheKrakenAndItsDamageIsSaved()
         {
@@ -99,17 +97,14 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
             TestScene.Call(kraken, "FinishEmerge");
 
-            Press(game, InputManager.ButtonFlags.ButtonX);
             var ball = (BoatCannonProjectile)Field(boat, "m_shootingProjectile").GetValue(boat);
             GameObject ballObject = ((Component)ball).gameObject;
+            ballObject.AddComponent<SphereCollider>().isTrigger = true;
+            Press(game, InputManager.ButtonFlags.ButtonX);
             Assert.True(ballObject.activeSelf);
             Assert.False(boat.CanShoot());
-            Collider body = ((Component)kraken).GetComponent<SphereCollider>();
-            Transform ballTransform = ((Component)ball).transform;
-            Assert.True(Engine.RunUntil(() => Vector3.Distance(ballTransform.position, ((Component)kraken).transform.position) <= 9f, 60));
-            ballObject.SendMessage("OnTriggerEnter", body);
+            Assert.True(Engine.RunUntil(() => !ballObject.activeSelf, 60));
 
-            Assert.False(ballObject.activeSelf);
             Assert.Equal(900f, kraken.CurrentHealth);
             Assert.Equal(100f, game.playerProgress.krakenHealthLost);
             Engine.RunFrames(5);
@@ -128,7 +123,7 @@ namespace SelveNex.Tests
         // reaches light up with their pool's effect (an island's and a quest's), one beyond its
         // reach stays dark; Y again closes the app and puts the lit beacons out.
         // Left out: the app's trigger collider is the test's (a unit sphere, as its scale is the
-        // ping's size), and enters are delivered when a beacon falls inside it.
+        // ping's size).
         [Fact]
         public void BMOsPingLightsTheBeaconsInRange()
         {
@@ -154,23 +149,11 @@ namespace SelveNex.Tests
             NavBeacon island = Beacon(here + new Vector3(15f, 0f, 0f), NavBeaconPool.ObjectType.NavBeacon);
             NavBeacon quest = Beacon(here + new Vector3(0f, 0f, -20f), NavBeaconPool.ObjectType.NavBeaconQuest);
             NavBeacon far = Beacon(here + new Vector3(200f, 0f, 0f), NavBeaconPool.ObjectType.NavBeacon);
-            var beacons = new[] { island, quest, far };
-            var entered = new HashSet<NavBeacon>();
 
             Assert.False(boat.IsBMOAppActive());
             Press(game, InputManager.ButtonFlags.ButtonY);
             Assert.True(boat.IsBMOAppActive());
-            Engine.RunUntil(() =>
-            {
-                float reach = 0.5f * appTransform.lossyScale.x;
-                foreach (NavBeacon beacon in beacons)
-                    if (!entered.Contains(beacon) && Vector3.Distance(appTransform.position, ((Component)beacon).transform.position) <= reach)
-                    {
-                        entered.Add(beacon);
-                        ((Component)app).gameObject.SendMessage("OnTriggerEnter", ((Component)beacon).GetComponent<Collider>());
-                    }
-                return false;
-            }, 90);
+            Engine.RunFrames(90);
 
             Assert.Equal(50f, appTransform.localScale.x);
             ParticleObject islandLight = Lit(island), questLight = Lit(quest);
