@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Playables and the parts of UnityEngine.Timeline the game uses (playables, their graph, PlayableAsset, PlayableDirector, ExposedReference): keeps what the game builds and sets; no timeline is played.
+// Stand-in for UnityEngine.Playables and the parts of UnityEngine.Timeline the game uses (playables, their graph, PlayableAsset, PlayableDirector, ExposedReference): keeps what the game builds and sets, and the graph connects a playable to another's input with its weight, as a timeline's tracks do; no timeline is played.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -37,6 +37,14 @@ namespace UnityEngine.Playables
         {
             return m_Resolver;
         }
+
+        // Makes the source the destination's input at the port; false for a port it does not have.
+        public bool Connect(Playable source, int sourceOutputPort, Playable destination, int destinationInputPort)
+        {
+            if (destination.m_Node == null || destinationInputPort < 0 || destinationInputPort >= destination.m_Node.inputs.Length) return false;
+            destination.m_Node.inputs[destinationInputPort] = source;
+            return true;
+        }
     }
 
     // One node of a graph: its behaviour and its inputs with their weights.
@@ -64,6 +72,11 @@ namespace UnityEngine.Playables
         public float GetInputWeight(int inputIndex)
         {
             return m_Node != null && inputIndex >= 0 && inputIndex < m_Node.weights.Length ? m_Node.weights[inputIndex] : 0f;
+        }
+
+        public void SetInputWeight(int inputIndex, float weight)
+        {
+            if (m_Node != null && inputIndex >= 0 && inputIndex < m_Node.weights.Length) m_Node.weights[inputIndex] = weight;
         }
     }
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using RogoDigital.Lipsync;
 using Sellaren;
 using Sellaren.SelveNex;
@@ -117,25 +116,22 @@ namespace SelveNex.Tests
             shot.lipSyncData = new ExposedReference<LipSyncData> { defaultValue = line };
             Assert.Equal(0.5, shot.duration, 3);
 
-            // The stand-in's graph cannot connect playables or weight inputs, so the clip's playable
-            // is put on the track mixer's input by hand, and the mixer's ProcessFrame is called each
-            // frame with the track's binding, as Unity's graph would.
+            // The track's part, as a timeline plays it: the clip's playable is connected to the
+            // track mixer's input, weighted while the clip runs, and the mixer's ProcessFrame is
+            // called each frame with the track's binding.
             PlayableGraph graph = default(PlayableGraph);
             Playable clip = shot.CreatePlayable(graph, ((Component)jake).gameObject);
             object mixerPlayable = typeof(LipSyncShot).Assembly.GetType("Sellaren.SelveNex.Timeline.LipSyncMixer")
                 .GetMethod("Create").Invoke(null, new object[] { graph, 1 });
-            object node = mixerPlayable.GetType().GetField("m_Node", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(mixerPlayable);
-            ((Playable[])Field(node, "inputs").GetValue(node))[0] = clip;
-            float[] weights = (float[])Field(node, "weights").GetValue(node);
+            var track = (Playable)mixerPlayable.GetType().GetMethod("op_Implicit").Invoke(null, new[] { mixerPlayable });
+            Assert.True(graph.Connect(clip, 0, track, 0));
             var mixer = (PlayableBehaviour)mixerPlayable.GetType().GetMethod("GetBehaviour").Invoke(mixerPlayable, null);
-            object track = default(Playable);
-            typeof(Playable).GetField("m_Node", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(track, node);
 
             var playing = new List<bool>();
             for (int frame = 0; frame < 45; frame++)
             {
-                weights[0] = frame < 30 ? 1f : 0f;
-                mixer.ProcessFrame((Playable)track, default(FrameData), jake);
+                track.SetInputWeight(0, frame < 30 ? 1f : 0f);
+                mixer.ProcessFrame(track, default(FrameData), jake);
                 Engine.RunFrames(1);
                 playing.Add(jakeXFace.isPlaying);
                 Assert.False(jakeFace.isPlaying);
@@ -143,8 +139,8 @@ namespace SelveNex.Tests
             Assert.True(playing[0] && playing[25]);
             Assert.False(playing[44]);
 
-            weights[0] = 1f;
-            mixer.ProcessFrame((Playable)track, default(FrameData), jake);
+            track.SetInputWeight(0, 1f);
+            mixer.ProcessFrame(track, default(FrameData), jake);
             Assert.True(jakeXFace.isPlaying);
             Assert.Empty(TestScene.Errors);
         }

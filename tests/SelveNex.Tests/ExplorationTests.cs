@@ -155,8 +155,8 @@ namespace SelveNex.Tests
             Engine.RunFrames(2);
             Assert.Equal(0f, finn.GetComponent<Rigidbody>().velocity.x);
 
-            transform.position = new Vector3(4f, -30f, 7f); // where the fall has taken it
-            Assert.True(Engine.RunUntil(() => transform.position.y > -30f, (int)(finn.maxFalltime * 60) + 120));
+            Assert.True(Engine.RunUntil(() => transform.position.y < -1f, 60));
+            Assert.True(Engine.RunUntil(() => transform.position.y > 0f, (int)(finn.maxFalltime * 60) + 120));
             Assert.Equal(new Vector3(4f, 0.5f, 7f), transform.position);
             Assert.True(Fabric.EventManager.Instance.IsEventActive("VO_Finn_FallRespawn", ((Component)finn).gameObject));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
