@@ -1,4 +1,8 @@
-// Stand-in for UnityEngine.AI (NavMeshAgent, NavMesh, obstacles, links, paths): keeps what the game sets and gives it back; agents do not move by themselves and every point is on the nav mesh.
+// Stand-in for UnityEngine.AI (NavMeshAgent, NavMesh, NavMeshData, obstacles, links, paths): keeps what the game sets and
+// gives it back; agents do not move by themselves. The nav mesh is the walkable triangles of the NavMeshData a scene adds:
+// they are its triangulation, and a position samples to the nearest point on them; a path is a straight line.
+using System.Collections.Generic;
+
 namespace UnityEngine.AI
 {
     public enum NavMeshPathStatus
@@ -37,15 +41,78 @@ namespace UnityEngine.AI
         public Vector3 endPos { get; set; }
     }
 
+    // A baked nav mesh as a scene holds it: its triangles, all in the Walkable area.
+    public class NavMeshData : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public int[] indices = new int[0];
+    }
+
     public static class NavMesh
     {
         public const int AllAreas = -1;
 
-        // Every position counts as on the nav mesh, so the sample is the position itself.
+        static readonly List<NavMeshData> s_data = new List<NavMeshData>();
+
+        // Unity hands back an instance to remove it by; the game never removes one.
+        public static void AddNavMeshData(NavMeshData navMeshData)
+        {
+            s_data.Add(navMeshData);
+        }
+
+        internal static void ResetAll()
+        {
+            s_data.Clear();
+        }
+
+        // The nearest point on the nav mesh within maxDistance; false when there is none.
         public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
         {
-            hit = new NavMeshHit { position = sourcePosition };
-            return true;
+            hit = default(NavMeshHit);
+            float best = maxDistance * maxDistance;
+            bool found = false;
+            NavMeshTriangulation mesh = CalculateTriangulation();
+            for (int i = 0; (areaMask & 1) != 0 && i + 2 < mesh.indices.Length; i += 3)
+            {
+                Vector3 point = NearestOnTriangle(sourcePosition, mesh.vertices[mesh.indices[i]], mesh.vertices[mesh.indices[i + 1]], mesh.vertices[mesh.indices[i + 2]]);
+                float distance = (point - sourcePosition).sqrMagnitude;
+                if (distance <= best)
+                {
+                    best = distance;
+                    hit = new NavMeshHit { position = point };
+                    found = true;
+                }
+            }
+            return found;
+        }
+
+        // The point of triangle abc nearest to p: inside it, on an edge or at a corner.
+        static Vector3 NearestOnTriangle(Vector3 p, Vector3 a, Vector3 b, Vector3 c)
+        {
+            Vector3 normal = Vector3.Cross(b - a, c - a);
+            if (normal.sqrMagnitude > 0f)
+            {
+                Vector3 projected = p - normal * (Vector3.Dot(p - a, normal) / normal.sqrMagnitude);
+                if (Vector3.Dot(Vector3.Cross(b - a, projected - a), normal) >= 0f
+                    && Vector3.Dot(Vector3.Cross(c - b, projected - b), normal) >= 0f
+                    && Vector3.Dot(Vector3.Cross(a - c, projected - c), normal) >= 0f)
+                {
+                    return projected;
+                }
+            }
+            Vector3 nearest = NearestOnSegment(p, a, b);
+            foreach (Vector3 candidate in new[] { NearestOnSegment(p, b, c), NearestOnSegment(p, c, a) })
+            {
+                if ((candidate - p).sqrMagnitude < (nearest - p).sqrMagnitude) nearest = candidate;
+            }
+            return nearest;
+        }
+
+        static Vector3 NearestOnSegment(Vector3 p, Vector3 a, Vector3 b)
+        {
+            Vector3 ab = b - a;
+            float t = ab.sqrMagnitude > 0f ? Mathf.Clamp01(Vector3.Dot(p - a, ab) / ab.sqrMagnitude) : 0f;
+            return a + ab * t;
         }
 
         // A complete, straight path from the source to the target.
@@ -56,9 +123,17 @@ namespace UnityEngine.AI
             return true;
         }
 
+        // Every added nav mesh's triangles, their indices shifted to the joined vertex list.
         public static NavMeshTriangulation CalculateTriangulation()
         {
-            return new NavMeshTriangulation { vertices = new Vector3[0], indices = new int[0] };
+            var vertices = new List<Vector3>();
+            var indices = new List<int>();
+            foreach (NavMeshData data in s_data)
+            {
+                foreach (int index in data.indices) indices.Add(vertices.Count + index);
+                vertices.AddRange(data.vertices);
+            }
+            return new NavMeshTriangulation { vertices = vertices.ToArray(), indices = indices.ToArray() };
         }
 
         // Unity's three built-in areas; any other name is unknown.

@@ -319,6 +319,7 @@ namespace UnityEngine
             Input.ResetAll();
             Resources.ClearCache();
             SceneManagement.SceneManager.ResetAll();
+            AI.NavMesh.ResetAll();
             Application.ResetQuit();
             Debug.quiet = false;
         }

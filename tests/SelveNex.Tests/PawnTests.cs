@@ -95,6 +95,40 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // A habitat living on the nav mesh places its population at random on the walkable
+        // triangles the scene's nav mesh data holds (a 4 x 4 square, in two triangles).
+        [Fact]
+        public void HabitatPlacesItsPopulationOnTheNavMesh()
+        {
+            var errors = TestScene.StartGameWithCamera();
+            UnityEngine.AI.NavMesh.AddNavMeshData(new UnityEngine.AI.NavMeshData
+            {
+                vertices = new[] { new Vector3(10f, 0f, 10f), new Vector3(14f, 0f, 10f), new Vector3(14f, 0f, 14f), new Vector3(10f, 0f, 14f) },
+                indices = new[] { 0, 1, 2, 0, 2, 3 },
+            });
+            ATAIPawn gnome = TestScene.AIPrefab();
+            Habitat habitat = Build<Habitat>("Habitat", h =>
+            {
+                FieldInfo populations = Field(h, "m_population");
+                object gnomes = Activator.CreateInstance(populations.FieldType.GetGenericArguments()[0]);
+                Set(gnomes, "min", 3);
+                Set(gnomes, "max", 3);
+                Set(gnomes, "prefab", gnome);
+                Set(gnomes, "customisationPresetIDs", new List<string>());
+                ((System.Collections.IList)populations.GetValue(h)).Add(gnomes);
+                Set(h, "m_useNavMesh", true);
+            });
+
+            ATAIPawn[] spawned = ((Component)habitat).GetComponentsInChildren<ATAIPawn>();
+            Assert.Equal(3, spawned.Length);
+            foreach (ATAIPawn pawn in spawned)
+            {
+                Vector3 at = ((Component)pawn).transform.position;
+                Assert.True(at.x >= 10f && at.x <= 14f && at.z >= 10f && at.z <= 14f && at.y == 0f, at.ToString());
+            }
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         static GameObject Marker(ATPlayerPawn.PlayerType type, Vector3 position)
         {
             return ((Component)Build<ATPlayerSpawner>(type + "Spawn", s =>
