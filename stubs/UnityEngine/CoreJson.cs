@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's JsonUtility and the field serialization Unity uses for Instantiate: public and
 // [SerializeField] fields of the game's types (and every field of the engine's own components), lists, arrays,
-// nested [Serializable] types, and object references written as instance ids.
+// nested [Serializable] types, and object references written as instance ids; an ISerializationCallbackReceiver
+// hears before it is written or copied and after it is read or made a copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
