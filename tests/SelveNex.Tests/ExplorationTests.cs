@@ -10,32 +10,25 @@ using static SelveNex.Player.FirstScene;
 namespace SelveNex.Tests
 {
     // What a player does on land: the party leader walks where the stick points and jumps with
-    // the A button, the bumpers hand the lead to the next hero, and a leader that falls for too
-    // long is put back where it last stood.
-    // The engine stand-in has no physics: Physics.Raycast hits nothing, so the ground checks fail,
-    // and a Rigidbody never moves by its velocity. The leader's motion is therefore seen as the
-    // velocity the controller hands its body.
+    // the A button, the bumpers hand the lead to the next hero, a leader walked onto an ability
+    // spot gets its prompt and uses the ability, and a leader that falls for too long is put back
+    // where it last stood. The heroes stand on a box collider, as the engine's physics sees them.
     [Collection("Engine")]
     public class ExplorationTests : IDisposable
     {
-        // Reports a floor under the hero, as the physics ground checks would on flat ground.
-        public class GroundedController : ATPlayerController
-        {
-            public override bool MaintainingGround() { return true; }
-            public override bool AcquiringGround() { return true; }
-        }
-
         // The stick walks the leader where it points (seen from the camera) at its run speed and
-        // turns it that way; letting go stops it; A jumps it up and it lands again.
+        // turns it that way; letting go stops it; A jumps it up and it lands on the ground again.
         [Fact]
         public void LeaderWalksWithTheStickAndJumpsWithA()
         {
             var errors = TestScene.Explore();
             SelveNexGame game = SelveNexGame.ATInstance;
-            Set(game, "m_playerPrefab", TestScene.PlayerPrefab<GroundedController>("Finn", "HERO_Finn"));
+            TestScene.Ground();
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
             ATPlayerPawn finn = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0];
             var states = finn.GetComponent<ATPlayerStateMachine>();
             var body = finn.GetComponent<Rigidbody>();
+            Transform transform = ((Component)finn).transform;
             Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
 
             InputManager input = game.inputManager;
@@ -44,7 +37,9 @@ namespace SelveNex.Tests
             Engine.RunFrames(2);
             Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Walk));
             Assert.Equal(new Vector3(finn.runSpeed, 0f, 0f), body.velocity);
-            Assert.True(Vector3.Distance(Vector3.right, ((Component)finn).transform.forward) < 0.001f);
+            Assert.True(Vector3.Distance(Vector3.right, transform.forward) < 0.001f);
+            Engine.RunFrames(30);
+            Assert.InRange(transform.position.x, 4f + finn.runSpeed * 0.4f, 4f + finn.runSpeed * 0.6f);
 
             Input.SetAxis(stickX, 0f);
             Engine.RunFrames(2);
@@ -56,7 +51,55 @@ namespace SelveNex.Tests
             Input.SetButton(input.GetButtonName(InputManager.ButtonFlags.ButtonA), false);
             Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Jump));
             Assert.True(body.velocity.y > 10f);
-            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 60));
+            Assert.True(Engine.RunUntil(() => transform.position.y > 1f, 30));
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 120));
+            Assert.InRange(transform.position.y, -0.05f, 0.1f);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // Walked onto an ability spot, the leader is offered its ability; B uses it: Finn's lookout ends at once, with a fresh look at the ground under him, and he
+        // stands idle again. Switching the lead away and back finds the spot by the hero's capsule.
+        [Fact]
+        public void LeaderWalkedOntoAnAbilitySpotUsesItsAbility()
+        {
+            var errors = TestScene.Explore();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            TestScene.Ground();
+            ATPlayerPawn prefab = TestScene.PlayerPrefab("Finn", "HERO_Finn");
+            Set(prefab, "m_primaryAbility", ((Component)prefab).gameObject.AddComponent<AttackAbility>());
+            Set(prefab, "m_secondaryAbility", ((Component)prefab).gameObject.AddComponent<FinnLookoutAbility>());
+            Set(game, "m_playerPrefab", prefab);
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
+            ATPlayerPawn finn = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Jake)[0];
+            var states = finn.GetComponent<ATPlayerStateMachine>();
+            Build<AbilityTrigger>("LookoutSpot", t =>
+            {
+                ((Component)t).gameObject.layer = LayerMask.NameToLayer("Trigger");
+                ((Component)t).gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 2f, 2f);
+                ((Component)t).GetComponent<BoxCollider>().isTrigger = true;
+                ((Component)t).transform.position = new Vector3(8f, 0f, 7f);
+            });
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
+            Assert.False(finn.canUseSecondaryAbility);
+
+            InputManager input = game.inputManager;
+            Input.SetAxis(input.GetAxisName(InputManager.Axis.LeftStickX), 1f);
+            Assert.True(Engine.RunUntil(() => finn.canUseSecondaryAbility, 120));
+            Input.SetAxis(input.GetAxisName(InputManager.Axis.LeftStickX), 0f);
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
+
+            string b = input.GetButtonName(InputManager.ButtonFlags.ButtonB);
+            Input.SetButton(b, true);
+            Engine.RunFrames(2);
+            Input.SetButton(b, false);
+            Engine.RunFrames(2);
+            Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Idle));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+
+            TestScene.Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Jake);
+            finn.canUseSecondaryAbility = false;
+            TestScene.Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Finn);
+            Assert.True(finn.canUseSecondaryAbility);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -112,8 +155,8 @@ namespace SelveNex.Tests
             Engine.RunFrames(2);
             Assert.Equal(0f, finn.GetComponent<Rigidbody>().velocity.x);
 
-            transform.position = new Vector3(4f, -30f, 7f); // where the fall has taken it
-            Assert.True(Engine.RunUntil(() => transform.position.y > -30f, (int)(finn.maxFalltime * 60) + 120));
+            Assert.True(Engine.RunUntil(() => transform.position.y < -1f, 60));
+            Assert.True(Engine.RunUntil(() => transform.position.y > 0f, (int)(finn.maxFalltime * 60) + 120));
             Assert.Equal(new Vector3(4f, 0.5f, 7f), transform.position);
             Assert.True(Fabric.EventManager.Instance.IsEventActive("VO_Finn_FallRespawn", ((Component)finn).gameObject));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
