@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's JsonUtility and the field serialization Unity uses for Instantiate: public and
 // [SerializeField] fields of the game's types (and every field of the engine's own components), lists, arrays,
-// nested [Serializable] types, and object references written as instance ids.
+// nested [Serializable] types, and object references written as instance ids; an ISerializationCallbackReceiver
+// hears before it is written or copied and after it is read or made a copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,9 +124,12 @@ namespace UnityEngine
         }
 
         // Copying (Instantiate) --------------------------------------------------------------------------------
+        // The original is serialized and the copy deserialized, so both hear of it as in Unity.
         internal static void CopySerializedFields(object source, object target, Dictionary<object, object> map)
         {
+            (source as ISerializationCallbackReceiver)?.OnBeforeSerialize();
             foreach (var f in Fields(source.GetType())) f.SetValue(target, CopyValue(f.GetValue(source), map));
+            (target as ISerializationCallbackReceiver)?.OnAfterDeserialize();
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)

@@ -15,14 +15,19 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class SaveSettingsJobTests
     {
-        // The game with the settings interfaces a scene holds (default camera speed a quarter of
-        // its range, Y not inverted), once the config has been loaded and applied through them.
+        // The start to its title menu, with the settings interfaces its first scene holds (camera
+        // speed in the middle of its range, Y not inverted), once the config has been loaded and
+        // applied through them; again, over the saves of the last start.
         static SelveNexGame BootWithSettings(bool again)
         {
-            Action<SelveNexGame> setup = g => UnityEngine.Debug.quiet = true;
-            SelveNexGame game = again ? TestScene.RestartGame(setup) : TestScene.StartGame(setup);
-            Build<VideoSettingsInterface>("VideoSettings", v => { });
-            Build<InputSettingsInterface>("InputSettings", i => Set(i, "m_defaultInputSettings", new InputSettings { cameraSpeedMultiplier = 0.25f, invertYAxis = false }));
+            if (!again)
+            {
+                TestScene.FreshSaveFolder();
+                TestScene.Errors.Clear();
+            }
+            int exitCode;
+            PlayerStartTests.Run("", out exitCode);
+            SelveNexGame game = SelveNexGame.ATInstance;
             Assert.True(Engine.RunUntil(() => game.playerConfig.isInitialized, 120));
             return game;
         }
@@ -30,7 +35,8 @@ namespace SelveNex.Tests
         // Ashore after docking, a checkpoint saves where the leader stands (the save point facing
         // most like the leader), not when another hero walks in, and not again from the same
         // checkpoint within 10 s; continuing starts the party there, the boat at its anchor.
-        // Left out: the stand-in has no physics, so the continued start finds no ground (logged).
+        // The heroes are put in and out of the checkpoint's volume, standing on a box collider. Left
+        // out: the world's scenes hold no ground, so the continued start finds none (logged).
         [Fact]
         public void CheckpointSavedByLeaderAndContinuedFromThere()
         {
@@ -41,6 +47,7 @@ namespace SelveNex.Tests
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime && game.inGameState == InGameState.Boat, 600));
             TestScene.Errors.Clear();
+            TestScene.Ground();
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             PlayerProgress progress = game.playerProgress;
 
@@ -56,21 +63,36 @@ namespace SelveNex.Tests
             Transform south = new GameObject("SaveSouth").transform;
             south.position = new Vector3(62f, 0f, 30f);
             south.rotation = Quaternion.Euler(0f, 180f, 0f);
-            SaveCheckpointTrigger checkpoint = Build<SaveCheckpointTrigger>("Checkpoint", t => Set(t, "m_saveTransform", new List<Transform> { north, south }));
+            Vector3 inCheckpoint = new Vector3(61f, 0f, 30f);
+            Build<SaveCheckpointTrigger>("Checkpoint", t =>
+            {
+                Set(t, "m_saveTransform", new List<Transform> { north, south });
+                ((Component)t).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                ((Component)t).transform.position = inCheckpoint;
+            });
             ATPlayerPawn leader = game.party.leader;
-            ATPlayerPawn jake = game.party.members.First(m => m != leader);
+            Transform jake = ((Component)game.party.members.First(m => m != leader)).transform;
             Transform leaderTransform = ((Component)leader).transform;
+            Vector3 ashore = leaderTransform.position;
 
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)jake).GetComponent<Collider>());
+            jake.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(dock.transform.position, progress.playerLastCheckpointPosition);
+            jake.position = ashore;
             leaderTransform.rotation = Quaternion.identity;
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            leaderTransform.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(north.position, progress.playerLastCheckpointPosition);
+            leaderTransform.position = ashore;
+            Engine.RunFrames(2);
             leaderTransform.rotation = Quaternion.Euler(0f, 180f, 0f);
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            leaderTransform.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(north.position, progress.playerLastCheckpointPosition);
+            leaderTransform.position = ashore;
             Engine.RunFrames(610);
-            checkpoint.gameObject.SendMessage("OnTriggerEnter", ((Component)leader).GetComponent<Collider>());
+            leaderTransform.position = inCheckpoint;
+            Engine.RunFrames(2);
             Assert.Equal(south.position, progress.playerLastCheckpointPosition);
             Assert.Equal(south.position, progress.playerPosition);
             Engine.RunFrames(5);
@@ -122,7 +144,7 @@ namespace SelveNex.Tests
         public void CameraSpeedAndInvertYAreSavedAndAppliedAfterLoad()
         {
             SelveNexGame game = BootWithSettings(false);
-            Assert.Equal(0.75f, game.inputManager.lookXSensitivity, 3);
+            Assert.Equal(1f, game.inputManager.lookXSensitivity, 3);
             InputSettingsInterface.Instance.CameraSpeedMultiplier = 1f;
             InputSettingsInterface.Instance.InvertYAxis = true;
             game.playerConfig.SaveInputSettings();
