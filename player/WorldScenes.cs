@@ -94,22 +94,27 @@ namespace SelveNex.Player
         }
 
         // One island straight ahead of the boat's start: its ground, on the Default layer the heroes
-        // walk on, from 30 to 70 units ahead; the jetty's trigger, where the boat sailing in lands the
-        // party at the dock and is parked at its anchor, facing the open sea; and the trigger at the
-        // shore that boards the party again when a hero walks into it.
-        public static Dock Island()
+        // walk on, from 30 to 70 units ahead, with its nav mesh; the jetty's trigger, where the boat
+        // sailing in lands the party at the dock and is parked at its anchor, facing the open sea; and
+        // the trigger at the shore that boards the party again when a hero walks into it.
+        public static void Island()
         {
             Transform island = new GameObject("Island").transform;
             Build<BoxCollider>("Ground", island, g => g.size = new Vector3(40f, 2f, 40f)).transform.position = new Vector3(0f, -1f, 50f);
+            // Its nav mesh: the ground's top, baked with the scene.
+            UnityEngine.AI.NavMesh.AddNavMeshData(new UnityEngine.AI.NavMeshData
+            {
+                vertices = new[] { new Vector3(-20f, 0f, 30f), new Vector3(-20f, 0f, 70f), new Vector3(20f, 0f, 70f), new Vector3(20f, 0f, 30f) },
+                indices = new[] { 0, 1, 2, 0, 2, 3 },
+            });
             Dock dock = Build<Dock>("Dock", island, d => ((Component)d).transform.position = new Vector3(0f, 0f, 34f));
-            BoatAnchor anchor = Build<BoatAnchor>("BoatAnchor", island, a => a.transform.SetPositionAndRotation(new Vector3(0f, 0f, 18f), Quaternion.Euler(0f, 180f, 0f)));
+            BoatAnchor anchor = Build<BoatAnchor>("BoatAnchor", island, a => a.transform.SetPositionAndRotation(new Vector3(0f, 0f, 12f), Quaternion.Euler(0f, 180f, 0f)));
             Trigger<DisembarkBoatEvent>("Jetty", island, new Vector3(0f, 0f, 24f), new Vector3(20f, 10f, 6f), "Default", e =>
             {
                 e.SetDock(dock);
                 e.SetAnchor(anchor);
             });
             Trigger<BoardBoatEvent>("Shore", island, new Vector3(0f, 1f, 31f), new Vector3(6f, 2f, 2f), "Player", e => { });
-            return dock;
         }
 
         // A trigger volume that hands what enters it, of the layer given, to its handler.
