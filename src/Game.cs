@@ -75,11 +75,6 @@ namespace Sellaren
             inputManager = CreateInputManager();
         }
 
-        protected override void Start()
-        {
-            base.Start();
-        }
-
         /// <summary>
         /// Input is read here every frame, before the UpdateManager runs the game objects; the UI
         /// only hears of presses while input is enabled.
@@ -92,11 +87,6 @@ namespace Sellaren
             {
                 inputManager.SendUIInputEvents();
             }
-        }
-
-        protected override void OnDestroy()
-        {
-            base.OnDestroy();
         }
 
         #endregion

@@ -182,32 +182,6 @@ namespace Google2u
 			l_ret = Rows[(int)m_lookUpTable[in_RowString]];
 			return l_ret;
 		}
-		public IGoogle2uRow GetGenRow(rowIds in_RowID)
-		{
-			IGoogle2uRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)in_RowID];
-			}
-			catch(System.Collections.Generic.KeyNotFoundException keyEx)
-			{
-				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
-			}
-			return l_ret;
-		}
-		public AbilitiesRow GetRow(rowIds in_RowID)
-		{
-			AbilitiesRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)in_RowID];
-			}
-			catch(System.Collections.Generic.KeyNotFoundException keyEx)
-			{
-				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
-			}
-			return l_ret;
-		}
 		/// <summary>
 		/// Looks a row up by id. An unknown id gives null rather than an exception, because
 		/// callers test the result for null (an id that has no row keeps their defaults).
@@ -219,35 +193,6 @@ namespace Google2u
 			if (in_RowString != null && m_lookUpTable.TryGetValue(in_RowString, out l_id))
 			{
 				l_ret = Rows[(int)l_id];
-			}
-			return l_ret;
-		}
-		/// <summary>
-		/// Tries the id, then the id + "_PC", then the id + "_All_Platforms"; null when none is a row.
-		/// </summary>
-		public AbilitiesRow GetSafeRow(string in_RowString)
-		{
-			AbilitiesRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)m_lookUpTable[in_RowString]];
-			}
-			catch (System.Exception)
-			{
-				try
-				{
-					l_ret = Rows[(int)m_lookUpTable[in_RowString + "_PC"]];
-				}
-				catch (System.Exception)
-				{
-					try
-					{
-						l_ret = Rows[(int)m_lookUpTable[in_RowString + "_All_Platforms"]];
-					}
-					catch (System.Exception)
-					{
-					}
-				}
 			}
 			return l_ret;
 		}

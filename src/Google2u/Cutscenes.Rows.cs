@@ -354,38 +354,6 @@ namespace Google2u
 			l_ret = Rows[(int)m_lookUpTable[in_RowString]];
 			return l_ret;
 		}
-		public IGoogle2uRow GetGenRow(rowIds in_RowID)
-		{
-			IGoogle2uRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)in_RowID];
-			}
-			catch(System.Collections.Generic.KeyNotFoundException keyEx)
-			{
-				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
-			}
-			return l_ret;
-		}
-		public CutscenesRow GetRow(rowIds in_RowID)
-		{
-			CutscenesRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)in_RowID];
-			}
-			catch(System.Collections.Generic.KeyNotFoundException keyEx)
-			{
-				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
-			}
-			return l_ret;
-		}
-		public CutscenesRow GetRow(string in_RowString)
-		{
-			CutscenesRow l_ret = null;
-			l_ret = Rows[(int)m_lookUpTable[in_RowString]];
-			return l_ret;
-		}
 		/// <summary>
 		/// Tries the id, then the id + "_PC", then the id + "_All_Platforms"; null when none is a row.
 		/// </summary>
@@ -414,10 +382,6 @@ namespace Google2u
 				}
 			}
 			return l_ret;
-		}
-		public bool HasRow(string in_RowString)
-		{
-			return m_lookUpTable.ContainsKey(in_RowString);
 		}
 	}
 }

@@ -27,39 +27,6 @@ namespace Google2u
 			es_419 = _es_419;
 		}
 
-		/// <summary>Gets the length.</summary>
-		public int Length { get { return 6; } }
-		/// <summary> Indexer to get items within this collection using array index syntax.</summary>
-		public string this[int i] { get { return GetStringDataByIndex(i); } }
-
-		/// <summary>Index 0 is en; any index outside 0 to 5 gives an empty string.</summary>
-		public string GetStringDataByIndex(int index)
-		{
-			string result = string.Empty;
-			switch (index)
-			{
-			case 0:
-				result = en.ToString();
-				break;
-			case 1:
-				result = fr.ToString();
-				break;
-			case 2:
-				result = de.ToString();
-				break;
-			case 3:
-				result = it.ToString();
-				break;
-			case 4:
-				result = es.ToString();
-				break;
-			case 5:
-				result = es_419.ToString();
-				break;
-			}
-			return result;
-		}
-
 		/// <summary>Language codes match exactly; an unknown code gives an empty string.</summary>
 		public string GetStringData(string colID)
 		{
@@ -86,19 +53,6 @@ namespace Google2u
 				break;
 			}
 			return result;
-		}
-
-		/// <summary>For debug purpose.</summary>
-		public override string ToString()
-		{
-			string s = string.Empty;
-			s += "{en : " + en.ToString() + "} ";
-			s += "{fr : " + fr.ToString() + "} ";
-			s += "{de : " + de.ToString() + "} ";
-			s += "{it : " + it.ToString() + "} ";
-			s += "{es : " + es.ToString() + "} ";
-			s += "{es_419 : " + es_419.ToString() + "} ";
-			return s;
 		}
 	}
 }

@@ -7,7 +7,7 @@ namespace Sellaren.SelveNex
         public override void Setup(IBattlePawn enemy, object data = null)
         {
             //Get all bunk effects length
-            int immunityCount = Enum.GetValues(typeof(BunkEffectType)).Length-1;//Dont want Brave Save
+            int immunityCount = Enum.GetValues(typeof(BunkEffectType)).Length-2;//Dont want None or All
 
             // m_elements needs at least one entry per counted effect. Each child gets its loop
             // index as data, which matches the enum's value order.

@@ -177,19 +177,6 @@ namespace Sellaren.SelveNex
 			l_ret = Rows[(int)m_lookUpTable[in_RowString]];
 			return l_ret;
 		}
-		public IGoogle2uRow GetGenRow(rowIds in_RowID)
-		{
-			IGoogle2uRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)in_RowID];
-			}
-			catch(System.Collections.Generic.KeyNotFoundException keyEx)
-			{
-				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
-			}
-			return l_ret;
-		}
 		public UpgradesRow GetRow(rowIds in_RowID)
 		{
 			UpgradesRow l_ret = null;
@@ -216,39 +203,6 @@ namespace Sellaren.SelveNex
 				l_ret = Rows[(int)l_id];
 			}
 			return l_ret;
-		}
-		/// <summary>
-		/// Tries the id, then the id + "_PC", then the id + "_All_Platforms"; null when none is a row.
-		/// </summary>
-		public UpgradesRow GetSafeRow(string in_RowString)
-		{
-			UpgradesRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)m_lookUpTable[in_RowString]];
-			}
-			catch (System.Exception)
-			{
-				try
-				{
-					l_ret = Rows[(int)m_lookUpTable[in_RowString + "_PC"]];
-				}
-				catch (System.Exception)
-				{
-					try
-					{
-						l_ret = Rows[(int)m_lookUpTable[in_RowString + "_All_Platforms"]];
-					}
-					catch (System.Exception)
-					{
-					}
-				}
-			}
-			return l_ret;
-		}
-		public bool HasRow(string in_RowString)
-		{
-			return m_lookUpTable.ContainsKey(in_RowString);
 		}
 	}
 }

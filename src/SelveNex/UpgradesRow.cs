@@ -82,16 +82,6 @@ namespace Sellaren.SelveNex
             }
         }
 
-        public int Length
-        {
-            get { return 13; }
-        }
-
-        public string this[int i]
-        {
-            get { return GetStringDataByIndex(i); }
-        }
-
         /// <summary>
         /// Index 0 is StartingValue, not ID. Lists come back "|"-separated. Any other index gives an
         /// empty string.
@@ -152,16 +142,6 @@ namespace Sellaren.SelveNex
                     s += "|";
                 }
                 s += System.Convert.ToString(list[i], CultureInfo.InvariantCulture);
-            }
-            return s;
-        }
-
-        public override string ToString()
-        {
-            string s = string.Empty;
-            for (int i = 0; i < Length; i++)
-            {
-                s += "{" + i + " : " + GetStringDataByIndex(i) + "} ";
             }
             return s;
         }

@@ -329,7 +329,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public bool isStatic { get; set; }
         public Scene scene { get { return new Scene(transform.root.gameObject.m_scene); } }
         public bool activeSelf { get { return m_activeSelf; } }
         public bool activeInHierarchy

@@ -46,8 +46,6 @@ namespace UnityEngine.SceneManagement
         public string name { get { return SceneManager.Data(m_Handle)?.Name; } }
         public string path { get { return name == null ? null : "Assets/Scenes/" + name + ".unity"; } }
         public bool isLoaded { get { return SceneManager.Data(m_Handle)?.Loaded ?? false; } }
-        public int buildIndex { get { return SceneManager.Data(m_Handle) == null ? -1 : m_Handle; } }
-        public int rootCount { get { return GetRootGameObjects().Length; } }
         public bool IsValid() { return SceneManager.Data(m_Handle) != null; }
         public GameObject[] GetRootGameObjects()
         {
@@ -106,7 +104,6 @@ namespace UnityEngine.SceneManagement
         internal static int DontDestroyOnLoadHandle { get { EnsureDontDestroyScene(); return s_dontDestroy; } }
 
         public static int sceneCount { get { return s_scenes.Count; } }
-        public static Scene GetSceneAt(int index) { return new Scene(s_scenes[index].Handle); }
         public static Scene GetActiveScene() { return new Scene(s_active); }
         public static bool SetActiveScene(Scene scene)
         {

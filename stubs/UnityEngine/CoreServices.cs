@@ -37,7 +37,7 @@ namespace UnityEngine
         public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception, context); }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, LinuxPlayer = 13, LinuxEditor = 16, PS4 = 25, XboxOne = 27, Switch = 32, PS5 = 44 }
+    public enum RuntimePlatform { WindowsPlayer = 2 }
 
     public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown }
 
@@ -102,8 +102,6 @@ namespace UnityEngine
 
         public static void SetButton(string name, bool pressed) { s_buttons[name] = pressed; }
         public static void SetAxis(string name, float value) { s_axes[name] = value; }
-        public static void SetKey(KeyCode key, bool pressed) { if (pressed) s_keys.Add(key); else s_keys.Remove(key); }
-        public static void SetJoystickNames(params string[] names) { s_joysticks = names ?? new string[0]; }
         /// <summary>Releases every button, key and axis.</summary>
         public static void ReleaseAll() { s_buttons.Clear(); s_axes.Clear(); s_keys.Clear(); }
 
@@ -128,12 +126,9 @@ namespace UnityEngine
 
         public static bool GetButton(string buttonName) { return Get(s_frameButtons, buttonName); }
         public static bool GetButtonDown(string buttonName) { return Get(s_frameButtons, buttonName) && !Get(s_previousButtons, buttonName); }
-        public static bool GetButtonUp(string buttonName) { return !Get(s_frameButtons, buttonName) && Get(s_previousButtons, buttonName); }
         public static float GetAxis(string axisName) { return axisName != null && s_frameAxes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetKey(KeyCode key) { return s_frameKeys.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return s_frameKeys.Contains(key) && !s_previousKeys.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !s_frameKeys.Contains(key) && s_previousKeys.Contains(key); }
         public static string[] GetJoystickNames() { return (string[])s_joysticks.Clone(); }
     }
 

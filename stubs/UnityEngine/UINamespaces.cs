@@ -20,34 +20,4 @@ namespace UnityEngine.Assertions
         {
         }
     }
-
-    // Throws AssertionException when an assertion fails.
-    public static class Assert
-    {
-        public static void IsTrue(bool condition)
-        {
-            IsTrue(condition, null);
-        }
-
-        public static void IsTrue(bool condition, string message)
-        {
-            if (!condition)
-            {
-                throw new AssertionException("Value was False", message);
-            }
-        }
-
-        public static void IsNotNull<T>(T value) where T : class
-        {
-            IsNotNull(value, null);
-        }
-
-        public static void IsNotNull<T>(T value, string message) where T : class
-        {
-            if (value == null || (value is Object unityObject && unityObject == null))
-            {
-                throw new AssertionException("Value was Null", message);
-            }
-        }
-    }
 }

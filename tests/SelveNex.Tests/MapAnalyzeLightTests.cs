@@ -86,7 +86,7 @@ namespace SelveNex.Tests
         // BMO analyzes a battle against two Fire Giants: the screen shows the first one's name,
         // level, tip and, from its Entities row, ice strong against it, flames weak and physical
         // neutral, and (a Fire Giant) immunity to all but Boggled and Frozen; the analyze camera
-        // looks at it. RB moves on to the second giant once the panel has hidden; B ends it.
+        // looks at it; one immunity row per effect, none for All. RB moves on to the second giant once the panel has hidden; B ends it.
         // The screen's clips are played by the test: the entry clip enables input and sets the
         // IDLE state, the hide clip calls OnInterfaceHiddenAnimated. The battle itself (the
         // teams SetArena builds, BMO's action whose "Start" clip event calls Begin) is left as
@@ -130,6 +130,7 @@ namespace SelveNex.Tests
             Assert.Equal("Immune to Sleepy", Immunity(analyze, BunkEffectType.Sleepy));
             Assert.Equal("Prone to Frozen", Immunity(analyze, BunkEffectType.Freeze));
             Assert.Equal("Prone to Boggled", Immunity(analyze, BunkEffectType.Boggled));
+            Assert.Equal("Immune to Overheat", Immunity(analyze, BunkEffectType.Overheat));
             Assert.True(((Behaviour)Field(camera, "m_camera").GetValue(camera)).enabled);
             Assert.Same(((Component)first).transform, ((Component)camera).GetComponentsInChildren<Cinemachine.CinemachineVirtualCamera>()[0].LookAt);
             Animator cameraStates = Go(camera).GetComponent<Animator>();
@@ -216,7 +217,7 @@ namespace SelveNex.Tests
 
             AnalyzeImmunityContainer immunities = Template<AnalyzeImmunityContainer>(go, "Immunities");
             var immunityRows = new List<AnalyzeElement>();
-            for (int bit = 0; bit < 9; bit++)
+            for (int bit = 0; bit < 8; bit++)
             {
                 AnalyzeBunkImmunityElement row = Template<AnalyzeBunkImmunityElement>(Go(immunities), ((BunkEffectType)(1 << bit)).ToString());
                 Set(row, "m_effectIcon", Template<Image>(Go(row), "Icon"));

@@ -48,7 +48,8 @@ namespace SelveNex.Tests
             BattleScene.StartBattle(3, out finn, out giant);
             var changes = new List<bool>();
             finn.info.OnBunkEffectsChanged += (pawn, added, effects) => changes.Add(added);
-            finn.OnHurt += (instigator, pawn, damage, type) => { };
+            var hurts = new List<int>();
+            finn.OnHurt += (instigator, pawn, damage, type) => hurts.Add(damage);
             var blast = (AbilityAction)giant.battleActions.basicAbility;
             Assert.Equal(BunkEffectType.Overheat, blast.bunkEffect);
 
@@ -72,6 +73,7 @@ namespace SelveNex.Tests
             }
             finn.info.StartNewTurn().MoveNext();
             Assert.Equal(2, finn.info.lostHealth);
+            Assert.Equal(new[] { 2 }, hurts);
 
             ATInventoryItem cure = ATItemsManager.Instance.GetItemInfo((int)ATItemsManager.ItemsList.Cure_Overheat);
             changes.Clear();

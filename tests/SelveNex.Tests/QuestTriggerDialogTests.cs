@@ -156,20 +156,10 @@ namespace SelveNex.Tests
         }
 
         [Fact]
-        public void TriggerVolumeCallsItsHandlersAndAndGateWaitsForBothInputs()
+        public void AndGateWaitsForBothInputs()
         {
             Engine.Reset();
             Collider player = Player();
-            var crate = new GameObject("crate").AddComponent<BoxCollider>();
-
-            // A volume reacting to the Player layer, whose handler opens a door.
-            GameObject door = Off("door");
-            Sellaren.EventTrigger volume = Volume("volume", Activator(door));
-            Engine.RunFrames(1);
-            volume.gameObject.SendMessage("OnTriggerEnter", crate);
-            Assert.False(door.activeSelf);
-            volume.gameObject.SendMessage("OnTriggerEnter", player);
-            Assert.True(door.activeSelf);
 
             // An AND gate fed by two pressure plates fires only when both have fired; the plates
             // register with the gate when they start.
@@ -231,7 +221,7 @@ namespace SelveNex.Tests
             Assert.False(greeting.showing);
         }
 
-        // A volume fires once per object however many colliders it has, and its exit handlers only
+        // A volume fires only for its layers, once per object however many colliders it has, and its exit handlers only
         // for an object that entered; a call delay holds the handlers back, a trigger count of 1
         // lets it fire once.
         [Fact]
@@ -249,6 +239,8 @@ namespace SelveNex.Tests
             Collider feet = body.gameObject.AddComponent<BoxCollider>();
             Engine.RunFrames(1);
 
+            volume.gameObject.SendMessage("OnTriggerEnter", new GameObject("crate").AddComponent<BoxCollider>());
+            Assert.False(lamp.activeSelf);
             volume.gameObject.SendMessage("OnTriggerExit", feet);
             Assert.False(door.activeSelf);
             volume.gameObject.SendMessage("OnTriggerEnter", body);
