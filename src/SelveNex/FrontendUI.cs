@@ -85,6 +85,10 @@ namespace Sellaren.SelveNex
       m_UIEventBus.RegisterHandler<ATUIEvent.ShowSubtitleEvent>(this);
       m_UIEventBus.RegisterHandler<ATUIEvent.HideSubtitleEvent>(this);
       
+      // A damaged settings file's popup takes the input until it is answered and the defaults load
+      while (!SelveNexGame.ATInstance.playerConfig.isLoaded)
+        yield return null;
+
       // When the loading of the scene is over, show main menu
       m_menuManager.PushMenu(typeof(MainMenu));
     }

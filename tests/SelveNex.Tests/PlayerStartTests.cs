@@ -75,6 +75,23 @@ namespace SelveNex.Tests
             Assert.DoesNotContain("Loading: Overworld", third);
         }
 
+        // A damaged settings file: its popup opens before the title menu and takes the key; the
+        // answer deletes the file and loads the defaults, and only then the title menu opens.
+        [Fact]
+        public void DamagedSettingsPopupIsAnsweredBeforeTheTitle()
+        {
+            string settings = Path.Combine(Directory.CreateDirectory(TestScene.FreshSaveFolder()).FullName, "settings.dat");
+            File.WriteAllText(settings, "not a settings file");
+
+            int exitCode;
+            string output = Run("enter\n", out exitCode);
+            int popup = output.IndexOf("[PopupDialog] > OK", StringComparison.Ordinal);
+            Assert.True(popup >= 0 && popup < output.IndexOf("[MainMenu] > New game |  Quit", StringComparison.Ordinal), output);
+            Assert.DoesNotContain("Loading: Overworld", output);
+            Assert.False(File.Exists(settings));
+            Assert.True(SelveNexGame.ATInstance.playerConfig.isLoaded);
+        }
+
         // A new game plays its intro: the party leaves the boat for the cutscene and, as it ends,
         // boards it again with the controls back; then the map key opens the world map and B
         // closes it.
