@@ -102,6 +102,7 @@ namespace UnityEngine
 
         public static void SetButton(string name, bool pressed) { s_buttons[name] = pressed; }
         public static void SetAxis(string name, float value) { s_axes[name] = value; }
+        public static void SetJoystickNames(params string[] names) { s_joysticks = names ?? new string[0]; }
         /// <summary>Releases every button, key and axis.</summary>
         public static void ReleaseAll() { s_buttons.Clear(); s_axes.Clear(); s_keys.Clear(); }
 

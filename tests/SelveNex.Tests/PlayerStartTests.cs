@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
 using Xunit;
@@ -90,6 +91,37 @@ namespace SelveNex.Tests
             Assert.DoesNotContain("Loading: Overworld", output);
             Assert.False(File.Exists(settings));
             Assert.True(SelveNexGame.ATInstance.playerConfig.isLoaded);
+        }
+
+        // The title menu's input bar shows the confirm button's sprite for the input method in use:
+        // the pad's at first, the keyboard's once a key is pressed, the pad's again once a pad that
+        // is plugged in is used.
+        [Fact]
+        public void InputBarPromptFollowsTheInputMethod()
+        {
+            TestScene.FreshSaveFolder();
+            int exitCode;
+            Run("wait\n", out exitCode);
+            InputManager input = SelveNexGame.ATInstance.inputManager;
+            Func<string> confirm = () => UnityEngine.Object.FindObjectsOfType<InputBarButton>()
+                .First(b => b.transform.Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text == "Confirm").GetComponent<TMPro.TextMeshProUGUI>().text;
+            Assert.Equal("<sprite=\"ButtonIcons_PC\" index=1>", confirm());
+
+            Hold(input.GetButtonName(InputManager.ButtonFlags.ButtonX));
+            Assert.Equal("<sprite=\"ButtonIcons_PC\" index=17>", confirm());
+
+            Input.SetJoystickNames("Pad");
+            Engine.RunFrames(200);
+            Hold("joystick 1 button 2");
+            Assert.Equal("<sprite=\"ButtonIcons_PC\" index=1>", confirm());
+        }
+
+        static void Hold(string button)
+        {
+            Input.SetButton(button, true);
+            Engine.RunFrames(1);
+            Input.SetButton(button, false);
+            Engine.RunFrames(1);
         }
 
         // A new game plays its intro: the party leaves the boat for the cutscene and, as it ends,
