@@ -57,6 +57,11 @@ namespace Google2u
 			"HERO_Marceline_SuperAbility",
 			"NME_FireGiant_1_BasicAttack",
 			"NME_FireGiant_1_Ability1",
+			"NME_Pirates_1_BasicAttack",
+			"NME_Gumbalt_1_BasicAttack",
+			"NME_Gumbalt_1_Ability1",
+			"NME_Gumbalt_1_Ability2",
+			"NME_MotherVarmint_1_BasicAttack",
 		};
 		private Abilities()
 		{
@@ -68,49 +73,54 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("HERO_Finn_BasicAttack", "Finn", "BasicAttack", "0", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_Ability1_Sub1", "Finn", "Ability1_Sub1", "0", "1", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_Ability1_Sub2", "Finn", "Ability1_Sub2", "0", "2", "Physical", "true", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Finn_Ability1_Sub3", "Finn", "Ability1_Sub3", "0", "3", "Physical", "true", "Flumped", "25", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Finn_Ability1_Sub3", "Finn", "Ability1_Sub3", "0", "3", "Physical", "true", "Flumped", "25", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_Ability2_Sub1", "Finn", "Ability2_Sub1", "0", "1", "Righteousness", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_Ability2_Sub2", "Finn", "Ability2_Sub2", "0", "2", "Righteousness", "true", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Finn_Ability2_Sub3", "Finn", "Ability2_Sub3", "0", "3", "Righteousness", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Finn_Ability2_Sub3", "Finn", "Ability2_Sub3", "0", "3", "Righteousness", "true", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_Ability3_Sub1", "Finn", "Ability3_Sub1", "0", "1", "Speedy", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_Ability3_Sub2", "Finn", "Ability3_Sub2", "0", "2", "Speedy", "false", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Finn_Ability3_Sub3", "Finn", "Ability3_Sub3", "0", "3", "Speedy", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Finn_Ability3_Sub3", "Finn", "Ability3_Sub3", "0", "3", "Speedy", "false", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Finn_SuperAbility", "Finn", "SuperAbility", "0", "0", "Ultimate", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_BasicAttack", "Jake", "BasicAttack", "0", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability1_Sub1", "Jake", "Ability1_Sub1", "0", "1", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability1_Sub2", "Jake", "Ability1_Sub2", "0", "2", "Physical", "true", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Jake_Ability1_Sub3", "Jake", "Ability1_Sub3", "0", "3", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Jake_Ability1_Sub3", "Jake", "Ability1_Sub3", "0", "3", "Physical", "true", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub1", "Jake", "Ability2_Sub1", "0", "1", "Support", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub2", "Jake", "Ability2_Sub2", "0", "2", "Support", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub3", "Jake", "Ability2_Sub3", "0", "3", "Support", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub1", "Jake", "Ability3_Sub1", "0", "1", "Jinx", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub2", "Jake", "Ability3_Sub2", "0", "2", "Jinx", "true", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub3", "Jake", "Ability3_Sub3", "0", "3", "Jinx", "true", "Boggled", "25", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub3", "Jake", "Ability3_Sub3", "0", "3", "Jinx", "true", "Boggled", "25", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_SuperAbility", "Jake", "SuperAbility", "0", "0", "Ultimate", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_BasicAttack", "BMO", "BasicAttack", "0", "0", "Electro", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability1_Sub1", "BMO", "Ability1_Sub1", "0", "1", "Electro", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability1_Sub2", "BMO", "Ability1_Sub2", "0", "2", "Electro", "false", "Shocked", "30", "1"));
-			Rows.Add(new AbilitiesRow("HERO_BMO_Ability1_Sub3", "BMO", "Ability1_Sub3", "0", "3", "Electro", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("HERO_BMO_Ability1_Sub3", "BMO", "Ability1_Sub3", "0", "3", "Electro", "false", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability2_Sub1", "BMO", "Ability2_Sub1", "0", "1", "Support", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability2_Sub2", "BMO", "Ability2_Sub2", "0", "2", "Support", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability2_Sub3", "BMO", "Ability2_Sub3", "0", "3", "Support", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability3_Sub1", "BMO", "Ability3_Sub1", "0", "1", "Ice", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_Ability3_Sub2", "BMO", "Ability3_Sub2", "0", "2", "Ice", "false", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_BMO_Ability3_Sub3", "BMO", "Ability3_Sub3", "0", "3", "Ice", "false", "Freeze", "30", "1"));
+			Rows.Add(new AbilitiesRow("HERO_BMO_Ability3_Sub3", "BMO", "Ability3_Sub3", "0", "3", "Ice", "false", "Freeze", "30", "4"));
 			Rows.Add(new AbilitiesRow("HERO_BMO_SuperAbility", "BMO", "SuperAbility", "0", "0", "Ultimate", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_BasicAttack", "Marceline", "BasicAttack", "0", "0", "Jinx", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability1_Sub1", "Marceline", "Ability1_Sub1", "0", "1", "Jinx", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability1_Sub2", "Marceline", "Ability1_Sub2", "0", "2", "Jinx", "true", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability1_Sub3", "Marceline", "Ability1_Sub3", "0", "3", "Jinx", "true", "PooBrain", "25", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability1_Sub3", "Marceline", "Ability1_Sub3", "0", "3", "Jinx", "true", "PooBrain", "25", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability2_Sub1", "Marceline", "Ability2_Sub1", "0", "1", "Flames", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability2_Sub2", "Marceline", "Ability2_Sub2", "0", "2", "Flames", "false", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability2_Sub3", "Marceline", "Ability2_Sub3", "0", "3", "Flames", "false", "Overheat", "30", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability2_Sub3", "Marceline", "Ability2_Sub3", "0", "3", "Flames", "false", "Overheat", "30", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability3_Sub1", "Marceline", "Ability3_Sub1", "0", "1", "Ice", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability3_Sub2", "Marceline", "Ability3_Sub2", "0", "2", "Ice", "false", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability3_Sub3", "Marceline", "Ability3_Sub3", "0", "3", "Ice", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Marceline_Ability3_Sub3", "Marceline", "Ability3_Sub3", "0", "3", "Ice", "false", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Marceline_SuperAbility", "Marceline", "SuperAbility", "0", "0", "Ultimate", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_FireGiant_1_BasicAttack", "NME_FireGiant_1", "BasicAttack", "10", "0", "Flames", "true", "Overheat", "20", "1"));
-			Rows.Add(new AbilitiesRow("NME_FireGiant_1_Ability1", "NME_FireGiant_1", "Ability1", "15", "2", "Flames", "false", "Overheat", "30", "1"));
+			Rows.Add(new AbilitiesRow("NME_FireGiant_1_Ability1", "NME_FireGiant_1", "Ability1", "15", "2", "Flames", "false", "Overheat", "30", "4"));
+			Rows.Add(new AbilitiesRow("NME_Pirates_1_BasicAttack", "NME_Pirates_1", "BasicAttack", "8", "0", "Physical", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_BasicAttack", "NME_Gumbalt_1", "BasicAttack", "12", "0", "Electro", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability1", "NME_Gumbalt_1", "Ability1", "0", "2", "Support", "false", "", "0", "0"));
+			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability2", "NME_Gumbalt_1", "Ability2", "18", "3", "Electro", "false", "Shocked", "30", "4"));
+			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_BasicAttack", "NME_MotherVarmint_1", "BasicAttack", "14", "0", "Physical", "true", "Flumped", "20", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -173,6 +183,11 @@ namespace Google2u
 			HERO_Marceline_SuperAbility = 43,
 			NME_FireGiant_1_BasicAttack = 44,
 			NME_FireGiant_1_Ability1 = 45,
+			NME_Pirates_1_BasicAttack = 46,
+			NME_Gumbalt_1_BasicAttack = 47,
+			NME_Gumbalt_1_Ability1 = 48,
+			NME_Gumbalt_1_Ability2 = 49,
+			NME_MotherVarmint_1_BasicAttack = 50,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();
