@@ -61,6 +61,7 @@ namespace Google2u
 			"NME_Gumbalt_1_BasicAttack",
 			"NME_Gumbalt_1_Ability1",
 			"NME_Gumbalt_1_Ability2",
+			"NME_BananaGuard_1_BasicAttack",
 			"NME_MotherVarmint_1_BasicAttack",
 		};
 		private Abilities()
@@ -120,6 +121,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_BasicAttack", "NME_Gumbalt_1", "BasicAttack", "12", "0", "Electro", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability1", "NME_Gumbalt_1", "Ability1", "0", "2", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability2", "NME_Gumbalt_1", "Ability2", "18", "3", "Electro", "false", "Shocked", "30", "4"));
+			Rows.Add(new AbilitiesRow("NME_BananaGuard_1_BasicAttack", "NME_BananaGuard_1", "BasicAttack", "9", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_BasicAttack", "NME_MotherVarmint_1", "BasicAttack", "14", "0", "Physical", "true", "Flumped", "20", "1"));
 		}
 		public static Abilities Instance
@@ -187,7 +189,8 @@ namespace Google2u
 			NME_Gumbalt_1_BasicAttack = 47,
 			NME_Gumbalt_1_Ability1 = 48,
 			NME_Gumbalt_1_Ability2 = 49,
-			NME_MotherVarmint_1_BasicAttack = 50,
+			NME_BananaGuard_1_BasicAttack = 50,
+			NME_MotherVarmint_1_BasicAttack = 51,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -17,6 +17,7 @@ namespace Google2u
 			"NME_FireGiant_1",
 			"NME_Pirates_1",
 			"NME_Gumbalt_1",
+			"NME_BananaGuard_1",
 			"NME_MotherVarmint_1",
 			"NME_MotherVarmint_Arm_1",
 		};
@@ -33,7 +34,8 @@ namespace Google2u
 			Rows.Add(new EntitiesRow("HERO_Marceline", "TID_Marceline", "", "Hero", "1", "3", "1", "8", "6", "0", "0", "25", "25", "11", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
 			Rows.Add(new EntitiesRow("NME_FireGiant_1", "NME_FireGiant_1", "NME_FireGiant_1_Tip", "FireGiant", "5", "1", "0.05", "8", "3", "60", "25", "25", "40", "6", "2", "SomeEffect", "ExtremlyWeak", "VeryStrong", "Weak", "SomeEffect", "Strong", "SomeEffect", "Normal", "Normal", "Normal", "0", "PooBrain|Sleepy|Shocked|Flumped|FlipOut|Overheat"));
 			Rows.Add(new EntitiesRow("NME_Pirates_1", "NME_Pirates_1", "NME_Pirates_1_Tip", "Pirates", "3", "1", "0.05", "8", "4", "30", "15", "20", "20", "7", "1", "Normal", "Normal", "Normal", "Weak", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal|Opportunist|Retaliater|PowerMaker|SelfishBooster", "0", ""));
-			Rows.Add(new EntitiesRow("NME_Gumbalt_1", "NME_Gumbalt_1", "NME_Gumbalt_1_Tip", "Gumbalt", "8", "2", "0.05", "9", "4", "200", "100", "40", "40", "5", "4", "Normal", "Normal", "Normal", "Normal", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal|Avenger|Guarded|BossBooster|ExtendInputWindow", "0", "Sleepy"));
+			Rows.Add(new EntitiesRow("NME_Gumbalt_1", "NME_Gumbalt_1", "NME_Gumbalt_1_Tip", "Gumbalt", "8", "2", "0.05", "9", "4", "200", "100", "40", "40", "7", "4", "Normal", "Normal", "Normal", "Normal", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal|Guarded|BossBooster|ExtendInputWindow", "0", "Sleepy"));
+			Rows.Add(new EntitiesRow("NME_BananaGuard_1", "NME_BananaGuard_1", "NME_BananaGuard_1_Tip", "BananaGuard", "6", "1", "0.05", "8", "3", "40", "10", "30", "20", "5", "1", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Weak", "Normal", "Normal", "Normal|Avenger", "0", ""));
 			Rows.Add(new EntitiesRow("NME_MotherVarmint_1", "NME_MotherVarmint_1", "NME_MotherVarmint_1_Tip", "MotherVarmint", "10", "3", "0.05", "8", "3", "300", "150", "50", "30", "4", "5", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal|Grudge|PartyBooster", "0", "Freeze"));
 			Rows.Add(new EntitiesRow("NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1_Tip", "MotherVarmint", "10", "1", "0.05", "8", "0", "0", "0", "30", "30", "4", "2", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", ""));
 		}
@@ -59,8 +61,9 @@ namespace Google2u
 			NME_FireGiant_1 = 4,
 			NME_Pirates_1 = 5,
 			NME_Gumbalt_1 = 6,
-			NME_MotherVarmint_1 = 7,
-			NME_MotherVarmint_Arm_1 = 8,
+			NME_BananaGuard_1 = 7,
+			NME_MotherVarmint_1 = 8,
+			NME_MotherVarmint_Arm_1 = 9,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<EntitiesRow> Rows = new List<EntitiesRow>();

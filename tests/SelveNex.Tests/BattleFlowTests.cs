@@ -45,19 +45,12 @@ namespace SelveNex.Tests
             var turns = new List<IBattlePawn>();
             while (Info(giant).isAlive && turns.Count < 10)
             {
-                Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
-                IBattlePawn turn = battle.battleQueue[0].battlePawn;
-                if (turn == (IBattlePawn)finn)
+                turns.Add(PlayTurn(game, finn, () =>
                 {
-                    MenuOpens(game, finn);
-                    Choose(game, InputManager.Axis.LeftStickY, 1f);
                     Assert.Equal(PlayerBattleDirector.States.SelectTarget, (PlayerBattleDirector.States)battle.playerBattleDirector.currentState);
                     Press(game);
                     Assert.Equal(new IBattlePawn[] { giant }, ((TargetableAction)((IBattlePawn)finn).battleActions.currentAction).targets);
-                }
-                PlayAttack(turn);
-                turns.Add(turn);
-                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
+                }));
             }
             Assert.Equal(new IBattlePawn[] { giant, finn, finn, finn, finn }, turns);
             Assert.True(Info(finn).lostHealth > 0);
@@ -79,6 +72,48 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Exploration, 300));
             Assert.Equal(money + 25, game.playerProgress.money);
             Assert.True(Is(battle, BattleController.States.Idle));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // A battle against two kinds of enemy, each from its own Entities row: the boss Gumbalt,
+        // whose allies (banana guards, which avenge their team) wait off the field, and the Fire
+        // Giant. The enemies ambush Finn: Gumbalt, the faster, strikes first with his row's Electro
+        // blaster, then Finn hits back at the first enemy, Gumbalt.
+        [Fact]
+        public void HeroFightsTheGiantAndTheBossGumbalt()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn giant = Giant();
+            ATAIPawn gumbalt = Giant("NME_Gumbalt_1", typeof(GumbaltPawnInfo));
+            var boss = (GumbaltPawnInfo)Info(gumbalt);
+            boss.isBoss = true;
+            GameObject guard = Go(Giant("NME_BananaGuard_1"));
+            guard.SetActive(false);
+            Set(boss, "m_allies", new[] { guard, guard });
+            Set(boss, "m_resummonTurnCount", 1000); // no summons in this fight
+            ActionExecutor[] executors = (ActionExecutor[])Field(gumbalt, "m_actionExecutors").GetValue(gumbalt);
+            int summon = Array.FindIndex(executors, e => e.id == BattleAbilityType.Ability1);
+            executors[summon] = Go(executors[summon]).AddComponent<GumbaltSummonAbility>();
+            Set(executors[summon], "m_abilityID", BattleAbilityType.Ability1);
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(1); // rolls in which the blaster hits
+
+            BattleInfo encounter = Encounter(gumbalt);
+            encounter.triggerPawns.Add(giant);
+            game.StartBattle(encounter, false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            Assert.Same(gumbalt, battle.boss);
+            Assert.Equal(AttackType.Electro, ((AbilityAction)((IBattlePawn)gumbalt).battleActions.basicAbility).type);
+
+            var hurtBy = new List<IBattlePawn>();
+            finn.OnHurt += (instigator, pawn, damage, type) => hurtBy.Add(instigator);
+            Assert.Same(gumbalt, PlayTurn(game, finn, () => Press(game)));
+            Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
+            Assert.Equal(new IBattlePawn[] { gumbalt, giant }, battle.enemyTeam);
+            Assert.Equal(new IBattlePawn[] { gumbalt }, hurtBy);
+            Assert.True(Info(gumbalt).lostHealth > 0);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -132,6 +167,24 @@ namespace SelveNex.Tests
         static PawnInfo Info(IBattlePawn pawn)
         {
             return pawn.info;
+        }
+
+        // One turn: on Finn's, the radial menu opens, the stick points at the basic attack and
+        // chose finishes the choice; the turn's attack clip plays out. Gives whose turn it was.
+        static IBattlePawn PlayTurn(SelveNexGame game, ATPlayerPawn finn, Action chose)
+        {
+            BattleController battle = game.battleController;
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+            IBattlePawn turn = battle.battleQueue[0].battlePawn;
+            if (turn == (IBattlePawn)finn)
+            {
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickY, 1f);
+                chose();
+            }
+            PlayAttack(turn);
+            Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
+            return turn;
         }
 
         static bool Is(BattleController battle, BattleController.States state)
@@ -499,9 +552,9 @@ namespace SelveNex.Tests
             return finn;
         }
 
-        internal static ATAIPawn Giant()
+        internal static ATAIPawn Giant(string id = "NME_FireGiant_1", Type infoType = null)
         {
-            ATAIPawn prefab = TestScene.AIPrefab();
+            ATAIPawn prefab = TestScene.AIPrefab(id, infoType);
             GameObject go = ((Component)prefab).gameObject;
             Set(prefab, "m_battleStateMachine", go.AddComponent<BattleStateMachine>());
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());

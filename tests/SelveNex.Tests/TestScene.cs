@@ -148,15 +148,15 @@ namespace SelveNex.Tests
             return WorldScenes.HeroPrefab<TController>(Prefabs, name, entityId);
         }
 
-        public static ATAIPawn AIPrefab()
+        public static ATAIPawn AIPrefab(string id = "NME_FireGiant_1", Type infoType = null)
         {
             var go = FirstScene.Prefab(Prefabs, "Gnome");
             go.AddComponent<Animator>();
             go.AddComponent<CapsuleCollider>();
             go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            var info = go.AddComponent<AIPawnInfo>();
-            FirstScene.Set(info, "m_ID", "NME_FireGiant_1");
+            var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
+            FirstScene.Set(info, "m_ID", id);
             var pawn = go.AddComponent<ATAIPawn>();
             FirstScene.Set(pawn, "m_pawnInfo", info);
             FirstScene.Set(pawn, "m_dialog", new Dialog[0]);
