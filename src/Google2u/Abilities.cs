@@ -6,7 +6,7 @@ namespace Google2u
 	/// Battle abilities, one row per pawn id + "_" + action name (e.g. "HERO_Finn_BasicAttack").
 	/// Power is the base power of non-hero pawns (heroes take theirs from Upgrades), APCost the
 	/// action points a special costs, EffectChance a percentage, Size the number of targets (0 aims
-	/// at the user itself, as PlayerBattleDirector reads it).
+	/// at the user itself, as PlayerBattleDirector reads it; 4, a full party, covers a whole side).
 	/// </summary>
 	public sealed class Abilities : IGoogle2uDB
 	{

@@ -334,7 +334,7 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_BananaGuard_1_Tip", "Jinx gets the better of it.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1_BasicAttack", "Angry Swipe", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1", "Mother Varmint", "", "", "", "", ""));
-			Rows.Add(new CombatRow("NME_MotherVarmint_1_Tip", "Ice slows her down; fire does little. She cannot be frozen.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Tip", "Ice hurts her more; fire does little. She cannot be frozen.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1_BasicAttack", "Punch", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_Arm_1", "Mother Varmint's Arm", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_Arm_1_Tip", "Ice hurts it more; fire does little.", "", "", "", "", ""));
