@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Sellaren;
 using Sellaren.SelveNex;
 using UnityEngine;
 using Xunit;
@@ -82,6 +83,54 @@ namespace SelveNex.Tests
             Assert.Equal(0, exitCode);
             Assert.True(Application.isQuitRequested);
             Assert.DoesNotContain("Loading: Overworld", third);
+        }
+
+        // A damaged settings file: its popup opens before the title menu and takes the key; the
+        // answer deletes the file and loads the defaults, and only then the title menu opens.
+        [Fact]
+        public void DamagedSettingsPopupIsAnsweredBeforeTheTitle()
+        {
+            string settings = Path.Combine(Directory.CreateDirectory(TestScene.FreshSaveFolder()).FullName, "settings.dat");
+            File.WriteAllText(settings, "not a settings file");
+
+            int exitCode;
+            string output = Run("enter\n", out exitCode);
+            int popup = output.IndexOf("[PopupDialog] > OK", StringComparison.Ordinal);
+            Assert.True(popup >= 0 && popup < output.IndexOf("[MainMenu] > New game |  Quit", StringComparison.Ordinal), output);
+            Assert.DoesNotContain("Loading: Overworld", output);
+            Assert.False(File.Exists(settings));
+            Assert.True(SelveNexGame.ATInstance.playerConfig.isLoaded);
+        }
+
+        // The title menu's input bar shows the confirm button's sprite for the input method in use:
+        // the pad's at first, the keyboard's once a key is pressed, the pad's again once a pad that
+        // is plugged in is used.
+        [Fact]
+        public void InputBarPromptFollowsTheInputMethod()
+        {
+            TestScene.FreshSaveFolder();
+            int exitCode;
+            Run("wait\n", out exitCode);
+            InputManager input = SelveNexGame.ATInstance.inputManager;
+            Func<string> confirm = () => UnityEngine.Object.FindObjectsOfType<InputBarButton>()
+                .First(b => b.transform.Find("Name").GetComponent<TMPro.TextMeshProUGUI>().text == "Confirm").GetComponent<TMPro.TextMeshProUGUI>().text;
+            Assert.Equal("<sprite=\"ButtonIcons_PC\" index=1>", confirm());
+
+            Hold(input.GetButtonName(InputManager.ButtonFlags.ButtonX));
+            Assert.Equal("<sprite=\"ButtonIcons_PC\" index=17>", confirm());
+
+            Input.SetJoystickNames("Pad");
+            Engine.RunFrames(200);
+            Hold("joystick 1 button 2");
+            Assert.Equal("<sprite=\"ButtonIcons_PC\" index=1>", confirm());
+        }
+
+        static void Hold(string button)
+        {
+            Input.SetButton(button, true);
+            Engine.RunFrames(1);
+            Input.SetButton(button, false);
+            Engine.RunFrames(1);
         }
 
         // A new game plays its intro: the party leaves the boat for the cutscene and, as it ends,

@@ -177,23 +177,11 @@ namespace SelveNex.Tests
         }
 
         [Fact]
-        public void TriggerVolumeCallsItsHandlersAndAndGateWaitsForBothInputs()
+        public void AndGateWaitsForBothInputs()
         {
             Engine.Reset();
             Collider player = Player();
-            var crate = new GameObject("crate").AddComponent<BoxCollider>();
-            crate.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-            crate.transform.position = Away;
-
-            // A volume reacting to the Player layer, whose handler opens a door.
-            GameObject door = Off("door");
-            Vector3 inVolume = new Vector3(10f, 0f, 0f), onA = new Vector3(20f, 0f, 0f), onB = new Vector3(30f, 0f, 0f);
-            Volume("volume", inVolume, Activator(door));
-            Engine.RunFrames(1);
-            Put(crate, inVolume);
-            Assert.False(door.activeSelf);
-            Put(player, inVolume);
-            Assert.True(door.activeSelf);
+            Vector3 onA = new Vector3(20f, 0f, 0f), onB = new Vector3(30f, 0f, 0f);
 
             // An AND gate fed by two pressure plates fires only when both have fired; the plates
             // register with the gate when they start.
@@ -254,7 +242,7 @@ namespace SelveNex.Tests
             Assert.False(greeting.showing);
         }
 
-        // A volume fires once per object however many colliders it has, and its exit handlers only
+        // A volume fires only for its layers, once per object however many colliders it has, and its exit handlers only
         // for an object that entered; a call delay holds the handlers back, a trigger count of 1
         // lets it fire once.
         [Fact]
@@ -273,6 +261,10 @@ namespace SelveNex.Tests
             body.gameObject.AddComponent<BoxCollider>();   // its feet
             Engine.RunFrames(1);
 
+            var crate = new GameObject("crate").AddComponent<BoxCollider>();
+            crate.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+            Put(crate, Vector3.zero);
+            Assert.False(lamp.activeSelf);
             Put(body, Vector3.zero);
             Assert.True(lamp.activeSelf);
             Assert.False(door.activeSelf);
