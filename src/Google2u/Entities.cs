@@ -15,6 +15,11 @@ namespace Google2u
 			"HERO_BMO",
 			"HERO_Marceline",
 			"NME_FireGiant_1",
+			"NME_Pirates_1",
+			"NME_Gumbalt_1",
+			"NME_BananaGuard_1",
+			"NME_MotherVarmint_1",
+			"NME_MotherVarmint_Arm_1",
 		};
 		private Entities()
 		{
@@ -28,6 +33,11 @@ namespace Google2u
 			Rows.Add(new EntitiesRow("HERO_BMO", "TID_BMO", "", "Hero", "1", "3", "1", "8", "6", "0", "0", "25", "25", "12", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
 			Rows.Add(new EntitiesRow("HERO_Marceline", "TID_Marceline", "", "Hero", "1", "3", "1", "8", "6", "0", "0", "25", "25", "11", "3", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "", "0", ""));
 			Rows.Add(new EntitiesRow("NME_FireGiant_1", "NME_FireGiant_1", "NME_FireGiant_1_Tip", "FireGiant", "5", "1", "0.05", "8", "3", "60", "25", "25", "40", "6", "2", "SomeEffect", "ExtremlyWeak", "VeryStrong", "Weak", "SomeEffect", "Strong", "SomeEffect", "Normal", "Normal", "Normal", "0", "PooBrain|Sleepy|Shocked|Flumped|FlipOut|Overheat"));
+			Rows.Add(new EntitiesRow("NME_Pirates_1", "NME_Pirates_1", "NME_Pirates_1_Tip", "Pirates", "3", "1", "0.05", "8", "4", "30", "15", "20", "20", "7", "1", "Normal", "Normal", "Normal", "Weak", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal|Opportunist|Retaliater|PowerMaker|SelfishBooster", "0", ""));
+			Rows.Add(new EntitiesRow("NME_Gumbalt_1", "NME_Gumbalt_1", "NME_Gumbalt_1_Tip", "Gumbalt", "8", "2", "0.05", "9", "4", "200", "100", "40", "40", "7", "4", "Normal", "Normal", "Normal", "Normal", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal|Guarded|BossBooster|ExtendInputWindow", "0", "Sleepy"));
+			Rows.Add(new EntitiesRow("NME_BananaGuard_1", "NME_BananaGuard_1", "NME_BananaGuard_1_Tip", "BananaGuard", "6", "1", "0.05", "8", "3", "40", "10", "30", "20", "5", "1", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Weak", "Normal", "Normal", "Normal|Avenger", "0", ""));
+			Rows.Add(new EntitiesRow("NME_MotherVarmint_1", "NME_MotherVarmint_1", "NME_MotherVarmint_1_Tip", "MotherVarmint", "10", "3", "0.05", "8", "3", "300", "150", "50", "30", "4", "5", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal|Grudge|PartyBooster", "0", "Freeze"));
+			Rows.Add(new EntitiesRow("NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1_Tip", "MotherVarmint", "10", "1", "0.05", "8", "0", "0", "0", "30", "30", "4", "2", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", ""));
 		}
 		public static Entities Instance
 		{
@@ -49,6 +59,11 @@ namespace Google2u
 			HERO_BMO = 2,
 			HERO_Marceline = 3,
 			NME_FireGiant_1 = 4,
+			NME_Pirates_1 = 5,
+			NME_Gumbalt_1 = 6,
+			NME_BananaGuard_1 = 7,
+			NME_MotherVarmint_1 = 8,
+			NME_MotherVarmint_Arm_1 = 9,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<EntitiesRow> Rows = new List<EntitiesRow>();
@@ -56,19 +71,6 @@ namespace Google2u
 		{
 			IGoogle2uRow l_ret = null;
 			l_ret = Rows[(int)m_lookUpTable[in_RowString]];
-			return l_ret;
-		}
-		public IGoogle2uRow GetGenRow(rowIds in_RowID)
-		{
-			IGoogle2uRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)in_RowID];
-			}
-			catch(System.Collections.Generic.KeyNotFoundException keyEx)
-			{
-				UnityEngine.Debug.LogError( in_RowID + " not found: " + keyEx.Message );
-			}
 			return l_ret;
 		}
 		public EntitiesRow GetRow(rowIds in_RowID)
@@ -97,39 +99,6 @@ namespace Google2u
 				l_ret = Rows[(int)l_id];
 			}
 			return l_ret;
-		}
-		/// <summary>
-		/// Tries the id, then the id + "_PC", then the id + "_All_Platforms"; null when none is a row.
-		/// </summary>
-		public EntitiesRow GetSafeRow(string in_RowString)
-		{
-			EntitiesRow l_ret = null;
-			try
-			{
-				l_ret = Rows[(int)m_lookUpTable[in_RowString]];
-			}
-			catch (System.Exception)
-			{
-				try
-				{
-					l_ret = Rows[(int)m_lookUpTable[in_RowString + "_PC"]];
-				}
-				catch (System.Exception)
-				{
-					try
-					{
-						l_ret = Rows[(int)m_lookUpTable[in_RowString + "_All_Platforms"]];
-					}
-					catch (System.Exception)
-					{
-					}
-				}
-			}
-			return l_ret;
-		}
-		public bool HasRow(string in_RowString)
-		{
-			return m_lookUpTable.ContainsKey(in_RowString);
 		}
 	}
 }
