@@ -10,8 +10,8 @@ namespace SelveNex.Tests
 {
     // The program's own start, run headless with scripted keys: it boots to the title menu, offers
     // continue only once a game is saved, and starts the game through the loading packets into the
-    // world their scenes hold, the party on the boat after a new game's intro, and quits back to the
-    // title from the pause menu.
+    // world their scenes hold, the party on the boat after a new game's intro, sails to the island
+    // and lands there, and quits back to the title from the pause menu.
     [Collection("Engine")]
     public class PlayerStartTests
     {
@@ -83,6 +83,50 @@ namespace SelveNex.Tests
             Assert.Equal(0, exitCode);
             Assert.True(Application.isQuitRequested);
             Assert.DoesNotContain("Loading: Overworld", third);
+        }
+
+        // Typed keys sail the boat ahead to the island: its jetty lands the party at the dock (its
+        // checkpoint saved), and after a quit to the title Continue starts the party there again,
+        // the boat at its anchor.
+        [Fact]
+        public void SailingToTheIslandLandsAndContinueStartsAtTheDock()
+        {
+            string saves = TestScene.FreshSaveFolder();
+
+            int exitCode;
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "p\ndown\nenter\nup\nenter\nwait\ndown\nenter\n" + Waits, out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            int landed = output.IndexOf("[game state] Exploration", output.IndexOf("[game state] Boat", output.IndexOf("[game state] Exploration", StringComparison.Ordinal), StringComparison.Ordinal), StringComparison.Ordinal);
+            int title = output.IndexOf("[MainMenu]   New game |> Continue |  Quit", StringComparison.Ordinal);
+            Assert.True(landed > 0 && title > landed, output);
+            Assert.True(output.IndexOf("[game state] Exploration", title, StringComparison.Ordinal) > title, output);
+            Assert.True(File.Exists(Path.Combine(saves, "progress.dat")));
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Exploration, game.inGameState);
+            Vector3 dock = ((Component)UnityEngine.Object.FindObjectOfType<Dock>()).transform.position;
+            Assert.Equal(dock, game.playerProgress.playerLastCheckpointPosition);
+            Assert.Equal(dock, ((Component)game.party.leader).transform.position);
+            Assert.True(game.party.leader.GetController().MaintainingGround());
+            Assert.Equal(((Component)UnityEngine.Object.FindObjectOfType<BoatAnchor>()).transform.position, ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform.position);
+        }
+
+        // On the island the leader attacks with X (Finn's ability), the right bumper hands the lead
+        // to Jake, and walking back to the shore boards the party again.
+        [Fact]
+        public void OnTheIslandFinnAttacksJakeLeadsAndTheShoreBoardsAgain()
+        {
+            TestScene.FreshSaveFolder();
+
+            int exitCode;
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "x\ne\ns s s\nwait\n", out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            int landed = output.LastIndexOf("[game state] Exploration", StringComparison.Ordinal);
+            Assert.True(output.IndexOf("[game state] Boat", landed, StringComparison.Ordinal) > landed, output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Boat, game.inGameState);
+            Assert.Same(game.party.jake, game.party.leader);
+            Assert.True(((ATPlayerController)game.party.finn.GetController()).IsAttacking);
+            Assert.Same(((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform, ((Component)game.party.leader).transform.parent);
         }
 
         // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
