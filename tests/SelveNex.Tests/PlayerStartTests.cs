@@ -111,7 +111,8 @@ namespace SelveNex.Tests
         }
 
         // On the island the leader attacks with X (Finn's ability), the right bumper hands the lead
-        // to Jake, and walking back to the shore boards the party again.
+        // to Jake, and walking back to the shore boards the party again. The swing ends with an
+        // animation event, which the stand-in does not play, so Finn is still attacking at the end.
         [Fact]
         public void OnTheIslandFinnAttacksJakeLeadsAndTheShoreBoardsAgain()
         {
