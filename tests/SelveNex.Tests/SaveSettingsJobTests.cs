@@ -32,38 +32,32 @@ namespace SelveNex.Tests
             return game;
         }
 
-        // Ashore after docking, a checkpoint saves where the leader stands (the save point facing
-        // most like the leader), not when another hero walks in, and not again from the same
-        // checkpoint within 10 s; continuing starts the party there, the boat at its anchor.
-        // The heroes are put in and out of the checkpoint's volume, standing on a box collider. Left
-        // out: the world's scenes hold no ground, so the continued start finds none (logged).
+        // Ashore after sailing to the island's dock, a checkpoint saves where the leader stands (the
+        // save point facing most like the leader), not when another hero walks in, and not again from
+        // the same checkpoint within 10 s; continuing starts the party there, the boat at its anchor.
+        // The heroes are put in and out of the checkpoint's volume on the island's ground.
         [Fact]
         public void CheckpointSavedByLeaderAndContinuedFromThere()
         {
             TestScene.FreshSaveFolder();
             int exitCode;
-            string output = PlayerStartTests.Run("enter\n" + string.Concat(Enumerable.Repeat("wait\n", 10)), out exitCode);
+            string waits = string.Concat(Enumerable.Repeat("wait\n", 10));
+            string output = PlayerStartTests.Run("enter\n" + waits + "w w w w\n" + waits, out exitCode);
             Assert.True(!output.Contains("[Exception]"), output);
             SelveNexGame game = SelveNexGame.ATInstance;
-            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime && game.inGameState == InGameState.Boat, 600));
-            TestScene.Errors.Clear();
-            TestScene.Ground();
-            Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             PlayerProgress progress = game.playerProgress;
-
-            Dock dock = Build<Dock>("Dock", d => d.transform.position = new Vector3(50f, 0f, 30f));
-            BoatAnchor anchor = Build<BoatAnchor>("Anchor", a => a.transform.position = new Vector3(45f, 0f, 30f));
-            Build<DisembarkBoatEvent>("Disembark", e => { e.SetDock(dock); e.SetAnchor(anchor); })
-                .Trigger(((Component)boat).GetComponent<BoxCollider>(), null);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Exploration && !progress.onBoat, 300));
+            TestScene.Errors.Clear();
+            Dock dock = UnityEngine.Object.FindObjectOfType<Dock>();
+            BoatAnchor anchor = UnityEngine.Object.FindObjectOfType<BoatAnchor>();
             Assert.Equal(dock.transform.position, progress.playerLastCheckpointPosition);
 
             Transform north = new GameObject("SaveNorth").transform;
-            north.position = new Vector3(60f, 0f, 30f);
+            north.position = new Vector3(0f, 0f, 44f);
             Transform south = new GameObject("SaveSouth").transform;
-            south.position = new Vector3(62f, 0f, 30f);
+            south.position = new Vector3(2f, 0f, 44f);
             south.rotation = Quaternion.Euler(0f, 180f, 0f);
-            Vector3 inCheckpoint = new Vector3(61f, 0f, 30f);
+            Vector3 inCheckpoint = new Vector3(1f, 0f, 44f);
             Build<SaveCheckpointTrigger>("Checkpoint", t =>
             {
                 Set(t, "m_saveTransform", new List<Transform> { north, south });
@@ -105,8 +99,9 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
             Assert.Equal(InGameState.Exploration, game.inGameState);
             Vector3 position = ((Component)game.party.leader).transform.position;
-            Assert.Equal(new Vector2(62f, 30f), new Vector2(position.x, position.z));
+            Assert.Equal(new Vector2(2f, 44f), new Vector2(position.x, position.z));
             Assert.Equal(anchor.transform.position.x, ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform.position.x);
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n", TestScene.Errors));
         }
 
         [Fact]
