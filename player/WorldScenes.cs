@@ -14,12 +14,12 @@ namespace SelveNex.Player
     /// <summary>
     /// What the streamed scenes of the game's world hold, made in their plainest working form when the
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the
-    /// in-game UI, the map colliders and the in-game menus, the boat with its mounts and parts, the sea
-    /// (Poseidon), the main camera with its audio listener, and a new game's intro with its cutscene; the
-    /// "Loading" scene holds the loading screen; the "Frontend" packet's scene, reopened on quitting to
-    /// the title, holds the frontend. No art and no islands; only what the code looks up. Objects are
-    /// made inside the loaded scene, so closing it destroys them as Unity would. Also the hero prefabs
-    /// the game spawns its party from.
+    /// in-game UI, the map colliders and the in-game menus, the items manager, the battle controller, the
+    /// boat with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, a new
+    /// game's intro with its cutscene, and one island with a dock; the "Loading" scene holds the loading
+    /// screen; the "Frontend" packet's scene, reopened on quitting to the title, holds the frontend. No
+    /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
+    /// them as Unity would. Also the hero prefabs the game spawns its party from.
     /// </summary>
     public static class WorldScenes
     {
@@ -73,7 +73,7 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the camera, the sea, the boat and the intro.
+        // menus reach, the camera, the battle controller, the sea, the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
@@ -84,9 +84,54 @@ namespace SelveNex.Player
             Pool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
+            // The battle controller with the player's director, which it turns on for a battle.
+            Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
+                Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
             Sea(prefabs);
             Boat(prefabs);
             Intro();
+            Island();
+        }
+
+        // One island straight ahead of the boat's start: its ground, on the Default layer the heroes
+        // walk on, from 30 to 70 units ahead, with its nav mesh; the jetty's trigger, where the boat
+        // sailing in lands the party at the dock and is parked at its anchor, facing the open sea; and
+        // the trigger at the shore that boards the party again when a hero walks into it.
+        public static void Island()
+        {
+            Transform island = new GameObject("Island").transform;
+            Build<BoxCollider>("Ground", island, g => g.size = new Vector3(40f, 2f, 40f)).transform.position = new Vector3(0f, -1f, 50f);
+            // Its nav mesh: the ground's top, baked with the scene.
+            UnityEngine.AI.NavMesh.AddNavMeshData(new UnityEngine.AI.NavMeshData
+            {
+                vertices = new[] { new Vector3(-20f, 0f, 30f), new Vector3(-20f, 0f, 70f), new Vector3(20f, 0f, 70f), new Vector3(20f, 0f, 30f) },
+                indices = new[] { 0, 1, 2, 0, 2, 3 },
+            });
+            Dock dock = Build<Dock>("Dock", island, d => ((Component)d).transform.position = new Vector3(0f, 0f, 34f));
+            BoatAnchor anchor = Build<BoatAnchor>("BoatAnchor", island, a => a.transform.SetPositionAndRotation(new Vector3(0f, 0f, 12f), Quaternion.Euler(0f, 180f, 0f)));
+            Trigger<DisembarkBoatEvent>("Jetty", island, new Vector3(0f, 0f, 24f), new Vector3(20f, 10f, 6f), "Default", e =>
+            {
+                e.SetDock(dock);
+                e.SetAnchor(anchor);
+            });
+            Trigger<BoardBoatEvent>("Shore", island, new Vector3(0f, 1f, 31f), new Vector3(6f, 2f, 2f), "Player", e => { });
+        }
+
+        // A trigger volume that hands what enters it, of the layer given, to its handler.
+        static T Trigger<T>(string name, Transform parent, Vector3 position, Vector3 size, string layer, Action<T> setup) where T : TriggerEvent
+        {
+            return Build<T>(name, parent, e =>
+            {
+                GameObject go = ((Component)e).gameObject;
+                go.transform.position = position;
+                BoxCollider volume = go.AddComponent<BoxCollider>();
+                volume.size = size;
+                volume.isTrigger = true;
+                Sellaren.EventTrigger trigger = go.AddComponent<Sellaren.EventTrigger>();
+                trigger.handlers.Add(e);
+                trigger.SetSupportedLayers(1 << LayerMask.NameToLayer(layer));
+                setup(e);
+            });
         }
 
         // A level's main camera with its fader and audio listener.
@@ -243,8 +288,17 @@ namespace SelveNex.Player
             return Build<Boat>("Boat", b =>
             {
                 GameObject go = ((Component)b).gameObject;
+                go.tag = "Boat";
                 go.AddComponent<Rigidbody>().isKinematic = true;
                 Set(b, "m_collider", go.AddComponent<BoxCollider>());
+                // The reach of Jake's fishing hand: loot it touches can be caught.
+                SphereCollider reach = Part(go, "CatchSphereDetector").gameObject.AddComponent<SphereCollider>();
+                reach.gameObject.layer = LayerMask.NameToLayer("Trigger");
+                reach.isTrigger = true;
+                reach.radius = 5f;
+                GameObject hand = Part(go, "JakeFishHand").gameObject;
+                hand.AddComponent<Animator>();
+                Set(b, "m_jakeFishHand", hand);
                 Set(b, "m_finnMountTransform", Part(go, "FinnMount"));
                 Set(b, "m_jakeMountTransform", Part(go, "JakeMount"));
                 Set(b, "m_bmoMountTransform", Part(go, "BMOMount"));
@@ -322,8 +376,9 @@ namespace SelveNex.Player
             });
         }
 
-        // A hero prefab under prefabs, with the controller asked for; Jake carries his two models
-        // (on land and on the boat).
+        // A hero prefab under prefabs, with the controller asked for: on the Player layer, walking on
+        // the Default layer, with a slot for the props it carries, its footsteps and the abilities
+        // its pawn uses; Jake carries his two models (on land and on the boat).
         public static ATPlayerPawn HeroPrefab<TController>(GameObject prefabs, string name, string entityId) where TController : ATPlayerController
         {
             var go = Prefab(prefabs, name);
@@ -337,6 +392,7 @@ namespace SelveNex.Player
             var info = go.AddComponent<PlayerPawnInfo>();
             Set(info, "m_ID", entityId);
             Set(info, "neck", Prefab(go, "Neck").transform);
+            info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
             if (entityId == "HERO_Jake")
             {
                 Prefab(go, "Jake_MASTER");
@@ -348,16 +404,92 @@ namespace SelveNex.Player
             Set(pawn, "m_actionExecutors", BattleActions(go));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
+            pawn.propTransform = Prefab(go, "Prop").transform;
+            GameObject attack = Prefab(go, "AttackCollider");
+            attack.AddComponent<SphereCollider>().isTrigger = true;
+            Set(pawn, "attackCollider", attack);
             // It walks on the default layer, where the ground's colliders are.
             TController controller = go.AddComponent<TController>();
             controller.walkableLayer = 1 << LayerMask.NameToLayer("Default");
             controller.enabled = false;
+            Abilities(pawn, info.playerType);
+            go.AddComponent<ATAnimSoundTrigger>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
             playerStates.enabled = false;
             Set(states, "m_mainStateMachine", playerStates);
             Set(states, "m_animationController", new RuntimeAnimatorController());
             return pawn;
+        }
+
+        // The hero's abilities: X for the first, B for the second where a level offers it, and BMO's torch.
+        static void Abilities(ATPlayerPawn pawn, ATPlayerPawn.PlayerType hero)
+        {
+            GameObject go = ((Component)pawn).gameObject;
+            switch (hero)
+            {
+                case ATPlayerPawn.PlayerType.Finn:
+                    Set(pawn, "m_primaryAbility", go.AddComponent<AttackAbility>());
+                    Set(pawn, "m_secondaryAbility", go.AddComponent<FinnLookoutAbility>());
+                    break;
+                case ATPlayerPawn.PlayerType.Jake:
+                    Set(pawn, "m_primaryAbility", Scooter(pawn));
+                    JakeStretchMoveAbility stretch = go.AddComponent<JakeStretchMoveAbility>();
+                    GameObject jakeX = go.transform.Find("JakeX_MASTER").gameObject;
+                    Set(stretch, "m_jakeModel", go.transform.Find("Jake_MASTER").gameObject);
+                    Set(stretch, "m_jakeXModel", jakeX);
+                    Set(stretch, "m_finnAttachmentPoint", Part(jakeX, "FinnHand"));
+                    Set(stretch, "m_marcelineAttachmentPoint", Part(jakeX, "MarcelineHand"));
+                    Set(stretch, "m_bmoAttachmentPoint", Part(jakeX, "BMOHand"));
+                    Set(pawn, "m_secondaryAbility", stretch);
+                    break;
+                case ATPlayerPawn.PlayerType.Marceline:
+                    Set(pawn, "m_primaryAbility", go.AddComponent<AttackAbility>());
+                    Material material = new Material();
+                    material.SetFloat("_Opacity", 1f);
+                    MarcelineInvisibilityAbility invisibility = go.AddComponent<MarcelineInvisibilityAbility>();
+                    Set(invisibility, "m_marcelineMaterial", material);
+                    Set(pawn, "m_secondaryAbility", invisibility);
+                    break;
+                case ATPlayerPawn.PlayerType.BMO:
+                    Set(pawn, "m_primaryAbility", go.AddComponent<BMOSmashAbility>());
+                    Set(pawn, "m_secondaryAbility", go.AddComponent<BMOElectroChargeAbility>());
+                    GameObject torch = Prefab(go, "Torch");
+                    torch.SetActive(false);
+                    BMOTorchAbility light = go.AddComponent<BMOTorchAbility>();
+                    Set(light, "m_torch", torch);
+                    Set(pawn, "m_bmoTorchAbility", light);
+                    break;
+            }
+        }
+
+        // Jake's scooter: the models Jake turns into, its wheels, the seats the others ride on, and
+        // the parts of Jake it drives.
+        static JakeScooterAbility Scooter(ATPlayerPawn jake)
+        {
+            GameObject go = ((Component)jake).gameObject;
+            JakeScooterAbility scooter = go.AddComponent<JakeScooterAbility>();
+            GameObject jakeX = go.transform.Find("JakeX_MASTER").gameObject;
+            Transform parent = Part(go, "Scooter");
+            Transform model = Part(parent.gameObject, "ScooterModel");
+            Set(scooter, "m_jakeModel", go.transform.Find("Jake_MASTER").gameObject);
+            Set(scooter, "m_jakeXModel", jakeX);
+            Set(scooter, "m_jakeXAnimator", jakeX.GetComponent<Animator>());
+            Set(scooter, "m_scooterModelParent", parent.gameObject);
+            Set(scooter, "m_scooterModel", model.gameObject);
+            Set(scooter, "m_scooterAnimator", model.gameObject.AddComponent<Animator>());
+            Set(scooter, "m_finnAttachmentPoint", Part(parent.gameObject, "FinnSeat"));
+            Set(scooter, "m_marcelineAttachmentPoint", Part(parent.gameObject, "MarcelineSeat"));
+            Set(scooter, "m_bmoAttachmentPoint", Part(parent.gameObject, "BMOSeat"));
+            Set(scooter, "m_frontWheel", Part(model.gameObject, "FrontWheel"));
+            Set(scooter, "m_rearWheel", Part(model.gameObject, "RearWheel"));
+            Set(scooter, "m_frontWheelX", Part(jakeX, "FrontWheelX"));
+            Set(scooter, "m_rearWheelX", Part(jakeX, "RearWheelX"));
+            Set(scooter, "m_jakeController", go.GetComponent<ATPlayerController>());
+            Set(scooter, "m_jakePawn", jake);
+            Set(scooter, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
+            Set(scooter, "m_jakeNavMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
+            return scooter;
         }
 
         // The "BattleActions" child with an executor for each battle action, as the prefab caches them.
