@@ -331,6 +331,15 @@ namespace SelveNex.Player
                 }));
                 // Saved hidden: the app is on while its object is, from BMO's ping to its stop.
                 ((Component)Field(b, "m_bmoNavigationApp").GetValue(b)).gameObject.SetActive(false);
+                // Its sounds: the engine with its speed and the wave height, the waves, the sway, the cannon, a wall hit.
+                Set(b, "m_sndBoatVelocityEvent", "sfx/boat/engine");
+                Set(b, "m_sndBoatVelocityParameter", "velocity");
+                Set(b, "m_sndBoatVelocityWaveHeightParameter", "wave_height");
+                Set(b, "m_sndWaveHeightEvent", "sfx/boat/waves");
+                Set(b, "m_sndWaveHeightParameter", "wave_height");
+                Set(b, "m_sndSwayEvent", "sfx/boat/sway");
+                Set(b, "m_sndBoatCannonFireEvent", "sfx/boat/cannon_fire");
+                Set(b, "m_sndBoatHitWallEvent", "sfx/boat/hit_wall");
                 Set(b, "m_boatConfiguration", new BoatConfiguration
                 {
                     maxSpeed = 12f, maxSpeedSlowLoading = 6f, maxReverseSpeed = 4f,

@@ -111,6 +111,10 @@ namespace SelveNex.Tests
             heading.y = 0f;
             Assert.True((body.velocity - heading.normalized * speed).magnitude < 0.01f);
             Assert.InRange(Vector3.Dot(body.position - start, heading.normalized), 1.5f, 2.5f); // 0 to 4 m/s in a second
+            // The engine sound, named in the scene and resolved to its id as the scene loaded, plays with the speed.
+            Fabric.EventManager.EventState engine = Fabric.EventManager.Instance.GetEventState("sfx/boat/engine", ((Component)boat).gameObject);
+            Assert.True(engine.isPlaying);
+            Assert.True(engine.parameters["velocity"] > 0f);
 
             Input.SetAxis(throttle, -1f);
             Engine.RunFrames(180);
