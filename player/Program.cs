@@ -37,6 +37,7 @@ namespace SelveNex.Player
         };
 
         static string s_lastMenu;
+        static bool s_pointing;
 
         public static int Main(string[] args)
         {
@@ -93,21 +94,37 @@ namespace SelveNex.Player
                 Input.SetButton(name, true);
                 RunFrames(1);
                 Input.SetButton(name, false);
+                PointAt(input, Vector2.zero);
             }
             else if (s_directions.TryGetValue(key, out direction))
             {
                 SetDirection(input, direction);
                 RunFrames(FramesPerKey);
+                // In battle the stick stays pointed at a button of the radial menu until the next
+                // key, so the confirm that follows takes that button.
+                if (SelveNexGame.ATInstance.inGameState == InGameState.Battle)
+                {
+                    s_pointing = true;
+                    return;
+                }
                 SetDirection(input, Vector2.zero);
                 RunFrames(1);
                 return;
             }
             else if (key != "wait")
             {
+                PointAt(input, Vector2.zero);
                 Console.WriteLine("SelveNex: unknown key '" + key + "' (arrows or up/down/left/right, enter, esc, tab, q, e, space, x, y, p, m, wait, quit)");
                 return;
             }
             RunFrames(FramesPerKey);
+        }
+
+        static void PointAt(InputManager input, Vector2 direction)
+        {
+            if (!s_pointing) return;
+            s_pointing = false;
+            SetDirection(input, direction);
         }
 
         static void SetDirection(InputManager input, Vector2 direction)
@@ -137,12 +154,32 @@ namespace SelveNex.Player
         /// <summary>The current menu and its options, the selected one marked with '>'.</summary>
         public static string DescribeMenu()
         {
+            if (SelveNexGame.ATInstance != null && SelveNexGame.ATInstance.inGameState == InGameState.Battle) return DescribeBattle(SelveNexGame.ATInstance.battleController);
             if (!MenuManager.HasInstance || MenuManager.Instance.CurrentMenu == null) return "[no menu]";
             FrontendMenu menu = MenuManager.Instance.CurrentMenu;
             GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
             var options = menu.GetComponentsInChildren<FrontendMenuOption>()
                 .Select(o => (o.gameObject == selected ? "> " : "  ") + OptionText(o));
             return "[" + menu.GetType().Name + "] " + string.Join(" |", options);
+        }
+
+        // In battle: its step, whose turn it is and, while the hero's radial menu is open, the actions
+        // of its buttons (up, left, right); then the health each fighter lost.
+        static string DescribeBattle(BattleController battle)
+        {
+            if (battle.playerTeam == null || battle.battleQueue == null) return "[Battle] " + battle.currentState;
+            string step = battle.currentState + " " + battle.battleQueue[0].battlePawn.info.ID;
+            BattleHUD hud = InGameUI.Instance.BattleHUD;
+            var director = (PlayerBattleDirector.States)battle.playerBattleDirector.currentState;
+            if (director != PlayerBattleDirector.States.Idle) step += ": " + director;
+            if (director == PlayerBattleDirector.States.SelectAction && hud.IsMenuReadyForInteraction(director))
+            {
+                step += " (up " + hud.GetActionButtonMapping(BattleHUD.RadialMenuIconSelection.BUTTON_2)
+                    + ", left " + hud.GetActionButtonMapping(BattleHUD.RadialMenuIconSelection.BUTTON_0)
+                    + ", right " + hud.GetActionButtonMapping(BattleHUD.RadialMenuIconSelection.BUTTON_4) + ")";
+            }
+            var fighters = battle.playerTeam.Concat(battle.enemyTeam).Select(p => p.info.ID + (p.isAlive ? " lost " + p.info.lostHealth : " down"));
+            return "[Battle] " + step + " | " + string.Join(", ", fighters);
         }
 
         static string OptionText(FrontendMenuOption option)

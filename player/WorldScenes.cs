@@ -40,7 +40,7 @@ namespace SelveNex.Player
         static void HandleSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             // A session that ended (Engine.Reset) has destroyed its prefabs: its scenes are not ours.
-            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene && scene.name != LoadingScene)) return;
+            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene && scene.name != LoadingScene && scene.name != BattleArenaScene)) return;
             // A game starts: the frontend closes with its scene. At the first boot the first scene's
             // frontend (its canvas with the UI and the menus) stands for that scene, so it goes as the
             // world loads, before the world's menus wake.
@@ -51,6 +51,7 @@ namespace SelveNex.Player
             {
                 if (scene.name == FrontendScene) Frontend(s_prefabs);
                 else if (scene.name == LoadingScene) Loading();
+                else if (scene.name == BattleArenaScene) Arena();
                 else Overworld(s_prefabs);
             }
             finally
@@ -87,6 +88,8 @@ namespace SelveNex.Player
             // The battle controller with the player's director, which it turns on for a battle.
             Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
                 Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
+            BattleUI(prefabs, canvas);
+            IslandPirate(prefabs);
             Sea(prefabs);
             Boat(prefabs);
             Intro();
@@ -166,6 +169,437 @@ namespace SelveNex.Player
                 }
                 Set(m, "m_maps", maps);
             });
+        }
+
+        // The battle arena's packet ("BattleScene3"), whose scene holds the arena and its camera.
+        public const string BattleArenaPacket = "BattleScene3";
+        public const string BattleArenaScene = BattleArenaPacket + "_Gameplay";
+
+        // A pirate on the island, some twenty units ahead of the dock, and the ground before him: the
+        // first hero walking onto it starts the battle against him (once).
+        public static StartBattleEvent IslandPirate(GameObject prefabs)
+        {
+            ATAIPawn pirate = UnityEngine.Object.Instantiate(FighterPrefab(prefabs, "Pirate", "NME_Pirates_1", null), new Vector3(0f, 0f, 57f), Quaternion.Euler(0f, 180f, 0f));
+            StartBattleEvent battle = Trigger<StartBattleEvent>("PirateBattle", ((Component)pirate).transform, new Vector3(0f, 1f, 53f), new Vector3(8f, 2f, 4f), "Player", e =>
+                Set(e, "m_battleInfo", new BattleInfo
+                {
+                    sceneName = BattleArenaPacket,
+                    triggerPawns = new List<ATAIPawn> { pirate },
+                    enemyFleeTransforms = new Transform[0],
+                    playerFleeTransforms = new Transform[0],
+                }));
+            ((Component)battle).GetComponent<Sellaren.EventTrigger>().SetTriggerCount(1);
+            return battle;
+        }
+
+        // An enemy prefab under prefabs with its info (the Entities row id) and battle actions.
+        public static ATAIPawn EnemyPrefab(GameObject prefabs, string name, string id, Type infoType)
+        {
+            var go = Prefab(prefabs, name);
+            go.AddComponent<Animator>();
+            go.AddComponent<CapsuleCollider>();
+            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
+            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+            var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
+            Set(info, "m_ID", id);
+            var pawn = go.AddComponent<ATAIPawn>();
+            Set(pawn, "m_pawnInfo", info);
+            Set(pawn, "m_dialog", new Dialog[0]);
+            Set(pawn, "m_actionExecutors", BattleActions(go));
+            return pawn;
+        }
+
+        // An enemy prefab that fights where a battle controller is: with its battle state machine
+        // and the clips of its attacks.
+        public static ATAIPawn FighterPrefab(GameObject prefabs, string name, string id, Type infoType)
+        {
+            ATAIPawn pawn = EnemyPrefab(prefabs, name, id, infoType);
+            GameObject go = ((Component)pawn).gameObject;
+            Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
+            Set(pawn, "m_battleStateMachine", go.AddComponent<BattleStateMachine>());
+            go.AddComponent<ActionClips>();
+            return pawn;
+        }
+
+        // A hero's parts for battle: its battle state machine, what its info lets it do (block,
+        // flee, use items), and the clips the battle waits on: its idle and its actions.
+        static void HeroBattleParts(GameObject hero, PlayerPawnInfo info, CapsuleCollider body)
+        {
+            // In battle, the hero's state machine hands over to it.
+            var battle = hero.AddComponent<ATPlayerBattleStateMachine>();
+            battle.enabled = false;
+            Set(hero.GetComponent<ATPawnStateMachine>(), "m_battleStateMachine", battle);
+            foreach (string can in new[] { "m_canBlock", "m_canFlee", "m_canUseItems" })
+                Set(info, can, true);
+            Set(info, "m_collider", body);
+            hero.AddComponent<IdleClip>();
+            hero.AddComponent<ActionClips>();
+        }
+
+        // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
+        // pool (pop-ups, the heroes' hearts, the enemies' health bars), and the battle UI with the
+        // battle HUD, the result screen and the analyze screen, under the canvas.
+        public static BattleUI BattleUI(GameObject prefabs, Transform canvas)
+        {
+            Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c => Set(c, "m_conditions", new EnemyIndicatorCondition[0]));
+            HudPool(prefabs,
+                new HUDPoolObject { type = HUDPool.ObjectType.PlayerHeartIcon, defaultPrefab = HeartPrefab(prefabs), startingPoolSize = 3 },
+                new HUDPoolObject { type = HUDPool.ObjectType.EnemyHealthBar, defaultPrefab = EnemyHealthPrefab(prefabs), startingPoolSize = 1 });
+            return Build<BattleUI>("BattleUI", b =>
+            {
+                Set(b, "m_battleHUDPrefab", HudPrefab(prefabs));
+                Set(b, "m_battleHUDLocator", canvas);
+                Set(b, "m_battleResultsPrefab", ResultScreenPrefab(prefabs));
+                Set(b, "m_battleResultsLocator", canvas);
+                AnalyzeController analyze = Template<AnalyzeController>(prefabs, "Analyze");
+                Set(analyze, "m_cancelButton", Prefab(Go(analyze), "Cancel"));
+                Set(analyze, "m_toggleButton", Prefab(Go(analyze), "Toggle"));
+                Set(b, "m_analyzePrefab", analyze);
+                Set(b, "m_analyzeLocator", canvas);
+            });
+        }
+
+        // The pop-up pool of the battle HUD: slot 0 the generic pop-up, slot 1 the bunk-effect one,
+        // then any more pooled objects, in HUDPool.ObjectType order.
+        public static HUDPool HudPool(GameObject prefabs, params HUDPoolObject[] more)
+        {
+            return Build<HUDPool>("HUDPool", pool =>
+            {
+                var objects = new List<HUDPoolObject>
+                {
+                    new HUDPoolObject { type = HUDPool.ObjectType.BattlePopUp, defaultPrefab = PopUp<GenericCombatPopUp>(prefabs), startingPoolSize = 2 },
+                    new HUDPoolObject { type = HUDPool.ObjectType.BunkEffectPopUp, defaultPrefab = PopUp<BunkEffectPopUp>(prefabs), startingPoolSize = 2 },
+                };
+                objects.AddRange(more);
+                pool.poolObjects = objects.ToArray();
+                Set(pool, "m_hudTransform", ((Component)pool).transform);
+            });
+        }
+
+        static T PopUp<T>(GameObject prefabs) where T : CombatPopUp
+        {
+            T popUp = Template<T>(prefabs, typeof(T).Name);
+            Set(popUp, "m_hitText", Text(Go(popUp), "Hit"));
+            Set(popUp, "m_aditionalText", Text(Go(popUp), "Additional"));
+            popUp.animations = new AnimationClip[32];
+            return popUp;
+        }
+
+        static BattleHUD HudPrefab(GameObject prefabs)
+        {
+            BattleHUD hud = Template<BattleHUD>(prefabs, "BattleHUD");
+            GameObject root = Go(hud);
+
+            BattleTargetSelection targets = Template<BattleTargetSelection>(root, "Targets");
+            SpriteRenderer marker = Template<SpriteRenderer>(Go(targets), "Marker");
+            Go(marker).AddComponent<RectTransform>();
+            Set(targets, "m_targets", new List<SpriteRenderer> { marker });
+            Set(hud, "m_targetSelection", targets);
+
+            BattleActionSelection actions = Template<BattleActionSelection>(root, "Actions");
+            GameObject menu = Go(actions);
+            Set(actions, "m_menuAnimator", menu.AddComponent<Animator>());
+            menu.AddComponent<ActionMenuClip>();
+            Set(actions, "m_actionButtonAnchors", Many(5, i =>
+            {
+                var anchor = Template<BattleActionSelectionButtonAnchor>(menu, "Anchor" + i);
+                Set(anchor, "m_menuIndex", (BattleHUD.RadialMenuIconSelection)i);
+                return anchor;
+            }));
+            Set(actions, "m_backgroundColors", Many(5, i => Color.white));
+            var center = Template<BattleActionSelectionCenterButton>(menu, "Center");
+            center.ButtonAnimator = Go(center).AddComponent<Animator>();
+            center.ArrowImage = Prefab(Go(center), "Arrow");
+            center.CancelButton = Prefab(Go(center), "Cancel");
+            center.UltimateButton = Prefab(Go(center), "Ultimate");
+            Set(actions, "m_centralButton", center);
+            var text = Template<BattleAttackSelectionText>(menu, "Description");
+            Set(text, "m_titleText", Template<TextMeshProUGUI>(Go(text), "Title"));
+            Set(text, "m_descriptionText", Text(Go(text).transform, "Text"));
+            Set(text, "m_bunkEffectText", Text(Go(text).transform, "Bunk"));
+            foreach (string image in new[] { "m_attackTypeIcon", "m_bunkEffectIcon", "m_titleBackground", "m_descriptionBackground" })
+                Set(text, image, Template<Image>(Go(text), image));
+            Set(actions, "m_actionText", text);
+            Set(hud, "m_actionSelection", actions);
+            Set(hud, "m_buttonPrefab", ActionButtonPrefab(prefabs));
+
+            ActionPoints points = Template<ActionPoints>(root, "ActionPoints");
+            Set(points, "m_text", Template<TextMeshProUGUI>(Go(points), "Count"));
+            APBarSegment bar = Template<APBarSegment>(Go(points), "Bar");
+            Set(bar, "m_barFill", Template<Image>(Go(bar), "Fill"));
+            Set(bar, "m_initialAnchor", Prefab(Go(bar), "Start").transform);
+            Set(bar, "m_endAnchor", Prefab(Go(bar), "End").transform);
+            Set(points, "m_APBarMain", bar);
+            GameObject icon = Prefab(Go(points), "Icon");
+            Set(points, "m_APBarIcon", icon);
+            Set(points, "m_iconAnimator", icon.AddComponent<Animator>());
+            Set(points, "m_APBarSegmentList", new List<GameObject>());
+            Set(hud, "m_actionPoints", points);
+
+            Set(hud, "m_attackDescription", Description(root, true));
+            Set(hud, "m_enemiesAttackDescription", Description(root, false));
+
+            var portraits = Template<BattleHUDCharacterPortraitList>(root, "Portraits");
+            Set(portraits, "m_portraitPrefab", PortraitPrefab(prefabs));
+            Set(hud, "m_heroesPortraits", portraits);
+            InventoryHUD inventory = Template<InventoryHUD>(root, "Inventory");
+            Go(inventory).SetActive(false);
+            Set(hud, "m_inventoryHUD", inventory);
+            CombatTutorialHUD tutorial = Template<CombatTutorialHUD>(root, "Tutorial");
+            // The tips it shows in place: a hero's ultimate, a hero knocked out, a bunk effect.
+            Set(tutorial, "m_useUltimateTutorail", new TutorialCombatEvent { tutorialType = CombatTutorialHUD.CombatTutorialType.Ultimate });
+            Set(tutorial, "m_knockedOutTutorail", new TutorialCombatEvent { tutorialType = CombatTutorialHUD.CombatTutorialType.KnockedOut });
+            Set(tutorial, "m_bunkEfectTutorail", new TutorialCombatEvent { tutorialType = CombatTutorialHUD.CombatTutorialType.BunkEffectInfo });
+            Set(tutorial, "m_bunkEffectAnimations", new List<CombatTutorialHUD.BunkEffectAnimations>());
+            CombatTutorialPopUp info = Template<CombatTutorialPopUp>(Go(tutorial), "GenericInfo");
+            Go(info).AddComponent<Animator>();
+            Set(info, "m_icon", Template<Image>(Go(info), "Icon"));
+            Set(info, "m_title", Text(Go(info).transform, "Title"));
+            Set(info, "m_text", Text(Go(info).transform, "Text"));
+            Set(tutorial, "m_genericInfo", info);
+            Set(hud, "m_tutorialHUD", tutorial);
+
+            // Each hero's icon a battle action.
+            foreach (string hero in new[] { "m_finnIcons", "m_jakeIcons", "m_marcelineIcons", "m_bmoIcons" })
+                Set(hud, hero, Many(Enum.GetValues(typeof(BattleAbilityType)).Length, i => new BattleHUD.AbilitiesIcons { abilityType = (BattleAbilityType)i, icon = new Sprite() }));
+            Set(hud, "m_subabilitiesIcons", Many(Enum.GetValues(typeof(AttackType)).Length, i => new BattleHUD.BattleHUDSubabilitiesIcons { type = (AttackType)Enum.GetValues(typeof(AttackType)).GetValue(i) }));
+            return hud;
+        }
+
+        static BattleActionSelectionButton ActionButtonPrefab(GameObject prefabs)
+        {
+            var button = Template<BattleActionSelectionButton>(prefabs, "ActionButton");
+            GameObject go = Go(button);
+            Set(button, "m_buttonAnimator", go.AddComponent<Animator>());
+            Set(button, "m_iconImage", Template<Image>(go, "Icon"));
+            Set(button, "m_backgroundImage", Template<Image>(go, "Background"));
+            var cost = Template<BattleAPCostButton>(go, "Cost");
+            cost.Text = Go(cost).AddComponent<TextMeshProUGUI>();
+            Set(button, "m_apCostIcon", cost);
+            var type = Template<AttackTypeIcon>(go, "Type");
+            type.Background = Template<Image>(Go(type), "Background");
+            type.Icon = Template<Image>(Go(type), "Icon");
+            Set(button, "m_attackTypeIcon", type);
+            Set(button, "m_positionalAnimators", Many(6, i => new AnimatorOverrideController()));
+            Set(button, "m_tutorialGlow", Prefab(go, "Glow"));
+            return button;
+        }
+
+        static BattleAttackDescription Description(GameObject root, bool player)
+        {
+            var description = Template<BattleAttackDescription>(root, player ? "HeroAttack" : "EnemyAttack");
+            GameObject go = Go(description);
+            var type = Template<AttackTypeIcon>(go, "Type");
+            type.Background = Template<Image>(Go(type), "Background");
+            type.Icon = Template<Image>(Go(type), "Icon");
+            Set(description, "m_icon", type);
+            Set(description, "m_textDescription", Template<TextMeshProUGUI>(go, "Text"));
+            Set(description, "m_textBackground", Prefab(go, "Background"));
+            Set(description, "m_player", player);
+            Set(description, "m_animator", go.AddComponent<Animator>());
+            return description;
+        }
+
+        static BattleHUDCharacterPortrait PortraitPrefab(GameObject prefabs)
+        {
+            var portrait = Template<BattleHUDCharacterPortrait>(prefabs, "Portrait");
+            GameObject go = Go(portrait);
+            go.AddComponent<Animator>();
+            Set(go.AddComponent<StatIconsController>(), "m_slots", new GameObject[0]);
+            var health = Template<HealthIndicatorHUD>(go, "Health");
+            Set(health, "m_text", Template<TextMeshProUGUI>(Go(health), "Text"));
+            Set(health, "m_shadow", Template<TextMeshProUGUI>(Go(health), "Shadow"));
+            portrait.HealthIndicator = health;
+            portrait.CharacterIcon = Template<Image>(go, "Icon");
+            Set(portrait, "m_characterIconBG", Template<Image>(go, "IconBG"));
+            portrait.UltimateBarImage = Template<Image>(go, "Ultimate");
+            Set(portrait, "m_bunkEffectSlots", new Image[0]);
+            return portrait;
+        }
+
+        static Heart HeartPrefab(GameObject prefabs)
+        {
+            var heart = Template<Heart>(prefabs, "Heart");
+            Go(heart).AddComponent<Animator>();
+            Go(heart).AddComponent<AnimatorWrapper>();
+            Set(heart, "m_image", Go(heart).AddComponent<Image>());
+            return heart;
+        }
+
+        static EnemyHealth EnemyHealthPrefab(GameObject prefabs)
+        {
+            var bar = Template<EnemyHealth>(prefabs, "EnemyHealth");
+            GameObject go = Go(bar);
+            Set(bar, "m_bar", Template<Image>(go, "Bar"));
+            Set(bar, "m_healthText", Template<TextMeshProUGUI>(go, "Health"));
+            Set(bar, "m_levelText", Template<TextMeshProUGUI>(go, "Level"));
+            Set(bar, "m_bunkEffectSlots", new Image[0]);
+            var stats = Template<StatIconsController>(go, "Stats");
+            Set(stats, "m_slots", new GameObject[0]);
+            Set(bar, "m_statModifiersController", stats);
+            Set(bar, "m_animator", go.AddComponent<Animator>());
+            Set(bar, "m_levelColors", new[] { Color.white });
+            Set(bar, "m_levelImage", Template<Image>(go, "LevelBG"));
+            return bar;
+        }
+
+        // The result screen: victory and defeat titles (the intro animation turns them off), the
+        // dosh reward and a hero's experience widget.
+        static CombatResultScreen ResultScreenPrefab(GameObject prefabs)
+        {
+            var screen = Template<CombatResultScreen>(prefabs, "ResultScreen");
+            GameObject go = Go(screen);
+            Set(screen, "m_victoryTitle", Prefab(go, "Victory"));
+            Set(screen, "m_defeatTitle", Prefab(go, "Defeat"));
+            Set(screen, "m_resultScreenAnimator", go.AddComponent<Animator>());
+            go.AddComponent<ResultIntroClip>();
+            Set(screen, "m_skipAction", Action(0, (int)ResultScreen.MenuAction.Skip));
+            Set(screen, "m_continueAction", Action(0, (int)ResultScreen.MenuAction.Continue));
+            Set(screen, "m_retryAction", Action(0, (int)ResultScreen.MenuAction.Retry));
+            Set(screen, "m_backToMenuAction", Action(1, (int)ResultScreen.MenuAction.BackToMenu));
+            var reward = Template<RewardWidget>(prefabs, "Reward");
+            Go(reward).AddComponent<Animator>();
+            Set(reward, "m_text", Go(reward).AddComponent<TextMeshProUGUI>());
+            Set(screen, "m_rewardWidgetPrefab", reward);
+            Set(screen, "m_rewardAnchor", go.transform);
+            foreach (string image in new[] { "m_victoryLayer0Image", "m_victoryLayer1Image", "m_defeatLayer0Image", "m_defeatLayer1Image" })
+                Set(screen, image, Template<Image>(go, image));
+            Set(screen, "m_victoryImages_ENG", new[] { new Sprite(), new Sprite() });
+            Set(screen, "m_defeatImages_ENG", new[] { new Sprite(), new Sprite() });
+            Set(screen, "m_experienceWidgetPrefab", ExperienceWidgetPrefab(prefabs));
+            return screen;
+        }
+
+        static ExperienceWidget ExperienceWidgetPrefab(GameObject prefabs)
+        {
+            var widget = Template<ExperienceWidget>(prefabs, "Experience");
+            GameObject go = Go(widget);
+            foreach (string clip in new[] { "m_showAnimation", "m_showXPAnimation", "m_levelUpAnimation", "m_hideAnimation" })
+                Set(widget, clip, new AnimationClip { length = 0.5f });
+            Set(widget, "m_animator", go.AddComponent<Animator>());
+            var colors = new List<ExperienceWidget.HeroColors>();
+            foreach (ATPlayerPawn.PlayerType hero in new[] { ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Jake, ATPlayerPawn.PlayerType.BMO, ATPlayerPawn.PlayerType.Marceline })
+                colors.Add(new ExperienceWidget.HeroColors { playerType = hero });
+            Set(widget, "m_heroColors", colors);
+            Set(widget, "m_xpBar", Template<Image>(go, "Bar"));
+            Set(widget, "m_levelbackground", Template<Image>(go, "LevelBG"));
+            Set(widget, "m_levelText", Template<TextMeshProUGUI>(go, "Level"));
+            Set(widget, "m_expPopUp", Template<TextMeshProUGUI>(go, "Exp"));
+            GameObject bonuses = Prefab(go, "Bonuses");
+            Set(widget, "m_bonusesAnimator", bonuses.AddComponent<Animator>());
+            GameObject overkill = Prefab(bonuses, "Overskronked");
+            overkill.SetActive(false);
+            GameObject lastHit = Prefab(bonuses, "LastHit");
+            lastHit.SetActive(false);
+            Set(widget, "m_overskronkedObject", overkill);
+            Set(widget, "m_lastHitObject", lastHit);
+            return widget;
+        }
+
+        static List<T> Many<T>(int count, Func<int, T> make)
+        {
+            var list = new List<T>(count);
+            for (int i = 0; i < count; i++) list.Add(make(i));
+            return list;
+        }
+
+        // The battle scene: the arena with its spots (the heroes', the enemies', where each stands
+        // at the end and where their experience shows) and its camera.
+        public static Arena Arena()
+        {
+            BattleCamera camera = Build<BattleCamera>("BattleCamera", c =>
+            {
+                Set(c, "m_cameraController", ((Component)c).gameObject.AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
+                Set(c, "m_lookAtCamera", new GameObject("LookAt").AddComponent<Cinemachine.CinemachineVirtualCamera>());
+                Set(c, "m_stateMachine", ((Component)c).gameObject.AddComponent<Animator>());
+            });
+            return Build<Arena>("Arena", a =>
+            {
+                a.playerPositions = Spots("Hero", 4, -5f);
+                a.enemiesPositions = Spots("Enemy", 3, 5f);
+                a.endCombatPositions = Spots("End", 7, -3f);
+                a.expWidgetAnchors = Array.ConvertAll(Spots("Exp", 4, 0f), s => s.transform);
+                a.battleCamera = camera;
+            });
+        }
+
+        static BattlePositionInfo[] Spots(string name, int count, float z)
+        {
+            var spots = new BattlePositionInfo[count];
+            for (int i = 0; i < count; i++)
+            {
+                var spot = new GameObject(name + i).transform;
+                spot.position = new Vector3(2f * i, 0f, z);
+                spots[i] = new BattlePositionInfo { transform = spot };
+            }
+            return spots;
+        }
+
+        // A fighter's idle clip: its animator starts in the Idle state, which the battle menu waits
+        // for before it opens over the hero.
+        public class IdleClip : MonoBehaviour
+        {
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (animator.GetCurrentAnimatorStateInfo(0).shortNameHash == 0) animator.Play("Idle");
+            }
+        }
+
+        // A fighter's action clips: as its action's trigger is set while it executes the action,
+        // the clip plays its events (the target dodges or is hurt, the action ends). A flight ends
+        // by itself.
+        public class ActionClips : MonoBehaviour
+        {
+            void Update()
+            {
+                IBattlePawn pawn = GetComponent<IBattlePawn>();
+                BattleAction action = pawn.battleActions != null ? pawn.battleActions.currentAction : null;
+                Animator animator = GetComponent<Animator>();
+                if (action == null || action.actionType == BattleActionType.Flee || action.animationID == 0 || !animator.GetBool(action.animationID)
+                    || !BattleStateMachine.States.ExecuteAction.Equals(pawn.bsm.currentState)) return;
+                animator.ResetTrigger(action.animationID);
+                foreach (string key in new[] { "Dodge", "Hurt", "End" })
+                    pawn.bsm.HandleBattleAnimationEvent(key);
+            }
+        }
+
+        // The battle menu's opening clip: as the menu is shown, it is ready for the player's choice.
+        public class ActionMenuClip : MonoBehaviour
+        {
+            static readonly int Show = Animator.StringToHash("ShowActionMenu");
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (!animator.GetBool(Show)) return;
+                animator.ResetTrigger(Show);
+                GetComponent<BattleActionSelection>().SetMenuReadyForInteraction();
+            }
+        }
+
+        // The result screen's intro clip: a second after the victory or defeat trigger, its titles
+        // go off.
+        public class ResultIntroClip : MonoBehaviour
+        {
+            static readonly int Victory = Animator.StringToHash("Victory");
+            static readonly int Defeat = Animator.StringToHash("Defeat");
+
+            float m_played;
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (!animator.GetBool(Victory) && !animator.GetBool(Defeat)) return;
+                m_played += Time.unscaledDeltaTime;
+                if (m_played < 1f) return;
+                m_played = 0f;
+                animator.ResetTrigger(Victory);
+                animator.ResetTrigger(Defeat);
+                var screen = GetComponent<CombatResultScreen>();
+                ((GameObject)Field(screen, "m_victoryTitle").GetValue(screen)).SetActive(false);
+                ((GameObject)Field(screen, "m_defeatTitle").GetValue(screen)).SetActive(false);
+            }
         }
 
         // A timeline asset of a given length; its tracks (the animation of the scene) are art.
@@ -428,6 +862,7 @@ namespace SelveNex.Player
             playerStates.enabled = false;
             Set(states, "m_mainStateMachine", playerStates);
             Set(states, "m_animationController", new RuntimeAnimatorController());
+            HeroBattleParts(go, info, body);
             return pawn;
         }
 
@@ -501,13 +936,23 @@ namespace SelveNex.Player
             return scooter;
         }
 
-        // The "BattleActions" child with an executor for each battle action, as the prefab caches them.
+        // The "BattleActions" child with an executor for each battle action, as the prefab caches them:
+        // the basic attack hurts its targets, the flight leaves the battle.
         public static ActionExecutor[] BattleActions(GameObject pawn)
         {
             var anchor = new GameObject("BattleActions");
             anchor.transform.SetParent(pawn.transform, false);
             foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
-                Set(anchor.AddComponent<ActionExecutor>(), "m_abilityID", id);
+            {
+                ActionExecutor executor;
+                if (id == BattleAbilityType.BasicAttack)
+                {
+                    executor = anchor.AddComponent<AbilityExecutor>();
+                    Set(executor, "m_effectSettings", new EffectSettings());
+                }
+                else executor = id == BattleAbilityType.Flee ? anchor.AddComponent<FleeExecutor>() : anchor.AddComponent<ActionExecutor>();
+                Set(executor, "m_abilityID", id);
+            }
             return anchor.GetComponents<ActionExecutor>();
         }
 

@@ -130,6 +130,32 @@ namespace SelveNex.Tests
             Assert.Same(((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform, ((Component)game.party.leader).transform.parent);
         }
 
+        // Walking on from the dock to the pirate starts the battle against him: the radial menu shows
+        // the hero's actions; eight turns of defence (right, A) let the slower pirate take his turn,
+        // then the heroes attack (up, A for the attack, A for the target) until he is beaten. The
+        // first A of each turn dismisses a tip the battle shows in place. The win pays the pirate's
+        // dosh and experience, and A leaves the result screen, back to exploring the island.
+        [Fact]
+        public void PirateOnTheIslandIsFoughtToTheEnd()
+        {
+            TestScene.FreshSaveFolder();
+            string defend = string.Concat(Enumerable.Repeat("enter\nd enter\nwait\n", 8));
+            string attack = string.Concat(Enumerable.Repeat("enter\nw enter\nenter\nwait\n", 10));
+
+            int exitCode;
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "w w w w w w\nwait wait\n" + defend + attack + Waits, out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            int battle = output.IndexOf("[game state] Battle", StringComparison.Ordinal);
+            int menu = output.IndexOf("[Battle] SelectAction HERO_Finn: SelectAction (up BasicAbility, left Flee, right Defence)", StringComparison.Ordinal);
+            Assert.True(battle > 0 && menu > battle, output);
+            Assert.True(output.IndexOf("[game state] Exploration", menu, StringComparison.Ordinal) > menu, output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Exploration, game.inGameState);
+            Assert.True(game.battleController.wonPreviousBattle);
+            Assert.Equal(15, game.playerProgress.money);
+            Assert.True(game.playerProgress.finnStats.currentXP > 0);
+        }
+
         // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
         // the menus follow the input method in use.
         [Fact]

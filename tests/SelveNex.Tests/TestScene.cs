@@ -159,18 +159,7 @@ namespace SelveNex.Tests
 
         public static ATAIPawn AIPrefab(string id = "NME_FireGiant_1", Type infoType = null)
         {
-            var go = FirstScene.Prefab(Prefabs, "Gnome");
-            go.AddComponent<Animator>();
-            go.AddComponent<CapsuleCollider>();
-            go.AddComponent<UnityEngine.AI.NavMeshAgent>();
-            go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
-            FirstScene.Set(info, "m_ID", id);
-            var pawn = go.AddComponent<ATAIPawn>();
-            FirstScene.Set(pawn, "m_pawnInfo", info);
-            FirstScene.Set(pawn, "m_dialog", new Dialog[0]);
-            FirstScene.Set(pawn, "m_actionExecutors", WorldScenes.BattleActions(go));
-            return pawn;
+            return WorldScenes.EnemyPrefab(Prefabs, "Gnome", id, infoType);
         }
 
         // The dialog box of the in-game UI with its text fields, portraits and animator.
