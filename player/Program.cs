@@ -94,7 +94,7 @@ namespace SelveNex.Player
                 Input.SetButton(name, true);
                 RunFrames(1);
                 Input.SetButton(name, false);
-                PointAt(input, Vector2.zero);
+                StopPointing(input);
             }
             else if (s_directions.TryGetValue(key, out direction))
             {
@@ -113,18 +113,18 @@ namespace SelveNex.Player
             }
             else if (key != "wait")
             {
-                PointAt(input, Vector2.zero);
                 Console.WriteLine("SelveNex: unknown key '" + key + "' (arrows or up/down/left/right, enter, esc, tab, q, e, space, x, y, p, m, wait, quit)");
                 return;
             }
+            StopPointing(input);
             RunFrames(FramesPerKey);
         }
 
-        static void PointAt(InputManager input, Vector2 direction)
+        static void StopPointing(InputManager input)
         {
             if (!s_pointing) return;
             s_pointing = false;
-            SetDirection(input, direction);
+            SetDirection(input, Vector2.zero);
         }
 
         static void SetDirection(InputManager input, Vector2 direction)
@@ -154,7 +154,7 @@ namespace SelveNex.Player
         /// <summary>The current menu and its options, the selected one marked with '>'.</summary>
         public static string DescribeMenu()
         {
-            if (SelveNexGame.ATInstance != null && SelveNexGame.ATInstance.inGameState == InGameState.Battle) return DescribeBattle(SelveNexGame.ATInstance.battleController);
+            if (Game.HasInstance && SelveNexGame.ATInstance.inGameState == InGameState.Battle) return DescribeBattle(SelveNexGame.ATInstance.battleController);
             if (!MenuManager.HasInstance || MenuManager.Instance.CurrentMenu == null) return "[no menu]";
             FrontendMenu menu = MenuManager.Instance.CurrentMenu;
             GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;

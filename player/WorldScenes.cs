@@ -88,6 +88,7 @@ namespace SelveNex.Player
             // The battle controller with the player's director, which it turns on for a battle.
             Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
                 Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
+            // What the battle controller shows a battle with, and a pirate on the island to fight.
             BattleUI(prefabs, canvas);
             IslandPirate(prefabs);
             Sea(prefabs);
@@ -210,7 +211,7 @@ namespace SelveNex.Player
         }
 
         // An enemy prefab that fights where a battle controller is: with its battle state machine
-        // and the clips of its attacks.
+        // and the clips of its actions.
         public static ATAIPawn FighterPrefab(GameObject prefabs, string name, string id, Type infoType)
         {
             ATAIPawn pawn = EnemyPrefab(prefabs, name, id, infoType);
