@@ -115,6 +115,37 @@ namespace SelveNex.Player
                 e.SetAnchor(anchor);
             });
             Trigger<BoardBoatEvent>("Shore", island, new Vector3(0f, 1f, 31f), new Vector3(6f, 2f, 2f), "Player", e => { });
+            PickupAndAbilitySpot(island);
+        }
+
+        // Beside the dock, a thing to pick up (Y) and throw (Y again): its root, with the collider
+        // it flies with once thrown, and under it the pickup with its reach, on the Trigger layer;
+        // ahead of the dock, the spot where Jake, leading, stretches (B).
+        public static void PickupAndAbilitySpot(Transform island)
+        {
+            GameObject thing = new GameObject("Pickup");
+            thing.transform.SetParent(island, false);
+            thing.transform.position = new Vector3(2f, 0.5f, 35f);
+            BoxCollider body = thing.AddComponent<BoxCollider>();
+            Build<Pickup>("Reach", thing.transform, p =>
+            {
+                ((Component)p).gameObject.layer = LayerMask.NameToLayer("Trigger");
+                SphereCollider reach = ((Component)p).GetComponent<SphereCollider>();
+                reach.isTrigger = true;
+                reach.radius = 2f;
+                Set(p, "m_canBeThrown", true);
+                Set(p, "m_throwCollider", body);
+            });
+            Build<AbilityTrigger>("StretchSpot", island, t =>
+            {
+                t.gameObject.layer = LayerMask.NameToLayer("Trigger");
+                t.transform.position = new Vector3(0f, 0f, 40f);
+                BoxCollider volume = t.gameObject.AddComponent<BoxCollider>();
+                volume.center = new Vector3(0f, 1f, 0f);
+                volume.size = new Vector3(10f, 2f, 4f);
+                volume.isTrigger = true;
+                Set(t, "m_canBeUsedBy", ATPlayerPawn.PlayerType.Jake);
+            });
         }
 
         // A trigger volume that hands what enters it, of the layer given, to its handler.
@@ -423,6 +454,8 @@ namespace SelveNex.Player
             controller.enabled = false;
             Abilities(pawn, info.playerType);
             go.AddComponent<ATAnimSoundTrigger>();
+            // The clips whose events end its swing, its pickup and its throw.
+            go.AddComponent<HeroClips>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
             playerStates.enabled = false;
@@ -451,6 +484,12 @@ namespace SelveNex.Player
                     Set(stretch, "m_marcelineAttachmentPoint", Part(jakeX, "MarcelineHand"));
                     Set(stretch, "m_bmoAttachmentPoint", Part(jakeX, "BMOHand"));
                     Set(pawn, "m_secondaryAbility", stretch);
+                    // JakeX's clips hand their events on to his abilities.
+                    JakeAbilityAnimationEvents events = jakeX.AddComponent<JakeAbilityAnimationEvents>();
+                    Set(events, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
+                    Set(events, "m_scooterAbility", Field(pawn, "m_primaryAbility").GetValue(pawn));
+                    Set(events, "m_stretchMoveAbility", stretch);
+                    jakeX.AddComponent<JakeXClips>();
                     break;
                 case ATPlayerPawn.PlayerType.Marceline:
                     Set(pawn, "m_primaryAbility", go.AddComponent<AttackAbility>());
@@ -499,6 +538,81 @@ namespace SelveNex.Player
             Set(scooter, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
             Set(scooter, "m_jakeNavMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
             return scooter;
+        }
+
+        // A clip's part that the game's code waits for: as the parameter that plays a clip is set on
+        // the animator beside it, its events are sent to the animator's object at their times, as
+        // Unity calls animation events; a trigger is used up as the clip starts. No animation.
+        public abstract class EventClips : MonoBehaviour
+        {
+            protected class Clip
+            {
+                public int parameter;
+                public bool trigger;
+                public float[] times;
+                public string[] events;
+                public object[] values;
+            }
+
+            protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values)
+            {
+                return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values };
+            }
+
+            protected abstract Clip[] clips { get; }
+
+            Clip m_playing;
+            float m_time;
+            int m_next;
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (m_playing == null)
+                {
+                    m_playing = Array.Find(clips, c => animator.GetBool(c.parameter));
+                    if (m_playing == null) return;
+                    if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
+                    m_time = 0f;
+                    m_next = 0;
+                }
+                m_time += Time.deltaTime;
+                for (; m_next < m_playing.times.Length && m_playing.times[m_next] <= m_time; m_next++)
+                    gameObject.SendMessage(m_playing.events[m_next], m_playing.values[m_next]);
+                if (m_next == m_playing.times.Length) m_playing = null;
+            }
+        }
+
+        // A hero's clips: the swing (the attack collider on, then off, and the swing's end), and the
+        // pickup, the putdown and the throw (the item taken, put down or let go, then back to idle).
+        public class HeroClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("IsAttacking", false, new[] { 0.15f, 0.35f, 0.5f }, new[] { "TriggerAttack", "TriggerAttack", "EndAttack" }, new object[] { 1, 0, null }),
+                Play("Pickup", true, new[] { 1.2f, 1.5f }, new[] { "OnTriggerPickup", "BackToIdle" }, new object[2]),
+                Play("Putdown", true, new[] { 0.4f, 0.7f }, new[] { "OnTriggerPutdown", "BackToIdle" }, new object[2]),
+                Play("Throw", true, new[] { 0.4f, 0.7f }, new[] { "OnThrow", "BackToIdle" }, new object[2]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // JakeX's clip of the stretch move: the others let go of his hand, and the move's end.
+        public class JakeXClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("HorizontalLift", true, new[] { 1.5f, 2f }, new[] { "DetachCharactersFromHand", "DeactivateStretchMove" }, new object[2]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         // The "BattleActions" child with an executor for each battle action, as the prefab caches them.

@@ -110,9 +110,9 @@ namespace SelveNex.Tests
             Assert.Equal(((Component)UnityEngine.Object.FindObjectOfType<BoatAnchor>()).transform.position, ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform.position);
         }
 
-        // On the island the leader attacks with X (Finn's ability), the right bumper hands the lead
-        // to Jake, and walking back to the shore boards the party again. The swing ends with an
-        // animation event, which the stand-in does not play, so Finn is still attacking at the end.
+        // On the island the leader attacks with X (Finn's ability) and the swing ends with its clip,
+        // the right bumper hands the lead to Jake, and walking back to the shore boards the party
+        // again.
         [Fact]
         public void OnTheIslandFinnAttacksJakeLeadsAndTheShoreBoardsAgain()
         {
@@ -126,8 +126,35 @@ namespace SelveNex.Tests
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.Equal(InGameState.Boat, game.inGameState);
             Assert.Same(game.party.jake, game.party.leader);
-            Assert.True(((ATPlayerController)game.party.finn.GetController()).IsAttacking);
+            Assert.False(((ATPlayerController)game.party.finn.GetController()).IsAttacking);
             Assert.Same(((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform, ((Component)game.party.leader).transform.parent);
+        }
+
+        // On the island Y picks up the thing beside the dock and Y again throws it; then Jake, leading,
+        // walks onto his spot ahead, and B stretches him from there until the clip ends the move.
+        [Fact]
+        public void OnTheIslandYPicksUpAndThrowsAndBStretchesJake()
+        {
+            TestScene.FreshSaveFolder();
+
+            int exitCode;
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "y\nwait wait wait\ny\nwait\ne\nw w\nb\nwait wait wait wait wait\n", out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.Equal(InGameState.Exploration, game.inGameState);
+            Transform thing = UnityEngine.Object.FindObjectOfType<Pickup>().transform.parent;
+            Assert.Equal("Island", thing.parent.name);
+            Assert.True(Vector3.Dot(thing.GetComponent<Rigidbody>().velocity, ((Component)game.party.finn).transform.forward) > 10f);
+            ATPlayerController finn = (ATPlayerController)game.party.finn.GetController();
+            Assert.False((bool)SelveNex.Player.FirstScene.Field(finn, "isCarrying").GetValue(finn));
+            Assert.True(finn.currentControlState.movementEnabled);
+            ATPlayerPawn jake = game.party.jake;
+            Assert.Same(jake, game.party.leader);
+            Assert.Equal(GameObject.Find("StretchSpot").transform.position, ((Component)jake).transform.position);
+            Assert.False(jake.IsSecondaryAbilityActive);
+            Assert.True(jake.GetController().currentControlState.movementEnabled);
+            Assert.True(((Component)jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+            Assert.Equal(ATPlayerStateMachine.States.Idle, (ATPlayerStateMachine.States)((Component)jake).GetComponent<ATPlayerStateMachine>().currentState);
         }
 
         // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
