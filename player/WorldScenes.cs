@@ -454,7 +454,7 @@ namespace SelveNex.Player
             controller.enabled = false;
             Abilities(pawn, info.playerType);
             go.AddComponent<ATAnimSoundTrigger>();
-            // The clips whose events end its swing, its pickup and its throw.
+            // The clips whose events end its swing, its pickup and its throw, and seat it on Jake's scooter.
             go.AddComponent<HeroClips>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
@@ -526,6 +526,9 @@ namespace SelveNex.Player
             Set(scooter, "m_scooterModelParent", parent.gameObject);
             Set(scooter, "m_scooterModel", model.gameObject);
             Set(scooter, "m_scooterAnimator", model.gameObject.AddComponent<Animator>());
+            // Its clip's events reach the scooter ability.
+            Set(model.gameObject.AddComponent<JakeScooterAnimationEvents>(), "m_scooterAbility", scooter);
+            model.gameObject.AddComponent<ScooterClips>();
             Set(scooter, "m_finnAttachmentPoint", Part(parent.gameObject, "FinnSeat"));
             Set(scooter, "m_marcelineAttachmentPoint", Part(parent.gameObject, "MarcelineSeat"));
             Set(scooter, "m_bmoAttachmentPoint", Part(parent.gameObject, "BMOSeat"));
@@ -540,9 +543,10 @@ namespace SelveNex.Player
             return scooter;
         }
 
-        // A clip's part that the game's code waits for: as the parameter that plays a clip is set on
-        // the animator beside it, its events are sent to the animator's object at their times, as
-        // Unity calls animation events; a trigger is used up as the clip starts. No animation.
+        // A clip's part that the game's code waits for: as the parameter that plays a clip turns on
+        // in the animator beside it, its events are sent to the animator's object at their times, as
+        // Unity calls animation events, and the game's behaviour on the clip's state (if any) is told
+        // of the state's start and end; a trigger is used up as the clip starts. No animation.
         public abstract class EventClips : MonoBehaviour
         {
             protected class Clip
@@ -552,39 +556,51 @@ namespace SelveNex.Player
                 public float[] times;
                 public string[] events;
                 public object[] values;
+                public Type state;
             }
 
-            protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values)
+            protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
             {
-                return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values };
+                return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
             }
 
             protected abstract Clip[] clips { get; }
 
             Clip m_playing;
+            StateMachineBehaviour m_state;
             float m_time;
             int m_next;
+            readonly HashSet<int> m_on = new HashSet<int>();
 
             void Update()
             {
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => animator.GetBool(c.parameter));
+                    m_playing = Array.Find(clips, c => animator.GetBool(c.parameter) && !m_on.Contains(c.parameter));
+                    m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
+                    else m_on.Add(m_playing.parameter);
                     m_time = 0f;
                     m_next = 0;
+                    m_state = m_playing.state != null ? (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.state) : null;
+                    if (m_state != null) m_state.OnStateEnter(animator, default(AnimatorStateInfo), 0);
                 }
                 m_time += Time.deltaTime;
                 for (; m_next < m_playing.times.Length && m_playing.times[m_next] <= m_time; m_next++)
-                    gameObject.SendMessage(m_playing.events[m_next], m_playing.values[m_next]);
-                if (m_next == m_playing.times.Length) m_playing = null;
+                {
+                    if (m_playing.events[m_next] != null) gameObject.SendMessage(m_playing.events[m_next], m_playing.values[m_next]);
+                }
+                if (m_next < m_playing.times.Length) return;
+                if (m_state != null) m_state.OnStateExit(animator, default(AnimatorStateInfo), 0);
+                m_playing = null;
             }
         }
 
-        // A hero's clips: the swing (the attack collider on, then off, and the swing's end), and the
-        // pickup, the putdown and the throw (the item taken, put down or let go, then back to idle).
+        // A hero's clips: the swing (the attack collider on, then off, and the swing's end); the
+        // pickup, the putdown and the throw (the item taken, put down or let go, then back to idle);
+        // the jump onto Jake's scooter, whose state seats the hero as it ends.
         public class HeroClips : EventClips
         {
             static readonly Clip[] s_clips =
@@ -593,6 +609,7 @@ namespace SelveNex.Player
                 Play("Pickup", true, new[] { 1.2f, 1.5f }, new[] { "OnTriggerPickup", "BackToIdle" }, new object[2]),
                 Play("Putdown", true, new[] { 0.4f, 0.7f }, new[] { "OnTriggerPutdown", "BackToIdle" }, new object[2]),
                 Play("Throw", true, new[] { 0.4f, 0.7f }, new[] { "OnThrow", "BackToIdle" }, new object[2]),
+                Play("IsScooter", false, new[] { 0.5f }, new string[1], new object[1], typeof(ScooterPassengerJumpAnimationBehaviour)),
             };
 
             protected override Clip[] clips
@@ -601,12 +618,29 @@ namespace SelveNex.Player
             }
         }
 
-        // JakeX's clip of the stretch move: the others let go of his hand, and the move's end.
+        // JakeX's clips: the stretch move (the others let go of his hand, and the move's end), the
+        // turn into the scooter, and, turned back from it, the end of the scooter.
         public class JakeXClips : EventClips
         {
             static readonly Clip[] s_clips =
             {
                 Play("HorizontalLift", true, new[] { 1.5f, 2f }, new[] { "DetachCharactersFromHand", "DeactivateStretchMove" }, new object[2]),
+                Play("ScooterOn", true, new[] { 0.5f }, new[] { "MorphIntoScooter" }, new object[1]),
+                Play("ScooterOff", true, new[] { 0.5f }, new[] { "FinishNormalMorphing" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The scooter's clip of turning back into Jake.
+        public class ScooterClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("ScooterOff", true, new[] { 0.5f }, new[] { "MorphIntoNormal" }, new object[1]),
             };
 
             protected override Clip[] clips

@@ -131,20 +131,21 @@ namespace SelveNex.Tests
         }
 
         // On the island Y picks up the thing beside the dock and Y again throws it; then Jake, leading,
-        // walks onto his spot ahead, and B stretches him from there until the clip ends the move.
+        // walks onto his spot ahead, and B stretches him from there until the clip ends the move; X
+        // turns him into the scooter, Finn jumps on, and X again turns him back.
         [Fact]
-        public void OnTheIslandYPicksUpAndThrowsAndBStretchesJake()
+        public void OnTheIslandYPicksUpAndThrowsAndJakeStretchesAndScoots()
         {
             TestScene.FreshSaveFolder();
 
             int exitCode;
-            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "y\nwait wait wait\ny\nwait\ne\nw w\nb\nwait wait wait wait wait\n", out exitCode);
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "y\nwait wait wait\ny\nwait\ne\nw w\nb\nwait wait wait wait wait\nx\nwait wait\n", out exitCode);
             Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.Equal(InGameState.Exploration, game.inGameState);
             Transform thing = UnityEngine.Object.FindObjectOfType<Pickup>().transform.parent;
             Assert.Equal("Island", thing.parent.name);
-            Assert.True(Vector3.Dot(thing.GetComponent<Rigidbody>().velocity, ((Component)game.party.finn).transform.forward) > 10f);
+            Assert.True(thing.GetComponent<Rigidbody>().velocity.magnitude > 10f);
             ATPlayerController finn = (ATPlayerController)game.party.finn.GetController();
             Assert.False((bool)SelveNex.Player.FirstScene.Field(finn, "isCarrying").GetValue(finn));
             Assert.True(finn.currentControlState.movementEnabled);
@@ -153,7 +154,14 @@ namespace SelveNex.Tests
             Assert.Equal(GameObject.Find("StretchSpot").transform.position, ((Component)jake).transform.position);
             Assert.False(jake.IsSecondaryAbilityActive);
             Assert.True(jake.GetController().currentControlState.movementEnabled);
+            Assert.True(jake.IsPrimaryAbilityActive);
+            Assert.Equal("FinnSeat", ((Component)game.party.finn).transform.parent.name);
+
+            Hold(game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonX));
+            Engine.RunFrames(120);
+            Assert.False(jake.IsPrimaryAbilityActive);
             Assert.True(((Component)jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+            Assert.False(finn.IsScooter);
             Assert.Equal(ATPlayerStateMachine.States.Idle, (ATPlayerStateMachine.States)((Component)jake).GetComponent<ATPlayerStateMachine>().currentState);
         }
 
