@@ -599,15 +599,14 @@ namespace SelveNex.Player
         }
 
         // A hero's clips: the swing (the attack collider on, then off, and the swing's end); the
-        // pickup, the putdown and the throw (the item taken, put down or let go, then back to idle);
-        // the jump onto Jake's scooter, whose state seats the hero as it ends.
+        // pickup and the throw (the item taken or let go, then back to idle); the jump onto Jake's
+        // scooter, whose state seats the hero as it ends.
         public class HeroClips : EventClips
         {
             static readonly Clip[] s_clips =
             {
                 Play("IsAttacking", false, new[] { 0.15f, 0.35f, 0.5f }, new[] { "TriggerAttack", "TriggerAttack", "EndAttack" }, new object[] { 1, 0, null }),
                 Play("Pickup", true, new[] { 1.2f, 1.5f }, new[] { "OnTriggerPickup", "BackToIdle" }, new object[2]),
-                Play("Putdown", true, new[] { 0.4f, 0.7f }, new[] { "OnTriggerPutdown", "BackToIdle" }, new object[2]),
                 Play("Throw", true, new[] { 0.4f, 0.7f }, new[] { "OnThrow", "BackToIdle" }, new object[2]),
                 Play("IsScooter", false, new[] { 0.5f }, new string[1], new object[1], typeof(ScooterPassengerJumpAnimationBehaviour)),
             };
