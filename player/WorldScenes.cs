@@ -119,6 +119,37 @@ namespace SelveNex.Player
                 e.SetAnchor(anchor);
             });
             Trigger<BoardBoatEvent>("Shore", island, new Vector3(0f, 1f, 31f), new Vector3(6f, 2f, 2f), "Player", e => { });
+            PickupAndAbilitySpot(island);
+        }
+
+        // Beside the dock, a thing to pick up (Y) and throw (Y again): its root, with the collider
+        // it flies with once thrown, and under it the pickup with its reach, on the Trigger layer;
+        // ahead of the dock, the spot where Jake, leading, stretches (B).
+        public static void PickupAndAbilitySpot(Transform island)
+        {
+            GameObject thing = new GameObject("Pickup");
+            thing.transform.SetParent(island, false);
+            thing.transform.position = new Vector3(2f, 0.5f, 35f);
+            BoxCollider body = thing.AddComponent<BoxCollider>();
+            Build<Pickup>("Reach", thing.transform, p =>
+            {
+                ((Component)p).gameObject.layer = LayerMask.NameToLayer("Trigger");
+                SphereCollider reach = ((Component)p).GetComponent<SphereCollider>();
+                reach.isTrigger = true;
+                reach.radius = 2f;
+                Set(p, "m_canBeThrown", true);
+                Set(p, "m_throwCollider", body);
+            });
+            Build<AbilityTrigger>("StretchSpot", island, t =>
+            {
+                t.gameObject.layer = LayerMask.NameToLayer("Trigger");
+                t.transform.position = new Vector3(0f, 0f, 40f);
+                BoxCollider volume = t.gameObject.AddComponent<BoxCollider>();
+                volume.center = new Vector3(0f, 1f, 0f);
+                volume.size = new Vector3(10f, 2f, 4f);
+                volume.isTrigger = true;
+                Set(t, "m_canBeUsedBy", ATPlayerPawn.PlayerType.Jake);
+            });
         }
 
         // A trigger volume that hands what enters it, of the layer given, to its handler.
@@ -218,7 +249,7 @@ namespace SelveNex.Player
             GameObject go = ((Component)pawn).gameObject;
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
             Set(pawn, "m_battleStateMachine", go.AddComponent<BattleStateMachine>());
-            go.AddComponent<ActionClips>();
+            go.AddComponent<BattleClips>();
             return pawn;
         }
 
@@ -234,7 +265,7 @@ namespace SelveNex.Player
                 Set(info, can, true);
             Set(info, "m_collider", body);
             hero.AddComponent<IdleClip>();
-            hero.AddComponent<ActionClips>();
+            hero.AddComponent<BattleClips>();
         }
 
         // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
@@ -300,7 +331,7 @@ namespace SelveNex.Player
             BattleActionSelection actions = Template<BattleActionSelection>(root, "Actions");
             GameObject menu = Go(actions);
             Set(actions, "m_menuAnimator", menu.AddComponent<Animator>());
-            menu.AddComponent<ActionMenuClip>();
+            menu.AddComponent<ActionMenuClips>();
             Set(actions, "m_actionButtonAnchors", Many(5, i =>
             {
                 var anchor = Template<BattleActionSelectionButtonAnchor>(menu, "Anchor" + i);
@@ -544,38 +575,6 @@ namespace SelveNex.Player
             {
                 Animator animator = GetComponent<Animator>();
                 if (animator.GetCurrentAnimatorStateInfo(0).shortNameHash == 0) animator.Play("Idle");
-            }
-        }
-
-        // A fighter's action clips: as its action's trigger is set while it executes the action,
-        // the clip plays its events (the target dodges or is hurt, the action ends). A flight ends
-        // by itself.
-        public class ActionClips : MonoBehaviour
-        {
-            void Update()
-            {
-                IBattlePawn pawn = GetComponent<IBattlePawn>();
-                BattleAction action = pawn.battleActions != null ? pawn.battleActions.currentAction : null;
-                Animator animator = GetComponent<Animator>();
-                if (action == null || action.actionType == BattleActionType.Flee || action.animationID == 0 || !animator.GetBool(action.animationID)
-                    || !BattleStateMachine.States.ExecuteAction.Equals(pawn.bsm.currentState)) return;
-                animator.ResetTrigger(action.animationID);
-                foreach (string key in new[] { "Dodge", "Hurt", "End" })
-                    pawn.bsm.HandleBattleAnimationEvent(key);
-            }
-        }
-
-        // The battle menu's opening clip: as the menu is shown, it is ready for the player's choice.
-        public class ActionMenuClip : MonoBehaviour
-        {
-            static readonly int Show = Animator.StringToHash("ShowActionMenu");
-
-            void Update()
-            {
-                Animator animator = GetComponent<Animator>();
-                if (!animator.GetBool(Show)) return;
-                animator.ResetTrigger(Show);
-                GetComponent<BattleActionSelection>().SetMenuReadyForInteraction();
             }
         }
 
@@ -858,6 +857,8 @@ namespace SelveNex.Player
             controller.enabled = false;
             Abilities(pawn, info.playerType);
             go.AddComponent<ATAnimSoundTrigger>();
+            // The clips whose events end its swing, its pickup and its throw, and seat it on Jake's scooter.
+            go.AddComponent<HeroClips>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
             playerStates.enabled = false;
@@ -887,6 +888,12 @@ namespace SelveNex.Player
                     Set(stretch, "m_marcelineAttachmentPoint", Part(jakeX, "MarcelineHand"));
                     Set(stretch, "m_bmoAttachmentPoint", Part(jakeX, "BMOHand"));
                     Set(pawn, "m_secondaryAbility", stretch);
+                    // JakeX's clips hand their events on to his abilities.
+                    JakeAbilityAnimationEvents events = jakeX.AddComponent<JakeAbilityAnimationEvents>();
+                    Set(events, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
+                    Set(events, "m_scooterAbility", Field(pawn, "m_primaryAbility").GetValue(pawn));
+                    Set(events, "m_stretchMoveAbility", stretch);
+                    jakeX.AddComponent<JakeXClips>();
                     break;
                 case ATPlayerPawn.PlayerType.Marceline:
                     Set(pawn, "m_primaryAbility", go.AddComponent<AttackAbility>());
@@ -923,6 +930,9 @@ namespace SelveNex.Player
             Set(scooter, "m_scooterModelParent", parent.gameObject);
             Set(scooter, "m_scooterModel", model.gameObject);
             Set(scooter, "m_scooterAnimator", model.gameObject.AddComponent<Animator>());
+            // Its clip's events reach the scooter ability.
+            Set(model.gameObject.AddComponent<JakeScooterAnimationEvents>(), "m_scooterAbility", scooter);
+            model.gameObject.AddComponent<ScooterClips>();
             Set(scooter, "m_finnAttachmentPoint", Part(parent.gameObject, "FinnSeat"));
             Set(scooter, "m_marcelineAttachmentPoint", Part(parent.gameObject, "MarcelineSeat"));
             Set(scooter, "m_bmoAttachmentPoint", Part(parent.gameObject, "BMOSeat"));
@@ -935,6 +945,141 @@ namespace SelveNex.Player
             Set(scooter, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
             Set(scooter, "m_jakeNavMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
             return scooter;
+        }
+
+        // A clip's part that the game's code waits for: as the parameter that plays a clip turns on
+        // in the animator beside it, its events are sent to the animator's object at their times, as
+        // Unity calls animation events, and the game's behaviour on the clip's state (if any) is told
+        // of the state's start and end; a trigger is used up as the clip starts. No animation.
+        public abstract class EventClips : MonoBehaviour
+        {
+            protected class Clip
+            {
+                public int parameter;
+                public bool trigger;
+                public float[] times;
+                public string[] events;
+                public object[] values;
+                public Type state;
+            }
+
+            protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
+            {
+                return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
+            }
+
+            protected abstract Clip[] clips { get; }
+
+            Clip m_playing;
+            StateMachineBehaviour m_state;
+            float m_time;
+            int m_next;
+            readonly HashSet<int> m_on = new HashSet<int>();
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (m_playing == null)
+                {
+                    m_playing = Array.Find(clips, c => animator.GetBool(c.parameter) && !m_on.Contains(c.parameter));
+                    m_on.RemoveWhere(p => !animator.GetBool(p));
+                    if (m_playing == null) return;
+                    if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
+                    else m_on.Add(m_playing.parameter);
+                    m_time = 0f;
+                    m_next = 0;
+                    m_state = m_playing.state != null ? (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.state) : null;
+                    if (m_state != null) m_state.OnStateEnter(animator, default(AnimatorStateInfo), 0);
+                }
+                m_time += Time.deltaTime;
+                for (; m_next < m_playing.times.Length && m_playing.times[m_next] <= m_time; m_next++)
+                {
+                    if (m_playing.events[m_next] != null) gameObject.SendMessage(m_playing.events[m_next], m_playing.values[m_next]);
+                }
+                if (m_next < m_playing.times.Length) return;
+                if (m_state != null) m_state.OnStateExit(animator, default(AnimatorStateInfo), 0);
+                m_playing = null;
+            }
+        }
+
+        // A hero's clips: the swing (the attack collider on, then off, and the swing's end); the
+        // pickup and the throw (the item taken or let go, then back to idle); the jump onto Jake's
+        // scooter, whose state seats the hero as it ends.
+        public class HeroClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("IsAttacking", false, new[] { 0.15f, 0.35f, 0.5f }, new[] { "TriggerAttack", "TriggerAttack", "EndAttack" }, new object[] { 1, 0, null }),
+                Play("Pickup", true, new[] { 1.2f, 1.5f }, new[] { "OnTriggerPickup", "BackToIdle" }, new object[2]),
+                Play("Throw", true, new[] { 0.4f, 0.7f }, new[] { "OnThrow", "BackToIdle" }, new object[2]),
+                Play("IsScooter", false, new[] { 0.5f }, new string[1], new object[1], typeof(ScooterPassengerJumpAnimationBehaviour)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // JakeX's clips: the stretch move (the others let go of his hand, and the move's end), the
+        // turn into the scooter, and, turned back from it, the end of the scooter.
+        public class JakeXClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("HorizontalLift", true, new[] { 1.5f, 2f }, new[] { "DetachCharactersFromHand", "DeactivateStretchMove" }, new object[2]),
+                Play("ScooterOn", true, new[] { 0.5f }, new[] { "MorphIntoScooter" }, new object[1]),
+                Play("ScooterOff", true, new[] { 0.5f }, new[] { "FinishNormalMorphing" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The scooter's clip of turning back into Jake.
+        public class ScooterClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("ScooterOff", true, new[] { 0.5f }, new[] { "MorphIntoNormal" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // A fighter's battle clips: the basic attack (the target dodges or is hurt, and the attack
+        // ends) and the defence (it ends). A flight ends by itself.
+        public class BattleClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("BasicAttack", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Dodge", "Hurt", "End" }),
+                Play("Defence", true, new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The battle menu's opening clip: once open, the menu takes the player's choice.
+        public class ActionMenuClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("ShowActionMenu", true, new[] { 0.3f }, new[] { "SetMenuReadyForInteraction" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         // The "BattleActions" child with an executor for each battle action, as the prefab caches them:
