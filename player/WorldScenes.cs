@@ -14,10 +14,11 @@ namespace SelveNex.Player
     /// <summary>
     /// What the streamed scenes of the game's world hold, made in their plainest working form when the
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the
-    /// in-game UI, the map colliders and the in-game menus, the items manager, the battle controller, the
-    /// boat with its mounts and parts, the sea (Poseidon), the main camera with its audio listener, a new
-    /// game's intro with its cutscene, and one island with a dock; the "Loading" scene holds the loading
-    /// screen; the "Frontend" packet's scene, reopened on quitting to the title, holds the frontend. No
+    /// in-game UI, the map colliders and the in-game menus, the items manager, the battle controller with
+    /// the battle UI, the boat with its mounts and parts, the sea (Poseidon), the main camera with its audio
+    /// listener, a new game's intro with its cutscene, and one island with a dock and a pirate to fight; the
+    /// battle scene holds the arena; the "Loading" scene holds the loading screen; the "Frontend" packet's
+    /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
     /// them as Unity would. Also the hero prefabs the game spawns its party from.
     /// </summary>
