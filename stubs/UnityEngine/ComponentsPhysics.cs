@@ -318,17 +318,20 @@ namespace UnityEngine
                 body.velocity *= Mathf.Clamp01(1f - body.drag * step);
             }
 
+            // Each collider's bounds and body, looked up once for the step.
             var colliders = new List<Collider>(Colliders(AllLayers));
+            var bounds = colliders.ConvertAll(c => c.bounds);
+            var bodies = colliders.ConvertAll(c => c.GetComponentInParent<Rigidbody>());
             var touching = new HashSet<KeyValuePair<Collider, Collider>>();
-            foreach (Collider trigger in colliders)
+            for (int t = 0; t < colliders.Count; t++)
             {
+                Collider trigger = colliders[t];
                 if (!trigger.isTrigger) continue;
-                Rigidbody triggerBody = trigger.GetComponentInParent<Rigidbody>();
-                foreach (Collider other in colliders)
+                for (int o = 0; o < colliders.Count; o++)
                 {
-                    if (other == trigger || (other.isTrigger && other.GetInstanceID() < trigger.GetInstanceID())) continue;
-                    Rigidbody otherBody = other.GetComponentInParent<Rigidbody>();
-                    if ((triggerBody == null && otherBody == null) || triggerBody == otherBody || !Overlap(trigger.bounds, other.bounds)) continue;
+                    Collider other = colliders[o];
+                    if (o == t || (other.isTrigger && other.GetInstanceID() < trigger.GetInstanceID())) continue;
+                    if ((bodies[t] == null && bodies[o] == null) || bodies[t] == bodies[o] || !Overlap(bounds[t], bounds[o])) continue;
                     touching.Add(new KeyValuePair<Collider, Collider>(trigger, other));
                 }
             }
