@@ -82,7 +82,7 @@ namespace SelveNex.Player
         // direction held for that moment, long enough to sail or walk, and released, so a menu moves
         // its selection by one step. While the game takes no input or loads scenes (a transition, the
         // way back to the title), the key waits, as a player would.
-        static void Press(InputManager input, string key)
+        public static void Press(InputManager input, string key)
         {
             Engine.RunUntil(() => Application.isQuitRequested || (input.inputEnabled && !StreamDirector.Instance.isBusy), BootFrames);
             PrintMenu();
@@ -100,9 +100,9 @@ namespace SelveNex.Player
             {
                 SetDirection(input, direction);
                 RunFrames(FramesPerKey);
-                // In battle the stick stays pointed at a button of the radial menu until the next
-                // key, so the confirm that follows takes that button.
-                if (SelveNexGame.ATInstance.inGameState == InGameState.Battle)
+                // In battle and training the stick stays pointed at a button of the radial menu until
+                // the next key, so the confirm that follows takes that button.
+                if (SelveNexGame.ATInstance.inGameState == InGameState.Battle || SelveNexGame.ATInstance.inGameState == InGameState.Training)
                 {
                     s_pointing = true;
                     return;
@@ -155,6 +155,7 @@ namespace SelveNex.Player
         public static string DescribeMenu()
         {
             if (Game.HasInstance && SelveNexGame.ATInstance.inGameState == InGameState.Battle) return DescribeBattle(SelveNexGame.ATInstance.battleController);
+            if (Game.HasInstance && SelveNexGame.ATInstance.inGameState == InGameState.Training && SelveNexGame.ATInstance.trainingController != null && !(MenuManager.Instance.CurrentMenu is PopupDialog)) return DescribeTraining(SelveNexGame.ATInstance);
             if (!MenuManager.HasInstance || MenuManager.Instance.CurrentMenu == null) return "[no menu]";
             FrontendMenu menu = MenuManager.Instance.CurrentMenu;
             GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
@@ -180,6 +181,27 @@ namespace SelveNex.Player
             }
             var fighters = battle.playerTeam.Concat(battle.enemyTeam).Select(p => p.info.ID + (p.isAlive ? " lost " + p.info.lostHealth : " down"));
             return "[Battle] " + step + " | " + string.Join(", ", fighters);
+        }
+
+        // In training (but for a popup over it): the hero and the dosh; while the radial group takes
+        // input, the stats or abilities view and its buttons up, left and right, each with its
+        // ability's points and upgrade cost.
+        static string DescribeTraining(SelveNexGame game)
+        {
+            TrainingHUD hud = UnityEngine.Object.FindObjectOfType<TrainingHUD>();
+            ATPlayerPawn hero = game.trainingController.PlayerTypeFromState;
+            string step = "[Training] " + hero.playerType + ", dosh " + game.playerProgress.money;
+            if (hud == null || hud.TrainingType == TrainingType.None || !game.trainingController.AcceptInput) return step;
+            TrainingButtonAnchor[] anchors = hud.GetComponentsInChildren<TrainingButtonAnchor>(true);
+            var info = (PlayerPawnInfo)hero.info;
+            Func<int, string> button = i =>
+            {
+                TrainingButton b = anchors[i].Button;
+                if (b.Locked) return "locked";
+                HeroStat stat = info.upgradeInfo.GetHeroStatForAbility(b.Ability.Type);
+                return b.Ability.Type.ToString().Replace("AbilityType_", "") + " " + stat.currentValue + "/" + stat.maxValue + " for " + stat.doshCost;
+            };
+            return step + ", " + hud.TrainingType + ": up " + button(2) + ", left " + button(0) + ", right " + button(4);
         }
 
         static string OptionText(FrontendMenuOption option)

@@ -16,8 +16,9 @@ namespace SelveNex.Player
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the
     /// in-game UI, the map colliders and the in-game menus, the items manager, the battle controller with
     /// the battle UI, the boat with its mounts and parts, the sea (Poseidon), the main camera with its audio
-    /// listener, a new game's intro with its cutscene, and one island with a dock and a pirate to fight; the
-    /// battle scene holds the arena; the "Loading" scene holds the loading screen; the "Frontend" packet's
+    /// listener, the screen fader, a new game's intro with its cutscene, and one island with a dock and a
+    /// pirate to fight; the battle scene holds the arena; a training scene holds the ability table and the
+    /// training arena with its HUD; the "Loading" scene holds the loading screen; the "Frontend" packet's
     /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
     /// them as Unity would. Also the hero prefabs the game spawns its party from.
@@ -41,7 +42,7 @@ namespace SelveNex.Player
         static void HandleSceneLoaded(Scene scene, LoadSceneMode mode)
         {
             // A session that ended (Engine.Reset) has destroyed its prefabs: its scenes are not ours.
-            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene && scene.name != LoadingScene && scene.name != BattleArenaScene)) return;
+            if (s_prefabs == null || (scene.name != OverworldScene && scene.name != FrontendScene && scene.name != LoadingScene && scene.name != BattleArenaScene && !scene.name.StartsWith(TrainingScenePrefix))) return;
             // A game starts: the frontend closes with its scene. At the first boot the first scene's
             // frontend (its canvas with the UI and the menus) stands for that scene, so it goes as the
             // world loads, before the world's menus wake.
@@ -53,6 +54,7 @@ namespace SelveNex.Player
                 if (scene.name == FrontendScene) Frontend(s_prefabs);
                 else if (scene.name == LoadingScene) Loading();
                 else if (scene.name == BattleArenaScene) Arena();
+                else if (scene.name.StartsWith(TrainingScenePrefix)) TrainingArena(s_prefabs);
                 else Overworld(s_prefabs);
             }
             finally
@@ -75,7 +77,8 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the camera, the battle controller, the sea, the boat, the intro and the island.
+        // menus reach, the camera, the fader, the battle controller, the sea, the boat, the intro and
+        // the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
@@ -86,6 +89,7 @@ namespace SelveNex.Player
             Pool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
+            Fader(canvas);
             // The battle controller with the player's director, which it turns on for a battle.
             Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
                 Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
@@ -603,6 +607,143 @@ namespace SelveNex.Player
             }
         }
 
+        // The training scenes ("TrainingScene_<region>" packets, each with its "_Gameplay" scene).
+        public const string TrainingScenePrefix = "TrainingScene_";
+
+        // A training scene: the table of what heroes train, and the arena with a spot per hero (Finn,
+        // Jake, Marceline, BMO), its camera and the training HUD it shows.
+        public static TrainingArena TrainingArena(GameObject prefabs)
+        {
+            // An entry for each stat and hero ability, in AbilityType order: the four stats, the
+            // specials (Finn's and Jake's, BMO's, Marceline's), then each hero's three abilities, which
+            // a hero unlocks in the world, each with its nodes at levels 3, 5 and 7.
+            var abilities = new List<TrainingAbility>();
+            for (AbilityType type = AbilityType.AbilityType_Heart; type <= AbilityType.AbilityType_MarcelineAbility3; type++)
+            {
+                var ability = new TrainingAbility { Type = type, NameID = "TID_Training_" + type, DescID = "TID_Training_" + type + "_Desc", Icon = new Sprite() };
+                if (type >= AbilityType.AbilityType_FinnAbility1)
+                {
+                    ability.UpgradeType = (AbilitiesList)(1 << 4 * ((type - AbilityType.AbilityType_FinnAbility1) % 3));
+                    Set(ability, "m_conditionalUnlock", true);
+                    ability.Level3Icon = new Sprite();
+                    ability.Level5Icon = new Sprite();
+                    ability.Level7Icon = new Sprite();
+                }
+                abilities.Add(ability);
+            }
+            Build<TrainingAbilities>("TrainingAbilities", t => Set(t, "TrainingAbilityList", abilities));
+            TrainingCamera camera = Build<TrainingCamera>("TrainingCamera", c => c.gameObject.AddComponent<Animator>());
+            return Build<TrainingArena>("TrainingArena", a =>
+            {
+                GameObject go = a.gameObject;
+                Set(a, "m_trainingCamera", camera);
+                Set(a, "m_playerPositions", Many(4, i =>
+                {
+                    Transform spot = Part(go, ((ATPlayerPawn.PlayerType)i).ToString());
+                    spot.localPosition = new Vector3(2f * i, 0f, 0f);
+                    return new TrainingPositionInfo { transform = spot };
+                }).ToArray());
+                Set(a, "m_scenery", Part(go, "Scenery"));
+                Set(a, "m_trainingHUDPrefab", TrainingHUDPrefab(prefabs));
+            });
+        }
+
+        // The training HUD: the radial group of five buttons round the stick's arrow, with the chosen
+        // ability's name and text, the hero's info and the dosh; A upgrades, Y turns between stats and
+        // abilities, B leaves (input actions 0 Confirm, 1 Back, 3 Y), and a tip welcomes a first
+        // training.
+        static TrainingHUD TrainingHUDPrefab(GameObject prefabs)
+        {
+            TrainingHUD hud = Template<TrainingHUD>(prefabs, "TrainingHUD");
+            GameObject go = Go(hud);
+            go.AddComponent<AnimatorWrapper>();
+            TrainingRadialGroup group = Template<TrainingRadialGroup>(go, "RadialGroup");
+            GameObject radial = Go(group);
+            Set(group, "m_menuAnimator", radial.AddComponent<Animator>());
+            Set(group, "m_TrainingButtonAnchors", Many(5, i => Template<TrainingButtonAnchor>(radial, "Anchor" + i)));
+            TrainingSelectionButton center = Template<TrainingSelectionButton>(radial, "Center");
+            center.ArrowImage = Prefab(Go(center), "Arrow");
+            Set(center, "m_arrowAnimator", Go(center).AddComponent<Animator>());
+            Set(group, "m_centralButton", center);
+            GameObject name = Prefab(radial, "AbilityName");
+            Set(group, "m_textRoot", name);
+            Set(group, "m_abilityText", Template<TextMeshProUGUI>(name, "Text"));
+            GameObject description = Prefab(radial, "AbilityDescription");
+            Set(group, "m_abilityDescRoot", description);
+            Set(group, "m_abilityDesc", Template<TextMeshProUGUI>(description, "Text"));
+            Set(hud, "m_TrainingRadialGroup", group);
+            Set(hud, "m_TrainingCharacterInfo", CharacterInfo(go));
+            Set(hud, "m_doshText", Template<TextMeshProUGUI>(go, "Dosh"));
+            Set(hud, "m_buttonPrefab", TrainingButtonPrefab(prefabs));
+            Set(hud, "m_charactersAnimator", Template<Animator>(go, "Characters"));
+            Set(hud, "m_upgradeAction", Action(0, 0));
+            Set(hud, "m_backAction", Action(1, 0));
+            Set(hud, "m_actionDefinitionStats", Action(3, 0));
+            Set(hud, "m_actionDefinitionAbilities", Action(3, 0));
+            return hud;
+        }
+
+        // A button of the radial group: the ability's icon, level, progress and cost, and its nodes
+        // at levels 3, 5 and 7.
+        static TrainingButton TrainingButtonPrefab(GameObject prefabs)
+        {
+            TrainingButton button = Template<TrainingButton>(prefabs, "TrainingButton");
+            GameObject go = Go(button);
+            go.AddComponent<Animator>();
+            Set(button, "m_buttonAnimator", Template<Animator>(go, "Tile"));
+            Set(button, "m_backgroundImage", Template<Image>(go, "Background"));
+            Set(button, "m_iconImage", Template<Image>(go, "Icon"));
+            Set(button, "m_cost", Template<TextMeshProUGUI>(go, "Cost"));
+            Set(button, "m_progression", Template<TextMeshProUGUI>(go, "Progression"));
+            Set(button, "m_abilityLevelText", Template<TextMeshProUGUI>(go, "Level"));
+            Set(button, "m_abilityLevelFillImage", Template<Image>(go, "Fill"));
+            Set(button, "m_abilityLevelFillImageHL", Template<Image>(go, "FillHighlight"));
+            Set(button, "m_inputIcon", Prefab(go, "InputIcon"));
+            Set(button, "m_doshRoot", Prefab(go, "Dosh"));
+            Set(button, "m_progressRoot", Prefab(go, "Progress"));
+            foreach (int level in new[] { 3, 5, 7 })
+            {
+                TrainingButtonLevel node = Template<TrainingButtonLevel>(go, "Level" + level);
+                node.IconImage = Template<Image>(node.gameObject, "Icon");
+                Set(node, "m_background", Template<Image>(node.gameObject, "Background"));
+                Set(node, "m_text", Template<TextMeshProUGUI>(node.gameObject, "Text"));
+                Set(node, "m_animator", node.gameObject.AddComponent<Animator>());
+                Set(button, "m_level" + level, node);
+            }
+            return button;
+        }
+
+        // The screen fader that training fades out and in through, off until a fade starts.
+        public static Fader Fader(Transform canvas)
+        {
+            return Build<Fader>("Fader", canvas, f =>
+            {
+                Go(f).AddComponent<Animator>();
+                Go(f).AddComponent<FaderClips>();
+            });
+        }
+
+        // The fader's clips: half a second after Visible turns on the screen is faded out, half a
+        // second after it turns off faded in again, and the fader hears of it as from the clips'
+        // events.
+        public class FaderClips : MonoBehaviour
+        {
+            static readonly int Visible = Animator.StringToHash("Visible");
+
+            bool m_out;
+            float m_played;
+
+            void Update()
+            {
+                if (GetComponent<Animator>().GetBool(Visible) == m_out) return;
+                m_played += Time.unscaledDeltaTime;
+                if (m_played < 0.5f) return;
+                m_played = 0f;
+                m_out = !m_out;
+                SendMessage(m_out ? "OnFadeOutCompleted" : "OnFadeInCompleted");
+            }
+        }
+
         // A timeline asset of a given length; its tracks (the animation of the scene) are art.
         public class Timeline : UnityEngine.Playables.PlayableAsset
         {
@@ -866,6 +1007,10 @@ namespace SelveNex.Player
             Set(states, "m_mainStateMachine", playerStates);
             Set(states, "m_animationController", new RuntimeAnimatorController());
             HeroBattleParts(go, info, body);
+            // In training, the hero's state machine hands over to its training state machine.
+            var training = go.AddComponent<ATPlayerTrainingStateMachine>();
+            training.enabled = false;
+            Set(states, "m_trainingStateMachine", training);
             return pawn;
         }
 

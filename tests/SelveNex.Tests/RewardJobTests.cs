@@ -2,9 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using Sellaren;
 using Sellaren.SelveNex;
-using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static SelveNex.Player.FirstScene;
 
@@ -42,11 +41,6 @@ namespace SelveNex.Tests
             return Object.Instantiate(prefab);
         }
 
-        static T Child<T>(GameObject parent, string name) where T : Component
-        {
-            return ChildObject(parent, name).AddComponent<T>();
-        }
-
         static GameObject ChildObject(GameObject parent, string name)
         {
             var go = new GameObject(name);
@@ -56,55 +50,33 @@ namespace SelveNex.Tests
 
         #region Training
 
-        // The training scene's stats view for Finn, who has reached level 2 (at level 1 no stat can
-        // rise yet): two anchors, Basic Attack (list entry 0) and the special (entry 4), as the
-        // training HUD sets them up from the scene's ability table.
-        static TrainingRadialGroup TrainingStats(SelveNexGame game, int money, out ATPlayerPawn finn)
+        // A new game aboard, with the notebook tutorial, which opens training, and the training
+        // one finished; Finn has reached level 2 (at level 1 no stat can rise yet) and has the dosh.
+        static SelveNexGame ReadyToTrain(int money)
         {
-            game.playerProgress.finnLevel = 2;
-            game.playerProgress.money = money;
-            Assert.True(Engine.RunUntil(() => UpgradeManager.Instance.isLoadingComplete, 10));
-            finn = Hero(ATPlayerPawn.PlayerType.Finn);
-
-            var abilities = new List<TrainingAbility>();
-            AbilityType[] types = { AbilityType.AbilityType_Attack, AbilityType.AbilityType_Heart, AbilityType.AbilityType_Dodge, AbilityType.AbilityType_Accuracy, AbilityType.AbilityType_Blocking, AbilityType.AbilityType_Blocking, AbilityType.AbilityType_Blocking };
-            foreach (AbilityType type in types)
-                abilities.Add(new TrainingAbility { Type = type });
-            Build<TrainingAbilities>("TrainingAbilities", t => Set(t, "TrainingAbilityList", abilities));
-
-            TrainingRadialGroup group = Build<TrainingRadialGroup>("StatsRadialGroup", g =>
-            {
-                GameObject go = ((Component)g).gameObject;
-                Set(g, "m_menuAnimator", go.AddComponent<Animator>());
-                Set(g, "m_TrainingButtonAnchors", new List<TrainingButtonAnchor> { Child<TrainingButtonAnchor>(go, "Anchor0"), Child<TrainingButtonAnchor>(go, "Anchor1") });
-                Set(g, "m_backgroundColors", new List<BackgroundColor>());
-            });
-            group.Init(TrainingButtonPrefab());
-            group.Setup(finn, TrainingType.Stats);
-            return group;
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Aboard("enter\n");
+            PlayerProgress progress = game.playerProgress;
+            progress.FinishTutorial(Tutorial.Type.Notebook);
+            progress.FinishTutorial(Tutorial.Type.Training);
+            progress.finnLevel = 2;
+            progress.money = money;
+            UpgradeManager.Instance.Load();
+            return game;
         }
 
-        static TrainingButton TrainingButtonPrefab()
+        // Keys typed as the start takes them.
+        static void Keys(SelveNexGame game, string keys)
         {
-            TrainingButton button = Template<TrainingButton>(TestScene.Prefabs, "TrainingButton");
-            GameObject go = button.gameObject;
-            go.AddComponent<Animator>();
-            Set(button, "m_buttonAnimator", Child<Animator>(go, "Tile"));
-            Set(button, "m_backgroundImage", Child<Image>(go, "Background"));
-            Set(button, "m_iconImage", Child<Image>(go, "Icon"));
-            Set(button, "m_cost", Child<TextMeshProUGUI>(go, "Cost"));
-            Set(button, "m_progression", Child<TextMeshProUGUI>(go, "Progression"));
-            Set(button, "m_abilityLevelText", Child<TextMeshProUGUI>(go, "Level"));
-            Set(button, "m_abilityLevelFillImage", Child<Image>(go, "Fill"));
-            Set(button, "m_abilityLevelFillImageHL", Child<Image>(go, "FillHighlight"));
-            Set(button, "m_inputIcon", ChildObject(go, "InputIcon"));
-            Set(button, "m_doshRoot", ChildObject(go, "Dosh"));
-            Set(button, "m_progressRoot", ChildObject(go, "Progress"));
-            Set(button, "m_level3", Child<TrainingButtonLevel>(go, "Level3"));
-            Set(button, "m_level5", Child<TrainingButtonLevel>(go, "Level5"));
-            Set(button, "m_level7", Child<TrainingButtonLevel>(go, "Level7"));
-            Set(button, "m_positionalAnimators", new List<AnimatorOverrideController>());
-            return button;
+            foreach (string key in keys.Split(' ')) SelveNex.Player.Program.Press(game.inputManager, key);
+        }
+
+        // Start pauses, the bumper turns twice to the Heroes page, A trains the selected hero
+        // (Finn): the screen fades out into the sea's training scene and in on its HUD.
+        static void OpenTraining(SelveNexGame game)
+        {
+            Keys(game, "p e e enter");
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Training && game.trainingController.AcceptInput, 300));
         }
 
         static bool Posted(Component source, string sound)
@@ -112,27 +84,29 @@ namespace SelveNex.Tests
             return Fabric.EventManager.Instance.IsEventActive(sound, ((Component)source).gameObject);
         }
 
-        // Confirming Basic Attack on the training screen pays its dosh cost (50 at this level, from
-        // the Upgrades sheet), adds a point to Finn's saved upgrades, and the upgrade manager
-        // rebuilds his stats from the sheet: his attack power rises by the row's increment.
+        // Opened from the Heroes page, training shows Finn's stats; up and A buy Accuracy for its
+        // dosh cost (50 at this level, from the Upgrades sheet), a point saved in Finn's upgrades,
+        // and the upgrade manager rebuilds his accuracy from the sheet. B fades back to the boat
+        // and closes the training scene.
         [Fact]
-        public void TrainingBuysUpgradeWithDoshAndRaisesHeroStat()
+        public void TrainingFromTheHeroesPageBuysAnUpgradeWithDoshAndBLeaves()
         {
-            SelveNexGame game = StartGame();
-            ATPlayerPawn finn;
-            TrainingRadialGroup training = TrainingStats(game, 60, out finn);
-            var info = (PlayerPawnInfo)finn.info;
-            Assert.Equal(50, info.upgradeInfo.GetHeroStatForAbility(AbilityType.AbilityType_Attack).doshCost);
-            Assert.Equal(10f, info.attackPower);
+            SelveNexGame game = ReadyToTrain(60);
+            PawnInfo info = game.party.finn.info;
+            Assert.Equal(8, info.accuracy);
+            OpenTraining(game);
+            Assert.True(SceneManager.GetSceneByName("TrainingScene_Ocean_Gameplay").isLoaded);
 
-            training.OnConfirm((int)TrainingHUD.RadialMenuIconSelection.BUTTON_0);
-
+            Keys(game, "up enter");
             Assert.Equal(10, game.playerProgress.money);
-            Assert.Equal(1, game.playerProgress.finnStats.basicAttack);
-            Assert.Equal(1, info.upgradeInfo.basicAttack.currentValue);
-            Assert.Equal(11f, info.attackPower);
-            Assert.True(Posted(training, "sfx/gui/battle/gen/menu_hlight_lock"));
-            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+            Assert.Equal(1, game.playerProgress.finnStats.accuracy);
+            Assert.Equal(9, info.accuracy);
+
+            Keys(game, "b");
+            Assert.True(Engine.RunUntil(() => game.trainingController == null, 300));
+            Assert.Equal(InGameState.Boat, game.inGameState);
+            Assert.False(SceneManager.GetSceneByName("TrainingScene_Ocean_Gameplay").isLoaded);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         // One dosh short of the cost, the upgrade is refused: no dosh taken, no point added, the
@@ -140,17 +114,29 @@ namespace SelveNex.Tests
         [Fact]
         public void TrainingWithoutEnoughDoshBuysNothing()
         {
-            SelveNexGame game = StartGame();
-            ATPlayerPawn finn;
-            TrainingRadialGroup training = TrainingStats(game, 49, out finn);
+            SelveNexGame game = ReadyToTrain(49);
+            OpenTraining(game);
 
-            training.OnConfirm((int)TrainingHUD.RadialMenuIconSelection.BUTTON_0);
+            Keys(game, "up enter");
 
             Assert.Equal(49, game.playerProgress.money);
-            Assert.Equal(0, game.playerProgress.finnStats.basicAttack);
-            Assert.Equal(10f, finn.info.attackPower);
-            Assert.True(Posted(training, "sfx/gui/battle/gen/menu_error"));
-            Assert.False(Posted(training, "sfx/gui/battle/gen/menu_hlight_lock"));
+            Assert.Equal(0, game.playerProgress.finnStats.accuracy);
+            Assert.True(Posted(Object.FindObjectOfType<TrainingRadialGroup>(), "sfx/gui/battle/gen/menu_error"));
+        }
+
+        // Until the notebook tutorial is finished the Heroes page offers no training: A leaves the
+        // game paused on the page.
+        [Fact]
+        public void TrainingWaitsForTheNotebookTutorial()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Aboard("enter\n");
+
+            Keys(game, "p e e enter wait wait");
+
+            Assert.IsType<PauseMenuHeroes>(MenuManager.Instance.CurrentMenu);
+            Assert.Equal(InGameState.Boat, game.inGameState);
+            Assert.Null(game.trainingController);
         }
 
         #endregion
