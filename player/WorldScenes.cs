@@ -74,7 +74,7 @@ namespace SelveNex.Player
         }
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
-        // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
+        // menus (popup, the root in-game menu, pause menu, world map, shop), the items and the pool the
         // menus reach, the camera, the battle controller, the sea, the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
@@ -84,7 +84,7 @@ namespace SelveNex.Player
             MapColliders();
             Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
             Pool(prefabs);
-            Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
+            Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
             MainCamera();
             // The battle controller with the player's director, which it turns on for a battle.
             Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",

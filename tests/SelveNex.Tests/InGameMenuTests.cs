@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using Sellaren;
 using Sellaren.SelveNex;
-using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 using static SelveNex.Player.FirstScene;
 
@@ -16,9 +14,6 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class InGameMenuTests
     {
-        // Input actions of Resources/Buttons/ATInputActionsDB: 0 Confirm (A), 1 Back (B).
-        const int Confirm = 0, Back = 1;
-
         static readonly int Animating = Animator.StringToHash("IsAnimating");
 
         // The game in exploration with what its scenes hold for play: the items manager, the menus
@@ -46,43 +41,6 @@ namespace SelveNex.Tests
             return game;
         }
 
-        // The shop: the item grid with four slots in a row; A buys the selected item, B leaves.
-        static ShopMenu ShopMenuPrefab(GameObject prefabs)
-        {
-            ShopMenu menu = Template<ShopMenu>(prefabs, "ShopMenu");
-            GameObject go = Go(menu);
-            Set(menu, "globalActionDefinitions", new List<MenuActionDef> { Action(Back, (int)ShopMenu.MenuAction.Exit) });
-            Set(menu, "optionDefinitions", new List<MenuOptionDef>
-            {
-                new MenuOptionDef { actions = new List<MenuActionDef> { Action(Confirm, (int)ShopMenu.MenuAction.Buy) } },
-            });
-            ShopHUD grid = Template<ShopHUD>(go, "ShopGrid");
-            GameObject gridGo = Go(grid);
-            var slots = new Transform[4];
-            for (int i = 0; i < slots.Length; i++) slots[i] = Prefab(gridGo, "Slot" + i).transform;
-            Set(grid, "m_buttonLocators", slots);
-            Set(grid, "m_buttonPrefab", InventoryButtonPrefab(prefabs));
-            Set(grid, "m_tabNameText", Text(gridGo, "TabName"));
-            Set(grid, "m_nameText", Template<TextMeshProUGUI>(gridGo, "Name"));
-            Set(grid, "m_descriptionText", Template<TextMeshProUGUI>(gridGo, "Description"));
-            Set(grid, "m_tabAnimators", new[] { Template<Animator>(gridGo, "TabHealing") });
-            Set(grid, "m_tabButtons", new Animator[0]);
-            Set(grid, "m_tabColors", new[] { Color.white });
-            Set(grid, "m_headerBackgrounds", new Image[0]);
-            Set(grid, "m_arrows", new[] { Template<Animator>(gridGo, "ArrowLeft"), Template<Animator>(gridGo, "ArrowRight") });
-            Set(grid, "m_selectedItemZoomedImage", Template<Image>(gridGo, "Zoomed"));
-            Set(grid, "m_selectedItemQuantityText", Template<TextMeshProUGUI>(gridGo, "Quantity"));
-            Set(grid, "m_doshText", Template<TextMeshProUGUI>(gridGo, "Dosh"));
-            Set(menu, "m_shopItemsGrid", grid);
-            return menu;
-        }
-
-        // BaseObject shadows gameObject with a field set in Awake: prefabs are read through Component.
-        static GameObject Go(Component component)
-        {
-            return component.gameObject;
-        }
-
         // The pad button held for one frame, then released.
         static void Press(SelveNexGame game, InputManager.ButtonFlags button)
         {
@@ -99,15 +57,14 @@ namespace SelveNex.Tests
         }
 
         // The player has the money and opens the shop: what ShopTrigger does on B (the shop handed
-        // to the shop menu, which is pushed); the grid fills when the open clip calls Open.
+        // to the shop menu, which is pushed); the grid fills as the menu's open clip plays.
         static ShopHUD OpenShop(SelveNexGame game, ATShop shop, int money)
         {
             game.playerProgress.money = money;
             game.uiEventBus.FireEvent(new ATUIEvent.ShopOpenEvent(shop));
             ShopMenu menu = (ShopMenu)MenuManager.Instance.PushMenu(typeof(ShopMenu));
             ShopHUD grid = menu.GetComponentInChildren<ShopHUD>();
-            grid.Open();
-            Engine.RunFrames(2);
+            Assert.True(Engine.RunUntil(() => grid.GetSelectedItem() != null, 60));
             return grid;
         }
 
