@@ -951,7 +951,8 @@ namespace SelveNex.Player
         // A clip's part that the game's code waits for: as the parameter that plays a clip turns on
         // in the animator beside it, its events are sent to the animator's object at their times, as
         // Unity calls animation events, and the game's behaviour on the clip's state (if any) is told
-        // of the state's start and end; a trigger is used up as the clip starts. No animation.
+        // of the state's start and end; a trigger is used up as the clip starts. A held state lasts
+        // while its parameter stays on. No animation.
         public abstract class EventClips : MonoBehaviour
         {
             protected class Clip
@@ -962,11 +963,17 @@ namespace SelveNex.Player
                 public string[] events;
                 public object[] values;
                 public Type state;
+                public bool held;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
             {
                 return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
+            }
+
+            protected static Clip Hold(string parameter, Type state)
+            {
+                return new Clip { parameter = Animator.StringToHash(parameter), times = new float[0], state = state, held = true };
             }
 
             protected abstract Clip[] clips { get; }
@@ -997,7 +1004,7 @@ namespace SelveNex.Player
                 {
                     if (m_playing.events[m_next] != null) gameObject.SendMessage(m_playing.events[m_next], m_playing.values[m_next]);
                 }
-                if (m_next < m_playing.times.Length) return;
+                if (m_next < m_playing.times.Length || (m_playing.held && animator.GetBool(m_playing.parameter))) return;
                 if (m_state != null) m_state.OnStateExit(animator, default(AnimatorStateInfo), 0);
                 m_playing = null;
             }
@@ -1103,7 +1110,8 @@ namespace SelveNex.Player
             return anchor.GetComponents<ActionExecutor>();
         }
 
-        // The dialog box of the in-game UI with its text fields, portraits and animator.
+        // The dialog box of the in-game UI with its text fields, portraits and animator, whose
+        // open clip starts the line's typing.
         public static DialogUI DialogBox()
         {
             return Build<DialogUI>("DialogUI", ui =>
@@ -1117,10 +1125,26 @@ namespace SelveNex.Player
                 Set(ui, "m_title", Template<Image>(go, "Title"));
                 Set(ui, "m_portraitContainer", Template<Transform>(go, "PortraitContainer").gameObject);
                 Set(ui, "m_animator", go.AddComponent<Animator>());
+                go.AddComponent<DialogClips>();
                 Set(ui, "m_potraitNames", new List<string> { "Finn" });
                 Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
                 Set(ui, "m_potraitBGColors", new List<Color> { Color.white });
             });
+        }
+
+        // The dialog box's open clip: as it shows, its state's end (WriteLineBehaviour) has the
+        // line typed.
+        public class DialogClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Visible", false, new[] { 0.3f }, new string[1], new object[1], typeof(WriteLineBehaviour)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         // The transition controller of the world, with its HUD prefab and no transitions set up.
@@ -1203,6 +1227,7 @@ namespace SelveNex.Player
             Set(compass, "m_animator", ((Component)compass).gameObject.GetComponent<Animator>());
             Set(compass, "m_compassMain", Template<Image>(((Component)compass).gameObject, "Strip"));
             Set(compass, "m_compassIcon", CompassIconPrefab(prefabs));
+            ((Component)compass).gameObject.AddComponent<CompassClips>();
             // Saved hidden: ShowHUD turns it on in game, when it finds the camera it turns with.
             ((Component)compass).gameObject.SetActive(false);
             Prompt prompt = Template<Prompt>(go, "Prompt");
@@ -1222,6 +1247,21 @@ namespace SelveNex.Player
             Set(hud, "m_objectiveSecondary", Objective(go, "SideObjective"));
             Set(hud, "m_interactionPrompt", prompt);
             return hud;
+        }
+
+        // The compass's clips: while it is shown, its idle state (HUDCompassBehaviorState) has it
+        // turn with the camera and place its icons.
+        public class CompassClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Hold("Visible", typeof(HUDCompassBehaviorState)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         // The icon the compass marks a quest or waypoint with: its image, and its distance in two texts.

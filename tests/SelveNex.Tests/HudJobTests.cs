@@ -15,8 +15,7 @@ namespace SelveNex.Tests
     {
         // A quest started with its objective in the world, 40.5 units ahead of the leader: once
         // the compass is idle it shows one icon reading the distance in whole units; completing
-        // the quest takes the icon away. The compass's idle clip is not played: the test plays its
-        // part, the idle state's behaviour entering.
+        // the quest takes the icon away.
         [Fact]
         public void CompassShowsTheQuestObjectivesDistanceUntilTheQuestIsCompleted()
         {
@@ -39,7 +38,6 @@ namespace SelveNex.Tests
                 });
             });
             HUDCompass compass = InGameUI.Instance.ExplorationHUD.Compass;
-            ScriptableObject.CreateInstance<HUDCompassBehaviorState>().OnStateEnter(compass.GetComponent<Animator>(), new AnimatorStateInfo(), 0);
             Engine.RunFrames(3);
 
             HUDCompassIcon icon = Assert.Single(compass.GetComponentsInChildren<HUDCompassIcon>());

@@ -113,14 +113,12 @@ namespace SelveNex.Tests
             ((Component)table.transition).gameObject.SendMessage("HandleAnimationEvent", "EnableControls");
         }
 
-        // Plays the dialog box's part for the next line: its write cue (WriteLineBehaviour).
+        // The next line of the dialog box, once it has been said.
         static DialogNode Speak(DialogUI ui)
         {
             var queue = (Queue<DialogNode>)Field(ui, "m_queue").GetValue(ui);
             Assert.True(Engine.RunUntil(() => queue.Count > 0, 600), string.Join("\n---\n", TestScene.Errors));
             DialogNode line = queue.Peek();
-            Engine.RunFrames(2);
-            ui.TimeToWrite();
             Assert.True(Engine.RunUntil(() => !ui.IsShowing(line), 300));
             return line;
         }

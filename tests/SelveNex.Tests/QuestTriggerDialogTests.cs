@@ -231,7 +231,6 @@ namespace SelveNex.Tests
             Assert.True(ui.IsShowing(hello));
 
             // A voiced line ends once its text is out and its voice has finished.
-            ui.TimeToWrite();   // the box's intro animation ends
             Assert.True(Engine.RunUntil(() => !ui.IsShowing(hello), 300));
             Assert.True(ui.IsShowing(bye));
             Assert.False(Fabric.EventManager.Instance.IsEventActive("VO_Greeting_01", null));
