@@ -952,7 +952,8 @@ namespace SelveNex.Player
         // in the animator beside it, its events are sent to the animator's object at their times, as
         // Unity calls animation events, and the game's behaviour on the clip's state (if any) is told
         // of the state's start and end; a trigger is used up as the clip starts. A held state lasts
-        // while its parameter stays on. No animation.
+        // while its parameter stays on, and the state after it (if any) plays as it goes off. No
+        // animation.
         public abstract class EventClips : MonoBehaviour
         {
             protected class Clip
@@ -964,6 +965,7 @@ namespace SelveNex.Player
                 public object[] values;
                 public Type state;
                 public bool held;
+                public Type then;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
@@ -971,9 +973,9 @@ namespace SelveNex.Player
                 return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
             }
 
-            protected static Clip Hold(string parameter, Type state)
+            protected static Clip Hold(string parameter, Type state, Type then = null)
             {
-                return new Clip { parameter = Animator.StringToHash(parameter), times = new float[0], state = state, held = true };
+                return new Clip { parameter = Animator.StringToHash(parameter), times = new float[0], state = state, held = true, then = then };
             }
 
             protected abstract Clip[] clips { get; }
@@ -1006,6 +1008,12 @@ namespace SelveNex.Player
                 }
                 if (m_next < m_playing.times.Length || (m_playing.held && animator.GetBool(m_playing.parameter))) return;
                 if (m_state != null) m_state.OnStateExit(animator, default(AnimatorStateInfo), 0);
+                if (m_playing.then != null)
+                {
+                    var then = (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.then);
+                    then.OnStateEnter(animator, default(AnimatorStateInfo), 0);
+                    then.OnStateExit(animator, default(AnimatorStateInfo), 0);
+                }
                 m_playing = null;
             }
         }
@@ -1147,25 +1155,109 @@ namespace SelveNex.Player
             }
         }
 
-        // The transition controller of the world, with its HUD prefab and no transitions set up.
+        // The transition controller of the world, with its HUD prefab (background, image, text and
+        // the clips that end a transition) and the interrogation's transition.
         public static TransitionController Transitions(GameObject prefabs)
         {
             return Build<TransitionController>("TransitionController", t =>
             {
                 TransitionHUD hud = Template<TransitionHUD>(prefabs, "TransitionHUD");
-                Set(hud, "m_background", ((Component)hud).gameObject.AddComponent<Image>());
-                Set(t, "m_transitionPrefab", ((Component)hud).gameObject);
-                Set(t, "m_configurations", new List<TransitionConfiguration>());
+                GameObject go = Go(hud);
+                go.AddComponent<Animator>();
+                go.AddComponent<TransitionClips>();
+                Set(hud, "m_background", go.AddComponent<Image>());
+                go.AddComponent<ShaderPropertyAnimator>();
+                Set(hud, "m_image", Template<Image>(go, "Image"));
+                Set(hud, "m_text", Template<TextMeshProUGUI>(go, "Text"));
+                Set(t, "m_transitionPrefab", go);
+                Set(t, "m_configurations", new List<TransitionConfiguration>
+                {
+                    new TransitionConfiguration { transitionType = TransitionController.TransitionType.Interrogation, text = "TID_Transition_Interrogation", delay = 0.2f },
+                });
             });
         }
 
-        // The in-game UI of the world (exploration HUD, cursor, input bar, subtitles, loading ticker and
-        // autosave icon under the canvas), with the dialog box and the transition controller it reaches.
+        // The transition's clips: the interrogation's reaches its idle point, where the
+        // interrogation starts, and the return gives the controls back.
+        public class TransitionClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Interrogation", true, new[] { 0.5f }, new[] { "HandleAnimationEvent" }, new object[] { "Idle" }),
+                Play("Return", true, new[] { 0.5f }, new[] { "HandleAnimationEvent" }, new object[] { "EnableControls" }),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The interrogation's HUD that a level's interrogation controller shows: the wheel with its
+        // arrow, banner (on a panel), hero image groups and images.
+        public static InterrogationHUD InterrogationHUDPrefab(GameObject prefabs)
+        {
+            InterrogationHUD hud = Template<InterrogationHUD>(prefabs, "InterrogationHUD");
+            InterrogationWheel wheel = Template<InterrogationWheel>(Go(hud), "Wheel");
+            GameObject go = Go(wheel);
+            Set(wheel, "m_arrow", Prefab(go, "Arrow").transform);
+            Set(wheel, "m_animator", go.AddComponent<Animator>());
+            Set(wheel, "m_banner", Template<TextMeshProUGUI>(Prefab(go, "BannerPanel"), "Banner"));
+            Set(wheel, "m_jakeImageGroup", Prefab(go, "Jake"));
+            Set(wheel, "m_finnImageGroup", Prefab(go, "Finn"));
+            foreach (string image in new[] { "JakeGoodImage", "FinnBadImage", "JakeBadImage", "FinnGoodImage" })
+                Set(wheel, image, Template<Image>(go, image));
+            Set(hud, "m_wheel", wheel);
+            return hud;
+        }
+
+        // An interrogation's result screen, with its animators, texts and banner images, and its
+        // clips: shown, it takes the player's answer; hidden, it pays out or retries.
+        public static InterrogationResult InterrogationResult(Transform canvas)
+        {
+            return Build<InterrogationResult>("InterrogationResult", canvas, r =>
+            {
+                GameObject go = Go(r);
+                Set(r, "m_resultInterrogationAnimator", go.AddComponent<Animator>());
+                go.AddComponent<ResultClips>();
+                foreach (string wrapper in new[] { "m_doshAnimator", "m_itemAnimator" })
+                    Set(r, wrapper, Template<AnimatorWrapper>(go, wrapper));
+                Set(r, "m_encounterResultAnimator", Template<Animator>(go, "Encounter"));
+                foreach (string text in new[] { "m_doshText", "m_xPText", "m_itemText", "m_encounterResult" })
+                    Set(r, text, Template<TextMeshProUGUI>(go, text));
+                Set(r, "m_continueAction", Action(0, 0));
+                Set(r, "m_retryAction", Action(1, 0));
+                foreach (string image in new[] { "m_ItemImage", "m_victoryLayer0Image", "m_victoryLayer1Image", "m_defeatLayer0Image", "m_defeatLayer1Image" })
+                    Set(r, image, Template<Image>(go, image));
+                foreach (string sprites in new[] { "m_victoryImages_ENG", "m_defeatImages_ENG" })
+                    Set(r, sprites, new[] { new Sprite(), new Sprite() });
+            });
+        }
+
+        // The result screen's clips: its shown state lasts while it is visible, and the hide that
+        // follows ends it.
+        public class ResultClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Hold("Visible", typeof(InterrogationResultShowingBehaviour), typeof(InterrogationResultHidingBehaviour)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The in-game UI of the world (exploration HUD, cursor, input bar, subtitles, loading ticker,
+        // autosave icon and the interrogation's result screen under the canvas), with the dialog box
+        // and the transition controller it reaches.
         public static InGameUI InGameUI(GameObject prefabs, Transform canvas)
         {
             DialogBox();
             Transitions(prefabs);
             Portraits();
+            InterrogationResult(canvas);
             return Build<InGameUI>("InGameUI", ui =>
             {
                 Set(ui, "m_inputBarPrefab", InputBarPrefab(prefabs));

@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using Sellaren;
 using Sellaren.SelveNex;
+using SelveNex.Player;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 using static SelveNex.Player.FirstScene;
 
@@ -13,8 +13,6 @@ namespace SelveNex.Tests
     // An interrogation at the table (the wheel picks good or bad cop and Finn or Jake, the suspect
     // answers from the InterrogationText rows, the result screen pays out) and the tutorial tips a
     // level shows once.
-    // Animations don't play in the engine stand-in: where the game waits for a clip's event, the
-    // test plays that part (the dialog box's write cue, the result screen's show and hide states).
     [Collection("Engine")]
     public class InterrogationTutorialTests : IDisposable
     {
@@ -50,9 +48,7 @@ namespace SelveNex.Tests
 
             InterrogationResult result = InterrogationResult.Instance;
             Assert.True(Engine.RunUntil(() => result.gameObject.activeSelf, 30));
-            result.Showing();                  // the result screen's show state
             Press(game, InputManager.ButtonFlags.ButtonA);
-            result.Hiding();                   // its hide state ends
             Assert.Equal(WinDosh, game.playerProgress.money);
             Assert.Equal(2, Singleton<ATItemsManager>.Instance.GetItemQuantity((int)WinItem));
 
@@ -78,9 +74,7 @@ namespace SelveNex.Tests
 
             InterrogationResult result = InterrogationResult.Instance;
             Assert.True(Engine.RunUntil(() => result.gameObject.activeSelf, 30));
-            result.Showing();
             Press(game, InputManager.ButtonFlags.ButtonX);   // retry
-            result.Hiding();
             Assert.Equal(0, game.playerProgress.money);
             Assert.Equal(0, Singleton<ATItemsManager>.Instance.GetItemQuantity((int)WinItem));
 
@@ -92,25 +86,21 @@ namespace SelveNex.Tests
         class Table
         {
             public StartInterrogationTransitionEvent trigger;
-            public TransitionHUD transition;
             public InterrogationController controller;
             public InterrogationRoom room;
             public DialogUI ui;
         }
 
-        // The level's trigger starts the interrogation's transition; the test plays the transition
-        // clip's events: at its idle point the interrogation starts, and its return gives the
-        // controls back.
+        // The level's trigger starts the interrogation's transition: at its idle point the
+        // interrogation starts, and its return gives the controls back.
         static void Start(Table table)
         {
             SelveNexGame game = SelveNexGame.ATInstance;
             table.trigger.Trigger(null, null);
             Engine.RunFrames(2);
             Assert.False(game.inputManager.inputEnabled);
-            ((Component)table.transition).gameObject.SendMessage("HandleAnimationEvent", "Idle");
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Interrogation, 60), string.Join("\n---\n", TestScene.Errors));
-            Engine.RunFrames(15);
-            ((Component)table.transition).gameObject.SendMessage("HandleAnimationEvent", "EnableControls");
+            Assert.True(Engine.RunUntil(() => game.inputManager.inputEnabled, 60));
         }
 
         // The next line of the dialog box, once it has been said.
@@ -158,10 +148,10 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
         }
 
-        // The level with an interrogation: the game, camera (with its fader), items, dialog box and
-        // transitions; Finn and Jake in the party; the suspect; the room, its controller (two
-        // tiers of one right answer, health, one damage a wrong answer) with the wheel's HUD and
-        // Jake's table; the result screen; and the trigger that starts it all.
+        // The level with an interrogation: the game, camera (with its fader), items, and the in-game
+        // UI's dialog box, transitions and result screen; Finn and Jake in the party; the suspect;
+        // the room, its controller (two tiers of one right answer, health, one damage a wrong
+        // answer) with the wheel's HUD and Jake's table; and the trigger that starts it all.
         static Table Scene(int health)
         {
             TestScene.StartGameWithCamera();
@@ -174,8 +164,8 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 100));
             game.worldLoadedFirstTime = true;
             var table = new Table { ui = TestScene.DialogBox() };
-            table.transition = Transitions();
-            ResultScreen();
+            TestScene.Transitions();
+            WorldScenes.InterrogationResult(new GameObject("Canvas").AddComponent<Canvas>().transform);
             // Finn (the leader) and Jake spawned and registered as SelveNexGame.DoStartGame does.
             Set(game, "m_playerPrefab", Hero("Finn"));
             Set(game, "m_jakePrefab", Hero("Jake"));
@@ -199,7 +189,7 @@ namespace SelveNex.Tests
                 Set(c, "m_rotationSpeedIncreasePerNewTier", new[] { 0f });
                 Set(c, "m_npcsStartEmotion", new[] { InterrogationEmotion.Confused });
                 Set(c, "m_room", table.room);
-                Set(c, "m_interrogationHUDPrefab", HudPrefab(prefabs));
+                Set(c, "m_interrogationHUDPrefab", WorldScenes.InterrogationHUDPrefab(prefabs));
                 GameObject jakeTable = Prefab(prefabs, "JakeTable");
                 jakeTable.AddComponent<Animator>();
                 Set(c, "m_jakeTablePrefab", jakeTable);
@@ -235,28 +225,6 @@ namespace SelveNex.Tests
             Set(states, "m_aiStateMachine", ai);
             go.AddComponent<ATAIController>();
             return UnityEngine.Object.Instantiate(prefab);
-        }
-
-        // The transition controller with its HUD (background, image, text, animator) and the
-        // interrogation's transition.
-        static TransitionHUD Transitions()
-        {
-            TransitionHUD hud = Template<TransitionHUD>(TestScene.Prefabs, "TransitionHUD");
-            GameObject go = ((Component)hud).gameObject;
-            go.AddComponent<Animator>();
-            Set(hud, "m_background", go.AddComponent<Image>());
-            go.AddComponent<ShaderPropertyAnimator>();
-            Set(hud, "m_image", Template<Image>(go, "Image"));
-            Set(hud, "m_text", Template<TextMeshProUGUI>(go, "Text"));
-            TransitionController transitions = Build<TransitionController>("TransitionController", t =>
-            {
-                Set(t, "m_transitionPrefab", go);
-                Set(t, "m_configurations", new List<TransitionConfiguration>
-                {
-                    new TransitionConfiguration { transitionType = TransitionController.TransitionType.Interrogation, text = "TID_Transition_Interrogation", delay = 0.2f },
-                });
-            });
-            return transitions.transitionHUD;
         }
 
         // The room, switched off until an interrogation: anchors for the heroes and the suspect,
@@ -296,48 +264,6 @@ namespace SelveNex.Tests
                 failureReward = new InterrogationReward { dosh = 0, item = ATItemsManager.ItemsList.None, itemAmount = 0, encounterResults = new string[0] },
             });
             return room;
-        }
-
-        // The HUD with the wheel: its arrow, banner (on a panel), hero image groups and images.
-        static InterrogationHUD HudPrefab(GameObject prefabs)
-        {
-            InterrogationHUD hud = Template<InterrogationHUD>(prefabs, "InterrogationHUD");
-            InterrogationWheel wheel = Template<InterrogationWheel>(((Component)hud).gameObject, "Wheel");
-            GameObject go = ((Component)wheel).gameObject;
-            Set(wheel, "m_arrow", Prefab(go, "Arrow").transform);
-            Set(wheel, "m_animator", go.AddComponent<Animator>());
-            Set(wheel, "m_banner", Template<TextMeshProUGUI>(Prefab(go, "BannerPanel"), "Banner"));
-            Set(wheel, "m_jakeImageGroup", Prefab(go, "Jake"));
-            Set(wheel, "m_finnImageGroup", Prefab(go, "Finn"));
-            foreach (string image in new[] { "JakeGoodImage", "FinnBadImage", "JakeBadImage", "FinnGoodImage" })
-                Set(wheel, image, Template<Image>(go, image));
-            Set(hud, "m_wheel", wheel);
-            return hud;
-        }
-
-        // The result screen of the in-game UI, with its animators, texts and banner images.
-        static InterrogationResult ResultScreen()
-        {
-            return Build<InterrogationResult>("InterrogationResult", r =>
-            {
-                GameObject go = ((Component)r).gameObject;
-                Set(r, "m_resultInterrogationAnimator", go.AddComponent<Animator>());
-                foreach (string wrapper in new[] { "m_doshAnimator", "m_itemAnimator" })
-                {
-                    GameObject child = Prefab(go, wrapper);
-                    child.AddComponent<Animator>();
-                    Set(r, wrapper, child.AddComponent<AnimatorWrapper>());
-                }
-                Set(r, "m_encounterResultAnimator", Template<Animator>(go, "Encounter"));
-                foreach (string text in new[] { "m_doshText", "m_xPText", "m_itemText", "m_encounterResult" })
-                    Set(r, text, Template<TextMeshProUGUI>(go, text));
-                Set(r, "m_continueAction", Action(0, 0));
-                Set(r, "m_retryAction", Action(1, 0));
-                foreach (string image in new[] { "m_ItemImage", "m_victoryLayer0Image", "m_victoryLayer1Image", "m_defeatLayer0Image", "m_defeatLayer1Image" })
-                    Set(r, image, Template<Image>(go, image));
-                foreach (string sprites in new[] { "m_victoryImages_ENG", "m_defeatImages_ENG" })
-                    Set(r, sprites, new[] { new Sprite(), new Sprite() });
-            });
         }
 
         #endregion

@@ -168,7 +168,8 @@ namespace SelveNex.Tests
             return WorldScenes.DialogBox();
         }
 
-        // The transition controller of the game scenes, with its HUD prefab and no transitions set up.
+        // The transition controller of the game scenes, with its HUD prefab and the interrogation's
+        // transition.
         public static TransitionController Transitions()
         {
             return WorldScenes.Transitions(Prefabs);
