@@ -14,8 +14,6 @@ namespace SelveNex.Tests
     [Collection("Engine")]
     public class InGameMenuTests
     {
-        static readonly int Animating = Animator.StringToHash("IsAnimating");
-
         // The game in exploration with what its scenes hold for play: the items manager, the menus
         // and the in-game UI, which has pushed its menu.
         static SelveNexGame InGame()
@@ -75,14 +73,10 @@ namespace SelveNex.Tests
             return Build<ATShop>("Shop", s => Set(s, "m_shopLocation", GameRegion.CandyKingdom));
         }
 
-        // The purchase clip of a grid button: it animates, then ends.
-        static void PlayPurchaseClip(InventoryButton button)
+        // A purchase's clip plays out: the shop takes input again.
+        static void AwaitPurchase()
         {
-            Animator animator = button.GetComponent<Animator>();
-            animator.SetBool(Animating, true);
-            Engine.RunFrames(1);
-            animator.SetBool(Animating, false);
-            Engine.RunFrames(1);
+            Assert.True(Engine.RunUntil(() => MenuManager.Instance.CurrentMenu.IsActive, 60));
         }
 
         static int ItemsBought()
@@ -153,7 +147,7 @@ namespace SelveNex.Tests
             for (int i = 0; i < stock[0].Value; i++)
             {
                 Press(game, InputManager.ButtonFlags.ButtonA);
-                PlayPurchaseClip(button);
+                AwaitPurchase();
             }
             Assert.True(button.SoldOut);
 
