@@ -1225,8 +1225,9 @@ namespace SelveNex.Player
                 Set(r, "m_encounterResultAnimator", Template<Animator>(go, "Encounter"));
                 foreach (string text in new[] { "m_doshText", "m_xPText", "m_itemText", "m_encounterResult" })
                     Set(r, text, Template<TextMeshProUGUI>(go, text));
+                // The input bar shows A to continue and X (input action 2) to retry.
                 Set(r, "m_continueAction", Action(0, 0));
-                Set(r, "m_retryAction", Action(1, 0));
+                Set(r, "m_retryAction", Action(2, 0));
                 foreach (string image in new[] { "m_ItemImage", "m_victoryLayer0Image", "m_victoryLayer1Image", "m_defeatLayer0Image", "m_defeatLayer1Image" })
                     Set(r, image, Template<Image>(go, image));
                 foreach (string sprites in new[] { "m_victoryImages_ENG", "m_defeatImages_ENG" })

@@ -123,14 +123,6 @@ namespace SelveNex.Tests
             Assert.Equal(answer == InterrogationAnswer.GoodCop ? "Good Cop" : "Bad Cop", ((TextMeshProUGUI)Field(wheel, "m_banner").GetValue(wheel)).text);
         }
 
-        // A hero prefab, its body's collider set (the pawn turns it off while it sits at the table).
-        static ATPlayerPawn Hero(string name)
-        {
-            ATPlayerPawn prefab = TestScene.PlayerPrefab(name, "HERO_" + name);
-            Set(prefab, "m_collider", prefab.GetComponent<CapsuleCollider>());
-            return prefab;
-        }
-
         static object Call(object target, string method, params object[] args)
         {
             foreach (var m in target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
@@ -167,8 +159,8 @@ namespace SelveNex.Tests
             TestScene.Transitions();
             WorldScenes.InterrogationResult(new GameObject("Canvas").AddComponent<Canvas>().transform);
             // Finn (the leader) and Jake spawned and registered as SelveNexGame.DoStartGame does.
-            Set(game, "m_playerPrefab", Hero("Finn"));
-            Set(game, "m_jakePrefab", Hero("Jake"));
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
             foreach (ATPlayerPawn.PlayerType type in new[] { ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Jake })
             {
                 var hero = (ATPlayerPawn)Call(game, "SpawnPlayer", type, Vector3.zero, false);
