@@ -76,9 +76,9 @@ namespace SelveNex.Player
         }
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
-        // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the camera, the fader, the battle controller, the sea, the boat, the intro and
-        // the island.
+        // menus (popup, the root in-game menu, pause menu, world map, shop), the items and the pool the
+        // menus reach, the camera, the fader, the battle controller, the sea, the boat, the intro
+        // and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
@@ -87,7 +87,7 @@ namespace SelveNex.Player
             MapColliders();
             Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
             Pool(prefabs);
-            Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
+            Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
             MainCamera();
             Fader(canvas);
             // The battle controller with the player's director, which it turns on for a battle.
@@ -1096,7 +1096,9 @@ namespace SelveNex.Player
         // A clip's part that the game's code waits for: as the parameter that plays a clip turns on
         // in the animator beside it, its events are sent to the animator's object at their times, as
         // Unity calls animation events, and the game's behaviour on the clip's state (if any) is told
-        // of the state's start and end; a trigger is used up as the clip starts. No animation.
+        // of the state's start and end; a trigger is used up as the clip starts. A held state lasts
+        // while its parameter stays on, and the state after it (if any) plays as it goes off. No
+        // animation.
         public abstract class EventClips : MonoBehaviour
         {
             protected class Clip
@@ -1107,11 +1109,18 @@ namespace SelveNex.Player
                 public string[] events;
                 public object[] values;
                 public Type state;
+                public bool held;
+                public Type then;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
             {
                 return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
+            }
+
+            protected static Clip Hold(string parameter, Type state, Type then = null)
+            {
+                return new Clip { parameter = Animator.StringToHash(parameter), times = new float[0], state = state, held = true, then = then };
             }
 
             protected abstract Clip[] clips { get; }
@@ -1142,8 +1151,14 @@ namespace SelveNex.Player
                 {
                     if (m_playing.events[m_next] != null) gameObject.SendMessage(m_playing.events[m_next], m_playing.values[m_next]);
                 }
-                if (m_next < m_playing.times.Length) return;
+                if (m_next < m_playing.times.Length || (m_playing.held && animator.GetBool(m_playing.parameter))) return;
                 if (m_state != null) m_state.OnStateExit(animator, default(AnimatorStateInfo), 0);
+                if (m_playing.then != null)
+                {
+                    var then = (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.then);
+                    then.OnStateEnter(animator, default(AnimatorStateInfo), 0);
+                    then.OnStateExit(animator, default(AnimatorStateInfo), 0);
+                }
                 m_playing = null;
             }
         }
@@ -1248,7 +1263,8 @@ namespace SelveNex.Player
             return anchor.GetComponents<ActionExecutor>();
         }
 
-        // The dialog box of the in-game UI with its text fields, portraits and animator.
+        // The dialog box of the in-game UI with its text fields, portraits and animator, whose
+        // open clip starts the line's typing.
         public static DialogUI DialogBox()
         {
             return Build<DialogUI>("DialogUI", ui =>
@@ -1262,31 +1278,132 @@ namespace SelveNex.Player
                 Set(ui, "m_title", Template<Image>(go, "Title"));
                 Set(ui, "m_portraitContainer", Template<Transform>(go, "PortraitContainer").gameObject);
                 Set(ui, "m_animator", go.AddComponent<Animator>());
+                go.AddComponent<DialogClips>();
                 Set(ui, "m_potraitNames", new List<string> { "Finn" });
                 Set(ui, "m_potraitSprites", new List<Sprite> { new Sprite() });
                 Set(ui, "m_potraitBGColors", new List<Color> { Color.white });
             });
         }
 
-        // The transition controller of the world, with its HUD prefab and no transitions set up.
+        // The dialog box's open clip: as it shows, its state's end (WriteLineBehaviour) has the
+        // line typed.
+        public class DialogClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Visible", false, new[] { 0.3f }, new string[1], new object[1], typeof(WriteLineBehaviour)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The transition controller of the world, with its HUD prefab (background, image, text and
+        // the clips that end a transition) and the interrogation's transition.
         public static TransitionController Transitions(GameObject prefabs)
         {
             return Build<TransitionController>("TransitionController", t =>
             {
                 TransitionHUD hud = Template<TransitionHUD>(prefabs, "TransitionHUD");
-                Set(hud, "m_background", ((Component)hud).gameObject.AddComponent<Image>());
-                Set(t, "m_transitionPrefab", ((Component)hud).gameObject);
-                Set(t, "m_configurations", new List<TransitionConfiguration>());
+                GameObject go = Go(hud);
+                go.AddComponent<Animator>();
+                go.AddComponent<TransitionClips>();
+                Set(hud, "m_background", go.AddComponent<Image>());
+                go.AddComponent<ShaderPropertyAnimator>();
+                Set(hud, "m_image", Template<Image>(go, "Image"));
+                Set(hud, "m_text", Template<TextMeshProUGUI>(go, "Text"));
+                Set(t, "m_transitionPrefab", go);
+                Set(t, "m_configurations", new List<TransitionConfiguration>
+                {
+                    new TransitionConfiguration { transitionType = TransitionController.TransitionType.Interrogation, text = "TID_Transition_Interrogation", delay = 0.2f },
+                });
             });
         }
 
-        // The in-game UI of the world (exploration HUD, cursor, input bar, subtitles, loading ticker and
-        // autosave icon under the canvas), with the dialog box and the transition controller it reaches.
+        // The transition's clips: the interrogation's reaches its idle point, where the
+        // interrogation starts, and the return gives the controls back.
+        public class TransitionClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Interrogation", true, new[] { 0.5f }, new[] { "HandleAnimationEvent" }, new object[] { "Idle" }),
+                Play("Return", true, new[] { 0.5f }, new[] { "HandleAnimationEvent" }, new object[] { "EnableControls" }),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The interrogation's HUD that a level's interrogation controller shows: the wheel with its
+        // arrow, banner (on a panel), hero image groups and images.
+        public static InterrogationHUD InterrogationHUDPrefab(GameObject prefabs)
+        {
+            InterrogationHUD hud = Template<InterrogationHUD>(prefabs, "InterrogationHUD");
+            InterrogationWheel wheel = Template<InterrogationWheel>(Go(hud), "Wheel");
+            GameObject go = Go(wheel);
+            Set(wheel, "m_arrow", Prefab(go, "Arrow").transform);
+            Set(wheel, "m_animator", go.AddComponent<Animator>());
+            Set(wheel, "m_banner", Template<TextMeshProUGUI>(Prefab(go, "BannerPanel"), "Banner"));
+            Set(wheel, "m_jakeImageGroup", Prefab(go, "Jake"));
+            Set(wheel, "m_finnImageGroup", Prefab(go, "Finn"));
+            foreach (string image in new[] { "JakeGoodImage", "FinnBadImage", "JakeBadImage", "FinnGoodImage" })
+                Set(wheel, image, Template<Image>(go, image));
+            Set(hud, "m_wheel", wheel);
+            return hud;
+        }
+
+        // An interrogation's result screen, with its animators, texts and banner images, and its
+        // clips: shown, it takes the player's answer; hidden, it pays out or retries.
+        public static InterrogationResult InterrogationResult(Transform canvas)
+        {
+            return Build<InterrogationResult>("InterrogationResult", canvas, r =>
+            {
+                GameObject go = Go(r);
+                Set(r, "m_resultInterrogationAnimator", go.AddComponent<Animator>());
+                go.AddComponent<ResultClips>();
+                foreach (string wrapper in new[] { "m_doshAnimator", "m_itemAnimator" })
+                    Set(r, wrapper, Template<AnimatorWrapper>(go, wrapper));
+                Set(r, "m_encounterResultAnimator", Template<Animator>(go, "Encounter"));
+                foreach (string text in new[] { "m_doshText", "m_xPText", "m_itemText", "m_encounterResult" })
+                    Set(r, text, Template<TextMeshProUGUI>(go, text));
+                // The input bar shows A to continue and X (input action 2) to retry.
+                Set(r, "m_continueAction", Action(0, 0));
+                Set(r, "m_retryAction", Action(2, 0));
+                foreach (string image in new[] { "m_ItemImage", "m_victoryLayer0Image", "m_victoryLayer1Image", "m_defeatLayer0Image", "m_defeatLayer1Image" })
+                    Set(r, image, Template<Image>(go, image));
+                foreach (string sprites in new[] { "m_victoryImages_ENG", "m_defeatImages_ENG" })
+                    Set(r, sprites, new[] { new Sprite(), new Sprite() });
+            });
+        }
+
+        // The result screen's clips: its shown state lasts while it is visible, and the hide that
+        // follows ends it.
+        public class ResultClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Hold("Visible", typeof(InterrogationResultShowingBehaviour), typeof(InterrogationResultHidingBehaviour)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The in-game UI of the world (exploration HUD, cursor, input bar, subtitles, loading ticker,
+        // autosave icon and the interrogation's result screen under the canvas), with the dialog box
+        // and the transition controller it reaches.
         public static InGameUI InGameUI(GameObject prefabs, Transform canvas)
         {
             DialogBox();
             Transitions(prefabs);
             Portraits();
+            InterrogationResult(canvas);
             return Build<InGameUI>("InGameUI", ui =>
             {
                 Set(ui, "m_inputBarPrefab", InputBarPrefab(prefabs));
@@ -1348,6 +1465,7 @@ namespace SelveNex.Player
             Set(compass, "m_animator", ((Component)compass).gameObject.GetComponent<Animator>());
             Set(compass, "m_compassMain", Template<Image>(((Component)compass).gameObject, "Strip"));
             Set(compass, "m_compassIcon", CompassIconPrefab(prefabs));
+            ((Component)compass).gameObject.AddComponent<CompassClips>();
             // Saved hidden: ShowHUD turns it on in game, when it finds the camera it turns with.
             ((Component)compass).gameObject.SetActive(false);
             Prompt prompt = Template<Prompt>(go, "Prompt");
@@ -1367,6 +1485,21 @@ namespace SelveNex.Player
             Set(hud, "m_objectiveSecondary", Objective(go, "SideObjective"));
             Set(hud, "m_interactionPrompt", prompt);
             return hud;
+        }
+
+        // The compass's clips: while it is shown, its idle state (HUDCompassBehaviorState) has it
+        // turn with the camera and place its icons.
+        public class CompassClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Hold("Visible", typeof(HUDCompassBehaviorState)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         // The icon the compass marks a quest or waypoint with: its image, and its distance in two texts.
