@@ -26,6 +26,13 @@ namespace SelveNex.Player
             { "q", InputManager.ButtonFlags.ButtonLB }, { "tab", InputManager.ButtonFlags.ButtonRB }, { "e", InputManager.ButtonFlags.ButtonRB },
             { "p", InputManager.ButtonFlags.ButtonStart }, { "start", InputManager.ButtonFlags.ButtonStart },
             { "m", InputManager.ButtonFlags.ButtonSelect }, { "map", InputManager.ButtonFlags.ButtonSelect },
+            { "z", InputManager.ButtonFlags.ButtonLeftStick },
+        };
+
+        // The keys the game reads itself: on a keyboard, 1 and 2 are the left and right triggers.
+        static readonly Dictionary<string, KeyCode> s_keys = new Dictionary<string, KeyCode>
+        {
+            { "1", KeyCode.Alpha1 }, { "2", KeyCode.Alpha2 },
         };
 
         static readonly Dictionary<string, Vector2> s_directions = new Dictionary<string, Vector2>
@@ -34,6 +41,7 @@ namespace SelveNex.Player
             { "down", -Vector2.up }, { "s", -Vector2.up }, { "\u001b[B", -Vector2.up },
             { "right", new Vector2(1f, 0f) }, { "d", new Vector2(1f, 0f) }, { "\u001b[C", new Vector2(1f, 0f) },
             { "left", new Vector2(-1f, 0f) }, { "\u001b[D", new Vector2(-1f, 0f) },
+            { "upleft", new Vector2(-0.7071f, 0.7071f) }, { "upright", new Vector2(0.7071f, 0.7071f) },
         };
 
         static string s_lastMenu;
@@ -88,12 +96,20 @@ namespace SelveNex.Player
             PrintMenu();
             InputManager.ButtonFlags button;
             Vector2 direction;
+            KeyCode typed;
             if (s_buttons.TryGetValue(key, out button))
             {
                 string name = input.GetButtonName(button);
                 Input.SetButton(name, true);
                 RunFrames(1);
                 Input.SetButton(name, false);
+                StopPointing(input);
+            }
+            else if (s_keys.TryGetValue(key, out typed))
+            {
+                Input.SetKey(typed, true);
+                RunFrames(1);
+                Input.SetKey(typed, false);
                 StopPointing(input);
             }
             else if (s_directions.TryGetValue(key, out direction))
@@ -113,7 +129,7 @@ namespace SelveNex.Player
             }
             else if (key != "wait")
             {
-                Console.WriteLine("SelveNex: unknown key '" + key + "' (arrows or up/down/left/right, enter, esc, tab, q, e, space, x, y, p, m, wait, quit)");
+                Console.WriteLine("SelveNex: unknown key '" + key + "' (arrows or up/down/left/right, upleft, upright, enter, esc, tab, q, e, space, x, y, z, 1, 2, p, m, wait, quit)");
                 return;
             }
             StopPointing(input);

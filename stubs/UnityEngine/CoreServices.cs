@@ -92,6 +92,9 @@ namespace UnityEngine
         static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         static Dictionary<string, bool> s_frameButtons = new Dictionary<string, bool>();
         static Dictionary<string, bool> s_previousButtons = new Dictionary<string, bool>();
+        static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_frameKeys = new HashSet<KeyCode>();
+        static HashSet<KeyCode> s_previousKeys = new HashSet<KeyCode>();
         static Dictionary<string, float> s_frameAxes = new Dictionary<string, float>();
         static string[] s_joysticks = new string[0];
 
@@ -99,21 +102,24 @@ namespace UnityEngine
 
         public static void SetButton(string name, bool pressed) { s_buttons[name] = pressed; }
         public static void SetAxis(string name, float value) { s_axes[name] = value; }
+        public static void SetKey(KeyCode key, bool pressed) { if (pressed) s_keys.Add(key); else s_keys.Remove(key); }
         public static void SetJoystickNames(params string[] names) { s_joysticks = names ?? new string[0]; }
-        /// <summary>Releases every button and axis.</summary>
-        public static void ReleaseAll() { s_buttons.Clear(); s_axes.Clear(); }
+        /// <summary>Releases every button, key and axis.</summary>
+        public static void ReleaseAll() { s_buttons.Clear(); s_axes.Clear(); s_keys.Clear(); }
 
         internal static void BeginFrame()
         {
             s_previousButtons = s_frameButtons;
             s_frameButtons = new Dictionary<string, bool>(s_buttons);
+            s_previousKeys = s_frameKeys;
+            s_frameKeys = new HashSet<KeyCode>(s_keys);
             s_frameAxes = new Dictionary<string, float>(s_axes);
         }
 
         internal static void ResetAll()
         {
             ReleaseAll();
-            s_frameButtons.Clear(); s_previousButtons.Clear(); s_frameAxes.Clear();
+            s_frameButtons.Clear(); s_previousButtons.Clear(); s_frameKeys.Clear(); s_previousKeys.Clear(); s_frameAxes.Clear();
             s_joysticks = new string[0];
             mousePosition = Vector3.zero;
         }
@@ -124,8 +130,7 @@ namespace UnityEngine
         public static bool GetButtonDown(string buttonName) { return Get(s_frameButtons, buttonName) && !Get(s_previousButtons, buttonName); }
         public static float GetAxis(string axisName) { return axisName != null && s_frameAxes.TryGetValue(axisName, out float v) ? v : 0f; }
         public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        // No key is ever held: the player program and the tests press the input manager's buttons.
-        public static bool GetKeyDown(KeyCode key) { return false; }
+        public static bool GetKeyDown(KeyCode key) { return s_frameKeys.Contains(key) && !s_previousKeys.Contains(key); }
         public static string[] GetJoystickNames() { return (string[])s_joysticks.Clone(); }
     }
 
