@@ -300,8 +300,8 @@ namespace SelveNex.Player
             {
                 var objects = new List<HUDPoolObject>
                 {
-                    new HUDPoolObject { type = HUDPool.ObjectType.BattlePopUp, defaultPrefab = PopUp<GenericCombatPopUp>(prefabs), startingPoolSize = 2 },
-                    new HUDPoolObject { type = HUDPool.ObjectType.BunkEffectPopUp, defaultPrefab = PopUp<BunkEffectPopUp>(prefabs), startingPoolSize = 2 },
+                    new HUDPoolObject { type = HUDPool.ObjectType.BattlePopUp, defaultPrefab = PopUp<GenericCombatPopUp>(prefabs, PopUpType.Generic), startingPoolSize = 2 },
+                    new HUDPoolObject { type = HUDPool.ObjectType.BunkEffectPopUp, defaultPrefab = PopUp<BunkEffectPopUp>(prefabs, PopUpType.BunkEffect), startingPoolSize = 2 },
                 };
                 objects.AddRange(more);
                 pool.poolObjects = objects.ToArray();
@@ -309,9 +309,11 @@ namespace SelveNex.Player
             });
         }
 
-        static T PopUp<T>(GameObject prefabs) where T : CombatPopUp
+        // A pop-up of the pool, of the kind that tells the manager which slot it goes back to.
+        static T PopUp<T>(GameObject prefabs, PopUpType type) where T : CombatPopUp
         {
             T popUp = Template<T>(prefabs, typeof(T).Name);
+            Set(popUp, "m_popUpType", type);
             Set(popUp, "m_hitText", Text(Go(popUp), "Hit"));
             Set(popUp, "m_aditionalText", Text(Go(popUp), "Additional"));
             popUp.animations = new AnimationClip[32];

@@ -75,6 +75,28 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // The Fire Giant ambushes Finn and its blow burns him: at the end of its turn Overheat lands
+        // on him and its pop-up shows over him, after the blow's damage pop-up has gone back to its
+        // own pool; the giant's turn ends and Finn's menu opens.
+        [Fact]
+        public void OverheatLandingShowsItsPopUpAndTheTurnEnds()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn giant = Giant();
+            game.random = new Sellaren.Random(2); // rolls in which the blow hits and burns
+
+            game.StartBattle(Encounter(giant), false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            BunkEffectPopUp shown = null;
+            Assert.True(Engine.RunUntil(() => (shown = Array.Find(UnityEngine.Object.FindObjectsOfType<BunkEffectPopUp>(), p => p.pawn == (IBattlePawn)finn)) != null, 900));
+            Assert.Equal("Overheat", ((Localizable)Field(shown, "m_hitText").GetValue(shown)).Text.text);
+            Assert.True(Info(finn).CheckBunkEffect(BunkEffectType.Overheat));
+            MenuOpens(game, finn);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // A battle against two kinds of enemy, each from its own Entities row: the boss Gumbalt,
         // whose allies (banana guards, which avenge their team) wait off the field, and the Fire
         // Giant. The enemies ambush Finn: Gumbalt, the faster, strikes first with his row's Electro
