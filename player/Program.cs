@@ -180,7 +180,8 @@ namespace SelveNex.Player
         }
 
         // In battle: its step, whose turn it is and, while the hero's radial menu is open, the actions
-        // of its buttons (up, left, right); then the health each fighter lost.
+        // of its buttons (up, left, right), or in the item list the item selected; then the health
+        // each fighter lost.
         static string DescribeBattle(BattleController battle)
         {
             if (battle.playerTeam == null || battle.battleQueue == null) return "[Battle] " + battle.currentState;
@@ -193,6 +194,13 @@ namespace SelveNex.Player
                 step += " (up " + hud.GetActionButtonMapping(BattleHUD.RadialMenuIconSelection.BUTTON_2)
                     + ", left " + hud.GetActionButtonMapping(BattleHUD.RadialMenuIconSelection.BUTTON_0)
                     + ", right " + hud.GetActionButtonMapping(BattleHUD.RadialMenuIconSelection.BUTTON_4) + ")";
+            }
+            if (director == PlayerBattleDirector.States.SelectItem)
+            {
+                InventoryHUD items = ((Component)hud).GetComponentInChildren<InventoryHUD>();
+                string tab = ((Localizable)FirstScene.Field(items, "m_tabNameText").GetValue(items)).Text.text;
+                string name = ((TMPro.TextMeshProUGUI)FirstScene.Field(items, "m_nameText").GetValue(items)).text;
+                step += " (" + tab + ": " + (name.Length > 0 ? name : "none") + ")";
             }
             var fighters = battle.playerTeam.Concat(battle.enemyTeam).Select(p => p.info.ID + (p.isAlive ? " lost " + p.info.lostHealth : " down"));
             return "[Battle] " + step + " | " + string.Join(", ", fighters);

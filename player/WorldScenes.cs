@@ -74,15 +74,20 @@ namespace SelveNex.Player
         }
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
-        // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the camera, the battle controller, the sea, the boat, the intro and the island.
+        // menus (popup, the root in-game menu, pause menu, world map), the items (a new game's
+        // heart vials) and the pool the menus reach, the camera, the battle controller, the sea,
+        // the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
             Transform canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
             InGameUI(prefabs, canvas);
             MapColliders();
-            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            // A new game starts with three heart vials (each heals a hero a quarter of his health).
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>
+            {
+                new StartingInventoryItem { key = ATItemsManager.ItemsList.Healing_HeartVial, value = 3 },
+            }));
             Pool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
@@ -265,6 +270,8 @@ namespace SelveNex.Player
             foreach (string can in new[] { "m_canBlock", "m_canFlee", "m_canUseItems" })
                 Set(info, can, true);
             Set(info, "m_collider", body);
+            // Where the camera looks at him from when he uses an item on himself.
+            Set(info, "m_lookAtCameraPosition", Prefab(hero, "LookAt").transform);
             hero.AddComponent<IdleClip>();
             hero.AddComponent<BattleClips>();
         }
@@ -377,8 +384,10 @@ namespace SelveNex.Player
             var portraits = Template<BattleHUDCharacterPortraitList>(root, "Portraits");
             Set(portraits, "m_portraitPrefab", PortraitPrefab(prefabs));
             Set(hud, "m_heroesPortraits", portraits);
-            InventoryHUD inventory = Template<InventoryHUD>(root, "Inventory");
-            Go(inventory).SetActive(false);
+            // The item list, which hides itself as it starts; its opening clip opens it on the items.
+            InventoryHUD inventory = ItemGrid(Template<InventoryHUD>(root, "Inventory"), prefabs);
+            Go(inventory).AddComponent<AnimatorWrapper>();
+            Go(inventory).AddComponent<ItemListClips>();
             Set(hud, "m_inventoryHUD", inventory);
             CombatTutorialHUD tutorial = Template<CombatTutorialHUD>(root, "Tutorial");
             // The tips it shows in place: a hero's ultimate, a hero knocked out, a bunk effect.
@@ -1056,13 +1065,17 @@ namespace SelveNex.Player
         }
 
         // A fighter's battle clips: the basic attack (the target dodges or is hurt, and the attack
-        // ends) and the defence (it ends). A flight ends by itself.
+        // ends), the defence (it ends) and the use of an item on himself, an ally or an enemy (the
+        // item works, and the use ends). A flight ends by itself.
         public class BattleClips : EventClips
         {
             static readonly Clip[] s_clips =
             {
                 Play("BasicAttack", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Dodge", "Hurt", "End" }),
                 Play("Defence", true, new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                Play("UseItem_Self", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
+                Play("UseItem_Ally", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
+                Play("UseItem_Enemy", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
             };
 
             protected override Clip[] clips
@@ -1085,8 +1098,22 @@ namespace SelveNex.Player
             }
         }
 
+        // The battle's item list's opening clip: once shown, the list opens on the items.
+        public class ItemListClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Visible", false, new[] { 0.3f }, new[] { "Open" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
         // The "BattleActions" child with an executor for each battle action, as the prefab caches them:
-        // the basic attack hurts its targets, the flight leaves the battle.
+        // the basic attack hurts its targets, an item is used, the flight leaves the battle.
         public static ActionExecutor[] BattleActions(GameObject pawn)
         {
             var anchor = new GameObject("BattleActions");
@@ -1099,6 +1126,7 @@ namespace SelveNex.Player
                     executor = anchor.AddComponent<AbilityExecutor>();
                     Set(executor, "m_effectSettings", new EffectSettings());
                 }
+                else if (id == BattleAbilityType.UseItem) executor = anchor.AddComponent<UseItemExecutor>();
                 else executor = id == BattleAbilityType.Flee ? anchor.AddComponent<FleeExecutor>() : anchor.AddComponent<ActionExecutor>();
                 Set(executor, "m_abilityID", id);
             }

@@ -166,29 +166,34 @@ namespace SelveNex.Tests
         }
 
         // Walking on from the dock to the pirate starts the battle against him: the radial menu shows
-        // the hero's actions; eight turns of defence (right, A) let the slower pirate take his turn,
-        // then the heroes attack (up, A for the attack, A for the target) until he is beaten. The
-        // first A of each turn dismisses a tip the battle shows in place. The win pays the pirate's
-        // dosh and experience, and A leaves the result screen, back to exploring the island.
+        // the hero's actions; on his first turn Finn uses one of the new game's three heart vials on
+        // himself (up-right, A for the items, A for the vial, A for the target) and the turn goes on;
+        // eight turns of defence (right, A) let the slower pirate take his turn, then the heroes
+        // attack (up, A for the attack, A for the target) until he is beaten. The first A of each
+        // turn dismisses a tip the battle shows in place. The win pays the pirate's dosh and
+        // experience, and A leaves the result screen, back to exploring the island.
         [Fact]
         public void PirateOnTheIslandIsFoughtToTheEnd()
         {
             TestScene.FreshSaveFolder();
+            string item = "enter\nupright enter\nenter\nenter\nwait\n";
             string defend = string.Concat(Enumerable.Repeat("enter\nd enter\nwait\n", 8));
             string attack = string.Concat(Enumerable.Repeat("enter\nw enter\nenter\nwait\n", 10));
 
             int exitCode;
-            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "w w w w w w\nwait wait\n" + defend + attack + Waits, out exitCode);
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "w w w w w w\nwait wait\n" + item + defend + attack + Waits, out exitCode);
             Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
             int battle = output.IndexOf("[game state] Battle", StringComparison.Ordinal);
             int menu = output.IndexOf("[Battle] SelectAction HERO_Finn: SelectAction (up BasicAbility, left Flee, right Defence)", StringComparison.Ordinal);
             Assert.True(battle > 0 && menu > battle, output);
+            Assert.True(output.IndexOf("HERO_Finn: SelectItem (Healing: Small Heart Vial)", menu, StringComparison.Ordinal) > menu, output);
             Assert.True(output.IndexOf("[game state] Exploration", menu, StringComparison.Ordinal) > menu, output);
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.Equal(InGameState.Exploration, game.inGameState);
             Assert.True(game.battleController.wonPreviousBattle);
             Assert.Equal(15, game.playerProgress.money);
             Assert.True(game.playerProgress.finnStats.currentXP > 0);
+            Assert.Equal(2, Sellaren.Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Healing_HeartVial));
         }
 
         // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
