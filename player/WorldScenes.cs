@@ -291,12 +291,84 @@ namespace SelveNex.Player
                 Set(b, "m_battleHUDLocator", canvas);
                 Set(b, "m_battleResultsPrefab", ResultScreenPrefab(prefabs));
                 Set(b, "m_battleResultsLocator", canvas);
-                AnalyzeController analyze = Template<AnalyzeController>(prefabs, "Analyze");
-                Set(analyze, "m_cancelButton", Prefab(Go(analyze), "Cancel"));
-                Set(analyze, "m_toggleButton", Prefab(Go(analyze), "Toggle"));
-                Set(b, "m_analyzePrefab", analyze);
+                Set(b, "m_analyzePrefab", AnalyzePrefab(prefabs));
                 Set(b, "m_analyzeLocator", canvas);
             });
+        }
+
+        // The analyze screen: the enemy's level and health, a row per attack type (Physical to
+        // Jinx) with how it fares against it, its name and tip, a row per status effect it is immune
+        // or prone to, and the status effects on it with their descriptor; its cancel and toggle
+        // buttons.
+        static AnalyzeController AnalyzePrefab(GameObject prefabs)
+        {
+            GameObject go = Prefab(prefabs, "Analyze");
+            go.AddComponent<Animator>();
+            Set(go.AddComponent<AnalyzeTextController>(), "m_groupFactAssociations", new GroupFactAssociation[0]);
+            AnalyzeController analyze = go.AddComponent<AnalyzeController>();
+            Set(analyze, "m_toggleButton", Prefab(go, "Toggle"));
+            Set(analyze, "m_cancelButton", Prefab(go, "Cancel"));
+            Set(analyze, "m_attackTypeIcons", Many(9, i => new Sprite()).ToArray());
+            Set(analyze, "m_arrowIcons", Many(2, i => new Sprite()).ToArray());
+            Set(analyze, "m_bunkEffectIcons", Many(9, i => new Sprite()).ToArray());
+            Set(analyze, "m_enemyLevel", Template<TextMeshProUGUI>(go, "Level"));
+            Set(analyze, "m_enemyHealth", new[] { Template<TextMeshProUGUI>(go, "Health") });
+            Set(analyze, "m_healthFill", Template<Image>(go, "HealthFill"));
+
+            AnalyzeElementContainer weaknesses = Template<AnalyzeElementContainer>(go, "Weaknesses");
+            var rows = new List<AnalyzeElement>();
+            for (AttackType type = AttackType.Physical; type <= AttackType.Jinx; type++)
+            {
+                AnalyzeAttackTypeElement row = Template<AnalyzeAttackTypeElement>(Go(weaknesses), type.ToString());
+                GameObject rowGo = Go(row);
+                rowGo.AddComponent<Animator>();
+                foreach (string image in new[] { "m_iconBackground", "m_iconImage", "m_iconArrow", "m_strengthBackground" })
+                    Set(row, image, Template<Image>(rowGo, image));
+                Set(row, "m_strengthText", Template<TextMeshProUGUI>(rowGo, "Strength"));
+                Set(row, "m_awesomeAnchor", Prefab(rowGo, "Awesome").transform);
+                Set(row, "m_weakAnchor", Prefab(rowGo, "Weak").transform);
+                rows.Add(row);
+            }
+            Set(weaknesses, "m_elements", rows.ToArray());
+
+            // One row a status effect, each a single bit (None and All have none).
+            AnalyzeImmunityContainer immunities = Template<AnalyzeImmunityContainer>(go, "Immunities");
+            var immunityRows = new List<AnalyzeElement>();
+            for (int bit = 0; bit < 8; bit++)
+            {
+                AnalyzeBunkImmunityElement row = Template<AnalyzeBunkImmunityElement>(Go(immunities), ((BunkEffectType)(1 << bit)).ToString());
+                Set(row, "m_effectIcon", Template<Image>(Go(row), "Icon"));
+                Set(row, "m_text", Template<TextMeshProUGUI>(Go(row), "Text"));
+                Set(row, "m_effectIconbackground", Template<Image>(Go(row), "Background"));
+                Set(row, "m_backgroundSprites", Many(2, i => new Sprite()).ToArray());
+                immunityRows.Add(row);
+            }
+            Set(immunities, "m_elements", immunityRows.ToArray());
+
+            AnalyzeBunkEffectContainer effects = Template<AnalyzeBunkEffectContainer>(go, "BunkEffects");
+            Set(effects, "m_elements", new AnalyzeElement[0]);
+            AnalyzeTextElement descriptor = AnalyzeText(Go(effects), "Descriptor", AnalyzeTextElement.TextType.BunkEffectActive, 2);
+            Go(descriptor).AddComponent<Animator>();
+            Set(effects, "bunkDescriptor", descriptor);
+
+            Set(analyze, "m_elements", new AnalyzeElement[]
+            {
+                weaknesses,
+                AnalyzeText(go, "Name", AnalyzeTextElement.TextType.NameHeader, 1),
+                AnalyzeText(go, "Tip", AnalyzeTextElement.TextType.Tip, 1),
+                immunities,
+                effects,
+            });
+            return analyze;
+        }
+
+        // A text of the analyze screen, of the kind given, in as many fields as it shows.
+        static AnalyzeTextElement AnalyzeText(GameObject parent, string name, AnalyzeTextElement.TextType type, int texts)
+        {
+            AnalyzeTextElement element = Template<AnalyzeTextElement>(parent, name);
+            Set(element, "m_textType", type);
+            Set(element, "m_text", Many(texts, i => Template<TextMeshProUGUI>(Go(element), "Text" + i)).ToArray());
+            return element;
         }
 
         // The pop-up pool of the battle HUD: slot 0 the generic pop-up, slot 1 the bunk-effect one,
@@ -548,7 +620,8 @@ namespace SelveNex.Player
         }
 
         // The battle scene: the arena with its spots (the heroes', the enemies', where each stands
-        // at the end and where their experience shows) and its camera.
+        // at the end and where their experience shows), its camera and the analyze screen's camera,
+        // with a look-at camera for each of up to three enemies.
         public static Arena Arena()
         {
             BattleCamera camera = Build<BattleCamera>("BattleCamera", c =>
@@ -557,6 +630,12 @@ namespace SelveNex.Player
                 Set(c, "m_lookAtCamera", new GameObject("LookAt").AddComponent<Cinemachine.CinemachineVirtualCamera>());
                 Set(c, "m_stateMachine", ((Component)c).gameObject.AddComponent<Animator>());
             });
+            AnalyzeCamera analyze = Build<AnalyzeCamera>("AnalyzeCamera", c =>
+            {
+                Go(c).AddComponent<Animator>();
+                Set(c, "m_camera", Go(c).AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
+                for (int i = 0; i < 3; i++) Template<Cinemachine.CinemachineVirtualCamera>(Go(c), "LookAt" + i);
+            });
             return Build<Arena>("Arena", a =>
             {
                 a.playerPositions = Spots("Hero", 4, -5f);
@@ -564,6 +643,7 @@ namespace SelveNex.Player
                 a.endCombatPositions = Spots("End", 7, -3f);
                 a.expWidgetAnchors = Array.ConvertAll(Spots("Exp", 4, 0f), s => s.transform);
                 a.battleCamera = camera;
+                a.analyzeCamera = analyze;
             });
         }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using Sellaren;
 using Sellaren.SelveNex;
@@ -5,6 +6,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using static SelveNex.Player.FirstScene;
@@ -14,7 +16,7 @@ namespace SelveNex.Tests
     // The world map the Map button opens, BMO's analyze screen and the lights that follow the
     // party leader.
     [Collection("Engine")]
-    public class MapAnalyzeLightTests
+    public class MapAnalyzeLightTests : IDisposable
     {
         // ---- World map ----
 
@@ -85,39 +87,25 @@ namespace SelveNex.Tests
 
         // BMO analyzes a battle against two Fire Giants: the screen shows the first one's name,
         // level, tip and, from its Entities row, ice strong against it, flames weak and physical
-        // neutral, and (a Fire Giant) immunity to all but Boggled and Frozen; the analyze camera
-        // looks at it; one immunity row per effect, none for All. RB moves on to the second giant once the panel has hidden; B ends it.
+        // neutral, and (a Fire Giant) immunity to all but Boggled and Frozen; the arena's analyze
+        // camera looks at it; one immunity row per effect, none for All. RB moves on to the second giant once the panel has hidden; B ends it.
         // The screen's clips are played by the test: the entry clip enables input and sets the
-        // IDLE state, the hide clip calls OnInterfaceHiddenAnimated. The battle itself (the
-        // teams SetArena builds, BMO's action whose "Start" clip event calls Begin) is left as
-        // its state: the enemy team and the arena.
+        // IDLE state, the hide clip calls OnInterfaceHiddenAnimated. The battle is the game's, on
+        // Finn's first turn; BMO's action, whose "Start" clip event calls Begin, is left out.
         [Fact]
         public void AnalyzeShowsEachEnemysWeaknessesImmunitiesAndTipAndCyclesWithRB()
         {
-            SelveNexGame game = TestScene.StartGame(g => UnityEngine.Debug.quiet = true);
-            Assert.True(Engine.RunUntil(() => game.playerProgress.isLoaded, 120));
-            new GameObject("Main Camera").AddComponent<Camera>().gameObject.AddComponent<CameraController>();
-            new GameObject("[Actors]");
-            PlayerBattleDirector director = Build<PlayerBattleDirector>("PlayerBattleDirector", d => { });
-            director.enabled = false;
-            BattleController battle = Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector", director));
-            AnalyzeCamera camera = Build<AnalyzeCamera>("AnalyzeCamera", c =>
-            {
-                Go(c).AddComponent<Animator>();
-                Set(c, "m_camera", Go(c).AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
-                for (int i = 0; i < 3; i++) Template<Cinemachine.CinemachineVirtualCamera>(Go(c), "LookAt" + i);
-            });
-            // The arena as SetArena left it (its Start calls SetArena, which also needs the party).
-            Arena arena = Template<Arena>(TestScene.Prefabs, "Arena");
-            arena.analyzeCamera = camera;
-            ATAIPawn prefab = TestScene.AIPrefab();
-            ATAIPawn first = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, 5f), Quaternion.identity);
-            ATAIPawn second = UnityEngine.Object.Instantiate(prefab, new Vector3(3f, 0f, 5f), Quaternion.identity);
-            AnalyzeController analyze = UnityEngine.Object.Instantiate(AnalyzePrefab(TestScene.Prefabs));
-            Engine.RunFrames(2);
+            List<string> errors = BattleFlowTests.Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            BattleFlowTests.Finn(game);
+            ATAIPawn first = BattleFlowTests.Giant();
+            ATAIPawn second = BattleFlowTests.Giant();
+            game.StartBattle(new BattleInfo { sceneName = SelveNex.Player.WorldScenes.BattleArenaPacket, triggerPawns = new List<ATAIPawn> { first, second }, enemyFleeTransforms = new Transform[0], playerFleeTransforms = new Transform[0] });
+            BattleController battle = game.battleController;
+            Assert.True(Engine.RunUntil(() => BattleController.States.SelectAction.Equals(battle.currentState), 600));
+            AnalyzeController analyze = InGameUI.Instance.AnalyzeHUD;
+            AnalyzeCamera camera = battle.currentArena.analyzeCamera;
             Assert.False(Go(analyze).activeSelf);
-            Set(battle, "m_enemyTeam", new List<IBattlePawn> { first, second });
-            Set(battle, "m_currentArena", arena);
 
             analyze.Begin();
             Assert.True(Go(analyze).activeSelf);
@@ -150,7 +138,7 @@ namespace SelveNex.Tests
             Assert.True(ended);
             Assert.False(((Behaviour)Field(camera, "m_camera").GetValue(camera)).enabled);
             Assert.True(Engine.RunUntil(() => !Go(analyze).activeSelf, 30));
-            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
         // The entry clip of the analyze screen ends in IDLE and enables its input.
@@ -179,80 +167,6 @@ namespace SelveNex.Tests
         {
             AnalyzeBunkImmunityElement row = ((Component)analyze).transform.Find("Immunities/" + effect).GetComponent<AnalyzeBunkImmunityElement>();
             return ((TextMeshProUGUI)Field(row, "m_text").GetValue(row)).text;
-        }
-
-        // The analyze screen BattleUI instantiates: level, health, a row per attack type (Physical
-        // to Jinx), name and tip, a row per bunk effect's immunity, and the active bunk effects
-        // with their descriptor.
-        static AnalyzeController AnalyzePrefab(GameObject prefabs)
-        {
-            GameObject go = Prefab(prefabs, "Analyze");
-            go.AddComponent<Animator>();
-            Set(go.AddComponent<AnalyzeTextController>(), "m_groupFactAssociations", new GroupFactAssociation[0]);
-            AnalyzeController analyze = go.AddComponent<AnalyzeController>();
-            Set(analyze, "m_toggleButton", Prefab(go, "Toggle"));
-            Set(analyze, "m_cancelButton", Prefab(go, "Cancel"));
-            Set(analyze, "m_attackTypeIcons", Sprites(9));
-            Set(analyze, "m_arrowIcons", Sprites(2));
-            Set(analyze, "m_bunkEffectIcons", Sprites(9));
-            Set(analyze, "m_enemyLevel", Template<TextMeshProUGUI>(go, "Level"));
-            Set(analyze, "m_enemyHealth", new[] { Template<TextMeshProUGUI>(go, "Health") });
-            Set(analyze, "m_healthFill", Template<Image>(go, "HealthFill"));
-
-            AnalyzeElementContainer weaknesses = Template<AnalyzeElementContainer>(go, "Weaknesses");
-            var rows = new List<AnalyzeElement>();
-            for (AttackType type = AttackType.Physical; type <= AttackType.Jinx; type++)
-            {
-                AnalyzeAttackTypeElement row = Template<AnalyzeAttackTypeElement>(Go(weaknesses), type.ToString());
-                GameObject rowGo = Go(row);
-                rowGo.AddComponent<Animator>();
-                foreach (string image in new[] { "m_iconBackground", "m_iconImage", "m_iconArrow", "m_strengthBackground" })
-                    Set(row, image, Template<Image>(rowGo, image));
-                Set(row, "m_strengthText", Template<TextMeshProUGUI>(rowGo, "Strength"));
-                Set(row, "m_awesomeAnchor", Prefab(rowGo, "Awesome").transform);
-                Set(row, "m_weakAnchor", Prefab(rowGo, "Weak").transform);
-                rows.Add(row);
-            }
-            Set(weaknesses, "m_elements", rows.ToArray());
-
-            AnalyzeImmunityContainer immunities = Template<AnalyzeImmunityContainer>(go, "Immunities");
-            var immunityRows = new List<AnalyzeElement>();
-            for (int bit = 0; bit < 8; bit++)
-            {
-                AnalyzeBunkImmunityElement row = Template<AnalyzeBunkImmunityElement>(Go(immunities), ((BunkEffectType)(1 << bit)).ToString());
-                Set(row, "m_effectIcon", Template<Image>(Go(row), "Icon"));
-                Set(row, "m_text", Template<TextMeshProUGUI>(Go(row), "Text"));
-                Set(row, "m_effectIconbackground", Template<Image>(Go(row), "Background"));
-                Set(row, "m_backgroundSprites", Sprites(2));
-                immunityRows.Add(row);
-            }
-            Set(immunities, "m_elements", immunityRows.ToArray());
-
-            AnalyzeBunkEffectContainer effects = Template<AnalyzeBunkEffectContainer>(go, "BunkEffects");
-            Set(effects, "m_elements", new AnalyzeElement[0]);
-            AnalyzeTextElement descriptor = TextElement(Go(effects), "Descriptor", AnalyzeTextElement.TextType.BunkEffectActive, 2);
-            Go(descriptor).AddComponent<Animator>();
-            Set(effects, "bunkDescriptor", descriptor);
-
-            Set(analyze, "m_elements", new AnalyzeElement[]
-            {
-                weaknesses,
-                TextElement(go, "Name", AnalyzeTextElement.TextType.NameHeader, 1),
-                TextElement(go, "Tip", AnalyzeTextElement.TextType.Tip, 1),
-                immunities,
-                effects,
-            });
-            return analyze;
-        }
-
-        static AnalyzeTextElement TextElement(GameObject parent, string name, AnalyzeTextElement.TextType type, int texts)
-        {
-            AnalyzeTextElement element = Template<AnalyzeTextElement>(parent, name);
-            Set(element, "m_textType", type);
-            var fields = new TextMeshProUGUI[texts];
-            for (int i = 0; i < texts; i++) fields[i] = Template<TextMeshProUGUI>(Go(element), "Text" + i);
-            Set(element, "m_text", fields);
-            return element;
         }
 
         static Sprite[] Sprites(int count)
@@ -368,6 +282,12 @@ namespace SelveNex.Tests
         static string MixSnapshot()
         {
             return ((AudioMixer)Field(MixSystemController.Instance, "m_masterMixer").GetValue(MixSystemController.Instance)).currentSnapshot.name;
+        }
+
+        // The battle's scene handler goes with the test that set it.
+        public void Dispose()
+        {
+            SceneManager.sceneLoaded -= BattleFlowTests.OnSceneLoaded;
         }
     }
 }
