@@ -76,16 +76,20 @@ namespace SelveNex.Player
         }
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
-        // menus (popup, the root in-game menu, pause menu, world map, shop), the items and the pool the
-        // menus reach, the camera, the fader, the battle controller, the sea, the boat, the intro
-        // and the island.
+        // menus (popup, the root in-game menu, pause menu, world map, shop), the items (a new game's
+        // heart vials) and the pool the menus reach, the camera, the fader, the battle controller, the
+        // sea, the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
             Transform canvas = new GameObject("Canvas").AddComponent<Canvas>().transform;
             InGameUI(prefabs, canvas);
             MapColliders();
-            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
+            // A new game starts with three heart vials (each heals a hero a quarter of his health).
+            Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>
+            {
+                new StartingInventoryItem { key = ATItemsManager.ItemsList.Healing_HeartVial, value = 3 },
+            }));
             Pool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
             MainCamera();
@@ -269,6 +273,8 @@ namespace SelveNex.Player
             foreach (string can in new[] { "m_canBlock", "m_canFlee", "m_canUseItems" })
                 Set(info, can, true);
             Set(info, "m_collider", body);
+            // Where the camera looks at him from when he uses an item on himself.
+            Set(info, "m_lookAtCameraPosition", Prefab(hero, "LookAt").transform);
             hero.AddComponent<IdleClip>();
             hero.AddComponent<BattleClips>();
         }
@@ -288,12 +294,84 @@ namespace SelveNex.Player
                 Set(b, "m_battleHUDLocator", canvas);
                 Set(b, "m_battleResultsPrefab", ResultScreenPrefab(prefabs));
                 Set(b, "m_battleResultsLocator", canvas);
-                AnalyzeController analyze = Template<AnalyzeController>(prefabs, "Analyze");
-                Set(analyze, "m_cancelButton", Prefab(Go(analyze), "Cancel"));
-                Set(analyze, "m_toggleButton", Prefab(Go(analyze), "Toggle"));
-                Set(b, "m_analyzePrefab", analyze);
+                Set(b, "m_analyzePrefab", AnalyzePrefab(prefabs));
                 Set(b, "m_analyzeLocator", canvas);
             });
+        }
+
+        // The analyze screen: the enemy's level and health, a row per attack type (Physical to
+        // Jinx) with how it fares against it, its name and tip, a row per status effect it is immune
+        // or prone to, and the status effects on it with their descriptor; its cancel and toggle
+        // buttons.
+        static AnalyzeController AnalyzePrefab(GameObject prefabs)
+        {
+            GameObject go = Prefab(prefabs, "Analyze");
+            go.AddComponent<Animator>();
+            Set(go.AddComponent<AnalyzeTextController>(), "m_groupFactAssociations", new GroupFactAssociation[0]);
+            AnalyzeController analyze = go.AddComponent<AnalyzeController>();
+            Set(analyze, "m_toggleButton", Prefab(go, "Toggle"));
+            Set(analyze, "m_cancelButton", Prefab(go, "Cancel"));
+            Set(analyze, "m_attackTypeIcons", Many(9, i => new Sprite()).ToArray());
+            Set(analyze, "m_arrowIcons", Many(2, i => new Sprite()).ToArray());
+            Set(analyze, "m_bunkEffectIcons", Many(9, i => new Sprite()).ToArray());
+            Set(analyze, "m_enemyLevel", Template<TextMeshProUGUI>(go, "Level"));
+            Set(analyze, "m_enemyHealth", new[] { Template<TextMeshProUGUI>(go, "Health") });
+            Set(analyze, "m_healthFill", Template<Image>(go, "HealthFill"));
+
+            AnalyzeElementContainer weaknesses = Template<AnalyzeElementContainer>(go, "Weaknesses");
+            var rows = new List<AnalyzeElement>();
+            for (AttackType type = AttackType.Physical; type <= AttackType.Jinx; type++)
+            {
+                AnalyzeAttackTypeElement row = Template<AnalyzeAttackTypeElement>(Go(weaknesses), type.ToString());
+                GameObject rowGo = Go(row);
+                rowGo.AddComponent<Animator>();
+                foreach (string image in new[] { "m_iconBackground", "m_iconImage", "m_iconArrow", "m_strengthBackground" })
+                    Set(row, image, Template<Image>(rowGo, image));
+                Set(row, "m_strengthText", Template<TextMeshProUGUI>(rowGo, "Strength"));
+                Set(row, "m_awesomeAnchor", Prefab(rowGo, "Awesome").transform);
+                Set(row, "m_weakAnchor", Prefab(rowGo, "Weak").transform);
+                rows.Add(row);
+            }
+            Set(weaknesses, "m_elements", rows.ToArray());
+
+            // One row a status effect, each a single bit (None and All have none).
+            AnalyzeImmunityContainer immunities = Template<AnalyzeImmunityContainer>(go, "Immunities");
+            var immunityRows = new List<AnalyzeElement>();
+            for (int bit = 0; bit < 8; bit++)
+            {
+                AnalyzeBunkImmunityElement row = Template<AnalyzeBunkImmunityElement>(Go(immunities), ((BunkEffectType)(1 << bit)).ToString());
+                Set(row, "m_effectIcon", Template<Image>(Go(row), "Icon"));
+                Set(row, "m_text", Template<TextMeshProUGUI>(Go(row), "Text"));
+                Set(row, "m_effectIconbackground", Template<Image>(Go(row), "Background"));
+                Set(row, "m_backgroundSprites", Many(2, i => new Sprite()).ToArray());
+                immunityRows.Add(row);
+            }
+            Set(immunities, "m_elements", immunityRows.ToArray());
+
+            AnalyzeBunkEffectContainer effects = Template<AnalyzeBunkEffectContainer>(go, "BunkEffects");
+            Set(effects, "m_elements", new AnalyzeElement[0]);
+            AnalyzeTextElement descriptor = AnalyzeText(Go(effects), "Descriptor", AnalyzeTextElement.TextType.BunkEffectActive, 2);
+            Go(descriptor).AddComponent<Animator>();
+            Set(effects, "bunkDescriptor", descriptor);
+
+            Set(analyze, "m_elements", new AnalyzeElement[]
+            {
+                weaknesses,
+                AnalyzeText(go, "Name", AnalyzeTextElement.TextType.NameHeader, 1),
+                AnalyzeText(go, "Tip", AnalyzeTextElement.TextType.Tip, 1),
+                immunities,
+                effects,
+            });
+            return analyze;
+        }
+
+        // A text of the analyze screen, of the kind given, in as many fields as it shows.
+        static AnalyzeTextElement AnalyzeText(GameObject parent, string name, AnalyzeTextElement.TextType type, int texts)
+        {
+            AnalyzeTextElement element = Template<AnalyzeTextElement>(parent, name);
+            Set(element, "m_textType", type);
+            Set(element, "m_text", Many(texts, i => Template<TextMeshProUGUI>(Go(element), "Text" + i)).ToArray());
+            return element;
         }
 
         // The pop-up pool of the battle HUD: slot 0 the generic pop-up, slot 1 the bunk-effect one,
@@ -304,8 +382,8 @@ namespace SelveNex.Player
             {
                 var objects = new List<HUDPoolObject>
                 {
-                    new HUDPoolObject { type = HUDPool.ObjectType.BattlePopUp, defaultPrefab = PopUp<GenericCombatPopUp>(prefabs), startingPoolSize = 2 },
-                    new HUDPoolObject { type = HUDPool.ObjectType.BunkEffectPopUp, defaultPrefab = PopUp<BunkEffectPopUp>(prefabs), startingPoolSize = 2 },
+                    new HUDPoolObject { type = HUDPool.ObjectType.BattlePopUp, defaultPrefab = PopUp<GenericCombatPopUp>(prefabs, PopUpType.Generic), startingPoolSize = 2 },
+                    new HUDPoolObject { type = HUDPool.ObjectType.BunkEffectPopUp, defaultPrefab = PopUp<BunkEffectPopUp>(prefabs, PopUpType.BunkEffect), startingPoolSize = 2 },
                 };
                 objects.AddRange(more);
                 pool.poolObjects = objects.ToArray();
@@ -313,9 +391,11 @@ namespace SelveNex.Player
             });
         }
 
-        static T PopUp<T>(GameObject prefabs) where T : CombatPopUp
+        // A pop-up of the pool, of the kind that tells the manager which slot it goes back to.
+        static T PopUp<T>(GameObject prefabs, PopUpType type) where T : CombatPopUp
         {
             T popUp = Template<T>(prefabs, typeof(T).Name);
+            Set(popUp, "m_popUpType", type);
             Set(popUp, "m_hitText", Text(Go(popUp), "Hit"));
             Set(popUp, "m_aditionalText", Text(Go(popUp), "Additional"));
             popUp.animations = new AnimationClip[32];
@@ -379,8 +459,10 @@ namespace SelveNex.Player
             var portraits = Template<BattleHUDCharacterPortraitList>(root, "Portraits");
             Set(portraits, "m_portraitPrefab", PortraitPrefab(prefabs));
             Set(hud, "m_heroesPortraits", portraits);
-            InventoryHUD inventory = Template<InventoryHUD>(root, "Inventory");
-            Go(inventory).SetActive(false);
+            // The item list, which hides itself as it starts; its opening clip opens it on the items.
+            InventoryHUD inventory = ItemGrid(Template<InventoryHUD>(root, "Inventory"), prefabs);
+            Go(inventory).AddComponent<AnimatorWrapper>();
+            Go(inventory).AddComponent<ItemListClips>();
             Set(hud, "m_inventoryHUD", inventory);
             CombatTutorialHUD tutorial = Template<CombatTutorialHUD>(root, "Tutorial");
             // The tips it shows in place: a hero's ultimate, a hero knocked out, a bunk effect.
@@ -541,7 +623,8 @@ namespace SelveNex.Player
         }
 
         // The battle scene: the arena with its spots (the heroes', the enemies', where each stands
-        // at the end and where their experience shows) and its camera.
+        // at the end and where their experience shows), its camera and the analyze screen's camera,
+        // with a look-at camera for each of up to three enemies.
         public static Arena Arena()
         {
             BattleCamera camera = Build<BattleCamera>("BattleCamera", c =>
@@ -550,6 +633,12 @@ namespace SelveNex.Player
                 Set(c, "m_lookAtCamera", new GameObject("LookAt").AddComponent<Cinemachine.CinemachineVirtualCamera>());
                 Set(c, "m_stateMachine", ((Component)c).gameObject.AddComponent<Animator>());
             });
+            AnalyzeCamera analyze = Build<AnalyzeCamera>("AnalyzeCamera", c =>
+            {
+                Go(c).AddComponent<Animator>();
+                Set(c, "m_camera", Go(c).AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
+                for (int i = 0; i < 3; i++) Template<Cinemachine.CinemachineVirtualCamera>(Go(c), "LookAt" + i);
+            });
             return Build<Arena>("Arena", a =>
             {
                 a.playerPositions = Spots("Hero", 4, -5f);
@@ -557,6 +646,7 @@ namespace SelveNex.Player
                 a.endCombatPositions = Spots("End", 7, -3f);
                 a.expWidgetAnchors = Array.ConvertAll(Spots("Exp", 4, 0f), s => s.transform);
                 a.battleCamera = camera;
+                a.analyzeCamera = analyze;
             });
         }
 
@@ -1214,13 +1304,17 @@ namespace SelveNex.Player
         }
 
         // A fighter's battle clips: the basic attack (the target dodges or is hurt, and the attack
-        // ends) and the defence (it ends). A flight ends by itself.
+        // ends), the defence (it ends) and the use of an item on himself, an ally or an enemy (the
+        // item works, and the use ends). A flight ends by itself.
         public class BattleClips : EventClips
         {
             static readonly Clip[] s_clips =
             {
                 Play("BasicAttack", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Dodge", "Hurt", "End" }),
                 Play("Defence", true, new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                Play("UseItem_Self", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
+                Play("UseItem_Ally", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
+                Play("UseItem_Enemy", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
             };
 
             protected override Clip[] clips
@@ -1243,8 +1337,22 @@ namespace SelveNex.Player
             }
         }
 
+        // The battle's item list's opening clip: once shown, the list opens on the items.
+        public class ItemListClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Visible", false, new[] { 0.3f }, new[] { "Open" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
         // The "BattleActions" child with an executor for each battle action, as the prefab caches them:
-        // the basic attack hurts its targets, the flight leaves the battle.
+        // the basic attack hurts its targets, an item is used, the flight leaves the battle.
         public static ActionExecutor[] BattleActions(GameObject pawn)
         {
             var anchor = new GameObject("BattleActions");
@@ -1257,6 +1365,7 @@ namespace SelveNex.Player
                     executor = anchor.AddComponent<AbilityExecutor>();
                     Set(executor, "m_effectSettings", new EffectSettings());
                 }
+                else if (id == BattleAbilityType.UseItem) executor = anchor.AddComponent<UseItemExecutor>();
                 else executor = id == BattleAbilityType.Flee ? anchor.AddComponent<FleeExecutor>() : anchor.AddComponent<ActionExecutor>();
                 Set(executor, "m_abilityID", id);
             }
