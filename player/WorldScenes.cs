@@ -830,7 +830,9 @@ namespace SelveNex.Player
             go.tag = "Player";
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
+            // Its body stands on its feet, as the battle puts it back when a battle ends.
             var body = go.AddComponent<CapsuleCollider>();
+            body.center = new Vector3(0f, 1f, 0f);
             var agent = go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             var info = go.AddComponent<PlayerPawnInfo>();

@@ -1,9 +1,11 @@
 // Stand-in for UnityEngine's physics (Rigidbody, colliders, Collision, Physics, Physics2D, hits), in its plainest form:
-// in the fixed step a non-kinematic body moves by its velocity (no gravity, no collision response), and a trigger
-// collider and another whose world bounds begin or stop overlapping (a Rigidbody on one side) both get
-// OnTriggerEnter / OnTriggerExit. Rays and overlaps test the enabled colliders of the loaded scenes by their world
-// bounds, honouring the layer mask; like Unity's default, they hit triggers too, and a ray starting inside a
-// collider does not hit it. Physics2D's ray hits nothing.
+// in the fixed step a non-kinematic body moves by its velocity (no gravity), stopping where one of its colliders
+// would enter a non-trigger collider of the scene (on no body) that it was not already overlapping, its move and
+// velocity into it dropped (no bounce; it slides on along it; bodies pass through each other); and a trigger collider and another whose
+// world bounds begin or stop overlapping (a Rigidbody on one side) both get OnTriggerEnter / OnTriggerExit. Rays
+// and overlaps test the enabled colliders of the loaded scenes by their world bounds, honouring the layer mask;
+// like Unity's default, they hit triggers too, and a ray starting inside a collider does not hit it. Physics2D's
+// ray hits nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -302,8 +304,8 @@ namespace UnityEngine
             return hits;
         }
 
-        // The fixed step: bodies move, then the trigger pairs that began or stopped overlapping
-        // are reported to both sides.
+        // The fixed step: bodies move (up to what they run into), then the trigger pairs that began
+        // or stopped overlapping are reported to both sides.
         internal static void Simulate(float step)
         {
             foreach (Rigidbody body in Engine.Live<Rigidbody>())
@@ -314,7 +316,7 @@ namespace UnityEngine
                 if ((frozen & RigidbodyConstraints.FreezePositionX) != 0) move.x = 0f;
                 if ((frozen & RigidbodyConstraints.FreezePositionY) != 0) move.y = 0f;
                 if ((frozen & RigidbodyConstraints.FreezePositionZ) != 0) move.z = 0f;
-                body.transform.position += move;
+                body.transform.position += Stop(body, move);
                 body.velocity *= Mathf.Clamp01(1f - body.drag * step);
             }
 
@@ -346,6 +348,70 @@ namespace UnityEngine
             {
                 if (!touching.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report("OnTriggerExit", pair.Key, pair.Value);
             }
+        }
+
+        // The body's move up to where one of its solid colliders would enter, by world bounds, a solid
+        // collider of the scene (one on no body) that it was not already inside: there the move and the
+        // body's velocity into that collider are dropped, and the rest of the move goes on along it.
+        static Vector3 Stop(Rigidbody body, Vector3 move)
+        {
+            var own = new List<Bounds>();
+            foreach (Collider collider in body.GetComponentsInChildren<Collider>())
+            {
+                if (collider.enabled && !collider.isTrigger && collider.GetComponentInParent<Rigidbody>() == body) own.Add(collider.bounds);
+            }
+            var solid = new List<Bounds>();
+            foreach (Collider other in Colliders(AllLayers))
+            {
+                if (!other.isTrigger && other.GetComponentInParent<Rigidbody>() == null) solid.Add(other.bounds);
+            }
+            Vector3 moved = Vector3.zero;
+            for (int pass = 0; pass < 3 && own.Count > 0 && move != Vector3.zero; pass++)
+            {
+                float[] m = { move.x, move.y, move.z };
+                float[] v = { body.velocity.x, body.velocity.y, body.velocity.z };
+                float stop = 1f;
+                int face = -1;
+                foreach (Bounds b in solid)
+                {
+                    foreach (Bounds start in own)
+                    {
+                        Bounds a = new Bounds(start.center + moved, start.size);
+                        // The share of the move over which the boxes overlap on every axis.
+                        float[] lo = { b.min.x - a.max.x, b.min.y - a.max.y, b.min.z - a.max.z };
+                        float[] hi = { b.max.x - a.min.x, b.max.y - a.min.y, b.max.z - a.min.z };
+                        float enter = 0f;
+                        float exit = 1f;
+                        int axis = -1;
+                        for (int i = 0; i < 3 && enter < exit; i++)
+                        {
+                            if (m[i] == 0f)
+                            {
+                                if (lo[i] >= 0f || hi[i] <= 0f) exit = 0f;
+                                continue;
+                            }
+                            float near = (m[i] > 0f ? lo[i] : hi[i]) / m[i];
+                            if (near >= enter)
+                            {
+                                enter = near;
+                                axis = i;
+                            }
+                            exit = Mathf.Min(exit, (m[i] > 0f ? hi[i] : lo[i]) / m[i]);
+                        }
+                        // Already inside (entered before the move) or never entering: no stop.
+                        if (axis < 0 || enter >= exit || enter >= stop) continue;
+                        stop = enter;
+                        face = axis;
+                    }
+                }
+                if (face < 0) return moved + move;
+                moved += move * stop;
+                m[face] = 0f;
+                v[face] = 0f;
+                body.velocity = new Vector3(v[0], v[1], v[2]);
+                move = new Vector3(m[0], m[1], m[2]) * (1f - stop);
+            }
+            return moved;
         }
 
         static bool Enabled(Collider collider)

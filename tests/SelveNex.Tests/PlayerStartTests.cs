@@ -130,6 +130,26 @@ namespace SelveNex.Tests
             Assert.Same(((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform, ((Component)game.party.leader).transform.parent);
         }
 
+        // Walking off the island's edge the leader falls, until he is put back on the ground where he
+        // last walked; there he stands.
+        [Fact]
+        public void OnTheIslandAFallOffTheEdgeRespawnsOnTheGround()
+        {
+            TestScene.FreshSaveFolder();
+
+            int exitCode;
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "w w\nd d\nw w w w w w w w\n", out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            ATPlayerPawn finn = SelveNexGame.ATInstance.party.finn;
+            Transform body = ((Component)finn).transform;
+            Assert.True(body.position.y < -5f);
+            Assert.True(Engine.RunUntil(() => body.position.y > -5f, 600));
+            Engine.RunFrames(30);
+            Assert.Equal(0f, body.position.y);
+            Assert.True(finn.GetController().MaintainingGround());
+            Assert.Equal(ATPlayerStateMachine.States.Idle, (ATPlayerStateMachine.States)body.GetComponent<ATPlayerStateMachine>().currentState);
+        }
+
         // On the island Y picks up the thing beside the dock and Y again throws it; then Jake, leading,
         // walks onto his spot ahead, and B stretches him from there until the clip ends the move; X
         // turns him into the scooter, Finn jumps on, and X again turns him back.
