@@ -847,6 +847,7 @@ namespace SelveNex.Player
             // The hero updates only once a party registers it (OnPartyRegistered enables these).
             var pawn = go.AddComponent<ATPlayerPawn>();
             pawn.enabled = false;
+            pawn.playerType = info.playerType;
             Set(pawn, "m_actionExecutors", BattleActions(go));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);

@@ -37,9 +37,7 @@ namespace SelveNex.Tests
         // come from the upgrade manager once that has loaded.
         static ATPlayerPawn Hero(ATPlayerPawn.PlayerType type)
         {
-            ATPlayerPawn prefab = TestScene.PlayerPrefab(type.ToString(), "HERO_" + type);
-            prefab.playerType = type;
-            return Object.Instantiate(prefab);
+            return Object.Instantiate(TestScene.PlayerPrefab(type.ToString(), "HERO_" + type));
         }
 
         static T Child<T>(GameObject parent, string name) where T : Component
