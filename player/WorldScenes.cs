@@ -75,7 +75,8 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the camera, the battle controller, the sea, the boat, the intro and the island.
+        // menus reach, the effects pool, the camera, the battle controller, the sea, the boat, the
+        // intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
@@ -84,6 +85,7 @@ namespace SelveNex.Player
             MapColliders();
             Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
             Pool(prefabs);
+            EffectsPool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
             // The battle controller with the player's director, which it turns on for a battle.
@@ -307,6 +309,19 @@ namespace SelveNex.Player
                 pool.poolObjects = objects.ToArray();
                 Set(pool, "m_hudTransform", ((Component)pool).transform);
             });
+        }
+
+        // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
+        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing.
+        public static VFXPool EffectsPool(GameObject prefabs)
+        {
+            VFXPool.ObjectType[] types =
+            {
+                VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
+                VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
+            };
+            return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
+                t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
         }
 
         static T PopUp<T>(GameObject prefabs) where T : CombatPopUp
@@ -861,7 +876,7 @@ namespace SelveNex.Player
             controller.enabled = false;
             Abilities(pawn, info.playerType);
             go.AddComponent<ATAnimSoundTrigger>();
-            // The clips whose events end its swing, its pickup and its throw, and seat it on Jake's scooter.
+            // The clips whose events end its swing, its pickup, throw and putdown, and seat it on Jake's scooter or hand.
             go.AddComponent<HeroClips>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
@@ -909,7 +924,9 @@ namespace SelveNex.Player
                     break;
                 case ATPlayerPawn.PlayerType.BMO:
                     Set(pawn, "m_primaryAbility", go.AddComponent<BMOSmashAbility>());
-                    Set(pawn, "m_secondaryAbility", go.AddComponent<BMOElectroChargeAbility>());
+                    BMOElectroChargeAbility charge = go.AddComponent<BMOElectroChargeAbility>();
+                    Set(charge, "m_vfxActivation", VFXPool.ObjectType.BMOElectroSmallActive);
+                    Set(pawn, "m_secondaryAbility", charge);
                     GameObject torch = Prefab(go, "Torch");
                     torch.SetActive(false);
                     BMOTorchAbility light = go.AddComponent<BMOTorchAbility>();
@@ -1007,8 +1024,8 @@ namespace SelveNex.Player
         }
 
         // A hero's clips: the swing (the attack collider on, then off, and the swing's end); the
-        // pickup and the throw (the item taken or let go, then back to idle); the jump onto Jake's
-        // scooter, whose state seats the hero as it ends.
+        // pickup, the throw and the putdown (the item taken or let go, then back to idle); the jumps
+        // onto Jake's scooter and into his hand as he stretches, whose states seat the hero as they end.
         public class HeroClips : EventClips
         {
             static readonly Clip[] s_clips =
@@ -1016,7 +1033,9 @@ namespace SelveNex.Player
                 Play("IsAttacking", false, new[] { 0.15f, 0.35f, 0.5f }, new[] { "TriggerAttack", "TriggerAttack", "EndAttack" }, new object[] { 1, 0, null }),
                 Play("Pickup", true, new[] { 1.2f, 1.5f }, new[] { "OnTriggerPickup", "BackToIdle" }, new object[2]),
                 Play("Throw", true, new[] { 0.4f, 0.7f }, new[] { "OnThrow", "BackToIdle" }, new object[2]),
+                Play("Putdown", true, new[] { 0.4f, 0.7f }, new[] { "OnTriggerPutdown", "BackToIdle" }, new object[2]),
                 Play("IsScooter", false, new[] { 0.5f }, new string[1], new object[1], typeof(ScooterPassengerJumpAnimationBehaviour)),
+                Play("StretchMove", true, new[] { 0.5f }, new string[1], new object[1], typeof(StretchMovePassengerJumpAnimationBehaviour)),
             };
 
             protected override Clip[] clips

@@ -151,15 +151,16 @@ namespace SelveNex.Tests
         }
 
         // On the island Y picks up the thing beside the dock and Y again throws it; then Jake, leading,
-        // walks onto his spot ahead, and B stretches him from there until the clip ends the move; X
-        // turns him into the scooter, Finn jumps on, and X again turns him back.
+        // walks onto his spot ahead, and B stretches him from there: Finn jumps into his hand, and
+        // is let go as the clip ends the move; X turns him into the scooter, Finn jumps on, and X
+        // again turns him back.
         [Fact]
         public void OnTheIslandYPicksUpAndThrowsAndJakeStretchesAndScoots()
         {
             TestScene.FreshSaveFolder();
 
             int exitCode;
-            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "y\nwait wait wait\ny\nwait\ne\nw w\nb\nwait wait wait wait wait\nx\nwait wait\n", out exitCode);
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "y\nwait wait wait\ny\nwait\ne\nw w\nb\nwait\n", out exitCode);
             Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.Equal(InGameState.Exploration, game.inGameState);
@@ -168,12 +169,20 @@ namespace SelveNex.Tests
             Assert.True(thing.GetComponent<Rigidbody>().velocity.magnitude > 10f);
             ATPlayerController finn = (ATPlayerController)game.party.finn.GetController();
             Assert.False((bool)SelveNex.Player.FirstScene.Field(finn, "isCarrying").GetValue(finn));
-            Assert.True(finn.currentControlState.movementEnabled);
             ATPlayerPawn jake = game.party.jake;
             Assert.Same(jake, game.party.leader);
+            Assert.True(jake.IsSecondaryAbilityActive);
+            Assert.Equal("FinnHand", ((Component)game.party.finn).transform.parent.name);
+
+            Engine.RunFrames(90);
             Assert.Equal(GameObject.Find("StretchSpot").transform.position, ((Component)jake).transform.position);
             Assert.False(jake.IsSecondaryAbilityActive);
+            Assert.NotEqual("FinnHand", ((Component)game.party.finn).transform.parent.name);
+            Assert.True(finn.currentControlState.movementEnabled);
             Assert.True(jake.GetController().currentControlState.movementEnabled);
+
+            Hold(game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonX));
+            Engine.RunFrames(60);
             Assert.True(jake.IsPrimaryAbilityActive);
             Assert.Equal("FinnSeat", ((Component)game.party.finn).transform.parent.name);
 
@@ -183,6 +192,33 @@ namespace SelveNex.Tests
             Assert.True(((Component)jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
             Assert.False(finn.IsScooter);
             Assert.Equal(ATPlayerStateMachine.States.Idle, (ATPlayerStateMachine.States)((Component)jake).GetComponent<ATPlayerStateMachine>().currentState);
+        }
+
+        // With BMO in the party (saved once he has joined, continued at the dock), the left bumper
+        // hands him the lead: X shocks about him and the attack ends; Y picks up the thing beside the
+        // dock and Y again puts it down, as BMO never throws.
+        [Fact]
+        public void OnTheIslandBMOsXEndsAndHePutsDown()
+        {
+            TestScene.FreshSaveFolder();
+            int exitCode;
+            Run("enter\n" + Waits + "w w w w\n" + Waits, out exitCode);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            game.playerProgress.bmoUnlocked = true;
+            game.playerProgress.Save();
+            Engine.RunFrames(5);
+
+            string output = Run("down\nenter\n" + Waits + "q\nx\nwait\ny\nwait wait wait\ny\nwait wait\n", out exitCode);
+            Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
+            game = SelveNexGame.ATInstance;
+            ATPlayerPawn bmo = game.party.bmo;
+            Assert.Same(bmo, game.party.leader);
+            ATPlayerController controller = (ATPlayerController)bmo.GetController();
+            Assert.False(controller.IsAttacking);
+            Assert.False((bool)SelveNex.Player.FirstScene.Field(controller, "isCarrying").GetValue(controller));
+            Assert.Equal("Island", UnityEngine.Object.FindObjectOfType<Pickup>().transform.parent.parent.name);
+            Assert.Equal(ATPlayerStateMachine.States.Idle, (ATPlayerStateMachine.States)((Component)bmo).GetComponent<ATPlayerStateMachine>().currentState);
+            Assert.True(controller.currentControlState.movementEnabled);
         }
 
         // Walking on from the dock to the pirate starts the battle against him: the radial menu shows
