@@ -75,7 +75,7 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the effects pool, the camera, the battle controller, the sea, the boat, the
+        // menus reach, the effects and beacon pools, the camera, the battle controller, the sea, the boat, the
         // intro and the island.
         public static void Overworld(GameObject prefabs)
         {
@@ -86,6 +86,7 @@ namespace SelveNex.Player
             Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
             Pool(prefabs);
             EffectsPool(prefabs);
+            BeaconPool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
             // The battle controller with the player's director, which it turns on for a battle.
@@ -322,6 +323,18 @@ namespace SelveNex.Player
             };
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
+        }
+
+        // The beacons' lights (NavBeaconPool): a blank particle effect, two waiting, for each kind of
+        // beacon BMO's navigation app lights.
+        public static NavBeaconPool BeaconPool(GameObject prefabs)
+        {
+            return Build<NavBeaconPool>("NavBeaconPool", p => Set(p, "m_navBeaconObjects", Array.ConvertAll((NavBeaconPool.ObjectType[])Enum.GetValues(typeof(NavBeaconPool.ObjectType)), t =>
+            {
+                ParticleObject light = Template<ParticleObject>(prefabs, t.ToString());
+                light.particles = Go(light).AddComponent<ParticleSystem>();
+                return new NavBeaconObject { type = t, defaultPrefab = light, startingPoolSize = 2 };
+            })));
         }
 
         static T PopUp<T>(GameObject prefabs) where T : CombatPopUp
@@ -761,7 +774,8 @@ namespace SelveNex.Player
                 Transform muzzle = Part(go, "CannonFiringPosition");
                 muzzle.localPosition = new Vector3(0f, 1f, 2f);
                 Set(b, "m_cannonFiringPosition", muzzle);
-                Set(b, "m_shootingProjectile", Build<BoatCannonProjectile>("Cannonball", ((Component)b).transform, p => { }));
+                // The ball hits what its trigger meets.
+                Set(b, "m_shootingProjectile", Build<BoatCannonProjectile>("Cannonball", ((Component)b).transform, p => ((Component)p).gameObject.AddComponent<SphereCollider>().isTrigger = true));
                 Set(b, "m_shootingCooldown", 1f);
                 Set(b, "m_shootingMissingTime", 2f);
                 Set(b, "m_shootingSpeed", 30f);
@@ -778,6 +792,8 @@ namespace SelveNex.Player
                     Part(((Component)a).gameObject, "Screen").gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material();
                     Set(a, "m_navigationRadius", Part(((Component)a).gameObject, "Radius"));
                     Set(a, "m_fadeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+                    // Its ping: a unit sphere, as the app's scale is the ping's size, lighting the beacons it meets.
+                    ((Component)a).gameObject.AddComponent<SphereCollider>().isTrigger = true;
                 }));
                 // Saved hidden: the app is on while its object is, from BMO's ping to its stop.
                 ((Component)Field(b, "m_bmoNavigationApp").GetValue(b)).gameObject.SetActive(false);

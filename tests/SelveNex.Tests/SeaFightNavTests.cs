@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Sellaren;
 using Sellaren.SelveNex;
 using TMPro;
@@ -38,23 +37,6 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
         }
 
-        // The effects pool of the sea scene: an effect for each kind the cannon shows.
-        static VFXPool Effects(params VFXPool.ObjectType[] types)
-        {
-            var prefabs = new GameObject("[VFXPrefabs]");
-            prefabs.SetActive(false);
-            return Build<VFXPool>("VFXPool", p =>
-            {
-                var entries = new List<VFXPoolObject>();
-                foreach (VFXPool.ObjectType type in types)
-                {
-                    ATVFXObject vfx = Template<ATVFXObject>(prefabs, type.ToString());
-                    entries.Add(new VFXPoolObject { type = type, defaultPrefab = vfx, startingPoolSize = 1 });
-                }
-                p.poolObjects = entries.ToArray();
-            });
-        }
-
         // The Kraken of the sea scene with its health bar, facing the given boat.
         static Kraken NewKraken(Boat boat)
         {
@@ -81,13 +63,11 @@ namespace SelveNex.Tests
         // it reaches the surfaced Kraken, whose health drops by one hit, and the loss is saved.
         // Continuing that save, the Kraken surfaces again with the loss still on it.
         // Left out: the turret and emerge animations, whose events the test plays (the turret
-        // state's behaviour enabling the cannon, the Kraken's FinishEmerge); the ball's trigger
-        // collider is the test's.
+        // state's behaviour enabling the cannon, the Kraken's FinishEmerge).
         [Fact]
         public void CannonballHitsTheKrakenAndItsDamageIsSaved()
         {
             SelveNexGame game = AboardWithAllHeroes();
-            Effects(VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitWater);
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             Transform boatTransform = ((Component)boat).transform;
             ScriptableObject.CreateInstance<BoatTurretAnimationBehaviour>()
@@ -99,7 +79,6 @@ namespace SelveNex.Tests
 
             var ball = (BoatCannonProjectile)Field(boat, "m_shootingProjectile").GetValue(boat);
             GameObject ballObject = ((Component)ball).gameObject;
-            ballObject.AddComponent<SphereCollider>().isTrigger = true;
             Press(game, InputManager.ButtonFlags.ButtonX);
             Assert.True(ballObject.activeSelf);
             Assert.False(boat.CanShoot());
@@ -122,29 +101,13 @@ namespace SelveNex.Tests
         // BMO's app: Y opens it aboard and its ping spreads out from the boat; the beacons it
         // reaches light up with their pool's effect (an island's and a quest's), one beyond its
         // reach stays dark; Y again closes the app and puts the lit beacons out.
-        // Left out: the app's trigger collider is the test's (a unit sphere, as its scale is the
-        // ping's size).
         [Fact]
         public void BMOsPingLightsTheBeaconsInRange()
         {
             SelveNexGame game = AboardWithAllHeroes();
-            var effects = new GameObject("[BeaconPrefabs]");
-            effects.SetActive(false);
-            Build<NavBeaconPool>("NavBeaconPool", p =>
-            {
-                var entries = new List<NavBeaconObject>();
-                foreach (NavBeaconPool.ObjectType type in Enum.GetValues(typeof(NavBeaconPool.ObjectType)))
-                {
-                    ParticleObject particle = Template<ParticleObject>(effects, type.ToString());
-                    particle.particles = particle.gameObject.AddComponent<ParticleSystem>();
-                    entries.Add(new NavBeaconObject { type = type, defaultPrefab = particle, startingPoolSize = 2 });
-                }
-                Set(p, "m_navBeaconObjects", entries.ToArray());
-            });
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             var app = (BMONavigationApp)Field(boat, "m_bmoNavigationApp").GetValue(boat);
             Transform appTransform = ((Component)app).transform;
-            ((Component)app).gameObject.AddComponent<SphereCollider>().isTrigger = true;
             Vector3 here = ((Component)boat).transform.position;
             NavBeacon island = Beacon(here + new Vector3(15f, 0f, 0f), NavBeaconPool.ObjectType.NavBeacon);
             NavBeacon quest = Beacon(here + new Vector3(0f, 0f, -20f), NavBeaconPool.ObjectType.NavBeaconQuest);
