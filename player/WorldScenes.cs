@@ -75,8 +75,8 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map), the items and the pool the
-        // menus reach, the effects and beacon pools, the camera, the battle controller, the sea, the boat, the
-        // intro and the island.
+        // menus reach, the effects and beacon pools, the camera, the battle controller, the sea, the
+        // boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
