@@ -77,8 +77,8 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map, shop), the items (a new game's
-        // heart vials) and the pool the menus reach, the camera, the fader, the battle controller, the
-        // sea, the boat, the intro and the island.
+        // heart vials) and the pool the menus reach, the effects and beacon pools, the camera, the
+        // fader, the battle controller, the sea, the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
@@ -91,6 +91,8 @@ namespace SelveNex.Player
                 new StartingInventoryItem { key = ATItemsManager.ItemsList.Healing_HeartVial, value = 3 },
             }));
             Pool(prefabs);
+            EffectsPool(prefabs);
+            BeaconPool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
             MainCamera();
             Fader(canvas);
@@ -389,6 +391,31 @@ namespace SelveNex.Player
                 pool.poolObjects = objects.ToArray();
                 Set(pool, "m_hudTransform", ((Component)pool).transform);
             });
+        }
+
+        // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
+        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing.
+        public static VFXPool EffectsPool(GameObject prefabs)
+        {
+            VFXPool.ObjectType[] types =
+            {
+                VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
+                VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
+            };
+            return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
+                t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
+        }
+
+        // The beacons' lights (NavBeaconPool): a blank particle effect, two waiting, for each kind of
+        // beacon BMO's navigation app lights.
+        public static NavBeaconPool BeaconPool(GameObject prefabs)
+        {
+            return Build<NavBeaconPool>("NavBeaconPool", p => Set(p, "m_navBeaconObjects", Array.ConvertAll((NavBeaconPool.ObjectType[])Enum.GetValues(typeof(NavBeaconPool.ObjectType)), t =>
+            {
+                ParticleObject light = Template<ParticleObject>(prefabs, t.ToString());
+                light.particles = Go(light).AddComponent<ParticleSystem>();
+                return new NavBeaconObject { type = t, defaultPrefab = light, startingPoolSize = 2 };
+            })));
         }
 
         // A pop-up of the pool, of the kind that tells the manager which slot it goes back to.
@@ -977,7 +1004,8 @@ namespace SelveNex.Player
                 Transform muzzle = Part(go, "CannonFiringPosition");
                 muzzle.localPosition = new Vector3(0f, 1f, 2f);
                 Set(b, "m_cannonFiringPosition", muzzle);
-                Set(b, "m_shootingProjectile", Build<BoatCannonProjectile>("Cannonball", ((Component)b).transform, p => { }));
+                // The ball hits what its trigger meets.
+                Set(b, "m_shootingProjectile", Build<BoatCannonProjectile>("Cannonball", ((Component)b).transform, p => ((Component)p).gameObject.AddComponent<SphereCollider>().isTrigger = true));
                 Set(b, "m_shootingCooldown", 1f);
                 Set(b, "m_shootingMissingTime", 2f);
                 Set(b, "m_shootingSpeed", 30f);
@@ -994,6 +1022,8 @@ namespace SelveNex.Player
                     Part(((Component)a).gameObject, "Screen").gameObject.AddComponent<MeshRenderer>().sharedMaterial = new Material();
                     Set(a, "m_navigationRadius", Part(((Component)a).gameObject, "Radius"));
                     Set(a, "m_fadeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
+                    // Its ping: a unit sphere, as the app's scale is the ping's size, lighting the beacons it meets.
+                    ((Component)a).gameObject.AddComponent<SphereCollider>().isTrigger = true;
                 }));
                 // Saved hidden: the app is on while its object is, from BMO's ping to its stop.
                 ((Component)Field(b, "m_bmoNavigationApp").GetValue(b)).gameObject.SetActive(false);
@@ -1061,7 +1091,9 @@ namespace SelveNex.Player
             go.tag = "Player";
             go.AddComponent<Animator>();
             go.AddComponent<Rigidbody>();
+            // Its body stands on its feet, as the battle puts it back when a battle ends.
             var body = go.AddComponent<CapsuleCollider>();
+            body.center = new Vector3(0f, 1f, 0f);
             var agent = go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             var info = go.AddComponent<PlayerPawnInfo>();
@@ -1076,6 +1108,7 @@ namespace SelveNex.Player
             // The hero updates only once a party registers it (OnPartyRegistered enables these).
             var pawn = go.AddComponent<ATPlayerPawn>();
             pawn.enabled = false;
+            pawn.playerType = info.playerType;
             Set(pawn, "m_actionExecutors", BattleActions(go));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
@@ -1089,7 +1122,7 @@ namespace SelveNex.Player
             controller.enabled = false;
             Abilities(pawn, info.playerType);
             go.AddComponent<ATAnimSoundTrigger>();
-            // The clips whose events end its swing, its pickup and its throw, and seat it on Jake's scooter.
+            // The clips whose events end its swing, its pickup, throw and putdown, and seat it on Jake's scooter or hand.
             go.AddComponent<HeroClips>();
             var states = go.AddComponent<ATPawnStateMachine>();
             var playerStates = go.AddComponent<ATPlayerStateMachine>();
@@ -1141,7 +1174,9 @@ namespace SelveNex.Player
                     break;
                 case ATPlayerPawn.PlayerType.BMO:
                     Set(pawn, "m_primaryAbility", go.AddComponent<BMOSmashAbility>());
-                    Set(pawn, "m_secondaryAbility", go.AddComponent<BMOElectroChargeAbility>());
+                    BMOElectroChargeAbility charge = go.AddComponent<BMOElectroChargeAbility>();
+                    Set(charge, "m_vfxActivation", VFXPool.ObjectType.BMOElectroSmallActive);
+                    Set(pawn, "m_secondaryAbility", charge);
                     GameObject torch = Prefab(go, "Torch");
                     torch.SetActive(false);
                     BMOTorchAbility light = go.AddComponent<BMOTorchAbility>();
@@ -1254,8 +1289,8 @@ namespace SelveNex.Player
         }
 
         // A hero's clips: the swing (the attack collider on, then off, and the swing's end); the
-        // pickup and the throw (the item taken or let go, then back to idle); the jump onto Jake's
-        // scooter, whose state seats the hero as it ends.
+        // pickup, the throw and the putdown (the item taken or let go, then back to idle); the jumps
+        // onto Jake's scooter and into his hand as he stretches, whose states seat the hero as they end.
         public class HeroClips : EventClips
         {
             static readonly Clip[] s_clips =
@@ -1263,7 +1298,9 @@ namespace SelveNex.Player
                 Play("IsAttacking", false, new[] { 0.15f, 0.35f, 0.5f }, new[] { "TriggerAttack", "TriggerAttack", "EndAttack" }, new object[] { 1, 0, null }),
                 Play("Pickup", true, new[] { 1.2f, 1.5f }, new[] { "OnTriggerPickup", "BackToIdle" }, new object[2]),
                 Play("Throw", true, new[] { 0.4f, 0.7f }, new[] { "OnThrow", "BackToIdle" }, new object[2]),
+                Play("Putdown", true, new[] { 0.4f, 0.7f }, new[] { "OnTriggerPutdown", "BackToIdle" }, new object[2]),
                 Play("IsScooter", false, new[] { 0.5f }, new string[1], new object[1], typeof(ScooterPassengerJumpAnimationBehaviour)),
+                Play("StretchMove", true, new[] { 0.5f }, new string[1], new object[1], typeof(StretchMovePassengerJumpAnimationBehaviour)),
             };
 
             protected override Clip[] clips
