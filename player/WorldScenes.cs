@@ -238,20 +238,45 @@ namespace SelveNex.Player
             var pawn = go.AddComponent<ATAIPawn>();
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
-            Set(pawn, "m_actionExecutors", BattleActions(go));
+            Set(pawn, "m_actionExecutors", BattleActions(go, id));
             return pawn;
         }
 
-        // An enemy prefab that fights where a battle controller is: with its battle state machine
-        // and the clips of its actions.
+        // An enemy prefab that fights where a battle controller is: with its battle state machine,
+        // off until its battle spot hands over to it through its pawn state machine, and the clips
+        // of its actions.
         public static ATAIPawn FighterPrefab(GameObject prefabs, string name, string id, Type infoType)
         {
             ATAIPawn pawn = EnemyPrefab(prefabs, name, id, infoType);
             GameObject go = ((Component)pawn).gameObject;
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
-            Set(pawn, "m_battleStateMachine", go.AddComponent<BattleStateMachine>());
+            var battle = go.AddComponent<BattleStateMachine>();
+            battle.enabled = false;
+            Set(pawn, "m_battleStateMachine", battle);
+            var states = go.AddComponent<ATPawnStateMachine>();
+            Set(states, "m_battleStateMachine", battle);
+            Set(states, "m_animationController", new RuntimeAnimatorController());
             go.AddComponent<BattleClips>();
             return pawn;
+        }
+
+        // The boss Gumbalt, who summons his allies in battle, two at a time, made at the battle's
+        // start from his allies' prefabs (banana guards, then gnomes) and placed as he summons
+        // them. The tables hold no gnome, so his allies are all banana guards.
+        public static ATAIPawn GumbaltPrefab(GameObject prefabs)
+        {
+            ATAIPawn gumbalt = FighterPrefab(prefabs, "Gumbalt", "NME_Gumbalt_1", typeof(GumbaltPawnInfo));
+            var info = (GumbaltPawnInfo)((IBattlePawn)gumbalt).info;
+            info.isBoss = true;
+            Set(info, "m_canBlock", true);
+            GameObject guard = ((Component)FighterPrefab(prefabs, "BananaGuard", "NME_BananaGuard_1", null)).gameObject;
+            PawnCustomization look = guard.AddComponent<PawnCustomization>();
+            look.customizableObjects = new List<GameObject>();
+            look.customizationPresets = new List<CustomizationPreset>();
+            Set(info, "m_allies", new[] { guard, guard });
+            Set(info, "m_bananaGuardsPresetNames", new[] { "NME_BananaGuard_1" });
+            Set(info, "m_gnomesPresetNames", new[] { "NME_BananaGuard_1" });
+            return gumbalt;
         }
 
         // A hero's parts for battle: its battle state machine, what its info lets it do (block,
@@ -845,7 +870,7 @@ namespace SelveNex.Player
             // The hero updates only once a party registers it (OnPartyRegistered enables these).
             var pawn = go.AddComponent<ATPlayerPawn>();
             pawn.enabled = false;
-            Set(pawn, "m_actionExecutors", BattleActions(go));
+            Set(pawn, "m_actionExecutors", BattleActions(go, entityId));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
             pawn.propTransform = Prefab(go, "Prop").transform;
@@ -1054,13 +1079,33 @@ namespace SelveNex.Player
         }
 
         // A fighter's battle clips: the basic attack (the target dodges or is hurt, and the attack
-        // ends) and the defence (it ends). A flight ends by itself.
+        // ends), the defence (it ends) and the specials. A flight ends by itself.
         public class BattleClips : EventClips
         {
+            // A special's clip: its own events a tenth of a second apart, then the target dodges
+            // or is hurt, and the special ends.
+            static Clip Special(string trigger, params string[] own)
+            {
+                var values = new List<object>(own);
+                values.AddRange(new object[] { "Dodge", "Hurt", "End" });
+                var times = new float[values.Count];
+                for (int i = 0; i < times.Length; i++) times[i] = i < own.Length ? 0.1f * (i + 1) : 0.1f * own.Length + (i == times.Length - 1 ? 0.5f : 0.3f);
+                return Play(trigger, true, times, Array.ConvertAll(times, t => "HandleBattleAnimationEvent"), values.ToArray());
+            }
+
             static readonly Clip[] s_clips =
             {
                 Play("BasicAttack", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Dodge", "Hurt", "End" }),
                 Play("Defence", true, new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                // An enemy's specials: a strike (the target dodges or is hurt) or Gumbalt's summon
+                // (its glows, the allies called in), then the end.
+                Special("Ability1", "vfx1", "vfx2", "UseItem"),
+                Special("Ability2", "vfx1", "vfx2", "UseItem"),
+                // A hero's specials and super ability: the strike, then the end.
+                Special("Ability1_Sub1"), Special("Ability1_Sub2"), Special("Ability1_Sub3"),
+                Special("Ability2_Sub1"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
+                Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
+                Special("SuperAbility"),
             };
 
             protected override Clip[] clips
@@ -1083,24 +1128,74 @@ namespace SelveNex.Player
             }
         }
 
-        // The "BattleActions" child with an executor for each battle action, as the prefab caches them:
-        // the basic attack hurts its targets, the flight leaves the battle.
-        public static ActionExecutor[] BattleActions(GameObject pawn)
+        // The "BattleActions" child with the game's executor for each battle action of the fighter
+        // whose Entities row id is given, as the prefab caches them, each with the parts it reads:
+        // the basic attack and the plain strikes hurt their targets, the flight leaves the battle.
+        public static ActionExecutor[] BattleActions(GameObject pawn, string id)
         {
             var anchor = new GameObject("BattleActions");
             anchor.transform.SetParent(pawn.transform, false);
-            foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
+            foreach (BattleAbilityType action in Enum.GetValues(typeof(BattleAbilityType)))
             {
-                ActionExecutor executor;
-                if (id == BattleAbilityType.BasicAttack)
-                {
-                    executor = anchor.AddComponent<AbilityExecutor>();
-                    Set(executor, "m_effectSettings", new EffectSettings());
-                }
-                else executor = id == BattleAbilityType.Flee ? anchor.AddComponent<FleeExecutor>() : anchor.AddComponent<ActionExecutor>();
-                Set(executor, "m_abilityID", id);
+                var executor = (ActionExecutor)anchor.AddComponent(Executor(id, action));
+                if (executor is AbilityExecutor) Set(executor, "m_effectSettings", new EffectSettings());
+                Set(executor, "m_abilityID", action);
+                ExecutorParts(pawn, executor);
             }
             return anchor.GetComponents<ActionExecutor>();
+        }
+
+        // Which executor serves an action of the fighter: its Abilities rows' specials (a hero's
+        // Ability1..3 subs and super ability, an enemy's Ability1..4) by what the row does, and the
+        // defence where the fighter has its own.
+        static Type Executor(string id, BattleAbilityType action)
+        {
+            string name = action.ToString();
+            bool special = name.StartsWith("Ability") || action == BattleAbilityType.SuperAbility;
+            switch (action)
+            {
+                case BattleAbilityType.BasicAttack: return typeof(AbilityExecutor);
+                case BattleAbilityType.Flee: return typeof(FleeExecutor);
+            }
+            switch (id)
+            {
+                case "HERO_Finn":
+                    if (special && name.Contains("_Sub")) return typeof(AbilityExecutor);
+                    break;
+                case "HERO_Jake":
+                    if (special && (name.Contains("_Sub") || action == BattleAbilityType.SuperAbility)) return typeof(JakesAbility);
+                    break;
+                case "NME_Gumbalt_1":
+                    // His summon of his guards, his blaster overload (a strike), his block.
+                    if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
+                    if (action == BattleAbilityType.Ability2) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
+                    break;
+            }
+            return typeof(ActionExecutor);
+        }
+
+        // The parts of the fighter an executor reads.
+        static void ExecutorParts(GameObject pawn, ActionExecutor executor)
+        {
+            if (executor is JakesAbility)
+            {
+                // Jake's specials play on JakeX, his stretched model.
+                GameObject jakeX = pawn.transform.Find("JakeX_MASTER").gameObject;
+                Set(executor, "m_jakeAnimator", pawn.GetComponent<Animator>());
+                Set(executor, "m_jakeXAnimator", jakeX.GetComponent<Animator>());
+                Set(executor, "m_jakeAvatar", new Avatar());
+                Set(executor, "m_jakeXAvatar", new Avatar());
+                Set(executor, "m_jakeMesh", pawn.transform.Find("Jake_MASTER").gameObject);
+                Set(executor, "m_jakeXMesh", jakeX);
+                Set(executor, "m_jakeNeck", pawn.transform.Find("Neck"));
+                Set(executor, "m_jakeXNeck", jakeX.transform.Find("NeckX") ?? Part(jakeX, "NeckX"));
+            }
+            else if (executor is GumbaltSummonAbility)
+            {
+                foreach (string vfx in new[] { "m_summonningVFX", "m_summonnVFX1", "m_summonnVFX2" })
+                    Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
+            }
         }
 
         // The dialog box of the in-game UI with its text fields, portraits and animator.

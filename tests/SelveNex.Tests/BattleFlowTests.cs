@@ -75,45 +75,40 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
-        // A battle against two kinds of enemy, each from its own Entities row: the boss Gumbalt,
-        // whose allies (banana guards, which avenge their team) wait off the field, and the Fire
-        // Giant. The enemies ambush Finn: Gumbalt, the faster, strikes first with his row's Electro
-        // blaster, then Finn hits back at the first enemy, Gumbalt.
+        // A battle against the boss Gumbalt as the start's builder makes him. He ambushes Finn and
+        // first summons his allies, two banana guards made from his allies' prefab as the battle
+        // started, which step onto the spots either side of him; the battle goes on, Finn hitting
+        // the first enemy, a guard, until it is knocked out.
         [Fact]
-        public void HeroFightsTheGiantAndTheBossGumbalt()
+        public void HeroFightsTheBossGumbaltAndTheGuardsHeSummons()
         {
             List<string> errors = Scene();
             SelveNexGame game = SelveNexGame.ATInstance;
             ATPlayerPawn finn = Finn(game);
-            ATAIPawn giant = Giant();
-            ATAIPawn gumbalt = Giant("NME_Gumbalt_1", typeof(GumbaltPawnInfo));
-            var boss = (GumbaltPawnInfo)Info(gumbalt);
-            boss.isBoss = true;
-            GameObject guard = Go(Giant("NME_BananaGuard_1"));
-            guard.SetActive(false);
-            Set(boss, "m_allies", new[] { guard, guard });
-            Set(boss, "m_resummonTurnCount", 1000); // no summons in this fight
-            ActionExecutor[] executors = (ActionExecutor[])Field(gumbalt, "m_actionExecutors").GetValue(gumbalt);
-            int summon = Array.FindIndex(executors, e => e.id == BattleAbilityType.Ability1);
-            executors[summon] = Go(executors[summon]).AddComponent<GumbaltSummonAbility>();
-            Set(executors[summon], "m_abilityID", BattleAbilityType.Ability1);
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
             BattleController battle = game.battleController;
-            game.random = new Sellaren.Random(1); // rolls in which the blaster hits
+            game.random = new Sellaren.Random(1);
 
-            BattleInfo encounter = Encounter(gumbalt);
-            encounter.triggerPawns.Add(giant);
-            game.StartBattle(encounter, false, true);
+            game.StartBattle(Encounter(gumbalt), false, true);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
             Assert.Same(gumbalt, battle.boss);
             Assert.Equal(AttackType.Electro, ((AbilityAction)((IBattlePawn)gumbalt).battleActions.basicAbility).type);
 
-            var hurtBy = new List<IBattlePawn>();
-            finn.OnHurt += (instigator, pawn, damage, type) => hurtBy.Add(instigator);
             Assert.Same(gumbalt, PlayTurn(game, finn, () => Press(game)));
-            Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
-            Assert.Equal(new IBattlePawn[] { gumbalt, giant }, battle.enemyTeam);
-            Assert.Equal(new IBattlePawn[] { gumbalt }, hurtBy);
-            Assert.True(Info(gumbalt).lostHealth > 0);
+            List<IBattlePawn> guards = battle.enemyTeam.FindAll(e => e.info.ID == "NME_BananaGuard_1");
+            Assert.Equal(2, guards.Count);
+            Assert.Equal(new IBattlePawn[] { gumbalt }, battle.enemyTeam.FindAll(e => !guards.Contains(e)));
+            Arena arena = battle.currentArena;
+            Assert.Equal(arena.enemiesPositions[0].transform.position, guards[0].go.transform.position);
+            Assert.Equal(arena.enemiesPositions[2].transform.position, guards[1].go.transform.position);
+            Assert.True(guards.TrueForAll(g => g.go.activeInHierarchy && g.bsm.enabled));
+
+            var turns = new List<IBattlePawn>();
+            while (guards[0].isAlive && turns.Count < 12)
+                turns.Add(PlayTurn(game, finn, () => Press(game)));
+            Assert.False(guards[0].isAlive);
+            Assert.True(gumbalt.isAlive && guards[1].isAlive);
+            Assert.True(Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 

@@ -126,7 +126,7 @@ namespace SelveNex.Tests
             ATPlayerPawn jake = Build<ATPlayerPawn>("Jake", p =>
             {
                 ((Component)p).gameObject.AddComponent<UnityEngine.AI.NavMeshAgent>();
-                SelveNex.Player.WorldScenes.BattleActions(((Component)p).gameObject);
+                SelveNex.Player.WorldScenes.BattleActions(((Component)p).gameObject, null);
                 p.playerType = ATPlayerPawn.PlayerType.Jake;
                 p.enabled = false;
             });
