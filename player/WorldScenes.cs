@@ -567,7 +567,10 @@ namespace SelveNex.Player
         {
             BattleCamera camera = Build<BattleCamera>("BattleCamera", c =>
             {
-                Set(c, "m_cameraController", ((Component)c).gameObject.AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
+                // Its state-driven camera's last instruction is the one a special ability's camera takes.
+                var driven = ((Component)c).gameObject.AddComponent<Cinemachine.CinemachineStateDrivenCamera>();
+                driven.m_Instructions = new Cinemachine.CinemachineStateDrivenCamera.Instruction[1];
+                Set(c, "m_cameraController", driven);
                 Set(c, "m_lookAtCamera", new GameObject("LookAt").AddComponent<Cinemachine.CinemachineVirtualCamera>());
                 Set(c, "m_stateMachine", ((Component)c).gameObject.AddComponent<Animator>());
             });
@@ -1101,11 +1104,14 @@ namespace SelveNex.Player
                 // (its glows, the allies called in), then the end.
                 Special("Ability1", "vfx1", "vfx2", "UseItem"),
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
-                // A hero's specials and super ability: the strike, then the end.
+                // A hero's specials: the strike, then the end.
                 Special("Ability1_Sub1"), Special("Ability1_Sub2"), Special("Ability1_Sub3"),
                 Special("Ability2_Sub1"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
                 Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
-                Special("SuperAbility"),
+                // A super ability: Jake turns into his steamroller, pushes the others aside, rolls over
+                // the enemies and turns back; then it ends.
+                Play("SuperAbility", true, new[] { 0.1f, 0.2f, 0.4f, 0.4f, 0.6f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
+                    new object[] { "EnableSteamroller", "PushNeighbours", "Dodge", "Hurt", "DisableSteamroller", "End" }),
             };
 
             protected override Clip[] clips
@@ -1163,7 +1169,9 @@ namespace SelveNex.Player
                     if (special && name.Contains("_Sub")) return typeof(AbilityExecutor);
                     break;
                 case "HERO_Jake":
-                    if (special && (name.Contains("_Sub") || action == BattleAbilityType.SuperAbility)) return typeof(JakesAbility);
+                    // His super ability rolls over every enemy as a steamroller.
+                    if (action == BattleAbilityType.SuperAbility) return typeof(JakesSteamroller);
+                    if (special && name.Contains("_Sub")) return typeof(JakesAbility);
                     break;
                 case "NME_Gumbalt_1":
                     // His summon of his guards, his blaster overload (a strike), his block.
@@ -1190,6 +1198,14 @@ namespace SelveNex.Player
                 Set(executor, "m_jakeXMesh", jakeX);
                 Set(executor, "m_jakeNeck", pawn.transform.Find("Neck"));
                 Set(executor, "m_jakeXNeck", jakeX.transform.Find("NeckX") ?? Part(jakeX, "NeckX"));
+                if (executor is JakesSteamroller) Set(executor, "m_steamrollerMesh", Part(pawn, "Steamroller").gameObject);
+            }
+            if (executor is JakesSteamroller)
+            {
+                // The super ability's camera, which it turns off as it ends.
+                var camera = Build<Cinemachine.CinemachineVirtualCamera>("SuperAbilityCamera", ((Component)executor).transform, c => { });
+                Set(executor, "m_camera", camera);
+                Set(executor, "m_cameraAnimator", ((Component)camera).gameObject.AddComponent<Animator>());
             }
             else if (executor is GumbaltSummonAbility)
             {

@@ -112,6 +112,70 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // Finn and Jake as the start's hero prefabs make them, each with the executors of his
+        // Abilities rows: on Finn's turn the radial menu's specials (left-up), his first special
+        // (left-up) and its first level (left-up) strike the giant and end; on Jake's, his full
+        // super bar and a press of the left stick run his super ability, which rolls over every
+        // enemy as his steamroller and ends with Jake back in his own model. The other turns Finn
+        // defends; the battle goes on (or is won) after both.
+        [Fact]
+        public void HeroesUseASpecialAbilityAndTheSuperAbility()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
+            var jake = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Jake, Vector3.zero, true);
+            Call(game, "RegisterPartyMember", jake);
+            ATAIPawn giant = Giant();
+            BattleController battle = game.battleController;
+            game.playerProgress.finnStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
+            game.playerProgress.SavePlayerStatsCurrentUltimateBar(ATPlayerPawn.PlayerType.Jake, 1f);
+            game.random = new Sellaren.Random(2); // rolls in which neither is dodged
+
+            game.StartBattle(Encounter(giant));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            bool special = false, super = false;
+            for (int turn = 0; turn < 12 && !(special && super); turn++)
+            {
+                Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+                IBattlePawn pawn = battle.battleQueue[0].battlePawn;
+                int lost = Info(giant).lostHealth;
+                if (pawn.team == Team.Player)
+                {
+                    MenuOpens(game, finn);
+                    pawn = (IBattlePawn)Field(battle.playerBattleDirector, "m_currentPawn").GetValue(battle.playerBattleDirector);
+                }
+                if (pawn == (IBattlePawn)finn && !special)
+                {
+                    for (int i = 0; i < 3; i++) Point(game, -1f, 1f);
+                    Press(game);
+                    Assert.Equal("Ability1_Sub1", pawn.battleActions.currentAction.executor.id.ToString());
+                    special = true;
+                }
+                else if (pawn == (IBattlePawn)jake && !super)
+                {
+                    Assert.True(Info(jake).isSuperAbilityReady);
+                    Hold(game, InputManager.ButtonFlags.ButtonLeftStick);
+                    Assert.IsType<JakesSteamroller>(pawn.battleActions.currentAction.executor);
+                    Assert.False(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+                    super = true;
+                }
+                else if (pawn.team == Team.Player)
+                {
+                    Choose(game, InputManager.Axis.LeftStickX, 1f);
+                    continue;
+                }
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
+                if (pawn.team == Team.Player) Assert.True(Info(giant).lostHealth > lost);
+            }
+            Assert.True(special && super);
+            Assert.True(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+            Assert.False(Info(jake).isSuperAbilityReady);
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ResultScreen), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Fleeing costs the party 2 action points: with the 1 point Finn opens a fresh game's battle
         // with (he is faster, so he goes first and gets it) the menu refuses it; after one attack
         // earns the second point, flee and its confirmation end the battle, nothing won, the
@@ -205,12 +269,32 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
         }
 
+        // Once the menu is ready, the stick points at a diagonal button of it (x, y) and A confirms.
+        static void Point(SelveNexGame game, float x, float y)
+        {
+            var menu = (BattleActionSelection)Field(InGameUI.Instance.BattleHUD, "m_actionSelection").GetValue(InGameUI.Instance.BattleHUD);
+            Assert.True(Engine.RunUntil(() => menu.isMenuReadyForInteraction, 60));
+            string sx = game.inputManager.GetAxisName(InputManager.Axis.LeftStickX), sy = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);
+            Input.SetAxis(sx, x);
+            Input.SetAxis(sy, y);
+            Engine.RunFrames(2);
+            Press(game);
+            Input.SetAxis(sx, 0f);
+            Input.SetAxis(sy, 0f);
+            Engine.RunFrames(1);
+        }
+
         static void Press(SelveNexGame game)
         {
-            string a = game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonA);
-            Input.SetButton(a, true);
+            Hold(game, InputManager.ButtonFlags.ButtonA);
+        }
+
+        static void Hold(SelveNexGame game, InputManager.ButtonFlags button)
+        {
+            string name = game.inputManager.GetButtonName(button);
+            Input.SetButton(name, true);
             Engine.RunFrames(2);
-            Input.SetButton(a, false);
+            Input.SetButton(name, false);
             Engine.RunFrames(1);
         }
 
