@@ -287,11 +287,15 @@ namespace SelveNex.Player
             var battle = hero.AddComponent<ATPlayerBattleStateMachine>();
             battle.enabled = false;
             Set(hero.GetComponent<ATPawnStateMachine>(), "m_battleStateMachine", battle);
-            foreach (string can in new[] { "m_canBlock", "m_canFlee", "m_canUseItems" })
+            foreach (string can in new[] { "m_canFlee", "m_canUseItems" })
                 Set(info, can, true);
+            // Finn and Jake block; Marceline's defence regains health, BMO's action points.
+            bool bmo = info.playerType == ATPlayerPawn.PlayerType.BMO;
+            Set(info, "m_canBlock", !bmo && info.playerType != ATPlayerPawn.PlayerType.Marceline);
             Set(info, "m_collider", body);
             hero.AddComponent<IdleClip>();
-            hero.AddComponent<BattleClips>();
+            if (bmo) hero.AddComponent<BmoBattleClips>();
+            else hero.AddComponent<BattleClips>();
         }
 
         // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
@@ -861,7 +865,8 @@ namespace SelveNex.Player
             var body = go.AddComponent<CapsuleCollider>();
             var agent = go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            var info = go.AddComponent<PlayerPawnInfo>();
+            // Marceline's info keeps her wolf form.
+            var info = (PlayerPawnInfo)go.AddComponent(name == "Marceline" ? typeof(MarcelinePawnInfo) : typeof(PlayerPawnInfo));
             Set(info, "m_ID", entityId);
             Set(info, "neck", Prefab(go, "Neck").transform);
             info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
@@ -873,6 +878,7 @@ namespace SelveNex.Player
             // The hero updates only once a party registers it (OnPartyRegistered enables these).
             var pawn = go.AddComponent<ATPlayerPawn>();
             pawn.enabled = false;
+            pawn.playerType = info.playerType;
             Set(pawn, "m_actionExecutors", BattleActions(go, entityId));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
@@ -990,11 +996,20 @@ namespace SelveNex.Player
                 public string[] events;
                 public object[] values;
                 public Type state;
+                public bool off;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
             {
                 return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
+            }
+
+            // A clip that plays as a parameter's own clip has played and the parameter turns off.
+            protected static Clip Off(string parameter, float[] times, string[] events, object[] values)
+            {
+                Clip clip = Play(parameter, false, times, events, values);
+                clip.off = true;
+                return clip;
             }
 
             protected abstract Clip[] clips { get; }
@@ -1010,11 +1025,11 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => animator.GetBool(c.parameter) && !m_on.Contains(c.parameter));
+                    m_playing = Array.Find(clips, c => c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter));
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
-                    else m_on.Add(m_playing.parameter);
+                    else if (!m_playing.off) m_on.Add(m_playing.parameter);
                     m_time = 0f;
                     m_next = 0;
                     m_state = m_playing.state != null ? (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.state) : null;
@@ -1081,8 +1096,8 @@ namespace SelveNex.Player
             }
         }
 
-        // A fighter's battle clips: the basic attack (the target dodges or is hurt, and the attack
-        // ends), the defence (it ends) and the specials. A flight ends by itself.
+        // A fighter's battle clips: the basic attack (it starts, the target dodges or is hurt, and
+        // the attack ends), the defence (it ends) and the specials. A flight ends by itself.
         public class BattleClips : EventClips
         {
             // A special's clip: its own events a tenth of a second apart, then the target dodges
@@ -1096,27 +1111,54 @@ namespace SelveNex.Player
                 return Play(trigger, true, times, Array.ConvertAll(times, t => "HandleBattleAnimationEvent"), values.ToArray());
             }
 
-            static readonly Clip[] s_clips =
+            protected static readonly Clip[] s_clips =
             {
-                Play("BasicAttack", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Dodge", "Hurt", "End" }),
-                Play("Defence", true, new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                Play("BasicAttack", true, new[] { 0.1f, 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Start", "Dodge", "Hurt", "End" }),
+                // The defence: BMO regains action points, Marceline health, then it ends.
+                Play("Defence", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Regen", "Heal", "End" }),
                 // An enemy's specials: a strike (the target dodges or is hurt) or Gumbalt's summon
                 // (its glows, the allies called in), then the end.
                 Special("Ability1", "vfx1", "vfx2", "UseItem"),
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
-                // A hero's specials: the strike, then the end.
-                Special("Ability1_Sub1"), Special("Ability1_Sub2"), Special("Ability1_Sub3"),
-                Special("Ability2_Sub1"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
+                // A hero's specials: the cast, the strike, then the end.
+                Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
+                Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
                 Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
                 // A super ability: Jake turns into his steamroller, pushes the others aside, rolls over
-                // the enemies and turns back; then it ends.
-                Play("SuperAbility", true, new[] { 0.1f, 0.2f, 0.4f, 0.4f, 0.6f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
-                    new object[] { "EnableSteamroller", "PushNeighbours", "Dodge", "Hurt", "DisableSteamroller", "End" }),
+                // the enemies and turns back, or Marceline turns into the wolf or back; then it ends.
+                Play("SuperAbility", true, new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[7], i => "HandleBattleAnimationEvent"),
+                    new object[] { "EnableSteamroller", "PushNeighbours", "Transform", "Dodge", "Hurt", "DisableSteamroller", "End" }),
             };
 
             protected override Clip[] clips
             {
                 get { return s_clips; }
+            }
+        }
+
+        // BMO's battle clips, before every fighter's: his analysis starts the analyze screen and
+        // ends as the screen closes; his jingle shows his tape and heals the party, then ends.
+        public class BmoBattleClips : BattleClips
+        {
+            static readonly Clip[] s_bmoClips = Concat(new[]
+            {
+                Play("Analyzing", false, new[] { 0f }, new string[1], new object[1]),
+                Off("Analyzing", new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                Play("Ability2_Sub1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Start" }),
+                Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
+                    new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
+            }, s_clips);
+
+            static Clip[] Concat(Clip[] own, Clip[] all)
+            {
+                var list = new List<Clip>(own);
+                list.AddRange(all);
+                return list.ToArray();
+            }
+
+            protected override Clip[] clips
+            {
+                get { return s_bmoClips; }
             }
         }
 
@@ -1158,11 +1200,7 @@ namespace SelveNex.Player
         {
             string name = action.ToString();
             bool special = name.StartsWith("Ability") || action == BattleAbilityType.SuperAbility;
-            switch (action)
-            {
-                case BattleAbilityType.BasicAttack: return typeof(AbilityExecutor);
-                case BattleAbilityType.Flee: return typeof(FleeExecutor);
-            }
+            if (action == BattleAbilityType.Flee) return typeof(FleeExecutor);
             switch (id)
             {
                 case "HERO_Finn":
@@ -1173,6 +1211,25 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.SuperAbility) return typeof(JakesSteamroller);
                     if (special && name.Contains("_Sub")) return typeof(JakesAbility);
                     break;
+                case "HERO_BMO":
+                    // His electric shocks, his analysis of the enemy and his alarm that wakes the
+                    // sleepers, plain ice strikes, and his super ability's jingle that heals the
+                    // party; his defence regains action points.
+                    if (name.StartsWith("Ability1_Sub")) return typeof(BmoShock);
+                    if (action == BattleAbilityType.Ability2_Sub1) return typeof(BmoAnalyze);
+                    if (name.StartsWith("Ability2_Sub")) return typeof(BmoMegaAlarm);
+                    if (name.StartsWith("Ability3_Sub")) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.SuperAbility) return typeof(BmoJingleExe);
+                    if (action == BattleAbilityType.Defence) return typeof(BmoRegen);
+                    break;
+                case "HERO_Marceline":
+                    // Her basic attack, which her super ability's wolf form strengthens; her defence
+                    // regains health.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(MarcelineBasicAbility);
+                    if (special && name.Contains("_Sub")) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
+                    if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
+                    break;
                 case "NME_Gumbalt_1":
                     // His summon of his guards, his blaster overload (a strike), his block.
                     if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
@@ -1180,7 +1237,7 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
                     break;
             }
-            return typeof(ActionExecutor);
+            return action == BattleAbilityType.BasicAttack ? typeof(AbilityExecutor) : typeof(ActionExecutor);
         }
 
         // The parts of the fighter an executor reads.
@@ -1200,7 +1257,49 @@ namespace SelveNex.Player
                 Set(executor, "m_jakeXNeck", jakeX.transform.Find("NeckX") ?? Part(jakeX, "NeckX"));
                 if (executor is JakesSteamroller) Set(executor, "m_steamrollerMesh", Part(pawn, "Steamroller").gameObject);
             }
-            if (executor is JakesSteamroller)
+            else if (executor is BmoShock)
+            {
+                Set(executor, "m_staggerDelay", 0.2f);
+                Set(executor, "m_castVFX", VFXPool.ObjectType.ElectroFlash);
+            }
+            else if (executor is BmoJingleExe)
+            {
+                // His tape, his lights and the effect each hero may get from the jingle.
+                GameObject go = ((Component)executor).gameObject;
+                Set(executor, "m_tape", Prefab(go, "Tape"));
+                GameObject lights = Prefab(go, "Lights");
+                Set(executor, "m_lights", lights);
+                foreach (string light in new[] { "m_red", "m_green", "m_blue" })
+                    Set(executor, light, Build<Light>(light.Substring(2), lights.transform, l => { }));
+                Set(executor, "m_flashSpeed", 8f);
+                Set(executor, "m_listToChooseRandomEffect", new[] { ItemEffectType.AgilityBuff, ItemEffectType.BasicAttackBuff, ItemEffectType.SpecialAttackBuff });
+            }
+            else if (executor is MarcelineBasicAbility)
+            {
+                // Her strike where she stands, as herself and as the wolf.
+                var settings = new AbilitySettings { approachCurve = new AnimationCurve(), returnCurve = new AnimationCurve() };
+                Set(executor, "m_settings", settings);
+                Set(executor, "m_wolfsettings", settings);
+                Set(executor, "m_pawnInfo", pawn.GetComponent<MarcelinePawnInfo>());
+            }
+            else if (executor is MarcelineWolfForm)
+            {
+                // Her two models, avatars and necks, and the puff as she turns.
+                GameObject go = ((Component)executor).gameObject;
+                Set(executor, "m_pawnInfo", pawn.GetComponent<MarcelinePawnInfo>());
+                Set(executor, "m_basicAttack", go.GetComponent<MarcelineBasicAbility>());
+                Set(executor, "m_animator", pawn.GetComponent<Animator>());
+                Set(executor, "m_avatar", new Avatar());
+                Set(executor, "m_wolfAvatar", new Avatar());
+                Set(executor, "m_mesh", Prefab(go, "Marceline"));
+                GameObject wolf = Prefab(go, "Wolf");
+                wolf.SetActive(false);
+                Set(executor, "m_wolfMesh", wolf);
+                Set(executor, "m_neck", pawn.transform.Find("Neck"));
+                Set(executor, "m_wolfNeck", Part(wolf, "Neck"));
+                Set(executor, "m_transformationVFX", Prefab(go, "Transformation").AddComponent<ATVFXObject>());
+            }
+            if (executor is JakesSteamroller || executor is BmoJingleExe || executor is MarcelineWolfForm)
             {
                 // The super ability's camera, which it turns off as it ends.
                 var camera = Build<Cinemachine.CinemachineVirtualCamera>("SuperAbilityCamera", ((Component)executor).transform, c => { });
