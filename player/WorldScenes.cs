@@ -86,9 +86,7 @@ namespace SelveNex.Player
             Pool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs));
             MainCamera();
-            // The battle controller with the player's director, which it turns on for a battle.
-            Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
-                Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
+            BattleController();
             // What the battle controller shows a battle with, and a pirate on the island to fight.
             BattleUI(prefabs, canvas);
             IslandPirate(prefabs);
@@ -96,6 +94,14 @@ namespace SelveNex.Player
             Boat(prefabs);
             Intro();
             Island();
+        }
+
+        // The battle controller with the player's director, which it turns on for a battle; the
+        // heroes' battle actions look it up as they start.
+        public static BattleController BattleController()
+        {
+            return Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
+                Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
         }
 
         // One island straight ahead of the boat's start: its ground, on the Default layer the heroes
@@ -295,6 +301,7 @@ namespace SelveNex.Player
             Set(info, "m_collider", body);
             hero.AddComponent<IdleClip>();
             if (bmo) hero.AddComponent<BmoBattleClips>();
+            else if (info.playerType == ATPlayerPawn.PlayerType.Finn) hero.AddComponent<FinnBattleClips>();
             else hero.AddComponent<BattleClips>();
         }
 
@@ -997,11 +1004,19 @@ namespace SelveNex.Player
                 public object[] values;
                 public Type state;
                 public bool off;
+                public Clip after;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
             {
                 return new Clip { parameter = Animator.StringToHash(parameter), trigger = trigger, times = times, events = events, values = values, state = state };
+            }
+
+            // A clip that plays in place of the clip given when that one has played last.
+            protected static Clip After(Clip clip, Clip last)
+            {
+                clip.after = last;
+                return clip;
             }
 
             // A clip that plays as a parameter's own clip has played and the parameter turns off.
@@ -1015,6 +1030,7 @@ namespace SelveNex.Player
             protected abstract Clip[] clips { get; }
 
             Clip m_playing;
+            Clip m_last;
             StateMachineBehaviour m_state;
             float m_time;
             int m_next;
@@ -1025,11 +1041,12 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter));
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
                     else if (!m_playing.off) m_on.Add(m_playing.parameter);
+                    m_last = m_playing;
                     m_time = 0f;
                     m_next = 0;
                     m_state = m_playing.state != null ? (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.state) : null;
@@ -1100,6 +1117,14 @@ namespace SelveNex.Player
         // the attack ends), the defence (it ends) and the specials. A flight ends by itself.
         public class BattleClips : EventClips
         {
+            // A fighter's own clips, played before every fighter's.
+            protected static Clip[] Concat(Clip[] own, Clip[] all)
+            {
+                var list = new List<Clip>(own);
+                list.AddRange(all);
+                return list.ToArray();
+            }
+
             // A special's clip: its own events a tenth of a second apart, then the target dodges
             // or is hurt, and the special ends.
             static Clip Special(string trigger, params string[] own)
@@ -1136,6 +1161,24 @@ namespace SelveNex.Player
             }
         }
 
+        // Finn's battle clips, before every fighter's: his super ability raises Billy's gauntlet,
+        // which waits for its target, and, set again, fires the beam at it until the beam ends.
+        public class FinnBattleClips : BattleClips
+        {
+            static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "EnableControl" });
+            static readonly Clip[] s_finnClips = Concat(new[]
+            {
+                After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"),
+                    new object[] { "StartVFX", "StartBeam", "EndBeam", "End" }), s_raise),
+                s_raise,
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_finnClips; }
+            }
+        }
+
         // BMO's battle clips, before every fighter's: his analysis starts the analyze screen and
         // ends as the screen closes; his jingle shows his tape and heals the party, then ends.
         public class BmoBattleClips : BattleClips
@@ -1148,13 +1191,6 @@ namespace SelveNex.Player
                 Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
                     new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
             }, s_clips);
-
-            static Clip[] Concat(Clip[] own, Clip[] all)
-            {
-                var list = new List<Clip>(own);
-                list.AddRange(all);
-                return list.ToArray();
-            }
 
             protected override Clip[] clips
             {
@@ -1204,6 +1240,8 @@ namespace SelveNex.Player
             switch (id)
             {
                 case "HERO_Finn":
+                    // His super ability fires the beam of Billy's gauntlet.
+                    if (action == BattleAbilityType.SuperAbility) return typeof(FinnsBillysGauntlet);
                     if (special && name.Contains("_Sub")) return typeof(AbilityExecutor);
                     break;
                 case "HERO_Jake":
@@ -1274,6 +1312,13 @@ namespace SelveNex.Player
                 Set(executor, "m_flashSpeed", 8f);
                 Set(executor, "m_listToChooseRandomEffect", new[] { ItemEffectType.AgilityBuff, ItemEffectType.BasicAttackBuff, ItemEffectType.SpecialAttackBuff });
             }
+            else if (executor is FinnsBillysGauntlet)
+            {
+                // The gauntlet's power ball, its beam and the beam's impact.
+                GameObject go = ((Component)executor).gameObject;
+                foreach (string vfx in new[] { "m_powerBallVFX", "m_beamVFX", "m_impactVFX" })
+                    Set(executor, vfx, Prefab(go, vfx.Substring(2)));
+            }
             else if (executor is MarcelineBasicAbility)
             {
                 // Her strike where she stands, as herself and as the wolf.
@@ -1299,7 +1344,7 @@ namespace SelveNex.Player
                 Set(executor, "m_wolfNeck", Part(wolf, "Neck"));
                 Set(executor, "m_transformationVFX", Prefab(go, "Transformation").AddComponent<ATVFXObject>());
             }
-            if (executor is JakesSteamroller || executor is BmoJingleExe || executor is MarcelineWolfForm)
+            if (executor is JakesSteamroller || executor is BmoJingleExe || executor is MarcelineWolfForm || executor is FinnsBillysGauntlet)
             {
                 // The super ability's camera, which it turns off as it ends.
                 var camera = Build<Cinemachine.CinemachineVirtualCamera>("SuperAbilityCamera", ((Component)executor).transform, c => { });

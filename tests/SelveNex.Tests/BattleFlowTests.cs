@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
@@ -113,11 +114,12 @@ namespace SelveNex.Tests
         }
 
         // Finn and Jake as the start's hero prefabs make them, each with the executors of his
-        // Abilities rows: on Finn's turn the radial menu's specials (left-up), his first special
-        // (left-up) and its first level (left-up) strike the giant and end; on Jake's, his full
-        // super bar and a press of the left stick run his super ability, which rolls over every
-        // enemy as his steamroller and ends with Jake back in his own model. The other turns Finn
-        // defends; the battle goes on (or is won) after both.
+        // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
+        // (left-up), his first special (left-up) and its first level (left-up) strike the first
+        // enemy and end; with their super bars full, a press of the left stick runs a hero's super
+        // ability: Finn's raises Billy's gauntlet, A picks its target and its beam strikes it;
+        // Jake's rolls over every enemy as his steamroller and ends with Jake back in his own
+        // model. The other turns Finn defends; the battle goes on after each.
         [Fact]
         public void HeroesUseASpecialAbilityAndTheSuperAbility()
         {
@@ -127,52 +129,60 @@ namespace SelveNex.Tests
             Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
             var jake = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Jake, Vector3.zero, true);
             Call(game, "RegisterPartyMember", jake);
-            ATAIPawn giant = Giant();
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
             BattleController battle = game.battleController;
             game.playerProgress.finnStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
+            game.playerProgress.SavePlayerStatsCurrentUltimateBar(ATPlayerPawn.PlayerType.Finn, 1f);
             game.playerProgress.SavePlayerStatsCurrentUltimateBar(ATPlayerPawn.PlayerType.Jake, 1f);
-            game.random = new Sellaren.Random(2); // rolls in which neither is dodged
+            game.random = new Sellaren.Random(2); // rolls in which none is dodged
+            Func<int> lost = () => battle.enemyTeam.ConvertAll(e => e.info.lostHealth).Sum();
 
-            game.StartBattle(Encounter(giant));
+            game.StartBattle(Encounter(gumbalt));
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
-            bool special = false, super = false;
-            for (int turn = 0; turn < 12 && !(special && super); turn++)
+            var used = new List<Type>();
+            for (int turn = 0; turn < 16 && used.Count < 3; turn++)
             {
                 Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
                 IBattlePawn pawn = battle.battleQueue[0].battlePawn;
-                int lost = Info(giant).lostHealth;
+                int before = lost();
                 if (pawn.team == Team.Player)
                 {
                     MenuOpens(game, finn);
                     pawn = (IBattlePawn)Field(battle.playerBattleDirector, "m_currentPawn").GetValue(battle.playerBattleDirector);
                 }
-                if (pawn == (IBattlePawn)finn && !special)
+                if (pawn == (IBattlePawn)finn && used.Count == 0)
                 {
                     for (int i = 0; i < 3; i++) Point(game, -1f, 1f);
                     Press(game);
                     Assert.Equal("Ability1_Sub1", pawn.battleActions.currentAction.executor.id.ToString());
-                    special = true;
                 }
-                else if (pawn == (IBattlePawn)jake && !super)
+                else if (pawn == (IBattlePawn)finn && !used.Contains(typeof(FinnsBillysGauntlet)))
+                {
+                    Hold(game, InputManager.ButtonFlags.ButtonLeftStick);
+                    Assert.True(Engine.RunUntil(() => PlayerBattleDirector.States.SelectTarget.Equals(battle.playerBattleDirector.currentState), 120));
+                    Press(game);
+                }
+                else if (pawn == (IBattlePawn)jake && !used.Contains(typeof(JakesSteamroller)))
                 {
                     Assert.True(Info(jake).isSuperAbilityReady);
                     Hold(game, InputManager.ButtonFlags.ButtonLeftStick);
-                    Assert.IsType<JakesSteamroller>(pawn.battleActions.currentAction.executor);
                     Assert.False(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
-                    super = true;
                 }
                 else if (pawn.team == Team.Player)
                 {
                     Choose(game, InputManager.Axis.LeftStickX, 1f);
                     continue;
                 }
+                if (pawn.team == Team.Player) used.Add(pawn.battleActions.currentAction.executor.GetType());
                 Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
-                if (pawn.team == Team.Player) Assert.True(Info(giant).lostHealth > lost);
+                if (pawn.team == Team.Player) Assert.True(lost() > before);
             }
-            Assert.True(special && super);
+            Assert.Equal(typeof(AbilityExecutor), used[0]);
+            Assert.Contains(typeof(FinnsBillysGauntlet), used);
+            Assert.Contains(typeof(JakesSteamroller), used);
             Assert.True(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
-            Assert.False(Info(jake).isSuperAbilityReady);
-            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ResultScreen), 600));
+            Assert.False(Info(jake).isSuperAbilityReady || Info(finn).isSuperAbilityReady);
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -316,11 +326,7 @@ namespace SelveNex.Tests
                 game.playerProgress.FinishTutorial(tutorial);
             foreach (BunkEffectType effect in Enum.GetValues(typeof(BunkEffectType)))
                 game.playerProgress.finishedBunkEffectsTutorials |= effect;
-            new GameObject("[Actors]");
             TestScene.Transitions();
-            PlayerBattleDirector director = Build<PlayerBattleDirector>("PlayerBattleDirector", d => { });
-            director.enabled = false;
-            Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector", director));
             BattleHud();
             Assert.Empty(errors);
             SceneManager.sceneLoaded += OnSceneLoaded;

@@ -82,7 +82,8 @@ namespace SelveNex.Tests
             return WorldScenes.GameCamera(name, setup);
         }
 
-        // The game, and the main camera the pawns look for.
+        // The game, the main camera the pawns look for, and the actors' root with the battle
+        // controller, which the heroes' battle actions look up as they start.
         public static List<string> StartGameWithCamera(Action<SelveNexGame> setup = null)
         {
             StartGame(setup);
@@ -91,6 +92,8 @@ namespace SelveNex.Tests
                 ((Component)c).gameObject.tag = "MainCamera";
                 FirstScene.Set(c, "m_DefaultDynamicCameraParameters", new DynamicCameraParameters());
             });
+            new GameObject("[Actors]");
+            WorldScenes.BattleController();
             return Errors;
         }
 
