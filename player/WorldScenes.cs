@@ -20,7 +20,8 @@ namespace SelveNex.Player
     /// battle scene holds the arena; the "Loading" scene holds the loading screen; the "Frontend" packet's
     /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
-    /// them as Unity would. Also the hero prefabs the game spawns its party from.
+    /// them as Unity would. Also the hero prefabs the game spawns its party from, and the boss
+    /// Gumbalt's prefab with his allies'.
     /// </summary>
     public static class WorldScenes
     {
@@ -1235,19 +1236,18 @@ namespace SelveNex.Player
         static Type Executor(string id, BattleAbilityType action)
         {
             string name = action.ToString();
-            bool special = name.StartsWith("Ability") || action == BattleAbilityType.SuperAbility;
             if (action == BattleAbilityType.Flee) return typeof(FleeExecutor);
             switch (id)
             {
                 case "HERO_Finn":
                     // His super ability fires the beam of Billy's gauntlet.
                     if (action == BattleAbilityType.SuperAbility) return typeof(FinnsBillysGauntlet);
-                    if (special && name.Contains("_Sub")) return typeof(AbilityExecutor);
+                    if (name.Contains("_Sub")) return typeof(AbilityExecutor);
                     break;
                 case "HERO_Jake":
                     // His super ability rolls over every enemy as a steamroller.
                     if (action == BattleAbilityType.SuperAbility) return typeof(JakesSteamroller);
-                    if (special && name.Contains("_Sub")) return typeof(JakesAbility);
+                    if (name.Contains("_Sub")) return typeof(JakesAbility);
                     break;
                 case "HERO_BMO":
                     // His electric shocks, his analysis of the enemy and his alarm that wakes the
@@ -1264,7 +1264,7 @@ namespace SelveNex.Player
                     // Her basic attack, which her super ability's wolf form strengthens; her defence
                     // regains health.
                     if (action == BattleAbilityType.BasicAttack) return typeof(MarcelineBasicAbility);
-                    if (special && name.Contains("_Sub")) return typeof(AbilityExecutor);
+                    if (name.Contains("_Sub")) return typeof(AbilityExecutor);
                     if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
                     if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
                     break;
