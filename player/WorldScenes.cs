@@ -21,7 +21,8 @@ namespace SelveNex.Player
     /// training arena with its HUD; the "Loading" scene holds the loading screen; the "Frontend" packet's
     /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
-    /// them as Unity would. Also the hero prefabs the game spawns its party from.
+    /// them as Unity would. Also the hero prefabs the game spawns its party from, and the boss
+    /// Gumbalt's prefab with his allies'.
     /// </summary>
     public static class WorldScenes
     {
@@ -96,9 +97,7 @@ namespace SelveNex.Player
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
             MainCamera();
             Fader(canvas);
-            // The battle controller with the player's director, which it turns on for a battle.
-            Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
-                Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
+            BattleController();
             // What the battle controller shows a battle with, and a pirate on the island to fight.
             BattleUI(prefabs, canvas);
             IslandPirate(prefabs);
@@ -106,6 +105,14 @@ namespace SelveNex.Player
             Boat(prefabs);
             Intro();
             Island();
+        }
+
+        // The battle controller with the player's director, which it turns on for a battle; the
+        // heroes' battle actions look it up as they start.
+        public static BattleController BattleController()
+        {
+            return Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector",
+                Build<PlayerBattleDirector>("PlayerBattleDirector", ((Component)b).transform, d => d.enabled = false)));
         }
 
         // One island straight ahead of the boat's start: its ground, on the Default layer the heroes
@@ -248,20 +255,45 @@ namespace SelveNex.Player
             var pawn = go.AddComponent<ATAIPawn>();
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
-            Set(pawn, "m_actionExecutors", BattleActions(go));
+            Set(pawn, "m_actionExecutors", BattleActions(go, id));
             return pawn;
         }
 
-        // An enemy prefab that fights where a battle controller is: with its battle state machine
-        // and the clips of its actions.
+        // An enemy prefab that fights where a battle controller is: with its battle state machine,
+        // off until its battle spot hands over to it through its pawn state machine, and the clips
+        // of its actions.
         public static ATAIPawn FighterPrefab(GameObject prefabs, string name, string id, Type infoType)
         {
             ATAIPawn pawn = EnemyPrefab(prefabs, name, id, infoType);
             GameObject go = ((Component)pawn).gameObject;
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
-            Set(pawn, "m_battleStateMachine", go.AddComponent<BattleStateMachine>());
+            var battle = go.AddComponent<BattleStateMachine>();
+            battle.enabled = false;
+            Set(pawn, "m_battleStateMachine", battle);
+            var states = go.AddComponent<ATPawnStateMachine>();
+            Set(states, "m_battleStateMachine", battle);
+            Set(states, "m_animationController", new RuntimeAnimatorController());
             go.AddComponent<BattleClips>();
             return pawn;
+        }
+
+        // The boss Gumbalt, who summons his allies in battle, two at a time, made at the battle's
+        // start from his allies' prefabs (banana guards, then gnomes) and placed as he summons
+        // them. The tables hold no gnome, so his allies are all banana guards.
+        public static ATAIPawn GumbaltPrefab(GameObject prefabs)
+        {
+            ATAIPawn gumbalt = FighterPrefab(prefabs, "Gumbalt", "NME_Gumbalt_1", typeof(GumbaltPawnInfo));
+            var info = (GumbaltPawnInfo)((IBattlePawn)gumbalt).info;
+            info.isBoss = true;
+            Set(info, "m_canBlock", true);
+            GameObject guard = ((Component)FighterPrefab(prefabs, "BananaGuard", "NME_BananaGuard_1", null)).gameObject;
+            PawnCustomization look = guard.AddComponent<PawnCustomization>();
+            look.customizableObjects = new List<GameObject>();
+            look.customizationPresets = new List<CustomizationPreset>();
+            Set(info, "m_allies", new[] { guard, guard });
+            Set(info, "m_bananaGuardsPresetNames", new[] { "NME_BananaGuard_1" });
+            Set(info, "m_gnomesPresetNames", new[] { "NME_BananaGuard_1" });
+            return gumbalt;
         }
 
         // A hero's parts for battle: its battle state machine, what its info lets it do (block,
@@ -272,13 +304,18 @@ namespace SelveNex.Player
             var battle = hero.AddComponent<ATPlayerBattleStateMachine>();
             battle.enabled = false;
             Set(hero.GetComponent<ATPawnStateMachine>(), "m_battleStateMachine", battle);
-            foreach (string can in new[] { "m_canBlock", "m_canFlee", "m_canUseItems" })
+            foreach (string can in new[] { "m_canFlee", "m_canUseItems" })
                 Set(info, can, true);
+            // Finn and Jake block; Marceline's defence regains health, BMO's action points.
+            bool bmo = info.playerType == ATPlayerPawn.PlayerType.BMO;
+            Set(info, "m_canBlock", !bmo && info.playerType != ATPlayerPawn.PlayerType.Marceline);
             Set(info, "m_collider", body);
             // Where the camera looks at him from when he uses an item on himself.
             Set(info, "m_lookAtCameraPosition", Prefab(hero, "LookAt").transform);
             hero.AddComponent<IdleClip>();
-            hero.AddComponent<BattleClips>();
+            if (bmo) hero.AddComponent<BmoBattleClips>();
+            else if (info.playerType == ATPlayerPawn.PlayerType.Finn) hero.AddComponent<FinnBattleClips>();
+            else hero.AddComponent<BattleClips>();
         }
 
         // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
@@ -656,7 +693,10 @@ namespace SelveNex.Player
         {
             BattleCamera camera = Build<BattleCamera>("BattleCamera", c =>
             {
-                Set(c, "m_cameraController", ((Component)c).gameObject.AddComponent<Cinemachine.CinemachineStateDrivenCamera>());
+                // Its state-driven camera's last instruction is the one a special ability's camera takes.
+                var driven = ((Component)c).gameObject.AddComponent<Cinemachine.CinemachineStateDrivenCamera>();
+                driven.m_Instructions = new Cinemachine.CinemachineStateDrivenCamera.Instruction[1];
+                Set(c, "m_cameraController", driven);
                 Set(c, "m_lookAtCamera", new GameObject("LookAt").AddComponent<Cinemachine.CinemachineVirtualCamera>());
                 Set(c, "m_stateMachine", ((Component)c).gameObject.AddComponent<Animator>());
             });
@@ -1096,7 +1136,8 @@ namespace SelveNex.Player
             body.center = new Vector3(0f, 1f, 0f);
             var agent = go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            var info = go.AddComponent<PlayerPawnInfo>();
+            // Marceline's info keeps her wolf form.
+            var info = (PlayerPawnInfo)go.AddComponent(name == "Marceline" ? typeof(MarcelinePawnInfo) : typeof(PlayerPawnInfo));
             Set(info, "m_ID", entityId);
             Set(info, "neck", Prefab(go, "Neck").transform);
             info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
@@ -1109,7 +1150,7 @@ namespace SelveNex.Player
             var pawn = go.AddComponent<ATPlayerPawn>();
             pawn.enabled = false;
             pawn.playerType = info.playerType;
-            Set(pawn, "m_actionExecutors", BattleActions(go));
+            Set(pawn, "m_actionExecutors", BattleActions(go, entityId));
             Set(pawn, "m_collider", body);
             Set(pawn, "m_agent", agent);
             pawn.propTransform = Prefab(go, "Prop").transform;
@@ -1236,6 +1277,8 @@ namespace SelveNex.Player
                 public Type state;
                 public bool held;
                 public Type then;
+                public bool off;
+                public Clip after;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
@@ -1248,9 +1291,25 @@ namespace SelveNex.Player
                 return new Clip { parameter = Animator.StringToHash(parameter), times = new float[0], state = state, held = true, then = then };
             }
 
+            // A clip that plays in place of the clip given when that one has played last.
+            protected static Clip After(Clip clip, Clip last)
+            {
+                clip.after = last;
+                return clip;
+            }
+
+            // A clip that plays as a parameter's own clip has played and the parameter turns off.
+            protected static Clip Off(string parameter, float[] times, string[] events, object[] values)
+            {
+                Clip clip = Play(parameter, false, times, events, values);
+                clip.off = true;
+                return clip;
+            }
+
             protected abstract Clip[] clips { get; }
 
             Clip m_playing;
+            Clip m_last;
             StateMachineBehaviour m_state;
             float m_time;
             int m_next;
@@ -1261,11 +1320,12 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => animator.GetBool(c.parameter) && !m_on.Contains(c.parameter));
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
-                    else m_on.Add(m_playing.parameter);
+                    else if (!m_playing.off) m_on.Add(m_playing.parameter);
+                    m_last = m_playing;
                     m_time = 0f;
                     m_next = 0;
                     m_state = m_playing.state != null ? (StateMachineBehaviour)ScriptableObject.CreateInstance(m_playing.state) : null;
@@ -1340,23 +1400,93 @@ namespace SelveNex.Player
             }
         }
 
-        // A fighter's battle clips: the basic attack (the target dodges or is hurt, and the attack
-        // ends), the defence (it ends) and the use of an item on himself, an ally or an enemy (the
-        // item works, and the use ends). A flight ends by itself.
+        // A fighter's battle clips: the basic attack (it starts, the target dodges or is hurt, and
+        // the attack ends), the defence (it ends), the use of an item on himself, an ally or an enemy
+        // (the item works, and the use ends) and the specials. A flight ends by itself.
         public class BattleClips : EventClips
         {
-            static readonly Clip[] s_clips =
+            // A fighter's own clips, played before every fighter's.
+            protected static Clip[] Concat(Clip[] own, Clip[] all)
             {
-                Play("BasicAttack", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Dodge", "Hurt", "End" }),
-                Play("Defence", true, new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                var list = new List<Clip>(own);
+                list.AddRange(all);
+                return list.ToArray();
+            }
+
+            // A special's clip: its own events a tenth of a second apart, then the target dodges
+            // or is hurt, and the special ends.
+            static Clip Special(string trigger, params string[] own)
+            {
+                var values = new List<object>(own);
+                values.AddRange(new object[] { "Dodge", "Hurt", "End" });
+                var times = new float[values.Count];
+                for (int i = 0; i < times.Length; i++) times[i] = i < own.Length ? 0.1f * (i + 1) : 0.1f * own.Length + (i == times.Length - 1 ? 0.5f : 0.3f);
+                return Play(trigger, true, times, Array.ConvertAll(times, t => "HandleBattleAnimationEvent"), values.ToArray());
+            }
+
+            protected static readonly Clip[] s_clips =
+            {
+                Play("BasicAttack", true, new[] { 0.1f, 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Start", "Dodge", "Hurt", "End" }),
+                // The defence: BMO regains action points, Marceline health, then it ends.
+                Play("Defence", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Regen", "Heal", "End" }),
+                // The use of an item: it works, then the use ends.
                 Play("UseItem_Self", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
                 Play("UseItem_Ally", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
                 Play("UseItem_Enemy", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
+                // An enemy's specials: a strike (the target dodges or is hurt) or Gumbalt's summon
+                // (its glows, the allies called in), then the end.
+                Special("Ability1", "vfx1", "vfx2", "UseItem"),
+                Special("Ability2", "vfx1", "vfx2", "UseItem"),
+                // A hero's specials: the cast, the strike, then the end.
+                Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
+                Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
+                Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
+                // A super ability: Jake turns into his steamroller, pushes the others aside, rolls over
+                // the enemies and turns back, or Marceline turns into the wolf or back; then it ends.
+                Play("SuperAbility", true, new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[7], i => "HandleBattleAnimationEvent"),
+                    new object[] { "EnableSteamroller", "PushNeighbours", "Transform", "Dodge", "Hurt", "DisableSteamroller", "End" }),
             };
 
             protected override Clip[] clips
             {
                 get { return s_clips; }
+            }
+        }
+
+        // Finn's battle clips, before every fighter's: his super ability raises Billy's gauntlet,
+        // which waits for its target, and, set again, fires the beam at it until the beam ends.
+        public class FinnBattleClips : BattleClips
+        {
+            static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "EnableControl" });
+            static readonly Clip[] s_finnClips = Concat(new[]
+            {
+                After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"),
+                    new object[] { "StartVFX", "StartBeam", "EndBeam", "End" }), s_raise),
+                s_raise,
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_finnClips; }
+            }
+        }
+
+        // BMO's battle clips, before every fighter's: his analysis starts the analyze screen and
+        // ends as the screen closes; his jingle shows his tape and heals the party, then ends.
+        public class BmoBattleClips : BattleClips
+        {
+            static readonly Clip[] s_bmoClips = Concat(new[]
+            {
+                Play("Analyzing", false, new[] { 0f }, new string[1], new object[1]),
+                Off("Analyzing", new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                Play("Ability2_Sub1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Start" }),
+                Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
+                    new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_bmoClips; }
             }
         }
 
@@ -1388,25 +1518,151 @@ namespace SelveNex.Player
             }
         }
 
-        // The "BattleActions" child with an executor for each battle action, as the prefab caches them:
-        // the basic attack hurts its targets, an item is used, the flight leaves the battle.
-        public static ActionExecutor[] BattleActions(GameObject pawn)
+        // The "BattleActions" child with the game's executor for each battle action of the fighter
+        // whose Entities row id is given, as the prefab caches them, each with the parts it reads:
+        // the basic attack and the plain strikes hurt their targets, an item is used, the flight leaves
+        // the battle.
+        public static ActionExecutor[] BattleActions(GameObject pawn, string id)
         {
             var anchor = new GameObject("BattleActions");
             anchor.transform.SetParent(pawn.transform, false);
-            foreach (BattleAbilityType id in Enum.GetValues(typeof(BattleAbilityType)))
+            foreach (BattleAbilityType action in Enum.GetValues(typeof(BattleAbilityType)))
             {
-                ActionExecutor executor;
-                if (id == BattleAbilityType.BasicAttack)
-                {
-                    executor = anchor.AddComponent<AbilityExecutor>();
-                    Set(executor, "m_effectSettings", new EffectSettings());
-                }
-                else if (id == BattleAbilityType.UseItem) executor = anchor.AddComponent<UseItemExecutor>();
-                else executor = id == BattleAbilityType.Flee ? anchor.AddComponent<FleeExecutor>() : anchor.AddComponent<ActionExecutor>();
-                Set(executor, "m_abilityID", id);
+                var executor = (ActionExecutor)anchor.AddComponent(Executor(id, action));
+                if (executor is AbilityExecutor) Set(executor, "m_effectSettings", new EffectSettings());
+                Set(executor, "m_abilityID", action);
+                ExecutorParts(pawn, executor);
             }
             return anchor.GetComponents<ActionExecutor>();
+        }
+
+        // Which executor serves an action of the fighter: its Abilities rows' specials (a hero's
+        // Ability1..3 subs and super ability, an enemy's Ability1..4) by what the row does, and the
+        // defence where the fighter has its own.
+        static Type Executor(string id, BattleAbilityType action)
+        {
+            string name = action.ToString();
+            if (action == BattleAbilityType.Flee) return typeof(FleeExecutor);
+            if (action == BattleAbilityType.UseItem) return typeof(UseItemExecutor);
+            switch (id)
+            {
+                case "HERO_Finn":
+                    // His super ability fires the beam of Billy's gauntlet.
+                    if (action == BattleAbilityType.SuperAbility) return typeof(FinnsBillysGauntlet);
+                    if (name.Contains("_Sub")) return typeof(AbilityExecutor);
+                    break;
+                case "HERO_Jake":
+                    // His super ability rolls over every enemy as a steamroller.
+                    if (action == BattleAbilityType.SuperAbility) return typeof(JakesSteamroller);
+                    if (name.Contains("_Sub")) return typeof(JakesAbility);
+                    break;
+                case "HERO_BMO":
+                    // His electric shocks, his analysis of the enemy and his alarm that wakes the
+                    // sleepers, plain ice strikes, and his super ability's jingle that heals the
+                    // party; his defence regains action points.
+                    if (name.StartsWith("Ability1_Sub")) return typeof(BmoShock);
+                    if (action == BattleAbilityType.Ability2_Sub1) return typeof(BmoAnalyze);
+                    if (name.StartsWith("Ability2_Sub")) return typeof(BmoMegaAlarm);
+                    if (name.StartsWith("Ability3_Sub")) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.SuperAbility) return typeof(BmoJingleExe);
+                    if (action == BattleAbilityType.Defence) return typeof(BmoRegen);
+                    break;
+                case "HERO_Marceline":
+                    // Her basic attack, which her super ability's wolf form strengthens; her defence
+                    // regains health.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(MarcelineBasicAbility);
+                    if (name.Contains("_Sub")) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
+                    if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
+                    break;
+                case "NME_Gumbalt_1":
+                    // His summon of his guards, his blaster overload (a strike), his block.
+                    if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
+                    if (action == BattleAbilityType.Ability2) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
+                    break;
+            }
+            return action == BattleAbilityType.BasicAttack ? typeof(AbilityExecutor) : typeof(ActionExecutor);
+        }
+
+        // The parts of the fighter an executor reads.
+        static void ExecutorParts(GameObject pawn, ActionExecutor executor)
+        {
+            if (executor is JakesAbility)
+            {
+                // Jake's specials play on JakeX, his stretched model.
+                GameObject jakeX = pawn.transform.Find("JakeX_MASTER").gameObject;
+                Set(executor, "m_jakeAnimator", pawn.GetComponent<Animator>());
+                Set(executor, "m_jakeXAnimator", jakeX.GetComponent<Animator>());
+                Set(executor, "m_jakeAvatar", new Avatar());
+                Set(executor, "m_jakeXAvatar", new Avatar());
+                Set(executor, "m_jakeMesh", pawn.transform.Find("Jake_MASTER").gameObject);
+                Set(executor, "m_jakeXMesh", jakeX);
+                Set(executor, "m_jakeNeck", pawn.transform.Find("Neck"));
+                Set(executor, "m_jakeXNeck", jakeX.transform.Find("NeckX") ?? Part(jakeX, "NeckX"));
+                if (executor is JakesSteamroller) Set(executor, "m_steamrollerMesh", Part(pawn, "Steamroller").gameObject);
+            }
+            else if (executor is BmoShock)
+            {
+                Set(executor, "m_staggerDelay", 0.2f);
+                Set(executor, "m_castVFX", VFXPool.ObjectType.ElectroFlash);
+            }
+            else if (executor is BmoJingleExe)
+            {
+                // His tape, his lights and the effect each hero may get from the jingle.
+                GameObject go = ((Component)executor).gameObject;
+                Set(executor, "m_tape", Prefab(go, "Tape"));
+                GameObject lights = Prefab(go, "Lights");
+                Set(executor, "m_lights", lights);
+                foreach (string light in new[] { "m_red", "m_green", "m_blue" })
+                    Set(executor, light, Build<Light>(light.Substring(2), lights.transform, l => { }));
+                Set(executor, "m_flashSpeed", 8f);
+                Set(executor, "m_listToChooseRandomEffect", new[] { ItemEffectType.AgilityBuff, ItemEffectType.BasicAttackBuff, ItemEffectType.SpecialAttackBuff });
+            }
+            else if (executor is FinnsBillysGauntlet)
+            {
+                // The gauntlet's power ball, its beam and the beam's impact.
+                GameObject go = ((Component)executor).gameObject;
+                foreach (string vfx in new[] { "m_powerBallVFX", "m_beamVFX", "m_impactVFX" })
+                    Set(executor, vfx, Prefab(go, vfx.Substring(2)));
+            }
+            else if (executor is MarcelineBasicAbility)
+            {
+                // Her strike where she stands, as herself and as the wolf.
+                var settings = new AbilitySettings { approachCurve = new AnimationCurve(), returnCurve = new AnimationCurve() };
+                Set(executor, "m_settings", settings);
+                Set(executor, "m_wolfsettings", settings);
+                Set(executor, "m_pawnInfo", pawn.GetComponent<MarcelinePawnInfo>());
+            }
+            else if (executor is MarcelineWolfForm)
+            {
+                // Her two models, avatars and necks, and the puff as she turns.
+                GameObject go = ((Component)executor).gameObject;
+                Set(executor, "m_pawnInfo", pawn.GetComponent<MarcelinePawnInfo>());
+                Set(executor, "m_basicAttack", go.GetComponent<MarcelineBasicAbility>());
+                Set(executor, "m_animator", pawn.GetComponent<Animator>());
+                Set(executor, "m_avatar", new Avatar());
+                Set(executor, "m_wolfAvatar", new Avatar());
+                Set(executor, "m_mesh", Prefab(go, "Marceline"));
+                GameObject wolf = Prefab(go, "Wolf");
+                wolf.SetActive(false);
+                Set(executor, "m_wolfMesh", wolf);
+                Set(executor, "m_neck", pawn.transform.Find("Neck"));
+                Set(executor, "m_wolfNeck", Part(wolf, "Neck"));
+                Set(executor, "m_transformationVFX", Prefab(go, "Transformation").AddComponent<ATVFXObject>());
+            }
+            if (executor is JakesSteamroller || executor is BmoJingleExe || executor is MarcelineWolfForm || executor is FinnsBillysGauntlet)
+            {
+                // The super ability's camera, which it turns off as it ends.
+                var camera = Build<Cinemachine.CinemachineVirtualCamera>("SuperAbilityCamera", ((Component)executor).transform, c => { });
+                Set(executor, "m_camera", camera);
+                Set(executor, "m_cameraAnimator", ((Component)camera).gameObject.AddComponent<Animator>());
+            }
+            else if (executor is GumbaltSummonAbility)
+            {
+                foreach (string vfx in new[] { "m_summonningVFX", "m_summonnVFX1", "m_summonnVFX2" })
+                    Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
+            }
         }
 
         // The dialog box of the in-game UI with its text fields, portraits and animator, whose

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Sellaren;
 using Sellaren.SelveNex;
@@ -97,45 +98,113 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
-        // A battle against two kinds of enemy, each from its own Entities row: the boss Gumbalt,
-        // whose allies (banana guards, which avenge their team) wait off the field, and the Fire
-        // Giant. The enemies ambush Finn: Gumbalt, the faster, strikes first with his row's Electro
-        // blaster, then Finn hits back at the first enemy, Gumbalt.
+        // A battle against the boss Gumbalt as the start's builder makes him. He ambushes Finn and
+        // first summons his allies, two banana guards made from his allies' prefab as the battle
+        // started, which step onto the spots either side of him; the battle goes on, Finn hitting
+        // the first enemy, a guard, until it is knocked out.
         [Fact]
-        public void HeroFightsTheGiantAndTheBossGumbalt()
+        public void HeroFightsTheBossGumbaltAndTheGuardsHeSummons()
         {
             List<string> errors = Scene();
             SelveNexGame game = SelveNexGame.ATInstance;
             ATPlayerPawn finn = Finn(game);
-            ATAIPawn giant = Giant();
-            ATAIPawn gumbalt = Giant("NME_Gumbalt_1", typeof(GumbaltPawnInfo));
-            var boss = (GumbaltPawnInfo)Info(gumbalt);
-            boss.isBoss = true;
-            GameObject guard = Go(Giant("NME_BananaGuard_1"));
-            guard.SetActive(false);
-            Set(boss, "m_allies", new[] { guard, guard });
-            Set(boss, "m_resummonTurnCount", 1000); // no summons in this fight
-            ActionExecutor[] executors = (ActionExecutor[])Field(gumbalt, "m_actionExecutors").GetValue(gumbalt);
-            int summon = Array.FindIndex(executors, e => e.id == BattleAbilityType.Ability1);
-            executors[summon] = Go(executors[summon]).AddComponent<GumbaltSummonAbility>();
-            Set(executors[summon], "m_abilityID", BattleAbilityType.Ability1);
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
             BattleController battle = game.battleController;
-            game.random = new Sellaren.Random(1); // rolls in which the blaster hits
+            game.random = new Sellaren.Random(1);
 
-            BattleInfo encounter = Encounter(gumbalt);
-            encounter.triggerPawns.Add(giant);
-            game.StartBattle(encounter, false, true);
+            game.StartBattle(Encounter(gumbalt), false, true);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
             Assert.Same(gumbalt, battle.boss);
             Assert.Equal(AttackType.Electro, ((AbilityAction)((IBattlePawn)gumbalt).battleActions.basicAbility).type);
 
-            var hurtBy = new List<IBattlePawn>();
-            finn.OnHurt += (instigator, pawn, damage, type) => hurtBy.Add(instigator);
             Assert.Same(gumbalt, PlayTurn(game, finn, () => Press(game)));
-            Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
-            Assert.Equal(new IBattlePawn[] { gumbalt, giant }, battle.enemyTeam);
-            Assert.Equal(new IBattlePawn[] { gumbalt }, hurtBy);
-            Assert.True(Info(gumbalt).lostHealth > 0);
+            List<IBattlePawn> guards = battle.enemyTeam.FindAll(e => e.info.ID == "NME_BananaGuard_1");
+            Assert.Equal(2, guards.Count);
+            Assert.Equal(new IBattlePawn[] { gumbalt }, battle.enemyTeam.FindAll(e => !guards.Contains(e)));
+            Arena arena = battle.currentArena;
+            Assert.Equal(arena.enemiesPositions[0].transform.position, guards[0].go.transform.position);
+            Assert.Equal(arena.enemiesPositions[2].transform.position, guards[1].go.transform.position);
+            Assert.True(guards.TrueForAll(g => g.go.activeInHierarchy && g.bsm.enabled));
+
+            var turns = new List<IBattlePawn>();
+            while (guards[0].isAlive && turns.Count < 12)
+                turns.Add(PlayTurn(game, finn, () => Press(game)));
+            Assert.False(guards[0].isAlive);
+            Assert.True(gumbalt.isAlive && guards[1].isAlive);
+            Assert.True(Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // Finn and Jake as the start's hero prefabs make them, each with the executors of his
+        // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
+        // (left-up), his first special (left-up) and its first level (left-up) strike the first
+        // enemy and end; with their super bars full, a press of the left stick runs a hero's super
+        // ability: Finn's raises Billy's gauntlet, A picks its target and its beam strikes it;
+        // Jake's rolls over every enemy as his steamroller and ends with Jake back in his own
+        // model. The other turns Finn defends; the battle goes on after each.
+        [Fact]
+        public void HeroesUseASpecialAbilityAndTheSuperAbility()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
+            var jake = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Jake, Vector3.zero, true);
+            Call(game, "RegisterPartyMember", jake);
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.playerProgress.finnStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
+            game.playerProgress.SavePlayerStatsCurrentUltimateBar(ATPlayerPawn.PlayerType.Finn, 1f);
+            game.playerProgress.SavePlayerStatsCurrentUltimateBar(ATPlayerPawn.PlayerType.Jake, 1f);
+            game.random = new Sellaren.Random(2); // rolls in which none is dodged
+            Func<int> lost = () => battle.enemyTeam.ConvertAll(e => e.info.lostHealth).Sum();
+
+            game.StartBattle(Encounter(gumbalt));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            var used = new List<Type>();
+            for (int turn = 0; turn < 16 && used.Count < 3; turn++)
+            {
+                Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+                IBattlePawn pawn = battle.battleQueue[0].battlePawn;
+                int before = lost();
+                if (pawn.team == Team.Player)
+                {
+                    MenuOpens(game, finn);
+                    pawn = (IBattlePawn)Field(battle.playerBattleDirector, "m_currentPawn").GetValue(battle.playerBattleDirector);
+                }
+                if (pawn == (IBattlePawn)finn && used.Count == 0)
+                {
+                    for (int i = 0; i < 3; i++) Point(game, -1f, 1f);
+                    Press(game);
+                    Assert.Equal("Ability1_Sub1", pawn.battleActions.currentAction.executor.id.ToString());
+                }
+                else if (pawn == (IBattlePawn)finn && !used.Contains(typeof(FinnsBillysGauntlet)))
+                {
+                    Hold(game, InputManager.ButtonFlags.ButtonLeftStick);
+                    Assert.True(Engine.RunUntil(() => PlayerBattleDirector.States.SelectTarget.Equals(battle.playerBattleDirector.currentState), 120));
+                    Press(game);
+                }
+                else if (pawn == (IBattlePawn)jake && !used.Contains(typeof(JakesSteamroller)))
+                {
+                    Assert.True(Info(jake).isSuperAbilityReady);
+                    Hold(game, InputManager.ButtonFlags.ButtonLeftStick);
+                    Assert.False(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+                }
+                else if (pawn.team == Team.Player)
+                {
+                    Choose(game, InputManager.Axis.LeftStickX, 1f);
+                    continue;
+                }
+                if (pawn.team == Team.Player) used.Add(pawn.battleActions.currentAction.executor.GetType());
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
+                if (pawn.team == Team.Player) Assert.True(lost() > before);
+            }
+            Assert.Equal(typeof(AbilityExecutor), used[0]);
+            Assert.Contains(typeof(FinnsBillysGauntlet), used);
+            Assert.Contains(typeof(JakesSteamroller), used);
+            Assert.True(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+            Assert.False(Info(jake).isSuperAbilityReady || Info(finn).isSuperAbilityReady);
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -232,12 +301,32 @@ namespace SelveNex.Tests
             Engine.RunFrames(1);
         }
 
+        // Once the menu is ready, the stick points at a diagonal button of it (x, y) and A confirms.
+        static void Point(SelveNexGame game, float x, float y)
+        {
+            var menu = (BattleActionSelection)Field(InGameUI.Instance.BattleHUD, "m_actionSelection").GetValue(InGameUI.Instance.BattleHUD);
+            Assert.True(Engine.RunUntil(() => menu.isMenuReadyForInteraction, 60));
+            string sx = game.inputManager.GetAxisName(InputManager.Axis.LeftStickX), sy = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);
+            Input.SetAxis(sx, x);
+            Input.SetAxis(sy, y);
+            Engine.RunFrames(2);
+            Press(game);
+            Input.SetAxis(sx, 0f);
+            Input.SetAxis(sy, 0f);
+            Engine.RunFrames(1);
+        }
+
         static void Press(SelveNexGame game)
         {
-            string a = game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonA);
-            Input.SetButton(a, true);
+            Hold(game, InputManager.ButtonFlags.ButtonA);
+        }
+
+        static void Hold(SelveNexGame game, InputManager.ButtonFlags button)
+        {
+            string name = game.inputManager.GetButtonName(button);
+            Input.SetButton(name, true);
             Engine.RunFrames(2);
-            Input.SetButton(a, false);
+            Input.SetButton(name, false);
             Engine.RunFrames(1);
         }
 
@@ -259,11 +348,7 @@ namespace SelveNex.Tests
                 game.playerProgress.FinishTutorial(tutorial);
             foreach (BunkEffectType effect in Enum.GetValues(typeof(BunkEffectType)))
                 game.playerProgress.finishedBunkEffectsTutorials |= effect;
-            new GameObject("[Actors]");
             TestScene.Transitions();
-            PlayerBattleDirector director = Build<PlayerBattleDirector>("PlayerBattleDirector", d => { });
-            director.enabled = false;
-            Build<BattleController>("BattleController", b => Set(b, "m_playerBattleDirector", director));
             BattleHud();
             Assert.Empty(errors);
             SceneManager.sceneLoaded += OnSceneLoaded;
