@@ -224,8 +224,10 @@ namespace SelveNex.Tests
         // Walking on from the dock to the pirate starts the battle against him: the radial menu shows
         // the hero's actions; on his first turn Finn uses one of the new game's three heart vials on
         // himself (up-right, A for the items, A for the vial, A for the target) and the turn goes on;
-        // eight turns of defence (right, A) let the slower pirate take his turn, then the heroes
-        // attack (up, A for the attack, A for the target) until he is beaten. The first A of each
+        // eight turns of defence (right, A) let the slower pirate take his turn, then Finn uses his
+        // first special ability (up-left, A, for the specials, the first special and its first
+        // level, A for the target) and the heroes attack (up, A for the attack, A for the target)
+        // until he is beaten. The first A of each
         // turn dismisses a tip the battle shows in place. The win pays the pirate's dosh and
         // experience, and A leaves the result screen, back to exploring the island.
         [Fact]
@@ -234,16 +236,19 @@ namespace SelveNex.Tests
             TestScene.FreshSaveFolder();
             string item = "enter\nupright enter\nenter\nenter\nwait\n";
             string defend = string.Concat(Enumerable.Repeat("enter\nd enter\nwait\n", 8));
+            string special = "enter\nupleft enter\nwait\nupleft enter\nwait\nupleft enter\nwait\nenter\nwait\n";
             string attack = string.Concat(Enumerable.Repeat("enter\nw enter\nenter\nwait\n", 10));
 
             int exitCode;
-            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "w w w w w w\nwait wait\n" + item + defend + attack + Waits, out exitCode);
+            string output = Run("enter\n" + Waits + "w w w w\n" + Waits + "w w w w w w\nwait wait\n" + item + defend + special + attack + Waits, out exitCode);
             Assert.True(!output.Contains("[Exception]") && !output.Contains("[Error]"), output);
             int battle = output.IndexOf("[game state] Battle", StringComparison.Ordinal);
             int menu = output.IndexOf("[Battle] SelectAction HERO_Finn: SelectAction (up BasicAbility, left Flee, right Defence)", StringComparison.Ordinal);
             Assert.True(battle > 0 && menu > battle, output);
             Assert.True(output.IndexOf("HERO_Finn: SelectItem (Healing: Small Heart Vial)", menu, StringComparison.Ordinal) > menu, output);
-            Assert.True(output.IndexOf("[game state] Exploration", menu, StringComparison.Ordinal) > menu, output);
+            int target = output.IndexOf("HERO_Finn: SelectSubAbility", menu, StringComparison.Ordinal);
+            Assert.True(target > menu && output.IndexOf("HERO_Finn: SelectTarget", target, StringComparison.Ordinal) > target, output);
+            Assert.True(output.IndexOf("[game state] Exploration", target, StringComparison.Ordinal) > target, output);
             SelveNexGame game = SelveNexGame.ATInstance;
             Assert.Equal(InGameState.Exploration, game.inGameState);
             Assert.True(game.battleController.wonPreviousBattle);
