@@ -273,7 +273,8 @@ namespace SelveNex.Player
             var states = go.AddComponent<ATPawnStateMachine>();
             Set(states, "m_battleStateMachine", battle);
             Set(states, "m_animationController", new RuntimeAnimatorController());
-            go.AddComponent<BattleClips>();
+            if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
+            else go.AddComponent<BattleClips>();
             return pawn;
         }
 
@@ -431,13 +432,15 @@ namespace SelveNex.Player
         }
 
         // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
-        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing.
+        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
+        // and Marceline's healing in battle.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
             VFXPool.ObjectType[] types =
             {
                 VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
                 VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
+                VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
             };
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
@@ -1279,6 +1282,7 @@ namespace SelveNex.Player
                 public Type then;
                 public bool off;
                 public Clip after;
+                public int when;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
@@ -1295,6 +1299,13 @@ namespace SelveNex.Player
             protected static Clip After(Clip clip, Clip last)
             {
                 clip.after = last;
+                return clip;
+            }
+
+            // A clip that plays only while a float parameter of the animator is above 0.
+            protected static Clip When(string parameter, Clip clip)
+            {
+                clip.when = Animator.StringToHash(parameter);
                 return clip;
             }
 
@@ -1320,7 +1331,7 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
@@ -1490,6 +1501,24 @@ namespace SelveNex.Player
             }
         }
 
+        // The Fire Giant's battle clips, before every fighter's: his ultimate's casts light him up
+        // until he is charged; charged, he fires the beam, which hurts the heroes, and his lights
+        // go off.
+        public class FireGiantBattleClips : BattleClips
+        {
+            static readonly Clip[] s_giantClips = Concat(new[]
+            {
+                When("Charged", Play("Ability1", true, new[] { 0.2f, 0.6f, 1.2f, 1.2f, 1.4f }, Array.ConvertAll(new int[5], i => "HandleBattleAnimationEvent"),
+                    new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", "End" })),
+                Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_giantClips; }
+            }
+        }
+
         // The battle menu's opening clip: once open, the menu takes the player's choice.
         public class ActionMenuClips : EventClips
         {
@@ -1575,6 +1604,10 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
                     if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
                     break;
+                case "NME_FireGiant_1":
+                    // His charging beam at every hero.
+                    if (action == BattleAbilityType.Ability1) return typeof(FireGiantUltimate);
+                    break;
                 case "NME_Gumbalt_1":
                     // His summon of his guards, his blaster overload (a strike), his block.
                     if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
@@ -1657,6 +1690,19 @@ namespace SelveNex.Player
                 var camera = Build<Cinemachine.CinemachineVirtualCamera>("SuperAbilityCamera", ((Component)executor).transform, c => { });
                 Set(executor, "m_camera", camera);
                 Set(executor, "m_cameraAnimator", ((Component)camera).gameObject.AddComponent<Animator>());
+            }
+            else if (executor is FireGiantUltimate)
+            {
+                // The lights each charge turns on, the beam with its flash and materials, and the
+                // impact it makes where it hits.
+                GameObject go = ((Component)executor).gameObject;
+                foreach (string lights in new[] { "m_middleLights", "m_topLights" })
+                    Set(executor, lights, Template<SkinnedMeshRenderer>(go, lights.Substring(2)));
+                Set(executor, "m_muzzleFlash", Template<ParticleSystem>(go, "MuzzleFlash"));
+                Set(executor, "m_beam", Prefab(go, "Beam"));
+                Set(executor, "m_impactPrefab", Template<ParticleSystem>(go, "Impact"));
+                Set(executor, "m_beamMaterial", new Material());
+                Set(executor, "m_beamExtMaterial", new Material());
             }
             else if (executor is GumbaltSummonAbility)
             {

@@ -148,9 +148,7 @@ namespace SelveNex.Tests
             List<string> errors = Scene();
             SelveNexGame game = SelveNexGame.ATInstance;
             ATPlayerPawn finn = Finn(game);
-            Set(game, "m_jakePrefab", TestScene.PlayerPrefab("Jake", "HERO_Jake"));
-            var jake = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Jake, Vector3.zero, true);
-            Call(game, "RegisterPartyMember", jake);
+            ATPlayerPawn jake = Join(game, "Jake");
             ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
             BattleController battle = game.battleController;
             game.playerProgress.finnStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
@@ -204,6 +202,51 @@ namespace SelveNex.Tests
             Assert.Contains(typeof(JakesSteamroller), used);
             Assert.True(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
             Assert.False(Info(jake).isSuperAbilityReady || Info(finn).isSuperAbilityReady);
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The Fire Giant against the four heroes, who defend on their turns, with the enemies' action
+        // points full before each of its turns: it casts its ultimate; the first two casts only
+        // charge it (its animator's "Charged" is on after the second) and hurt no one; the third
+        // fires the beam, which hits every hero from the last spot to the first, and uncharges it. Each cast ends and the battle
+        // goes on.
+        [Fact]
+        public void FireGiantChargesItsUltimateAndItsBeamHurtsEveryHero()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            var heroes = new List<IBattlePawn> { finn, Join(game, "Jake"), Join(game, "BMO"), Join(game, "Marceline") };
+            ATAIPawn giant = Giant();
+            Animator animator = Go(giant).GetComponent<Animator>();
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+
+            game.StartBattle(Encounter(giant));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            var hurt = new List<IBattlePawn>();
+            foreach (IBattlePawn hero in heroes)
+                hero.OnHurt += (by, pawn, damage, type) => hurt.Add(pawn);
+            var charged = new List<float>();
+            for (int turn = 0; turn < 60 && charged.Count < 3; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+                IBattlePawn pawn = battle.battleQueue[0].battlePawn;
+                if (pawn.team == Team.Player)
+                {
+                    MenuOpens(game, finn);
+                    Choose(game, InputManager.Axis.LeftStickX, 1f);
+                }
+                // The giant's cast is over as the queue moves on (its turn may follow a hero's at once).
+                Assert.True(Engine.RunUntil(() => battle.battleQueue[0].battlePawn != pawn || pawn.team == Team.Player && !Is(battle, BattleController.States.ExecuteAction), 600));
+                if (pawn != (IBattlePawn)giant) continue;
+                Assert.IsType<FireGiantUltimate>(giant.battleActions.currentAction.executor);
+                charged.Add(animator.GetFloat("Charged"));
+                Assert.Equal(charged.Count == 3 ? Enumerable.Reverse(heroes) : new IBattlePawn[0], hurt);
+            }
+            Assert.Equal(new[] { 0f, 1f, 0f }, charged);
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
@@ -370,6 +413,7 @@ namespace SelveNex.Tests
             });
             WorldScenes.Portraits();
             WorldScenes.BattleUI(prefabs, null);
+            WorldScenes.EffectsPool(prefabs);
         }
 
         static GameObject Go(Component component)
@@ -390,6 +434,15 @@ namespace SelveNex.Tests
             var finn = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Finn, Vector3.zero, true);
             Call(game, "RegisterPartyMember", finn);
             return finn;
+        }
+
+        // A hero (Jake, BMO or Marceline) as the start's prefab makes him, joining the party.
+        static ATPlayerPawn Join(SelveNexGame game, string name)
+        {
+            Set(game, "m_" + name.ToLower() + "Prefab", TestScene.PlayerPrefab(name, "HERO_" + name));
+            var hero = (ATPlayerPawn)Call(game, "SpawnPlayer", Enum.Parse(typeof(ATPlayerPawn.PlayerType), name), Vector3.zero, true);
+            Call(game, "RegisterPartyMember", hero);
+            return hero;
         }
 
         internal static ATAIPawn Giant(string id = "NME_FireGiant_1", Type infoType = null)
