@@ -316,7 +316,7 @@ namespace SelveNex.Player
             hero.AddComponent<IdleClip>();
             if (bmo) hero.AddComponent<BmoBattleClips>();
             else if (info.playerType == ATPlayerPawn.PlayerType.Finn) hero.AddComponent<FinnBattleClips>();
-            else hero.AddComponent<BattleClips>();
+            else hero.AddComponent<HeroBattleClips>();
         }
 
         // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
@@ -327,7 +327,8 @@ namespace SelveNex.Player
             Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c => Set(c, "m_conditions", new EnemyIndicatorCondition[0]));
             HudPool(prefabs,
                 new HUDPoolObject { type = HUDPool.ObjectType.PlayerHeartIcon, defaultPrefab = HeartPrefab(prefabs), startingPoolSize = 3 },
-                new HUDPoolObject { type = HUDPool.ObjectType.EnemyHealthBar, defaultPrefab = EnemyHealthPrefab(prefabs), startingPoolSize = 1 });
+                new HUDPoolObject { type = HUDPool.ObjectType.EnemyHealthBar, defaultPrefab = EnemyHealthPrefab(prefabs), startingPoolSize = 1 },
+                new HUDPoolObject { type = HUDPool.ObjectType.StatsPopUp, defaultPrefab = StatsPopUpPrefab(prefabs), startingPoolSize = 2 });
             return Build<BattleUI>("BattleUI", b =>
             {
                 Set(b, "m_battleHUDPrefab", HudPrefab(prefabs));
@@ -347,6 +348,7 @@ namespace SelveNex.Player
         {
             GameObject go = Prefab(prefabs, "Analyze");
             go.AddComponent<Animator>();
+            go.AddComponent<AnalyzeClips>();
             Set(go.AddComponent<AnalyzeTextController>(), "m_groupFactAssociations", new GroupFactAssociation[0]);
             AnalyzeController analyze = go.AddComponent<AnalyzeController>();
             Set(analyze, "m_toggleButton", Prefab(go, "Toggle"));
@@ -469,6 +471,14 @@ namespace SelveNex.Player
             return popUp;
         }
 
+        // The pop-up of a stat effect landing, with its icon.
+        static StatsCombatPopUp StatsPopUpPrefab(GameObject prefabs)
+        {
+            StatsCombatPopUp popUp = PopUp<StatsCombatPopUp>(prefabs, PopUpType.Stats);
+            Set(popUp, "m_icon", Template<Image>(Go(popUp), "Icon"));
+            return popUp;
+        }
+
         static BattleHUD HudPrefab(GameObject prefabs)
         {
             BattleHUD hud = Template<BattleHUD>(prefabs, "BattleHUD");
@@ -548,6 +558,7 @@ namespace SelveNex.Player
             // Each hero's icon a battle action.
             foreach (string hero in new[] { "m_finnIcons", "m_jakeIcons", "m_marcelineIcons", "m_bmoIcons" })
                 Set(hud, hero, Many(Enum.GetValues(typeof(BattleAbilityType)).Length, i => new BattleHUD.AbilitiesIcons { abilityType = (BattleAbilityType)i, icon = new Sprite() }));
+            Set(hud, "m_statEffectIcons", Many(Enum.GetValues(typeof(StatModifierType)).Length, i => new BattleHUD.StatEffectIcons { type = (StatModifierType)Enum.GetValues(typeof(StatModifierType)).GetValue(i), icon = new Sprite() }));
             Set(hud, "m_subabilitiesIcons", Many(Enum.GetValues(typeof(AttackType)).Length, i => new BattleHUD.BattleHUDSubabilitiesIcons { type = (AttackType)Enum.GetValues(typeof(AttackType)).GetValue(i) }));
             return hud;
         }
@@ -591,7 +602,7 @@ namespace SelveNex.Player
             var portrait = Template<BattleHUDCharacterPortrait>(prefabs, "Portrait");
             GameObject go = Go(portrait);
             go.AddComponent<Animator>();
-            Set(go.AddComponent<StatIconsController>(), "m_slots", new GameObject[0]);
+            StatSlots(go.AddComponent<StatIconsController>(), prefabs);
             var health = Template<HealthIndicatorHUD>(go, "Health");
             Set(health, "m_text", Template<TextMeshProUGUI>(Go(health), "Text"));
             Set(health, "m_shadow", Template<TextMeshProUGUI>(Go(health), "Shadow"));
@@ -601,6 +612,33 @@ namespace SelveNex.Player
             portrait.UltimateBarImage = Template<Image>(go, "Ultimate");
             Set(portrait, "m_bunkEffectSlots", new Image[0]);
             return portrait;
+        }
+
+        // The slots of a portrait's or health bar's stat effect icons, four, each given its icon,
+        // which shows a stat effect's icon, background and arrow, and hides with its clip.
+        static void StatSlots(StatIconsController stats, GameObject prefabs)
+        {
+            Set(stats, "m_slots", Many(4, i => Prefab(Go(stats), "Slot" + i)).ToArray());
+            var icon = Template<StatIcon>(prefabs, "StatIcon");
+            foreach (string image in new[] { "m_background", "m_icon", "m_arrow" })
+                Set(icon, image, Template<Image>(Go(icon), image.Substring(2)));
+            Go(icon).AddComponent<Animator>();
+            Go(icon).AddComponent<StatIconClips>();
+            Set(stats, "m_statIconrefab", icon);
+        }
+
+        // A stat effect icon's hiding clip: once hidden, its slot goes off.
+        public class StatIconClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Hide", true, new[] { 0.3f }, new[] { "OnDisableEvent" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         static Heart HeartPrefab(GameObject prefabs)
@@ -621,7 +659,7 @@ namespace SelveNex.Player
             Set(bar, "m_levelText", Template<TextMeshProUGUI>(go, "Level"));
             Set(bar, "m_bunkEffectSlots", new Image[0]);
             var stats = Template<StatIconsController>(go, "Stats");
-            Set(stats, "m_slots", new GameObject[0]);
+            StatSlots(stats, prefabs);
             Set(bar, "m_statModifiersController", stats);
             Set(bar, "m_animator", go.AddComponent<Animator>());
             Set(bar, "m_levelColors", new[] { Color.white });
@@ -1464,9 +1502,22 @@ namespace SelveNex.Player
             }
         }
 
-        // Finn's battle clips, before every fighter's: his super ability raises Billy's gauntlet,
+        // A hero's battle clips, before every fighter's: the pose of a special as he picks its
+        // target, which plays no event (his specials' own clips are its levels').
+        public class HeroBattleClips : BattleClips
+        {
+            protected static readonly Clip[] s_heroClips = Concat(Array.ConvertAll(new[] { "Ability1", "Ability2", "Ability3" },
+                pose => Play(pose, true, new float[0], new string[0], new object[0])), s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_heroClips; }
+            }
+        }
+
+        // Finn's battle clips, before every hero's: his super ability raises Billy's gauntlet,
         // which waits for its target, and, set again, fires the beam at it until the beam ends.
-        public class FinnBattleClips : BattleClips
+        public class FinnBattleClips : HeroBattleClips
         {
             static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "EnableControl" });
             static readonly Clip[] s_finnClips = Concat(new[]
@@ -1474,7 +1525,7 @@ namespace SelveNex.Player
                 After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"),
                     new object[] { "StartVFX", "StartBeam", "EndBeam", "End" }), s_raise),
                 s_raise,
-            }, s_clips);
+            }, s_heroClips);
 
             protected override Clip[] clips
             {
@@ -1482,9 +1533,9 @@ namespace SelveNex.Player
             }
         }
 
-        // BMO's battle clips, before every fighter's: his analysis starts the analyze screen and
+        // BMO's battle clips, before every hero's: his analysis starts the analyze screen and
         // ends as the screen closes; his jingle shows his tape and heals the party, then ends.
-        public class BmoBattleClips : BattleClips
+        public class BmoBattleClips : HeroBattleClips
         {
             static readonly Clip[] s_bmoClips = Concat(new[]
             {
@@ -1493,7 +1544,7 @@ namespace SelveNex.Player
                 Play("Ability2_Sub1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Start" }),
                 Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
                     new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
-            }, s_clips);
+            }, s_heroClips);
 
             protected override Clip[] clips
             {
@@ -1516,6 +1567,28 @@ namespace SelveNex.Player
             protected override Clip[] clips
             {
                 get { return s_giantClips; }
+            }
+        }
+
+        // The analyze screen's clips: shown, it idles and takes the player's input; hidden (as it
+        // turns to the next enemy), it says so.
+        public class AnalyzeClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Hide", true, new[] { 0.2f }, new[] { "OnInterfaceHiddenAnimated" }, new object[1]),
+                Play("ShowFirst", true, new[] { 0.3f, 0.3f, 0.3f }, new[] { "Idle", "OnEntryAnimated", "SetInputEnabled" }, new object[] { null, null, 1 }),
+                Play("Show", true, new[] { 0.3f, 0.3f, 0.3f }, new[] { "Idle", "OnEntryAnimated", "SetInputEnabled" }, new object[] { null, null, 1 }),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+
+            void Idle()
+            {
+                GetComponent<Animator>().Play("Base Layer.IDLE");
             }
         }
 

@@ -251,6 +251,70 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // BMO as the start's prefab makes him, beside Finn, against the Fire Giant. On his first
+        // turn the radial menu's specials (left-up), his second special (up) and its first level
+        // (left-up) analyze the giant: the analyze screen opens on it, and B closes it once it has
+        // shown, which ends the analysis. With his super bar full, a press of the left
+        // stick plays his jingle: his tape shows, the party is healed and each hero gets the same
+        // buff, and it ends. Finn defends; the battle goes on after each.
+        [Fact]
+        public void BmoAnalyzesTheEnemyAndPlaysHisJingle()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATPlayerPawn bmo = Join(game, "BMO");
+            ATAIPawn giant = Giant();
+            BattleController battle = game.battleController;
+            AnalyzeController analyze = InGameUI.Instance.AnalyzeHUD;
+            game.playerProgress.bmoStats.UnlockAbility(AbilitiesList.Ability2 | AbilitiesList.Ability2_Sub1);
+            game.playerProgress.SavePlayerStatsCurrentUltimateBar(ATPlayerPawn.PlayerType.BMO, 1f);
+            game.random = new Sellaren.Random(2);
+
+            game.StartBattle(Encounter(giant));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            var used = new List<Type>();
+            for (int turn = 0; turn < 16 && used.Count < 2; turn++)
+            {
+                Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+                IBattlePawn pawn = battle.battleQueue[0].battlePawn;
+                if (pawn.team == Team.Player)
+                {
+                    MenuOpens(game, finn);
+                    pawn = (IBattlePawn)Field(battle.playerBattleDirector, "m_currentPawn").GetValue(battle.playerBattleDirector);
+                }
+                if (pawn == (IBattlePawn)bmo && used.Count == 0)
+                {
+                    Point(game, -1f, 1f);
+                    Point(game, 0f, 1f);
+                    Point(game, -1f, 1f);
+                    Press(game);
+                    Assert.True(Engine.RunUntil(() => Go(analyze).activeSelf, 120));
+                    AnalyzeTextElement name = ((Component)analyze).transform.Find("Name").GetComponent<AnalyzeTextElement>();
+                    Assert.Equal("Fire Giant", ((TextMeshProUGUI[])Field(name, "m_text").GetValue(name))[0].text);
+                    Engine.RunFrames(30);
+                    Hold(game, InputManager.ButtonFlags.ButtonB);
+                    Assert.True(Engine.RunUntil(() => !Go(analyze).activeSelf, 60));
+                }
+                else if (pawn == (IBattlePawn)bmo)
+                {
+                    Hold(game, InputManager.ButtonFlags.ButtonLeftStick);
+                }
+                else if (pawn.team == Team.Player)
+                {
+                    Choose(game, InputManager.Axis.LeftStickX, 1f);
+                    continue;
+                }
+                if (pawn.team == Team.Player) used.Add(pawn.battleActions.currentAction.executor.GetType());
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 900));
+            }
+            Assert.Equal(new[] { typeof(BmoAnalyze), typeof(BmoJingleExe) }, used);
+            Assert.False(Info(bmo).isSuperAbilityReady);
+            Assert.Contains(new[] { ItemEffectType.AgilityBuff, ItemEffectType.BasicAttackBuff, ItemEffectType.SpecialAttackBuff }, e => Info(finn).CheckItemEffect(e) && Info(bmo).CheckItemEffect(e));
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Fleeing costs the party 2 action points: with the 1 point Finn opens a fresh game's battle
         // with (he is faster, so he goes first and gets it) the menu refuses it; after one attack
         // earns the second point, flee and its confirmation end the battle, nothing won, the

@@ -89,9 +89,9 @@ namespace SelveNex.Tests
         // level, tip and, from its Entities row, ice strong against it, flames weak and physical
         // neutral, and (a Fire Giant) immunity to all but Boggled and Frozen; the arena's analyze
         // camera looks at it; one immunity row per effect, none for All. RB moves on to the second giant once the panel has hidden; B ends it.
-        // The screen's clips are played by the test: the entry clip enables input and sets the
-        // IDLE state, the hide clip calls OnInterfaceHiddenAnimated. The battle is the game's, on
-        // Finn's first turn; BMO's action, whose "Start" clip event calls Begin, is left out.
+        // The screen's clips (WorldScenes.AnalyzeClips) take it to its idle, where it takes input,
+        // and tell it it has hidden. The battle is the game's, on Finn's first turn; BMO's action,
+        // whose "Start" clip event calls Begin, is left out.
         [Fact]
         public void AnalyzeShowsEachEnemysWeaknessesImmunitiesAndTipAndCyclesWithRB()
         {
@@ -124,29 +124,20 @@ namespace SelveNex.Tests
             Animator cameraStates = Go(camera).GetComponent<Animator>();
             Assert.Equal(1, cameraStates.GetInteger(Animator.StringToHash("TargetID")));
 
-            PlayEntryClip(analyze);
+            Engine.RunFrames(30);
             Press(game, InputManager.ButtonFlags.ButtonRB);
             Assert.Equal(1, cameraStates.GetInteger(Animator.StringToHash("TargetID")));
-            analyze.OnInterfaceHiddenAnimated();
-            Assert.Equal(2, cameraStates.GetInteger(Animator.StringToHash("TargetID")));
+            Assert.True(Engine.RunUntil(() => cameraStates.GetInteger(Animator.StringToHash("TargetID")) == 2, 30));
             Assert.Equal("Fire Giant", Texts(analyze, "Name")[0].text);
 
             bool ended = false;
             analyze.OnAnalyzeEnd += () => ended = true;
-            PlayEntryClip(analyze);
+            Engine.RunFrames(30);
             Press(game, InputManager.ButtonFlags.ButtonB);
             Assert.True(ended);
             Assert.False(((Behaviour)Field(camera, "m_camera").GetValue(camera)).enabled);
             Assert.True(Engine.RunUntil(() => !Go(analyze).activeSelf, 30));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
-        }
-
-        // The entry clip of the analyze screen ends in IDLE and enables its input.
-        static void PlayEntryClip(AnalyzeController analyze)
-        {
-            Go(analyze).GetComponent<Animator>().Play("Base Layer.IDLE");
-            analyze.OnEntryAnimated();
-            Go(analyze).SendMessage("SetInputEnabled", 1);
         }
 
         static TextMeshProUGUI[] Texts(AnalyzeController analyze, string element)
