@@ -1488,7 +1488,7 @@ namespace SelveNex.Player
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
                 // A hero's specials: the cast, the strike, then the end.
                 Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
-                Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
+                Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2", "Start"), Special("Ability2_Sub3", "Start"),
                 Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
                 // A super ability: Jake turns into his steamroller, pushes the others aside, rolls over
                 // the enemies and turns back, or Marceline turns into the wolf or back; then it ends.
@@ -1670,15 +1670,17 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Defence) return typeof(BmoRegen);
                     break;
                 case "HERO_Marceline":
-                    // Her basic attack, which her super ability's wolf form strengthens; her defence
-                    // regains health.
+                    // Her basic attack, which her super ability's wolf form strengthens, her flames
+                    // (pyro); her defence regains health.
                     if (action == BattleAbilityType.BasicAttack) return typeof(MarcelineBasicAbility);
+                    if (name.StartsWith("Ability2_Sub")) return typeof(MarcelinePyro);
                     if (name.Contains("_Sub")) return typeof(AbilityExecutor);
                     if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
                     if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
                     break;
                 case "NME_FireGiant_1":
-                    // His charging beam at every hero.
+                    // His blow, and his charging beam at every hero.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(FireGiantBasicAbility);
                     if (action == BattleAbilityType.Ability1) return typeof(FireGiantUltimate);
                     break;
                 case "NME_Gumbalt_1":
@@ -1739,6 +1741,13 @@ namespace SelveNex.Player
                 Set(executor, "m_settings", settings);
                 Set(executor, "m_wolfsettings", settings);
                 Set(executor, "m_pawnInfo", pawn.GetComponent<MarcelinePawnInfo>());
+            }
+            else if (executor is BasicAbility)
+            {
+                // A strike where it stands; Marceline's pyro with its flame and trail.
+                Set(executor, "m_settings", new AbilitySettings { approachCurve = new AnimationCurve(), returnCurve = new AnimationCurve() });
+                foreach (string vfx in new[] { "m_flameVFX", "m_flameTrail" })
+                    if (executor is MarcelinePyro) Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
             }
             else if (executor is MarcelineWolfForm)
             {
