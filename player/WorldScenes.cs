@@ -1746,8 +1746,9 @@ namespace SelveNex.Player
             {
                 // A strike where it stands; Marceline's pyro with its flame and trail.
                 Set(executor, "m_settings", new AbilitySettings { approachCurve = new AnimationCurve(), returnCurve = new AnimationCurve() });
-                foreach (string vfx in new[] { "m_flameVFX", "m_flameTrail" })
-                    if (executor is MarcelinePyro) Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
+                if (executor is MarcelinePyro)
+                    foreach (string vfx in new[] { "m_flameVFX", "m_flameTrail" })
+                        Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
             }
             else if (executor is MarcelineWolfForm)
             {
