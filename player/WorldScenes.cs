@@ -273,7 +273,8 @@ namespace SelveNex.Player
             var states = go.AddComponent<ATPawnStateMachine>();
             Set(states, "m_battleStateMachine", battle);
             Set(states, "m_animationController", new RuntimeAnimatorController());
-            go.AddComponent<BattleClips>();
+            if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
+            else go.AddComponent<BattleClips>();
             return pawn;
         }
 
@@ -315,7 +316,7 @@ namespace SelveNex.Player
             hero.AddComponent<IdleClip>();
             if (bmo) hero.AddComponent<BmoBattleClips>();
             else if (info.playerType == ATPlayerPawn.PlayerType.Finn) hero.AddComponent<FinnBattleClips>();
-            else hero.AddComponent<BattleClips>();
+            else hero.AddComponent<HeroBattleClips>();
         }
 
         // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
@@ -326,7 +327,8 @@ namespace SelveNex.Player
             Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c => Set(c, "m_conditions", new EnemyIndicatorCondition[0]));
             HudPool(prefabs,
                 new HUDPoolObject { type = HUDPool.ObjectType.PlayerHeartIcon, defaultPrefab = HeartPrefab(prefabs), startingPoolSize = 3 },
-                new HUDPoolObject { type = HUDPool.ObjectType.EnemyHealthBar, defaultPrefab = EnemyHealthPrefab(prefabs), startingPoolSize = 1 });
+                new HUDPoolObject { type = HUDPool.ObjectType.EnemyHealthBar, defaultPrefab = EnemyHealthPrefab(prefabs), startingPoolSize = 1 },
+                new HUDPoolObject { type = HUDPool.ObjectType.StatsPopUp, defaultPrefab = StatsPopUpPrefab(prefabs), startingPoolSize = 2 });
             return Build<BattleUI>("BattleUI", b =>
             {
                 Set(b, "m_battleHUDPrefab", HudPrefab(prefabs));
@@ -346,6 +348,7 @@ namespace SelveNex.Player
         {
             GameObject go = Prefab(prefabs, "Analyze");
             go.AddComponent<Animator>();
+            go.AddComponent<AnalyzeClips>();
             Set(go.AddComponent<AnalyzeTextController>(), "m_groupFactAssociations", new GroupFactAssociation[0]);
             AnalyzeController analyze = go.AddComponent<AnalyzeController>();
             Set(analyze, "m_toggleButton", Prefab(go, "Toggle"));
@@ -431,13 +434,15 @@ namespace SelveNex.Player
         }
 
         // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
-        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing.
+        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
+        // and Marceline's healing in battle.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
             VFXPool.ObjectType[] types =
             {
                 VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
                 VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
+                VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
             };
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
@@ -463,6 +468,14 @@ namespace SelveNex.Player
             Set(popUp, "m_hitText", Text(Go(popUp), "Hit"));
             Set(popUp, "m_aditionalText", Text(Go(popUp), "Additional"));
             popUp.animations = new AnimationClip[32];
+            return popUp;
+        }
+
+        // The pop-up of a stat effect landing, with its icon.
+        static StatsCombatPopUp StatsPopUpPrefab(GameObject prefabs)
+        {
+            StatsCombatPopUp popUp = PopUp<StatsCombatPopUp>(prefabs, PopUpType.Stats);
+            Set(popUp, "m_icon", Template<Image>(Go(popUp), "Icon"));
             return popUp;
         }
 
@@ -545,6 +558,7 @@ namespace SelveNex.Player
             // Each hero's icon a battle action.
             foreach (string hero in new[] { "m_finnIcons", "m_jakeIcons", "m_marcelineIcons", "m_bmoIcons" })
                 Set(hud, hero, Many(Enum.GetValues(typeof(BattleAbilityType)).Length, i => new BattleHUD.AbilitiesIcons { abilityType = (BattleAbilityType)i, icon = new Sprite() }));
+            Set(hud, "m_statEffectIcons", Many(Enum.GetValues(typeof(StatModifierType)).Length, i => new BattleHUD.StatEffectIcons { type = (StatModifierType)Enum.GetValues(typeof(StatModifierType)).GetValue(i), icon = new Sprite() }));
             Set(hud, "m_subabilitiesIcons", Many(Enum.GetValues(typeof(AttackType)).Length, i => new BattleHUD.BattleHUDSubabilitiesIcons { type = (AttackType)Enum.GetValues(typeof(AttackType)).GetValue(i) }));
             return hud;
         }
@@ -588,7 +602,7 @@ namespace SelveNex.Player
             var portrait = Template<BattleHUDCharacterPortrait>(prefabs, "Portrait");
             GameObject go = Go(portrait);
             go.AddComponent<Animator>();
-            Set(go.AddComponent<StatIconsController>(), "m_slots", new GameObject[0]);
+            StatSlots(go.AddComponent<StatIconsController>(), prefabs);
             var health = Template<HealthIndicatorHUD>(go, "Health");
             Set(health, "m_text", Template<TextMeshProUGUI>(Go(health), "Text"));
             Set(health, "m_shadow", Template<TextMeshProUGUI>(Go(health), "Shadow"));
@@ -598,6 +612,33 @@ namespace SelveNex.Player
             portrait.UltimateBarImage = Template<Image>(go, "Ultimate");
             Set(portrait, "m_bunkEffectSlots", new Image[0]);
             return portrait;
+        }
+
+        // The slots of a portrait's or health bar's stat effect icons, four, each given its icon,
+        // which shows a stat effect's icon, background and arrow, and hides with its clip.
+        static void StatSlots(StatIconsController stats, GameObject prefabs)
+        {
+            Set(stats, "m_slots", Many(4, i => Prefab(Go(stats), "Slot" + i)).ToArray());
+            var icon = Template<StatIcon>(prefabs, "StatIcon");
+            foreach (string image in new[] { "m_background", "m_icon", "m_arrow" })
+                Set(icon, image, Template<Image>(Go(icon), image.Substring(2)));
+            Go(icon).AddComponent<Animator>();
+            Go(icon).AddComponent<StatIconClips>();
+            Set(stats, "m_statIconrefab", icon);
+        }
+
+        // A stat effect icon's hiding clip: once hidden, its slot goes off.
+        public class StatIconClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Hide", true, new[] { 0.3f }, new[] { "OnDisableEvent" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
         }
 
         static Heart HeartPrefab(GameObject prefabs)
@@ -618,7 +659,7 @@ namespace SelveNex.Player
             Set(bar, "m_levelText", Template<TextMeshProUGUI>(go, "Level"));
             Set(bar, "m_bunkEffectSlots", new Image[0]);
             var stats = Template<StatIconsController>(go, "Stats");
-            Set(stats, "m_slots", new GameObject[0]);
+            StatSlots(stats, prefabs);
             Set(bar, "m_statModifiersController", stats);
             Set(bar, "m_animator", go.AddComponent<Animator>());
             Set(bar, "m_levelColors", new[] { Color.white });
@@ -1279,6 +1320,7 @@ namespace SelveNex.Player
                 public Type then;
                 public bool off;
                 public Clip after;
+                public int when;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
@@ -1295,6 +1337,13 @@ namespace SelveNex.Player
             protected static Clip After(Clip clip, Clip last)
             {
                 clip.after = last;
+                return clip;
+            }
+
+            // A clip that plays only while a float parameter of the animator is above 0.
+            protected static Clip When(string parameter, Clip clip)
+            {
+                clip.when = Animator.StringToHash(parameter);
                 return clip;
             }
 
@@ -1320,7 +1369,7 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
@@ -1439,7 +1488,7 @@ namespace SelveNex.Player
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
                 // A hero's specials: the cast, the strike, then the end.
                 Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
-                Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2"), Special("Ability2_Sub3"),
+                Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2", "Start"), Special("Ability2_Sub3", "Start"),
                 Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
                 // A super ability: Jake turns into his steamroller, pushes the others aside, rolls over
                 // the enemies and turns back, or Marceline turns into the wolf or back; then it ends.
@@ -1453,9 +1502,22 @@ namespace SelveNex.Player
             }
         }
 
-        // Finn's battle clips, before every fighter's: his super ability raises Billy's gauntlet,
+        // A hero's battle clips, before every fighter's: the pose of a special as he picks its
+        // target, which plays no event (his specials' own clips are its levels').
+        public class HeroBattleClips : BattleClips
+        {
+            protected static readonly Clip[] s_heroClips = Concat(Array.ConvertAll(new[] { "Ability1", "Ability2", "Ability3" },
+                pose => Play(pose, true, new float[0], new string[0], new object[0])), s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_heroClips; }
+            }
+        }
+
+        // Finn's battle clips, before every hero's: his super ability raises Billy's gauntlet,
         // which waits for its target, and, set again, fires the beam at it until the beam ends.
-        public class FinnBattleClips : BattleClips
+        public class FinnBattleClips : HeroBattleClips
         {
             static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "EnableControl" });
             static readonly Clip[] s_finnClips = Concat(new[]
@@ -1463,7 +1525,7 @@ namespace SelveNex.Player
                 After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"),
                     new object[] { "StartVFX", "StartBeam", "EndBeam", "End" }), s_raise),
                 s_raise,
-            }, s_clips);
+            }, s_heroClips);
 
             protected override Clip[] clips
             {
@@ -1471,9 +1533,9 @@ namespace SelveNex.Player
             }
         }
 
-        // BMO's battle clips, before every fighter's: his analysis starts the analyze screen and
+        // BMO's battle clips, before every hero's: his analysis starts the analyze screen and
         // ends as the screen closes; his jingle shows his tape and heals the party, then ends.
-        public class BmoBattleClips : BattleClips
+        public class BmoBattleClips : HeroBattleClips
         {
             static readonly Clip[] s_bmoClips = Concat(new[]
             {
@@ -1482,11 +1544,51 @@ namespace SelveNex.Player
                 Play("Ability2_Sub1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Start" }),
                 Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
                     new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
-            }, s_clips);
+            }, s_heroClips);
 
             protected override Clip[] clips
             {
                 get { return s_bmoClips; }
+            }
+        }
+
+        // The Fire Giant's battle clips, before every fighter's: his ultimate's casts light him up
+        // until he is charged; charged, he fires the beam, which hurts the heroes, and his lights
+        // go off.
+        public class FireGiantBattleClips : BattleClips
+        {
+            static readonly Clip[] s_giantClips = Concat(new[]
+            {
+                When("Charged", Play("Ability1", true, new[] { 0.2f, 0.6f, 1.2f, 1.2f, 1.4f }, Array.ConvertAll(new int[5], i => "HandleBattleAnimationEvent"),
+                    new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", "End" })),
+                Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_giantClips; }
+            }
+        }
+
+        // The analyze screen's clips: shown, it idles and takes the player's input; hidden (as it
+        // turns to the next enemy), it says so.
+        public class AnalyzeClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("Hide", true, new[] { 0.2f }, new[] { "OnInterfaceHiddenAnimated" }, new object[1]),
+                Play("ShowFirst", true, new[] { 0.3f, 0.3f, 0.3f }, new[] { "Idle", "OnEntryAnimated", "SetInputEnabled" }, new object[] { null, null, 1 }),
+                Play("Show", true, new[] { 0.3f, 0.3f, 0.3f }, new[] { "Idle", "OnEntryAnimated", "SetInputEnabled" }, new object[] { null, null, 1 }),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+
+            void Idle()
+            {
+                GetComponent<Animator>().Play("Base Layer.IDLE");
             }
         }
 
@@ -1568,12 +1670,18 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Defence) return typeof(BmoRegen);
                     break;
                 case "HERO_Marceline":
-                    // Her basic attack, which her super ability's wolf form strengthens; her defence
-                    // regains health.
+                    // Her basic attack, which her super ability's wolf form strengthens, her flames
+                    // (pyro); her defence regains health.
                     if (action == BattleAbilityType.BasicAttack) return typeof(MarcelineBasicAbility);
+                    if (name.StartsWith("Ability2_Sub")) return typeof(MarcelinePyro);
                     if (name.Contains("_Sub")) return typeof(AbilityExecutor);
                     if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
                     if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
+                    break;
+                case "NME_FireGiant_1":
+                    // His blow, and his charging beam at every hero.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(FireGiantBasicAbility);
+                    if (action == BattleAbilityType.Ability1) return typeof(FireGiantUltimate);
                     break;
                 case "NME_Gumbalt_1":
                     // His summon of his guards, his blaster overload (a strike), his block.
@@ -1634,6 +1742,14 @@ namespace SelveNex.Player
                 Set(executor, "m_wolfsettings", settings);
                 Set(executor, "m_pawnInfo", pawn.GetComponent<MarcelinePawnInfo>());
             }
+            else if (executor is BasicAbility)
+            {
+                // A strike where it stands; Marceline's pyro with its flame and trail.
+                Set(executor, "m_settings", new AbilitySettings { approachCurve = new AnimationCurve(), returnCurve = new AnimationCurve() });
+                if (executor is MarcelinePyro)
+                    foreach (string vfx in new[] { "m_flameVFX", "m_flameTrail" })
+                        Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
+            }
             else if (executor is MarcelineWolfForm)
             {
                 // Her two models, avatars and necks, and the puff as she turns.
@@ -1657,6 +1773,19 @@ namespace SelveNex.Player
                 var camera = Build<Cinemachine.CinemachineVirtualCamera>("SuperAbilityCamera", ((Component)executor).transform, c => { });
                 Set(executor, "m_camera", camera);
                 Set(executor, "m_cameraAnimator", ((Component)camera).gameObject.AddComponent<Animator>());
+            }
+            else if (executor is FireGiantUltimate)
+            {
+                // The lights each charge turns on, the beam with its flash and materials, and the
+                // impact it makes where it hits.
+                GameObject go = ((Component)executor).gameObject;
+                foreach (string lights in new[] { "m_middleLights", "m_topLights" })
+                    Set(executor, lights, Template<SkinnedMeshRenderer>(go, lights.Substring(2)));
+                Set(executor, "m_muzzleFlash", Template<ParticleSystem>(go, "MuzzleFlash"));
+                Set(executor, "m_beam", Prefab(go, "Beam"));
+                Set(executor, "m_impactPrefab", Template<ParticleSystem>(go, "Impact"));
+                Set(executor, "m_beamMaterial", new Material());
+                Set(executor, "m_beamExtMaterial", new Material());
             }
             else if (executor is GumbaltSummonAbility)
             {
