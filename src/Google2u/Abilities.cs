@@ -63,6 +63,11 @@ namespace Google2u
 			"NME_Gumbalt_1_Ability2",
 			"NME_BananaGuard_1_BasicAttack",
 			"NME_MotherVarmint_1_BasicAttack",
+			"NME_MotherVarmint_1_Ability1",
+			"NME_MotherVarmint_1_Ability2",
+			"NME_MotherVarmint_1_Ability3",
+			"NME_MotherVarmint_1_Ability4",
+			"NME_Varmint_1_BasicAttack",
 		};
 		private Abilities()
 		{
@@ -123,6 +128,11 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability2", "NME_Gumbalt_1", "Ability2", "18", "3", "Electro", "false", "Shocked", "30", "4"));
 			Rows.Add(new AbilitiesRow("NME_BananaGuard_1_BasicAttack", "NME_BananaGuard_1", "BasicAttack", "9", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_BasicAttack", "NME_MotherVarmint_1", "BasicAttack", "14", "0", "Physical", "true", "Flumped", "20", "1"));
+			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability1", "NME_MotherVarmint_1", "Ability1", "16", "1", "Physical", "true", "Flumped", "20", "1"));
+			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability2", "NME_MotherVarmint_1", "Ability2", "0", "2", "Support", "false", "", "0", "0"));
+			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability3", "NME_MotherVarmint_1", "Ability3", "0", "0", "Support", "false", "", "0", "0"));
+			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability4", "NME_MotherVarmint_1", "Ability4", "20", "3", "Physical", "false", "Flumped", "30", "4"));
+			Rows.Add(new AbilitiesRow("NME_Varmint_1_BasicAttack", "NME_Varmint_1", "BasicAttack", "7", "0", "Physical", "true", "", "0", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -191,6 +201,11 @@ namespace Google2u
 			NME_Gumbalt_1_Ability2 = 49,
 			NME_BananaGuard_1_BasicAttack = 50,
 			NME_MotherVarmint_1_BasicAttack = 51,
+			NME_MotherVarmint_1_Ability1 = 52,
+			NME_MotherVarmint_1_Ability2 = 53,
+			NME_MotherVarmint_1_Ability3 = 54,
+			NME_MotherVarmint_1_Ability4 = 55,
+			NME_Varmint_1_BasicAttack = 56,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -214,6 +214,17 @@ namespace Google2u
 			"HERO_Marceline_Ability3_Sub3",
 			"HERO_Marceline_Ability3_Sub3_Description",
 			"HERO_Marceline_SuperAbility",
+			"NME_MotherVarmint_1_Ability1",
+			"NME_MotherVarmint_1_Ability1_Description",
+			"NME_MotherVarmint_1_Ability2",
+			"NME_MotherVarmint_1_Ability2_Description",
+			"NME_MotherVarmint_1_Ability3",
+			"NME_MotherVarmint_1_Ability3_Description",
+			"NME_MotherVarmint_1_Ability4",
+			"NME_MotherVarmint_1_Ability4_Description",
+			"NME_Varmint_1",
+			"NME_Varmint_1_Tip",
+			"NME_Varmint_1_BasicAttack",
 		};
 		private Combat()
 		{
@@ -430,6 +441,17 @@ namespace Google2u
 			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub3", "Special 3 III", "", "", "", "", ""));
 			Rows.Add(new CombatRow("HERO_Marceline_Ability3_Sub3_Description", "Deals Ice damage to all enemies.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("HERO_Marceline_SuperAbility", "Ultimate", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability1", "Punch Up", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability1_Description", "Punches one hero. May cause Flumped.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability2", "Egg Launch", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability2_Description", "Launches four eggs and retreats while the varmints that hatch fight.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability3", "Regrowth", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability3_Description", "Regrows an arm, or heals herself and her arms.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability4", "Brood Stomp", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_MotherVarmint_1_Ability4_Description", "Crushes her varmints and hits every hero. May cause Flumped.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1", "Varmint", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1_Tip", "Ice hurts it more; fire does little.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1_BasicAttack", "Bite", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -638,6 +660,17 @@ namespace Google2u
 			HERO_Marceline_Ability3_Sub3 = 202,
 			HERO_Marceline_Ability3_Sub3_Description = 203,
 			HERO_Marceline_SuperAbility = 204,
+			NME_MotherVarmint_1_Ability1 = 205,
+			NME_MotherVarmint_1_Ability1_Description = 206,
+			NME_MotherVarmint_1_Ability2 = 207,
+			NME_MotherVarmint_1_Ability2_Description = 208,
+			NME_MotherVarmint_1_Ability3 = 209,
+			NME_MotherVarmint_1_Ability3_Description = 210,
+			NME_MotherVarmint_1_Ability4 = 211,
+			NME_MotherVarmint_1_Ability4_Description = 212,
+			NME_Varmint_1 = 213,
+			NME_Varmint_1_Tip = 214,
+			NME_Varmint_1_BasicAttack = 215,
 		}
 	}
 }
