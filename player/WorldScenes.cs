@@ -21,8 +21,8 @@ namespace SelveNex.Player
     /// training arena with its HUD; the "Loading" scene holds the loading screen; the "Frontend" packet's
     /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
-    /// them as Unity would. Also the hero prefabs the game spawns its party from, and the boss
-    /// Gumbalt's prefab with his allies'.
+    /// them as Unity would. Also the hero prefabs the game spawns its party from, and the bosses'
+    /// prefabs: Gumbalt's with his allies', Mother Varmint's with her arms and her varmints'.
     /// </summary>
     public static class WorldScenes
     {
@@ -243,7 +243,7 @@ namespace SelveNex.Player
         }
 
         // An enemy prefab under prefabs with its info (the Entities row id) and battle actions.
-        public static ATAIPawn EnemyPrefab(GameObject prefabs, string name, string id, Type infoType)
+        public static ATAIPawn EnemyPrefab(GameObject prefabs, string name, string id, Type infoType, Type pawnType = null)
         {
             var go = Prefab(prefabs, name);
             go.AddComponent<Animator>();
@@ -252,7 +252,7 @@ namespace SelveNex.Player
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
             Set(info, "m_ID", id);
-            var pawn = go.AddComponent<ATAIPawn>();
+            var pawn = (ATAIPawn)go.AddComponent(pawnType ?? typeof(ATAIPawn));
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
             Set(pawn, "m_actionExecutors", BattleActions(go, id));
@@ -262,18 +262,20 @@ namespace SelveNex.Player
         // An enemy prefab that fights where a battle controller is: with its battle state machine,
         // off until its battle spot hands over to it through its pawn state machine, and the clips
         // of its actions.
-        public static ATAIPawn FighterPrefab(GameObject prefabs, string name, string id, Type infoType)
+        public static ATAIPawn FighterPrefab(GameObject prefabs, string name, string id, Type infoType, Type pawnType = null)
         {
-            ATAIPawn pawn = EnemyPrefab(prefabs, name, id, infoType);
+            ATAIPawn pawn = EnemyPrefab(prefabs, name, id, infoType, pawnType);
             GameObject go = ((Component)pawn).gameObject;
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
-            var battle = go.AddComponent<BattleStateMachine>();
+            bool mother = id == "NME_MotherVarmint_1";
+            var battle = (BattleStateMachine)go.AddComponent(mother ? typeof(MotherVarmintBattleStateMachine) : typeof(BattleStateMachine));
             battle.enabled = false;
             Set(pawn, "m_battleStateMachine", battle);
             var states = go.AddComponent<ATPawnStateMachine>();
             Set(states, "m_battleStateMachine", battle);
             Set(states, "m_animationController", new RuntimeAnimatorController());
             if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
+            else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
@@ -295,6 +297,41 @@ namespace SelveNex.Player
             Set(info, "m_bananaGuardsPresetNames", new[] { "NME_BananaGuard_1" });
             Set(info, "m_gnomesPresetNames", new[] { "NME_BananaGuard_1" });
             return gumbalt;
+        }
+
+        // The boss Mother Varmint, standing over the arena's four enemy spots, fought through her
+        // two arms (each over two spots) until both are cut down; the four varmints she hatches
+        // from the eggs her tail launches are made at the battle's start from the varmint's prefab
+        // (its egg, its body and the throw that carries it to its spot).
+        public static ATAIPawn MotherVarmintPrefab(GameObject prefabs)
+        {
+            ATAIPawn mother = FighterPrefab(prefabs, "MotherVarmint", "NME_MotherVarmint_1", typeof(MotherVarmintPawnInfo));
+            GameObject go = ((Component)mother).gameObject;
+            var info = (MotherVarmintPawnInfo)((IBattlePawn)mother).info;
+            info.isBoss = true;
+            Set(mother, "m_battleSize", 4);
+            foreach (string side in new[] { "Left", "Right" })
+            {
+                BodyPart arm = Template<BodyPart>(go, side + "Arm");
+                arm.transform.localPosition = new Vector3(side == "Left" ? 2f : -2f, 0f, 0f);
+                var armInfo = Go(arm).AddComponent<BodyPartInfo>();
+                Set(armInfo, "m_ID", "NME_MotherVarmint_Arm_1");
+                Set(armInfo, "m_collider", Go(arm).AddComponent<CapsuleCollider>());
+                Set(armInfo, "neck", arm.transform);
+                Set(arm, "m_pawnInfo", armInfo);
+                Set(arm, "m_mesh", Go(arm).AddComponent<SkinnedMeshRenderer>());
+                Set(info, "m_" + side.ToLower() + "Arm", arm);
+            }
+            ATAIPawn varmint = FighterPrefab(prefabs, "Varmint", "NME_Varmint_1", null, typeof(AIVarmint));
+            GameObject egg = Prefab(((Component)varmint).gameObject, "Egg");
+            Set(varmint, "m_egg", egg);
+            Set(varmint, "m_eggAnimator", egg.AddComponent<Animator>());
+            Set(varmint, "m_mesh", Prefab(((Component)varmint).gameObject, "Mesh"));
+            Set(varmint, "m_projectile", ((Component)varmint).gameObject.AddComponent<ATProjectile>());
+            Set(varmint, "m_pawnStateMachine", ((Component)varmint).GetComponent<ATPawnStateMachine>());
+            Set(info, "m_varmintPrefab", varmint);
+            Set(info, "m_childCount", 4);
+            return mother;
         }
 
         // A hero's parts for battle: its battle state machine, what its info lets it do (block,
@@ -750,7 +787,7 @@ namespace SelveNex.Player
             return Build<Arena>("Arena", a =>
             {
                 a.playerPositions = Spots("Hero", 4, -5f);
-                a.enemiesPositions = Spots("Enemy", 3, 5f);
+                a.enemiesPositions = Spots("Enemy", 4, 5f);
                 a.endCombatPositions = Spots("End", 7, -3f);
                 a.expWidgetAnchors = Array.ConvertAll(Spots("Exp", 4, 0f), s => s.transform);
                 a.battleCamera = camera;
@@ -1570,6 +1607,28 @@ namespace SelveNex.Player
             }
         }
 
+        // Mother Varmint's battle clips, before every fighter's: her punch (it starts, the hero is
+        // hurt, the punch and the action end); her tail launches four eggs (the launch ends by
+        // itself); an arm regrows (the arm revives, then the action goes on) and her healing (she
+        // heals, and it ends); her ultimate kills her varmints and hurts the heroes, and ends.
+        public class MotherVarmintBattleClips : BattleClips
+        {
+            static readonly Clip[] s_motherClips = Concat(new[]
+            {
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Hurt", "EndAttack", "End" }),
+                Play("Ability2", true, new[] { 0.2f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "LaunchEgg", "LaunchEgg", "LaunchEgg", "LaunchEgg" }),
+                Play("RegenLeftArm", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "RegenLeftArm", "Start" }),
+                Play("RegenRightArm", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "RegenRightArm", "Start" }),
+                Play("Ability3", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Heal", "End" }),
+                Play("Ability4", true, new[] { 0.2f, 0.6f, 1f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "KillVarmints", "Hurt", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_motherClips; }
+            }
+        }
+
         // The analyze screen's clips: shown, it idles and takes the player's input; hidden (as it
         // turns to the next enemy), it says so.
         public class AnalyzeClips : EventClips
@@ -1683,6 +1742,16 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.BasicAttack) return typeof(FireGiantBasicAbility);
                     if (action == BattleAbilityType.Ability1) return typeof(FireGiantUltimate);
                     break;
+                case "NME_MotherVarmint_1":
+                    // Her punch while she has arms, her launch of the varmints' eggs (her retreat),
+                    // her regrowth of an arm or healing while retreated and her ultimate that ends
+                    // it; her basic attack once both arms are gone.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(MotherVarmintBasicAttack);
+                    if (action == BattleAbilityType.Ability1) return typeof(MotherVarmintPunchUp);
+                    if (action == BattleAbilityType.Ability2) return typeof(MotherVarmintEggLaunchAbility);
+                    if (action == BattleAbilityType.Ability3) return typeof(MotherVarmintHealthRegen);
+                    if (action == BattleAbilityType.Ability4) return typeof(MotherVarmintUltimate);
+                    break;
                 case "NME_Gumbalt_1":
                     // His summon of his guards, his blaster overload (a strike), his block.
                     if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
@@ -1786,6 +1855,16 @@ namespace SelveNex.Player
                 Set(executor, "m_impactPrefab", Template<ParticleSystem>(go, "Impact"));
                 Set(executor, "m_beamMaterial", new Material());
                 Set(executor, "m_beamExtMaterial", new Material());
+            }
+            else if (executor is MotherVarmintEggLaunchAbility)
+            {
+                // Her tail, where the eggs leave from.
+                Set(executor, "m_tail", Part(pawn, "Tail"));
+            }
+            else if (executor is MotherVarmintHealthRegen)
+            {
+                // Her healing's effect.
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.Heal });
             }
             else if (executor is GumbaltSummonAbility)
             {

@@ -135,6 +135,47 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // Mother Varmint as the start's builder makes her ambushes Finn. Her arms are the enemies
+        // he targets, the right one first; while she has them she punches (her first special),
+        // and each punch ends. Both arms cut down, she is Downed, her body the only target; on her
+        // next turn she launches her eggs and retreats behind the four varmints that hatch from
+        // them, now the enemies, and the battle goes on.
+        [Fact]
+        public void HeroCutsDownMotherVarmintsArmsAndSheRetreatsBehindHerVarmints()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn mother = UnityEngine.Object.Instantiate(WorldScenes.MotherVarmintPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            var info = (MotherVarmintPawnInfo)((IBattlePawn)mother).info;
+            var phases = (MotherVarmintBattleStateMachine)mother.bsm;
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            var acted = new List<Type>();
+            battle.OnBattleStateChanged += (state, last, pawn) => { if (pawn == (IBattlePawn)mother && state == BattleController.States.ExecuteAction) acted.Add(pawn.battleActions.currentAction.executor.GetType()); };
+            Func<IBattlePawn[]> targets = () => battle.enemyBattlePositions.ConvertAll(p => p.pawn).ToArray();
+
+            game.StartBattle(Encounter(mother), false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            Assert.Same(mother, battle.boss);
+            Assert.Same(mother, PlayTurn(game, finn, () => Press(game)));
+            Assert.Equal(new IBattlePawn[] { info.rightArm, info.leftArm }, targets());
+            for (int turn = 0; phases.hasArms && turn < 30; turn++)
+                PlayTurn(game, finn, () => Press(game));
+            Assert.False(info.rightArm.isAlive || info.leftArm.isAlive);
+            Assert.Equal(new IBattlePawn[] { mother }, targets());
+            Assert.Equal(new[] { typeof(MotherVarmintPunchUp), typeof(MotherVarmintPunchUp) }, acted);
+
+            for (int turn = 0; !phases.isRetreated && turn < 30; turn++)
+                PlayTurn(game, finn, () => Press(game));
+            Assert.Equal(typeof(MotherVarmintEggLaunchAbility), acted.Last());
+            IBattlePawn[] varmints = targets();
+            Assert.Equal(4, varmints.Length);
+            Assert.True(Array.TrueForAll(varmints, v => v is AIVarmint && v.isAlive && battle.enemyTeam.Contains(v)));
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Finn and Jake as the start's hero prefabs make them, each with the executors of his
         // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
         // (left-up), his first special (left-up) and its first level (left-up) strike the first
