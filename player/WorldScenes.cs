@@ -1520,9 +1520,10 @@ namespace SelveNex.Player
                 Play("UseItem_Ally", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
                 Play("UseItem_Enemy", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
                 // An enemy's specials: a strike (the target dodges or is hurt) or Gumbalt's summon
-                // (its glows, the allies called in), then the end.
+                // (its glows, the allies called in) or calibration (his blaster retuned), then the end.
                 Special("Ability1", "vfx1", "vfx2", "UseItem"),
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
+                Special("Ability3", "UseItem"),
                 // A hero's specials: the cast, the strike, then the end.
                 Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
                 Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2", "Start"), Special("Ability2_Sub3", "Start"),
@@ -1753,9 +1754,11 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Ability4) return typeof(MotherVarmintUltimate);
                     break;
                 case "NME_Gumbalt_1":
-                    // His summon of his guards, his blaster overload (a strike), his block.
+                    // His summon of his guards, his blaster overload (a strike), his blaster's
+                    // calibration to another element, his block.
                     if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
                     if (action == BattleAbilityType.Ability2) return typeof(AbilityExecutor);
+                    if (action == BattleAbilityType.Ability3) return typeof(GumbaldBlasterCalibration);
                     if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
                     break;
             }

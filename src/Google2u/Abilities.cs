@@ -68,6 +68,7 @@ namespace Google2u
 			"NME_MotherVarmint_1_Ability3",
 			"NME_MotherVarmint_1_Ability4",
 			"NME_Varmint_1_BasicAttack",
+			"NME_Gumbalt_1_Ability3",
 		};
 		private Abilities()
 		{
@@ -133,6 +134,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability3", "NME_MotherVarmint_1", "Ability3", "0", "0", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability4", "NME_MotherVarmint_1", "Ability4", "20", "3", "Physical", "false", "Flumped", "30", "4"));
 			Rows.Add(new AbilitiesRow("NME_Varmint_1_BasicAttack", "NME_Varmint_1", "BasicAttack", "7", "0", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability3", "NME_Gumbalt_1", "Ability3", "0", "0", "Support", "false", "", "0", "0"));
 		}
 		public static Abilities Instance
 		{
@@ -206,6 +208,7 @@ namespace Google2u
 			NME_MotherVarmint_1_Ability3 = 54,
 			NME_MotherVarmint_1_Ability4 = 55,
 			NME_Varmint_1_BasicAttack = 56,
+			NME_Gumbalt_1_Ability3 = 57,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -225,6 +225,8 @@ namespace Google2u
 			"NME_Varmint_1",
 			"NME_Varmint_1_Tip",
 			"NME_Varmint_1_BasicAttack",
+			"NME_Gumbalt_1_Ability3",
+			"NME_Gumbalt_1_Ability3_Description",
 		};
 		private Combat()
 		{
@@ -452,6 +454,8 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_Varmint_1", "Varmint", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Varmint_1_Tip", "Ice hurts it more; fire does little.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Varmint_1_BasicAttack", "Bite", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability3", "Blaster Calibration", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability3_Description", "Retunes his blaster to another element.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -671,6 +675,8 @@ namespace Google2u
 			NME_Varmint_1 = 213,
 			NME_Varmint_1_Tip = 214,
 			NME_Varmint_1_BasicAttack = 215,
+			NME_Gumbalt_1_Ability3 = 216,
+			NME_Gumbalt_1_Ability3_Description = 217,
 		}
 	}
 }

@@ -101,7 +101,8 @@ namespace SelveNex.Tests
         // A battle against the boss Gumbalt as the start's builder makes him. He ambushes Finn and
         // first summons his allies, two banana guards made from his allies' prefab as the battle
         // started, which step onto the spots either side of him; the battle goes on, Finn hitting
-        // the first enemy, a guard, until it is knocked out.
+        // the first enemy, a guard, until it is knocked out and Gumbalt, his guards up, has
+        // calibrated his blaster to another element.
         [Fact]
         public void HeroFightsTheBossGumbaltAndTheGuardsHeSummons()
         {
@@ -115,7 +116,7 @@ namespace SelveNex.Tests
             game.StartBattle(Encounter(gumbalt), false, true);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
             Assert.Same(gumbalt, battle.boss);
-            Assert.Equal(AttackType.Electro, ((AbilityAction)((IBattlePawn)gumbalt).battleActions.basicAbility).type);
+            Assert.Equal(AttackType.Electro, Element(gumbalt));
 
             Assert.Same(gumbalt, PlayTurn(game, finn, () => Press(game)));
             List<IBattlePawn> guards = battle.enemyTeam.FindAll(e => e.info.ID == "NME_BananaGuard_1");
@@ -127,10 +128,12 @@ namespace SelveNex.Tests
             Assert.True(guards.TrueForAll(g => g.go.activeInHierarchy && g.bsm.enabled));
 
             var turns = new List<IBattlePawn>();
-            while (guards[0].isAlive && turns.Count < 12)
+            while ((guards[0].isAlive || Element(gumbalt) == AttackType.Electro) && turns.Count < 12)
                 turns.Add(PlayTurn(game, finn, () => Press(game)));
             Assert.False(guards[0].isAlive);
             Assert.True(gumbalt.isAlive && guards[1].isAlive);
+            // With his guards up, his next turn retuned his blaster to another element.
+            Assert.NotEqual(AttackType.Electro, Element(gumbalt));
             Assert.True(Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
@@ -422,6 +425,12 @@ namespace SelveNex.Tests
             }
             Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
             return turn;
+        }
+
+        // The element of Gumbalt's blaster: his basic attack's type.
+        static AttackType Element(ATAIPawn gumbalt)
+        {
+            return ((AbilityAction)((IBattlePawn)gumbalt).battleActions.basicAbility).type;
         }
 
         static bool Is(BattleController battle, BattleController.States state)
