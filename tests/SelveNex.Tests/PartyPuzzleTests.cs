@@ -8,8 +8,9 @@ using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
-    // What a level asks of the party on land: split it and bring it together again, hold a gate
-    // open by standing on its button, and be fetched back to land after falling into the water.
+    // What a level asks of the party on land: take a hero in, split it and bring it together
+    // again, hold a gate open by standing on its button, and be fetched back to land after
+    // falling into the water.
     // A hero is put in or out of a trigger volume, and the engine's physics reports it.
     [Collection("Engine")]
     public class PartyPuzzleTests : IDisposable
@@ -17,6 +18,24 @@ namespace SelveNex.Tests
         const ATPlayerPawn.PlayerType Finn = ATPlayerPawn.PlayerType.Finn;
         const ATPlayerPawn.PlayerType Jake = ATPlayerPawn.PlayerType.Jake;
         const ATPlayerPawn.PlayerType Marceline = ATPlayerPawn.PlayerType.Marceline;
+
+        // Marceline, placed in the level from her hero prefab, joins the party as its trigger
+        // fires: she follows, unlocked, and Finn keeps the lead.
+        [Fact]
+        public void MarcelinePlacedInTheLevelJoinsTheParty()
+        {
+            TestScene.Explore();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
+            ATPlayerPawn finn = TestScene.SpawnParty(game, Finn)[0];
+            ATPlayerPawn marceline = UnityEngine.Object.Instantiate(TestScene.PlayerPrefab("Marceline", "HERO_Marceline"), new Vector3(4f, 0f, 0f), Quaternion.identity);
+            Engine.RunFrames(3);
+
+            Build<NPCJoinPartyEvent>("MarcelineJoins", e => { }).Trigger(null, null);
+            Assert.Equal(new[] { finn, marceline }, game.party.members);
+            Assert.Same(finn, game.party.leader);
+            Assert.True(game.playerProgress.marcelineUnlocked);
+        }
 
         // A split leaves Finn behind, walking to his anchor on his own, while Marceline leads Jake
         // on (the camera following her); combining takes Finn back into the party behind them,
