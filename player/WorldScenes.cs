@@ -1117,7 +1117,10 @@ namespace SelveNex.Player
                 Set(b, "m_passengerMountTransforms", new[] { Part(go, "PassengerMount0"), Part(go, "PassengerMount1") });
                 Set(b, "m_passengerPrefabs", Passengers(prefabs));
                 Set(b, "m_princessBubblegum", Part(go, "PrincessBubblegum").gameObject);
-                Set(b, "m_cannonAnimator", Part(go, "Cannon").gameObject.AddComponent<Animator>());
+                // The cannon shown with Marceline aboard, its clip turning it on while shown.
+                GameObject cannon = Part(go, "Cannon").gameObject;
+                Set(b, "m_cannonAnimator", cannon.AddComponent<Animator>());
+                cannon.AddComponent<TurretClips>();
                 Set(b, "m_hatchAnimator", Part(go, "Hatch").gameObject.AddComponent<Animator>());
                 Transform muzzle = Part(go, "CannonFiringPosition");
                 muzzle.localPosition = new Vector3(0f, 1f, 2f);
@@ -2107,6 +2110,21 @@ namespace SelveNex.Player
             static readonly Clip[] s_clips =
             {
                 Hold("Visible", typeof(HUDCompassBehaviorState)),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The boat's cannon's clips: while it is shown (Enabled), its state (BoatTurretAnimationBehaviour)
+        // has the cannon take the attack button.
+        public class TurretClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Hold("Enabled", typeof(BoatTurretAnimationBehaviour)),
             };
 
             protected override Clip[] clips

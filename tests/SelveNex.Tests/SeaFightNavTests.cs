@@ -62,16 +62,13 @@ namespace SelveNex.Tests
         // Marceline at the cannon: the attack button fires the ball from the muzzle; flying on,
         // it reaches the surfaced Kraken, whose health drops by one hit, and the loss is saved.
         // Continuing that save, the Kraken surfaces again with the loss still on it.
-        // Left out: the turret and emerge animations, whose events the test plays (the turret
-        // state's behaviour enabling the cannon, the Kraken's FinishEmerge).
+        // Left out: the Kraken's emerge animation, whose FinishEmerge event the test plays.
         [Fact]
         public void CannonballHitsTheKrakenAndItsDamageIsSaved()
         {
             SelveNexGame game = AboardWithAllHeroes();
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             Transform boatTransform = ((Component)boat).transform;
-            ScriptableObject.CreateInstance<BoatTurretAnimationBehaviour>()
-                .OnStateEnter((Animator)Field(boat, "m_cannonAnimator").GetValue(boat), default(AnimatorStateInfo), 0);
             Kraken kraken = NewKraken(boat);
             kraken.Appear(boatTransform.position + boatTransform.forward * 40f);
             Engine.RunFrames(1);
