@@ -69,6 +69,9 @@ namespace Google2u
 			"NME_MotherVarmint_1_Ability4",
 			"NME_Varmint_1_BasicAttack",
 			"NME_Gumbalt_1_Ability3",
+			"NME_FlameGuard_1_BasicAttack",
+			"NME_FlameGuard_1_Ability1",
+			"NME_FlameGuard_1_Ability2",
 		};
 		private Abilities()
 		{
@@ -135,6 +138,9 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_MotherVarmint_1_Ability4", "NME_MotherVarmint_1", "Ability4", "20", "3", "Physical", "false", "Flumped", "30", "4"));
 			Rows.Add(new AbilitiesRow("NME_Varmint_1_BasicAttack", "NME_Varmint_1", "BasicAttack", "7", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability3", "NME_Gumbalt_1", "Ability3", "0", "0", "Support", "false", "", "0", "0"));
+			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_BasicAttack", "NME_FlameGuard_1", "BasicAttack", "10", "0", "Flames", "true", "Overheat", "10", "1"));
+			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability1", "NME_FlameGuard_1", "Ability1", "5", "1", "Support", "false", "", "0", "0"));
+			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability2", "NME_FlameGuard_1", "Ability2", "14", "2", "Flames", "false", "Overheat", "20", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -209,6 +215,9 @@ namespace Google2u
 			NME_MotherVarmint_1_Ability4 = 55,
 			NME_Varmint_1_BasicAttack = 56,
 			NME_Gumbalt_1_Ability3 = 57,
+			NME_FlameGuard_1_BasicAttack = 58,
+			NME_FlameGuard_1_Ability1 = 59,
+			NME_FlameGuard_1_Ability2 = 60,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -227,6 +227,13 @@ namespace Google2u
 			"NME_Varmint_1_BasicAttack",
 			"NME_Gumbalt_1_Ability3",
 			"NME_Gumbalt_1_Ability3_Description",
+			"NME_FlameGuard_1",
+			"NME_FlameGuard_1_Tip",
+			"NME_FlameGuard_1_BasicAttack",
+			"NME_FlameGuard_1_Ability1",
+			"NME_FlameGuard_1_Ability1_Description",
+			"NME_FlameGuard_1_Ability2",
+			"NME_FlameGuard_1_Ability2_Description",
 		};
 		private Combat()
 		{
@@ -456,6 +463,13 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_Varmint_1_BasicAttack", "Bite", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability3", "Blaster Calibration", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability3_Description", "Retunes his blaster to another element.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1", "Flame Guard", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1_Tip", "Fire does little to him. Ice puts out his flames.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1_BasicAttack", "Torch Jab", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability1", "Fire Up", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability1_Description", "Stokes his flames, up to three times, raising the power of his jab and his cannon. Freeze puts them out.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2", "Fire Cannon", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2_Description", "Fires at one hero and never misses. May cause Overheat.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -677,6 +691,13 @@ namespace Google2u
 			NME_Varmint_1_BasicAttack = 215,
 			NME_Gumbalt_1_Ability3 = 216,
 			NME_Gumbalt_1_Ability3_Description = 217,
+			NME_FlameGuard_1 = 218,
+			NME_FlameGuard_1_Tip = 219,
+			NME_FlameGuard_1_BasicAttack = 220,
+			NME_FlameGuard_1_Ability1 = 221,
+			NME_FlameGuard_1_Ability1_Description = 222,
+			NME_FlameGuard_1_Ability2 = 223,
+			NME_FlameGuard_1_Ability2_Description = 224,
 		}
 	}
 }

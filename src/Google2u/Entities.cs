@@ -21,6 +21,7 @@ namespace Google2u
 			"NME_MotherVarmint_1",
 			"NME_MotherVarmint_Arm_1",
 			"NME_Varmint_1",
+			"NME_FlameGuard_1",
 		};
 		private Entities()
 		{
@@ -40,6 +41,7 @@ namespace Google2u
 			Rows.Add(new EntitiesRow("NME_MotherVarmint_1", "NME_MotherVarmint_1", "NME_MotherVarmint_1_Tip", "MotherVarmint", "10", "3", "0.05", "8", "3", "300", "150", "50", "30", "4", "5", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal|Grudge|PartyBooster", "0", "Freeze"));
 			Rows.Add(new EntitiesRow("NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1_Tip", "MotherVarmint", "10", "1", "0.05", "8", "0", "0", "0", "30", "30", "4", "2", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", ""));
 			Rows.Add(new EntitiesRow("NME_Varmint_1", "NME_Varmint_1", "NME_Varmint_1_Tip", "MotherVarmint", "8", "1", "0.05", "8", "4", "20", "5", "20", "20", "6", "1", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", ""));
+			Rows.Add(new EntitiesRow("NME_FlameGuard_1", "NME_FlameGuard_1", "NME_FlameGuard_1_Tip", "FlameGuard", "6", "1", "0.05", "8", "3", "45", "20", "30", "30", "5", "2", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", "Overheat"));
 		}
 		public static Entities Instance
 		{
@@ -67,6 +69,7 @@ namespace Google2u
 			NME_MotherVarmint_1 = 8,
 			NME_MotherVarmint_Arm_1 = 9,
 			NME_Varmint_1 = 10,
+			NME_FlameGuard_1 = 11,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<EntitiesRow> Rows = new List<EntitiesRow>();
