@@ -276,6 +276,7 @@ namespace SelveNex.Player
             Set(states, "m_animationController", new RuntimeAnimatorController());
             if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
+            else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
@@ -332,6 +333,14 @@ namespace SelveNex.Player
             Set(info, "m_varmintPrefab", varmint);
             Set(info, "m_childCount", 4);
             return mother;
+        }
+
+        // The Flame Guard, who fires himself up, each stage with its flames, and fires his cannon
+        // from its barrel (his executors' parts); its shots are the general pool's, its flashes and
+        // hits the effects pool's.
+        public static ATAIPawn FlameGuardPrefab(GameObject prefabs)
+        {
+            return FighterPrefab(prefabs, "FlameGuard", "NME_FlameGuard_1", null);
         }
 
         // A hero's parts for battle: its battle state machine, what its info lets it do (block,
@@ -472,7 +481,7 @@ namespace SelveNex.Player
 
         // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
         // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
-        // and Marceline's healing in battle.
+        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
             VFXPool.ObjectType[] types =
@@ -480,6 +489,7 @@ namespace SelveNex.Player
                 VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
                 VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
                 VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
+                VFXPool.ObjectType.FlameGuardMagicContact, VFXPool.ObjectType.FlameGuardDirectContact, VFXPool.ObjectType.FireHit,
             };
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
@@ -1608,6 +1618,22 @@ namespace SelveNex.Player
             }
         }
 
+        // The Flame Guard's battle clips, before every fighter's: his fire-up raises his stage, and
+        // ends; his cannon fires its magic shot, and ends once the shot has had time to land.
+        public class FlameGuardBattleClips : BattleClips
+        {
+            static readonly Clip[] s_guardClips = Concat(new[]
+            {
+                Play("Ability1", true, new[] { 0.4f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Effect", "End" }),
+                Play("Ability2", true, new[] { 0.3f, 2.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Fire1", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_guardClips; }
+            }
+        }
+
         // Mother Varmint's battle clips, before every fighter's: her punch (it starts, the hero is
         // hurt, the punch and the action end); her tail launches four eggs (the launch ends by
         // itself); an arm regrows (the arm revives, then the action goes on) and her healing (she
@@ -1761,6 +1787,11 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Ability3) return typeof(GumbaldBlasterCalibration);
                     if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
                     break;
+                case "NME_FlameGuard_1":
+                    // His fire-up, which strengthens his strike and his cannon, and the cannon.
+                    if (action == BattleAbilityType.Ability1) return typeof(FlameGuardFireUp);
+                    if (action == BattleAbilityType.Ability2) return typeof(FlameGuardFireCannon);
+                    break;
             }
             return action == BattleAbilityType.BasicAttack ? typeof(AbilityExecutor) : typeof(ActionExecutor);
         }
@@ -1873,6 +1904,23 @@ namespace SelveNex.Player
             {
                 foreach (string vfx in new[] { "m_summonningVFX", "m_summonnVFX1", "m_summonnVFX2" })
                     Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
+            }
+            else if (executor is FlameGuardFireUp)
+            {
+                // The flames of each stage, from none to three, which hide as they wake until it
+                // shows them.
+                Set(executor, "m_effects", Many(4, i =>
+                {
+                    ATVFXObject flames = Template<ATVFXObject>(((Component)executor).gameObject, "Stage" + i);
+                    Go(flames).AddComponent<ParticleSystem>();
+                    return new EffectSettings { hitVfx = flames };
+                }).ToArray());
+            }
+            else if (executor is FlameGuardFireCannon)
+            {
+                // The cannon's barrel, where its shots leave from, and the fire of its hit.
+                Set(executor, "m_barrel", Part(pawn, "Barrel"));
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.FireHit });
             }
         }
 

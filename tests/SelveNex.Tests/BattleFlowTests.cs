@@ -179,6 +179,42 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // The Flame Guard as the start's builder makes him ambushes Finn, who defends on his turns;
+        // the enemies' action points are full before each turn, so the guard uses his specials. He
+        // fires himself up, each stage adding his fire-up's power to his strike, and fires his
+        // cannon, whose shot hurts Finn; each action ends and the battle goes on.
+        [Fact]
+        public void FlameGuardFiresUpAndHisCannonHurts()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn guard = UnityEngine.Object.Instantiate(WorldScenes.FlameGuardPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            var used = new List<Type>();
+            battle.OnBattleStateChanged += (state, last, pawn) => { if (pawn == (IBattlePawn)guard && state == BattleController.States.ExecuteAction) used.Add(pawn.battleActions.currentAction.executor.GetType()); };
+            int shotHits = 0;
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)guard && by.battleActions.currentAction.executor is FlameGuardFireCannon) shotHits++; };
+
+            game.StartBattle(Encounter(guard), false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 40 && !(used.Contains(typeof(FlameGuardFireUp)) && shotHits > 0); turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            var strike = (AbilityAction)((IBattlePawn)guard).battleActions.basicAbility;
+            var fireUp = (AbilityAction)((IBattlePawn)guard).battleActions.specialAbilities[0];
+            Assert.Contains(typeof(FlameGuardFireCannon), used);
+            Assert.True(shotHits > 0);
+            Assert.Equal(strike.baseAbilityPower + fireUp.abilityPower * used.Count(u => u == typeof(FlameGuardFireUp)), strike.abilityPower);
+            Assert.True(strike.abilityPower > strike.baseAbilityPower);
+            MenuOpens(game, finn);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Finn and Jake as the start's hero prefabs make them, each with the executors of his
         // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
         // (left-up), his first special (left-up) and its first level (left-up) strike the first
@@ -513,7 +549,7 @@ namespace SelveNex.Tests
         }
 
         // The in-game UI (its exploration HUD asleep) and the battle UI it holds, with the
-        // portraits it draws from.
+        // portraits it draws from; the effects and general pools the fighters' actions take from.
         static void BattleHud()
         {
             GameObject prefabs = TestScene.Prefabs;
@@ -528,6 +564,7 @@ namespace SelveNex.Tests
             WorldScenes.Portraits();
             WorldScenes.BattleUI(prefabs, null);
             WorldScenes.EffectsPool(prefabs);
+            Pool(prefabs);
         }
 
         static GameObject Go(Component component)
