@@ -182,7 +182,8 @@ namespace SelveNex.Tests
         // The Flame Guard as the start's builder makes him ambushes Finn, who defends on his turns;
         // the enemies' action points are full before each turn, so the guard uses his specials. He
         // fires himself up, each stage adding his fire-up's power to his strike, and fires his
-        // cannon, whose shot hurts Finn; each action ends and the battle goes on.
+        // cannon, whose every shot hurts Finn (his burn's later harm aside); each action ends and
+        // the battle goes on.
         [Fact]
         public void FlameGuardFiresUpAndHisCannonHurts()
         {
@@ -195,7 +196,7 @@ namespace SelveNex.Tests
             var used = new List<Type>();
             battle.OnBattleStateChanged += (state, last, pawn) => { if (pawn == (IBattlePawn)guard && state == BattleController.States.ExecuteAction) used.Add(pawn.battleActions.currentAction.executor.GetType()); };
             int shotHits = 0;
-            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)guard && by.battleActions.currentAction.executor is FlameGuardFireCannon) shotHits++; };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)guard && battle.battleQueue[0].battlePawn == by && by.battleActions.currentAction.executor is FlameGuardFireCannon) shotHits++; };
 
             game.StartBattle(Encounter(guard), false, true);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
@@ -208,7 +209,7 @@ namespace SelveNex.Tests
             var strike = (AbilityAction)((IBattlePawn)guard).battleActions.basicAbility;
             var fireUp = (AbilityAction)((IBattlePawn)guard).battleActions.specialAbilities[0];
             Assert.Contains(typeof(FlameGuardFireCannon), used);
-            Assert.True(shotHits > 0);
+            Assert.Equal(used.Count(u => u == typeof(FlameGuardFireCannon)), shotHits);
             Assert.Equal(strike.baseAbilityPower + fireUp.abilityPower * used.Count(u => u == typeof(FlameGuardFireUp)), strike.abilityPower);
             Assert.True(strike.abilityPower > strike.baseAbilityPower);
             MenuOpens(game, finn);
