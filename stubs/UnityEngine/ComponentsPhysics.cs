@@ -308,6 +308,13 @@ namespace UnityEngine
         // or stopped overlapping are reported to both sides.
         internal static void Simulate(float step)
         {
+            // The solid colliders of the scene (on no body), which no body's move changes: their
+            // bounds looked up once for the step.
+            var solid = new List<Bounds>();
+            foreach (Collider other in Colliders(AllLayers))
+            {
+                if (!other.isTrigger && other.GetComponentInParent<Rigidbody>() == null) solid.Add(other.bounds);
+            }
             foreach (Rigidbody body in Engine.Live<Rigidbody>())
             {
                 if (body.isKinematic) continue;
@@ -316,7 +323,7 @@ namespace UnityEngine
                 if ((frozen & RigidbodyConstraints.FreezePositionX) != 0) move.x = 0f;
                 if ((frozen & RigidbodyConstraints.FreezePositionY) != 0) move.y = 0f;
                 if ((frozen & RigidbodyConstraints.FreezePositionZ) != 0) move.z = 0f;
-                body.transform.position += Stop(body, move);
+                body.transform.position += Stop(body, move, solid);
                 body.velocity *= Mathf.Clamp01(1f - body.drag * step);
             }
 
@@ -353,17 +360,12 @@ namespace UnityEngine
         // The body's move up to where one of its solid colliders would enter, by world bounds, a solid
         // collider of the scene (one on no body) that it was not already inside: there the move and the
         // body's velocity into that collider are dropped, and the rest of the move goes on along it.
-        static Vector3 Stop(Rigidbody body, Vector3 move)
+        static Vector3 Stop(Rigidbody body, Vector3 move, List<Bounds> solid)
         {
             var own = new List<Bounds>();
             foreach (Collider collider in body.GetComponentsInChildren<Collider>())
             {
                 if (collider.enabled && !collider.isTrigger && collider.GetComponentInParent<Rigidbody>() == body) own.Add(collider.bounds);
-            }
-            var solid = new List<Bounds>();
-            foreach (Collider other in Colliders(AllLayers))
-            {
-                if (!other.isTrigger && other.GetComponentInParent<Rigidbody>() == null) solid.Add(other.bounds);
             }
             Vector3 moved = Vector3.zero;
             for (int pass = 0; pass < 3 && own.Count > 0 && move != Vector3.zero; pass++)
