@@ -1695,7 +1695,8 @@ namespace SelveNex.Player
             }
         }
 
-        // The battle's item list's opening clip: once shown, the list opens on the items.
+        // An item grid's opening clip (the battle's item list, the shop): once shown, the grid opens
+        // on the items.
         public class ItemListClips : EventClips
         {
             static readonly Clip[] s_clips =
