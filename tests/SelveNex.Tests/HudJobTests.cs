@@ -79,11 +79,10 @@ namespace SelveNex.Tests
             Assert.Equal(new string[0], TestScene.Errors);
         }
 
-        // The region's name in the game's table, its trigger in the sea ahead of the boat, and the
-        // boat sailing into it.
+        // The region's trigger in the sea ahead of the boat (its name is in the game's table of
+        // regions), and the boat sailing into it.
         static HUDDiscoveryBanner SailInto(SelveNexGame game, List<GameRegion> explored)
         {
-            Set(game.gameRegionDatabase, "regions", new List<GameRegionEntry> { new GameRegionEntry { regionType = GameRegion.IceKingdom, regionName = "Ice Kingdom" } });
             game.playerProgress.OnIslandUnlockedChanged += explored.Add;
             Transform boat = ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).transform;
             Build<GameRegionExploredTrigger>("IceKingdomShore", t =>

@@ -113,10 +113,19 @@ namespace SelveNex.Tests
             Assert.Empty(TestScene.Errors);
         }
 
+        // Finn stands before the shop: A buys the selected item, and he does not jump (the shop
+        // keeps the party still).
         [Fact]
         public void BuyingTheSelectedItemSpendsItsCostAndAddsItToTheInventory()
         {
             SelveNexGame game = InGame();
+            // The actors' root and the battle controller, which the hero's battle actions look up.
+            new GameObject("[Actors]");
+            SelveNex.Player.WorldScenes.BattleController();
+            TestScene.Ground();
+            Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
+            var states = TestScene.SpawnParty(game, ATPlayerPawn.PlayerType.Finn)[0].GetComponent<ATPlayerStateMachine>();
+            Assert.True(Engine.RunUntil(() => TestScene.Is(states, ATPlayerStateMachine.States.Idle), 10));
             ATShop shop = Shop(game);
             ShopHUD grid = OpenShop(game, shop, 1000);
             ATInventoryItem item = grid.GetSelectedItem();
@@ -128,6 +137,7 @@ namespace SelveNex.Tests
             Assert.Equal(1, ATItemsManager.Instance.GetItemQuantity(item.id));
             Assert.Equal(stock - 1, shop.GetStock().healingItems[item]);
             Assert.Equal(1, ItemsBought());
+            Assert.True(TestScene.Is(states, ATPlayerStateMachine.States.Idle));
             Assert.Empty(TestScene.Errors);
         }
 
