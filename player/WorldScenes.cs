@@ -94,6 +94,7 @@ namespace SelveNex.Player
             Pool(prefabs);
             EffectsPool(prefabs);
             BeaconPool(prefabs);
+            SeaLootPool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
             MainCamera();
             Fader(canvas);
@@ -505,6 +506,19 @@ namespace SelveNex.Player
                 light.particles = Go(light).AddComponent<ParticleSystem>();
                 return new NavBeaconObject { type = t, defaultPrefab = light, startingPoolSize = 2 };
             })));
+        }
+
+        // The loot pool (LootPool): a blank crate, bottle and fish, two waiting of each, that the
+        // loot areas at sea fill with; each meets the reach of Jake's fishing hand by its trigger.
+        public static LootPool SeaLootPool(GameObject prefabs)
+        {
+            return Build<LootPool>("LootPool", p => p.poolObjects = Array.ConvertAll(new[] { LootPool.ObjectType.Crate, LootPool.ObjectType.Bottle, LootPool.ObjectType.Fish }, t =>
+            {
+                SeaLoot loot = Template<SeaLoot>(prefabs, t.ToString());
+                Set(loot, "m_ItemReward", new ItemReward());
+                Go(loot).AddComponent<SphereCollider>().isTrigger = true;
+                return new LootPoolObject { type = t, defaultPrefab = loot, startingPoolSize = 2 };
+            }));
         }
 
         // A pop-up of the pool, of the kind that tells the manager which slot it goes back to.
@@ -1117,8 +1131,11 @@ namespace SelveNex.Player
                 reach.gameObject.layer = LayerMask.NameToLayer("Trigger");
                 reach.isTrigger = true;
                 reach.radius = 5f;
+                // His hand, whose grab's clip catches the loot and ends the grab.
                 GameObject hand = Part(go, "JakeFishHand").gameObject;
                 hand.AddComponent<Animator>();
+                Set(hand.AddComponent<JakeHandAnimationHandler>(), "m_boat", b);
+                hand.AddComponent<FishHandClips>();
                 Set(b, "m_jakeFishHand", hand);
                 Set(b, "m_finnMountTransform", Part(go, "FinnMount"));
                 Set(b, "m_jakeMountTransform", Part(go, "JakeMount"));
@@ -1469,7 +1486,8 @@ namespace SelveNex.Player
         }
 
         // JakeX's clips: the stretch move (the others let go of his hand, and the move's end), the
-        // turn into the scooter, and, turned back from it, the end of the scooter.
+        // turn into the scooter, and, turned back from it, the end of the scooter; fishing from the
+        // boat (his hand reaches out to the loot, and as the hand's grab ends, his catch ends).
         public class JakeXClips : EventClips
         {
             static readonly Clip[] s_clips =
@@ -1477,6 +1495,22 @@ namespace SelveNex.Player
                 Play("HorizontalLift", true, new[] { 1.5f, 2f }, new[] { "DetachCharactersFromHand", "DeactivateStretchMove" }, new object[2]),
                 Play("ScooterOn", true, new[] { 0.5f }, new[] { "MorphIntoScooter" }, new object[1]),
                 Play("ScooterOff", true, new[] { 0.5f }, new[] { "FinishNormalMorphing" }, new object[1]),
+                Play("Fishing", false, new[] { 0.3f }, new[] { "ActivateFishingHand" }, new object[1]),
+                Off("Fishing", new[] { 0.3f }, new[] { "EndFishGrab" }, new object[1]),
+            };
+
+            protected override Clip[] clips
+            {
+                get { return s_clips; }
+            }
+        }
+
+        // The grab of Jake's fishing hand: it catches the loot, then the grab ends.
+        public class FishHandClips : EventClips
+        {
+            static readonly Clip[] s_clips =
+            {
+                Play("GrabFish", true, new[] { 0.5f, 1f }, new[] { "FishGrab", "EndFishGrab" }, new object[2]),
             };
 
             protected override Clip[] clips

@@ -11,8 +11,8 @@ using static SelveNex.Player.FirstScene;
 namespace SelveNex.Tests
 {
     // Jobs on the boat in the world the start program builds: carrying a side-quest passenger
-    // aboard and dropping it off where its quest waits, sailing with the throttle, and a pirate
-    // ship's crew starting a battle.
+    // aboard and dropping it off where its quest waits, sailing with the throttle, Jake fishing
+    // loot, and a pirate ship's crew starting a battle.
     [Collection("Engine")]
     public class BoatJobTests : IDisposable
     {
@@ -120,6 +120,44 @@ namespace SelveNex.Tests
             Engine.RunFrames(180);
             Assert.Equal(-4f, boat.GetCurrentSpeed());
             Assert.True(Vector3.Dot(body.velocity, ((Component)boat).transform.forward) < 0f);
+            Assert.Equal(new string[0], TestScene.Errors);
+        }
+
+        // A loot area of the sea (a level's own), which the boat is in, fills from the world's
+        // loot pool with a crate or a bottle in the reach of Jake's hand: B has Jake fish it, his
+        // hand grabs it, it pays its dosh and goes back to the pool, and his catch ends.
+        [Fact]
+        public void JakeFishesLootFromTheBoat()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Aboard("enter\n");
+            Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
+            Build<SeaLootArea>("SeaLootArea", a =>
+            {
+                SphereCollider sphere = ((Component)a).gameObject.AddComponent<SphereCollider>();
+                sphere.radius = 3f;
+                sphere.isTrigger = true;
+                ((Component)a).transform.position = ((Component)boat).transform.position;
+                Set(a, "m_SpawnArea", sphere);
+                Set(a, "m_NumberOfLootToSpawn", 1);
+                Set(a, "m_ItemsToReward", new ATItemsManager.ItemsList[0]);
+                Set(a, "m_MinDoshReward", 10);
+                Set(a, "m_MaxDoshReward", 11);
+                Set(a, "m_TimeToFullRespawn", -1f);
+            });
+            Engine.RunFrames(3);
+            SeaLoot loot = Assert.Single(UnityEngine.Object.FindObjectsOfType<SeaLoot>());
+            Assert.NotEqual(LootPool.ObjectType.Fish, loot.poolType);
+
+            string catchButton = game.inputManager.GetButtonName(InputManager.ButtonFlags.ButtonB);
+            Input.SetButton(catchButton, true);
+            Engine.RunFrames(1);
+            Input.SetButton(catchButton, false);
+            ATPlayerController jake = (ATPlayerController)game.party.jake.GetController();
+            Assert.True(jake.isBoatCatching);
+            Assert.True(Engine.RunUntil(() => game.playerProgress.money == 10, 120));
+            Assert.False(((Component)loot).gameObject.activeSelf);
+            Assert.True(Engine.RunUntil(() => !jake.isBoatCatching, 120));
             Assert.Equal(new string[0], TestScene.Errors);
         }
 

@@ -141,26 +141,15 @@ namespace SelveNex.Tests
 
         #region Sea loot
 
-        // The shared loot pool (crates, bottles, and the fish side quests use, whose objective
-        // is set on its prefab) and the items manager that items are given through.
+        // The world's loot pool (crates, bottles, and the fish side quests use, whose objective
+        // is set on its prefab: here on the pool's fish) and the items manager that items are given
+        // through.
         static void SeaLootScene(Sellaren.Objective fishObjective = null)
         {
             Build<ATItemsManager>("ItemsManager", m => Set(m, "m_startingItems", new List<StartingInventoryItem>()));
-            SeaLoot fish = LootPrefab("Fish");
-            Set(fish, "m_SideQuestObjective", fishObjective);
-            Build<LootPool>("LootPool", p => p.poolObjects = new[]
-            {
-                new LootPoolObject { type = LootPool.ObjectType.Crate, defaultPrefab = LootPrefab("Crate"), startingPoolSize = 2 },
-                new LootPoolObject { type = LootPool.ObjectType.Bottle, defaultPrefab = LootPrefab("Bottle"), startingPoolSize = 2 },
-                new LootPoolObject { type = LootPool.ObjectType.Fish, defaultPrefab = fish, startingPoolSize = 2 },
-            });
-        }
-
-        static SeaLoot LootPrefab(string name)
-        {
-            SeaLoot loot = Template<SeaLoot>(TestScene.Prefabs, name);
-            Set(loot, "m_ItemReward", new ItemReward());
-            return loot;
+            LootPool pool = SelveNex.Player.WorldScenes.SeaLootPool(TestScene.Prefabs);
+            foreach (SeaLoot fish in ((Component)pool).GetComponentsInChildren<SeaLoot>(true).Where(l => l.name.StartsWith("Fish")))
+                Set(fish, "m_SideQuestObjective", fishObjective);
         }
 
         // A one-shot loot area the boat sails into: it fills with its loot.
