@@ -175,9 +175,18 @@ namespace SelveNex.Player
             if (!MenuManager.HasInstance || MenuManager.Instance.CurrentMenu == null) return "[no menu]";
             FrontendMenu menu = MenuManager.Instance.CurrentMenu;
             GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+            // The world map's cursor selects the island button it hovers; the island view names its island.
+            string island = "";
+            if (menu is WorldMap)
+            {
+                var hovered = (MenuOptionIndex)FirstScene.Field(menu, "m_selectedIndex").GetValue(menu);
+                if (hovered.IsValid()) selected = menu.GetComponentsInChildren<FrontendMenuOption>()[hovered].gameObject;
+                var name = (TMPro.TextMeshProUGUI)FirstScene.Field(menu, "m_mapIslandName").GetValue(menu);
+                if (((GameObject)FirstScene.Field(menu, "m_mapIslandContainer").GetValue(menu)).activeInHierarchy) island = "island " + name.text;
+            }
             var options = menu.GetComponentsInChildren<FrontendMenuOption>()
                 .Select(o => (o.gameObject == selected ? "> " : "  ") + OptionText(o));
-            return "[" + menu.GetType().Name + "] " + string.Join(" |", options);
+            return "[" + menu.GetType().Name + "] " + island + string.Join(" |", options);
         }
 
         // In battle: its step, whose turn it is and, while the hero's radial menu is open, the actions

@@ -2109,7 +2109,11 @@ namespace SelveNex.Player
                 Set(ui, "m_inputBarLocator", canvas);
                 Set(ui, "m_explorationHUDPrefab", ExplorationHUDPrefab(prefabs));
                 Set(ui, "m_explorationHUDLocator", canvas);
-                Set(ui, "m_cursorPrefab", Template<MenuCursor>(prefabs, "Cursor"));
+                // The map's cursor starts in the screen's middle; its rays pass it by.
+                MenuCursor cursor = Template<MenuCursor>(prefabs, "Cursor");
+                Go(cursor).layer = LayerMask.NameToLayer("Ignore Raycast");
+                Go(cursor).transform.localPosition = new Vector3(Screen.width / 2, Screen.height / 2, 0f);
+                Set(ui, "m_cursorPrefab", cursor);
                 Set(ui, "m_cursorLocator", canvas);
                 Set(ui, "m_subtitlesUI", Subtitles(canvas));
                 Set(ui, "m_loadingTicker", Build<LoadingTicker>("LoadingTicker", canvas, t =>

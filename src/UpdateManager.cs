@@ -5,8 +5,9 @@ namespace Sellaren
 {
     /// <summary>
     /// Calls DoUpdate, DoFixedUpdate and DoLateUpdate on the registered objects while the game is
-    /// not paused, and DoUnscaledUpdate always. time and deltaTime are the game's clock: it stands
-    /// still while the game is paused.
+    /// not paused, and DoUnscaledUpdate always. time is the game's clock: it stands still while the
+    /// game is paused. deltaTime is the frame's step, which what runs while paused (the map's cursor)
+    /// moves by.
     /// </summary>
     public class UpdateManager : Singleton<UpdateManager>
     {
@@ -61,13 +62,9 @@ namespace Sellaren
 
         private void Update()
         {
-            if (isGamePaused)
+            deltaTime = Time.deltaTime;
+            if (!isGamePaused)
             {
-                deltaTime = 0f;
-            }
-            else
-            {
-                deltaTime = Time.deltaTime;
                 time += deltaTime;
 
                 m_updateObjects.Run(s_doUpdate);

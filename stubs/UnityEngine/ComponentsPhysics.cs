@@ -4,8 +4,8 @@
 // velocity into it dropped (no bounce; it slides on along it; bodies pass through each other); and a trigger collider and another whose
 // world bounds begin or stop overlapping (a Rigidbody on one side) both get OnTriggerEnter / OnTriggerExit. Rays
 // and overlaps test the enabled colliders of the loaded scenes by their world bounds, honouring the layer mask;
-// like Unity's default, they hit triggers too, and a ray starting inside a collider does not hit it. Physics2D's
-// ray hits nothing.
+// like Unity's default, they hit triggers too, and a ray starting inside a collider does not hit it. A Physics2D
+// ray with no direction hits the enabled 2D box holding its origin (by its position and size); others hit nothing.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -455,6 +455,13 @@ namespace UnityEngine
 
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
+            if (direction != Vector2.zero) return default(RaycastHit2D);
+            foreach (BoxCollider2D box in Engine.Live<BoxCollider2D>())
+            {
+                if (!box.enabled || !box.gameObject.activeInHierarchy || (layerMask & (1 << box.gameObject.layer)) == 0) continue;
+                Vector3 center = box.transform.position;
+                if (Mathf.Abs(origin.x - center.x) <= box.size.x * 0.5f && Mathf.Abs(origin.y - center.y) <= box.size.y * 0.5f) return new RaycastHit2D { collider = box };
+            }
             return default(RaycastHit2D);
         }
     }

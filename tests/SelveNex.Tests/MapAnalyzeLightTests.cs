@@ -52,6 +52,56 @@ namespace SelveNex.Tests
             Assert.Empty(TestScene.Errors);
         }
 
+        // Aboard in the start's world, the boat sails into the Candy Kingdom's region (its trigger
+        // a level's), which explores it. On the map the stick moves the cursor up and left onto its
+        // button, and A opens the island's view, named; B goes back to the sea's view and B again
+        // closes the map. Right of it, the Evil Forest, not explored, does not open.
+        [Fact]
+        public void CursorOnAnExploredIslandsButtonOpensItsViewAndBackReturns()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Aboard("enter\n");
+            GameRegionExploredTrigger shore = Build<GameRegionExploredTrigger>("CandyKingdomShore", t =>
+            {
+                Go(t).AddComponent<BoxCollider>().isTrigger = true;
+                Set(t, "exploredRegion", new GameRegionBannerEntry { regionType = GameRegion.CandyKingdom });
+            });
+            Engine.RunFrames(1);
+            TestScene.Call(shore, "OnTriggerEnter", ((Component)UnityEngine.Object.FindObjectOfType<Boat>()).GetComponent<BoxCollider>());
+
+            Press(game, InputManager.ButtonFlags.ButtonSelect);
+            WorldMap map = Assert.IsType<WorldMap>(MenuManager.Instance.CurrentMenu);
+            GameObject island = (GameObject)Field(map, "m_mapIslandContainer").GetValue(map);
+            Stick(game, new Vector2(-0.7071f, 0.7071f));
+            Press(game, InputManager.ButtonFlags.ButtonA);
+            Assert.True(island.activeInHierarchy);
+            Assert.Equal("Candy Kingdom", ((TextMeshProUGUI)Field(map, "m_mapIslandName").GetValue(map)).text);
+
+            Press(game, InputManager.ButtonFlags.ButtonB);
+            Assert.False(island.activeInHierarchy);
+            Assert.Same(map, MenuManager.Instance.CurrentMenu);
+            Stick(game, new Vector2(1f, 0f));
+            Press(game, InputManager.ButtonFlags.ButtonA);
+            Assert.False(island.activeInHierarchy);
+
+            Press(game, InputManager.ButtonFlags.ButtonB);
+            Assert.True(Engine.RunUntil(() => MenuManager.Instance.CurrentMenu is InGameUIMenu, 10));
+            Assert.Equal(new string[0], TestScene.Errors);
+        }
+
+        // The stick held that way for half a second, then let go.
+        static void Stick(SelveNexGame game, Vector2 direction)
+        {
+            string x = game.inputManager.GetAxisName(InputManager.Axis.LeftStickX);
+            string y = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);
+            Input.SetAxis(x, direction.x);
+            Input.SetAxis(y, direction.y);
+            Engine.RunFrames(30);
+            Input.SetAxis(x, 0f);
+            Input.SetAxis(y, 0f);
+            Engine.RunFrames(1);
+        }
+
         // The game in exploration with what its scenes hold for play: the items manager, the map
         // colliders, the menus (the in-game menu and the one the test gives) and the in-game UI,
         // which has pushed its menu.
