@@ -72,6 +72,14 @@ namespace Google2u
 			"NME_FlameGuard_1_BasicAttack",
 			"NME_FlameGuard_1_Ability1",
 			"NME_FlameGuard_1_Ability2",
+			"NME_Fern_1_BasicAttack",
+			"NME_Fern_1_Ability1",
+			"NME_Fern_1_Ability2",
+			"NME_Fern_1_Ability3",
+			"NME_Gnome_1_BasicAttack",
+			"NME_Gnome_1_Ability1",
+			"NME_BattleCube_1_BasicAttack",
+			"NME_BattleCube_1_Ability1",
 		};
 		private Abilities()
 		{
@@ -141,6 +149,14 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_BasicAttack", "NME_FlameGuard_1", "BasicAttack", "10", "0", "Flames", "true", "Overheat", "10", "1"));
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability1", "NME_FlameGuard_1", "Ability1", "5", "1", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability2", "NME_FlameGuard_1", "Ability2", "14", "2", "Flames", "false", "Overheat", "20", "1"));
+			Rows.Add(new AbilitiesRow("NME_Fern_1_BasicAttack", "NME_Fern_1", "BasicAttack", "12", "0", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Fern_1_Ability1", "NME_Fern_1", "Ability1", "16", "2", "Physical", "false", "Flumped", "20", "4"));
+			Rows.Add(new AbilitiesRow("NME_Fern_1_Ability2", "NME_Fern_1", "Ability2", "0", "1", "Jinx", "false", "Sleepy", "50", "2"));
+			Rows.Add(new AbilitiesRow("NME_Fern_1_Ability3", "NME_Fern_1", "Ability3", "0", "0", "Support", "false", "", "0", "0"));
+			Rows.Add(new AbilitiesRow("NME_Gnome_1_BasicAttack", "NME_Gnome_1", "BasicAttack", "8", "0", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Gnome_1_Ability1", "NME_Gnome_1", "Ability1", "14", "2", "Jinx", "false", "Boggled", "20", "1"));
+			Rows.Add(new AbilitiesRow("NME_BattleCube_1_BasicAttack", "NME_BattleCube_1", "BasicAttack", "10", "0", "Jinx", "false", "Sleepy", "15", "1"));
+			Rows.Add(new AbilitiesRow("NME_BattleCube_1_Ability1", "NME_BattleCube_1", "Ability1", "12", "2", "Jinx", "false", "", "25", "4"));
 		}
 		public static Abilities Instance
 		{
@@ -218,6 +234,14 @@ namespace Google2u
 			NME_FlameGuard_1_BasicAttack = 58,
 			NME_FlameGuard_1_Ability1 = 59,
 			NME_FlameGuard_1_Ability2 = 60,
+			NME_Fern_1_BasicAttack = 61,
+			NME_Fern_1_Ability1 = 62,
+			NME_Fern_1_Ability2 = 63,
+			NME_Fern_1_Ability3 = 64,
+			NME_Gnome_1_BasicAttack = 65,
+			NME_Gnome_1_Ability1 = 66,
+			NME_BattleCube_1_BasicAttack = 67,
+			NME_BattleCube_1_Ability1 = 68,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

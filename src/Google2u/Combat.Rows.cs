@@ -234,6 +234,25 @@ namespace Google2u
 			"NME_FlameGuard_1_Ability1_Description",
 			"NME_FlameGuard_1_Ability2",
 			"NME_FlameGuard_1_Ability2_Description",
+			"NME_Fern_1",
+			"NME_Fern_1_Tip",
+			"NME_Fern_1_BasicAttack",
+			"NME_Fern_1_Ability1",
+			"NME_Fern_1_Ability1_Description",
+			"NME_Fern_1_Ability2",
+			"NME_Fern_1_Ability2_Description",
+			"NME_Fern_1_Ability3",
+			"NME_Fern_1_Ability3_Description",
+			"NME_Gnome_1",
+			"NME_Gnome_1_Tip",
+			"NME_Gnome_1_BasicAttack",
+			"NME_Gnome_1_Ability1",
+			"NME_Gnome_1_Ability1_Description",
+			"NME_BattleCube_1",
+			"NME_BattleCube_1_Tip",
+			"NME_BattleCube_1_BasicAttack",
+			"NME_BattleCube_1_Ability1",
+			"NME_BattleCube_1_Ability1_Description",
 		};
 		private Combat()
 		{
@@ -470,6 +489,25 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability1_Description", "Stokes his flames, up to three times, raising the power of his jab and his cannon. Freeze puts them out.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2", "Fire Cannon", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2_Description", "Fires at one hero and never misses. May cause Overheat.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1", "Fern", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Tip", "Fire hurts him more; Jinx does little. Never sleepy.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_BasicAttack", "Grass Sword", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Ability1", "Vine Rush", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Ability1_Description", "Lashes every hero with a vine of its own. May cause Flumped.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Ability2", "Spores", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Ability2_Description", "Scatters moon spores, bloom dust or a mouldy sprinkle over two heroes: Sleepy, Boggled or Poo Brain.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Ability3", "Solar Sap", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Fern_1_Ability3_Description", "Drains the heroes' action points to heal himself.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gnome_1", "Gnome", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gnome_1_Tip", "Speedy and Righteousness hurt it more; Jinx does little.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gnome_1_BasicAttack", "Knife Stab", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gnome_1_Ability1", "Magic Implosion", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gnome_1_Ability1_Description", "The air around one hero implodes a moment later. May cause Boggled.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BattleCube_1", "Battle Cube", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BattleCube_1_Tip", "Electro hurts it more; blows and Jinx do little. Never sleepy or poo-brained.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BattleCube_1_BasicAttack", "Jinx Shot", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BattleCube_1_Ability1", "Colorburst Spinshot", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BattleCube_1_Ability1_Description", "Spins and fires a bolt of a random element at each hero. May cause its effect.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -698,6 +736,25 @@ namespace Google2u
 			NME_FlameGuard_1_Ability1_Description = 222,
 			NME_FlameGuard_1_Ability2 = 223,
 			NME_FlameGuard_1_Ability2_Description = 224,
+			NME_Fern_1 = 225,
+			NME_Fern_1_Tip = 226,
+			NME_Fern_1_BasicAttack = 227,
+			NME_Fern_1_Ability1 = 228,
+			NME_Fern_1_Ability1_Description = 229,
+			NME_Fern_1_Ability2 = 230,
+			NME_Fern_1_Ability2_Description = 231,
+			NME_Fern_1_Ability3 = 232,
+			NME_Fern_1_Ability3_Description = 233,
+			NME_Gnome_1 = 234,
+			NME_Gnome_1_Tip = 235,
+			NME_Gnome_1_BasicAttack = 236,
+			NME_Gnome_1_Ability1 = 237,
+			NME_Gnome_1_Ability1_Description = 238,
+			NME_BattleCube_1 = 239,
+			NME_BattleCube_1_Tip = 240,
+			NME_BattleCube_1_BasicAttack = 241,
+			NME_BattleCube_1_Ability1 = 242,
+			NME_BattleCube_1_Ability1_Description = 243,
 		}
 	}
 }

@@ -22,6 +22,9 @@ namespace Google2u
 			"NME_MotherVarmint_Arm_1",
 			"NME_Varmint_1",
 			"NME_FlameGuard_1",
+			"NME_Fern_1",
+			"NME_Gnome_1",
+			"NME_BattleCube_1",
 		};
 		private Entities()
 		{
@@ -42,6 +45,9 @@ namespace Google2u
 			Rows.Add(new EntitiesRow("NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1", "NME_MotherVarmint_Arm_1_Tip", "MotherVarmint", "10", "1", "0.05", "8", "0", "0", "0", "30", "30", "4", "2", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", ""));
 			Rows.Add(new EntitiesRow("NME_Varmint_1", "NME_Varmint_1", "NME_Varmint_1_Tip", "MotherVarmint", "8", "1", "0.05", "8", "4", "20", "5", "20", "20", "6", "1", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", ""));
 			Rows.Add(new EntitiesRow("NME_FlameGuard_1", "NME_FlameGuard_1", "NME_FlameGuard_1_Tip", "FlameGuard", "6", "1", "0.05", "8", "3", "45", "20", "30", "30", "5", "2", "Normal", "Weak", "Strong", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "Normal", "0", "Overheat"));
+			Rows.Add(new EntitiesRow("NME_Fern_1", "NME_Fern_1", "NME_Fern_1_Tip", "Fern", "9", "2", "0.05", "8", "4", "250", "120", "40", "35", "7", "3", "Normal", "Normal", "Weak", "Normal", "Normal", "Normal", "Strong", "Normal", "Normal", "Normal|Retaliater", "0", "Sleepy"));
+			Rows.Add(new EntitiesRow("NME_Gnome_1", "NME_Gnome_1", "NME_Gnome_1_Tip", "Gnome", "7", "1", "0.05", "8", "5", "30", "12", "20", "35", "7", "1", "Normal", "Normal", "Normal", "Normal", "Weak", "Weak", "Strong", "Normal", "Normal", "Normal|Opportunist", "0", ""));
+			Rows.Add(new EntitiesRow("NME_BattleCube_1", "NME_BattleCube_1", "NME_BattleCube_1_Tip", "BattleCube", "8", "1", "0.05", "9", "2", "45", "20", "45", "20", "5", "2", "Strong", "Normal", "Normal", "Weak", "Normal", "Normal", "Strong", "Normal", "Normal", "Normal", "0", "Sleepy|PooBrain"));
 		}
 		public static Entities Instance
 		{
@@ -70,6 +76,9 @@ namespace Google2u
 			NME_MotherVarmint_Arm_1 = 9,
 			NME_Varmint_1 = 10,
 			NME_FlameGuard_1 = 11,
+			NME_Fern_1 = 12,
+			NME_Gnome_1 = 13,
+			NME_BattleCube_1 = 14,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<EntitiesRow> Rows = new List<EntitiesRow>();
