@@ -277,13 +277,16 @@ namespace SelveNex.Player
             if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
+            else if (id == "NME_Fern_1") go.AddComponent<FernBattleClips>();
+            else if (id == "NME_Gnome_1") go.AddComponent<GnomeBattleClips>();
+            else if (id == "NME_BattleCube_1") go.AddComponent<BattleCubeBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
 
         // The boss Gumbalt, who summons his allies in battle, two at a time, made at the battle's
         // start from his allies' prefabs (banana guards, then gnomes) and placed as he summons
-        // them. The tables hold no gnome, so his allies are all banana guards.
+        // them.
         public static ATAIPawn GumbaltPrefab(GameObject prefabs)
         {
             ATAIPawn gumbalt = FighterPrefab(prefabs, "Gumbalt", "NME_Gumbalt_1", typeof(GumbaltPawnInfo));
@@ -294,9 +297,9 @@ namespace SelveNex.Player
             PawnCustomization look = guard.AddComponent<PawnCustomization>();
             look.customizableObjects = new List<GameObject>();
             look.customizationPresets = new List<CustomizationPreset>();
-            Set(info, "m_allies", new[] { guard, guard });
+            Set(info, "m_allies", new[] { guard, ((Component)GnomePrefab(prefabs)).gameObject });
             Set(info, "m_bananaGuardsPresetNames", new[] { "NME_BananaGuard_1" });
-            Set(info, "m_gnomesPresetNames", new[] { "NME_BananaGuard_1" });
+            Set(info, "m_gnomesPresetNames", new[] { "NME_Gnome_1" });
             return gumbalt;
         }
 
@@ -341,6 +344,39 @@ namespace SelveNex.Player
         public static ATAIPawn FlameGuardPrefab(GameObject prefabs)
         {
             return FighterPrefab(prefabs, "FlameGuard", "NME_FlameGuard_1", null);
+        }
+
+        // The boss Fern, who lashes the heroes with his four vines (one for each hero's spot), casts
+        // his spores and drains the heroes' action points with his solar sap (his executors' parts).
+        public static ATAIPawn FernPrefab(GameObject prefabs)
+        {
+            ATAIPawn fern = FighterPrefab(prefabs, "Fern", "NME_Fern_1", null);
+            ((AIPawnInfo)((IBattlePawn)fern).info).isBoss = true;
+            return fern;
+        }
+
+        // The gnome, Gumbalt's other ally, with his look: the knife on his leg, which his basic
+        // attack takes in hand, and his second mesh; his one preset is his Entities row, as
+        // Gumbalt's summon sets it.
+        public static ATAIPawn GnomePrefab(GameObject prefabs)
+        {
+            ATAIPawn gnome = FighterPrefab(prefabs, "Gnome", "NME_Gnome_1", null);
+            GameObject go = ((Component)gnome).gameObject;
+            var look = go.AddComponent<GnomePawnCustomization>();
+            look.legKnife = Prefab(go, "LegKnife");
+            look.armKnife = Prefab(go, "ArmKnife");
+            look.armKnife.SetActive(false);
+            Set(look, "m_secondRenderer", go.AddComponent<SkinnedMeshRenderer>());
+            look.customizableObjects = new List<GameObject> { look.legKnife };
+            look.customizationPresets = new List<CustomizationPreset> { new CustomizationPreset { presetName = "NME_Gnome_1", states = new List<bool> { true }, material = new Material() } };
+            return gnome;
+        }
+
+        // The battle cube, whose sides light up as each of its jinx shots leaves its barrel (its
+        // executors' parts); the shots are the general pool's, their hits the effects pool's.
+        public static ATAIPawn BattleCubePrefab(GameObject prefabs)
+        {
+            return FighterPrefab(prefabs, "BattleCube", "NME_BattleCube_1", null);
         }
 
         // A hero's parts for battle: its battle state machine, what its info lets it do (block,
@@ -481,7 +517,8 @@ namespace SelveNex.Player
 
         // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
         // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
-        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit.
+        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit, the
+        // battle cube's hits of each element and the gnome's implosion.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
             VFXPool.ObjectType[] types =
@@ -490,6 +527,7 @@ namespace SelveNex.Player
                 VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
                 VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
                 VFXPool.ObjectType.FlameGuardMagicContact, VFXPool.ObjectType.FlameGuardDirectContact, VFXPool.ObjectType.FireHit,
+                VFXPool.ObjectType.IceHit, VFXPool.ObjectType.ElectroHit, VFXPool.ObjectType.SwiftHit, VFXPool.ObjectType.RighteousnessHit, VFXPool.ObjectType.JinxHit, VFXPool.ObjectType.MagicImplosion,
             };
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
@@ -1637,6 +1675,61 @@ namespace SelveNex.Player
             }
         }
 
+        // Fern's battle clips, before every fighter's: his vines lash each hero's spot in turn, and
+        // end; his spores show and land, and end; his solar sap starts draining, and ends as the
+        // drain stops.
+        public class FernBattleClips : BattleClips
+        {
+            static readonly Clip[] s_fernClips = Concat(new[]
+            {
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.5f, 0.6f, 0.9f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"),
+                    new object[] { "Dodge", "Hurt1", "Hurt2", "Hurt3", "Hurt4", "End" }),
+                Play("Ability2", true, new[] { 0.2f, 0.4f, 0.7f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "PlayFVX", "Hurt", "End" }),
+                Play("Ability3", true, new[] { 0.4f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "StartDrain" }),
+                Play("DrainEnergy", false, new float[0], new string[0], new object[0]),
+                Off("DrainEnergy", new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_fernClips; }
+            }
+        }
+
+        // The gnome's battle clips, before every fighter's: his basic attack takes the knife from
+        // his leg, strikes and puts it back; his implosion starts on its target, and ends once it
+        // has gone off.
+        public class GnomeBattleClips : BattleClips
+        {
+            static readonly Clip[] s_gnomeClips = Concat(new[]
+            {
+                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"),
+                    new object[] { "Start", "GrabKnife", "Dodge", "Hurt", "HideKnife", "End" }),
+                Play("Ability1", true, new[] { 0.2f, 0.3f, 2.6f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "Dodge", "Hurt", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_gnomeClips; }
+            }
+        }
+
+        // The battle cube's battle clips, before every fighter's: its jinx shot fires once, its
+        // colorburst spinshot once at each hero's spot; each ends by itself as its last shot lands.
+        public class BattleCubeBattleClips : BattleClips
+        {
+            static readonly Clip[] s_cubeClips = Concat(new[]
+            {
+                Play("BasicAttack", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Fire" }),
+                Play("Ability1", true, new[] { 0.3f, 0.6f, 0.9f, 1.2f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Fire", "Fire", "Fire", "Fire" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_cubeClips; }
+            }
+        }
+
         // Mother Varmint's battle clips, before every fighter's: her punch (it starts, the hero is
         // hurt, the punch and the action end); her tail launches four eggs (the launch ends by
         // itself); an arm regrows (the arm revives, then the action goes on) and her healing (she
@@ -1796,6 +1889,24 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Ability1) return typeof(FlameGuardFireUp);
                     if (action == BattleAbilityType.Ability2) return typeof(FlameGuardFireCannon);
                     break;
+                case "NME_Fern_1":
+                    // His vine rush at every hero's spot, his spores, and his solar sap, which is
+                    // never on offer but is taken first when he is hurt and the heroes' action
+                    // points are high.
+                    if (action == BattleAbilityType.Ability1) return typeof(FernVineRush);
+                    if (action == BattleAbilityType.Ability2) return typeof(FernSpores);
+                    if (action == BattleAbilityType.Ability3) return typeof(FernSolarSap);
+                    break;
+                case "NME_Gnome_1":
+                    // His knife, and his magic implosion.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(GnomeBasicAbility);
+                    if (action == BattleAbilityType.Ability1) return typeof(GnomeMagicImplosion);
+                    break;
+                case "NME_BattleCube_1":
+                    // Its jinx shot, and its colorburst spinshot at every hero's spot.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(BattleCubeJinxShot);
+                    if (action == BattleAbilityType.Ability1) return typeof(BattleCubeColorburstSpinshot);
+                    break;
             }
             return action == BattleAbilityType.BasicAttack ? typeof(AbilityExecutor) : typeof(ActionExecutor);
         }
@@ -1925,6 +2036,39 @@ namespace SelveNex.Player
                 // The cannon's barrel, where its shots leave from, and the fire of its hit.
                 Set(executor, "m_barrel", Part(pawn, "Barrel"));
                 Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.FireHit });
+            }
+            else if (executor is FernVineRush)
+            {
+                // His vines, one facing each hero's spot.
+                Set(executor, "m_nipples", Many(4, i => Part(pawn, "Vine" + i)).ToArray());
+            }
+            else if (executor is FernSpores)
+            {
+                // Each kind of spore with its cloud.
+                foreach (string spore in new[] { "m_moonSpore", "m_bloomDust", "m_mouldySprinkle" })
+                    Set(executor, spore, new EffectSettings { hitVfx = Template<ATVFXObject>(((Component)executor).gameObject, spore.Substring(2)) });
+            }
+            else if (executor is FernSolarSap)
+            {
+                // The glow while he drains, and the burst as he stops.
+                foreach (string vfx in new[] { "m_solarSapVFXLoop", "m_solarSapVFX" })
+                {
+                    GameObject glow = Prefab(((Component)executor).gameObject, vfx.Substring(2));
+                    glow.SetActive(false);
+                    Set(executor, vfx, glow);
+                }
+            }
+            else if (executor is GnomeBasicAbility)
+            {
+                // His strike with the knife.
+                Set(executor, "m_knifeEffectSettigns", new EffectSettings());
+            }
+            else if (executor is BattleCubeJinxShot)
+            {
+                // Its sides, one lit for each shot, the barrel its shots leave from, and their hit.
+                Set(executor, "m_meshes", Many(4, i => Template<SkinnedMeshRenderer>(pawn, "Side" + i)).ToArray());
+                Set(executor, "m_barrel", Part(pawn, "Barrel"));
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.JinxHit });
             }
         }
 

@@ -216,6 +216,80 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // Fern as the start's builder makes him ambushes Finn, who strikes him until he has lost
+        // a tenth of his health, then defends. His vines hurt Finn and his spores are cast; hurt,
+        // with the heroes' action points high, he drains them with his solar sap, each point he
+        // takes healing him. Each action ends and the battle goes on.
+        [Fact]
+        public void FernLashesCastsSporesAndSapsTheHeroesPoints()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn fern = UnityEngine.Object.Instantiate(WorldScenes.FernPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            int vineHits = 0;
+            var sapped = new List<int>(); // the heroes' action points as each drained point heals him
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)fern && by.battleActions.currentAction.executor is FernVineRush) vineHits++; };
+            ((IBattlePawn)fern).OnHeal += (by, pawn, value, revive) => { if (pawn.battleActions.currentAction.executor is FernSolarSap) sapped.Add(battle.actionPoints); };
+
+            List<Type> used = FightUntil(game, finn, fern, () => sapped.Count == 0 && Info(fern).currentHealthPrcnt > 0.85f,
+                u => vineHits > 0 && u.Contains(typeof(FernSpores)) && u.Contains(typeof(FernSolarSap)));
+            Assert.True(vineHits > 0);
+            Assert.Contains(typeof(FernSpores), used);
+            Assert.True(sapped.Count > 1 && sapped.Last() < sapped[0]);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The gnome as the start's builder makes him (Gumbalt's other ally) ambushes Finn, who
+        // defends: his basic attack strikes Finn with the knife taken from his leg, which he puts
+        // back, and his magic implosion strikes Finn as it goes off; each action ends and the
+        // battle goes on.
+        [Fact]
+        public void GnomeStabsWithHisKnifeAndHisImplosionHurts()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn gnome = UnityEngine.Object.Instantiate(WorldScenes.GnomePrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            var look = ((Component)gnome).GetComponent<GnomePawnCustomization>();
+            game.random = new Sellaren.Random(2);
+            bool? knifeInHand = null;
+            int implosionHits = 0;
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) =>
+            {
+                if (by != (IBattlePawn)gnome) return;
+                if (by.battleActions.currentAction.executor is GnomeBasicAbility) knifeInHand = look.armKnife.activeSelf && !look.legKnife.activeSelf;
+                else if (by.battleActions.currentAction.executor is GnomeMagicImplosion) implosionHits++;
+            };
+
+            FightUntil(game, finn, gnome, () => false, u => knifeInHand != null && implosionHits > 0);
+            Assert.True(knifeInHand == true && look.legKnife.activeSelf && !look.armKnife.activeSelf);
+            Assert.True(implosionHits > 0);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The battle cube as the start's builder makes it ambushes Finn, who defends: its jinx
+        // shot and its colorburst spinshot, a shot of one element at each hero's spot, hurt Finn;
+        // each ends as its last shot lands and the battle goes on.
+        [Fact]
+        public void BattleCubesShotsHurt()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn cube = UnityEngine.Object.Instantiate(WorldScenes.BattleCubePrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            game.random = new Sellaren.Random(2);
+            var hitBy = new List<Type>();
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)cube) hitBy.Add(by.battleActions.currentAction.executor.GetType()); };
+
+            FightUntil(game, finn, cube, () => false, u => hitBy.Contains(typeof(BattleCubeJinxShot)) && hitBy.Contains(typeof(BattleCubeColorburstSpinshot)));
+            Assert.Contains(typeof(BattleCubeJinxShot), hitBy);
+            Assert.Contains(typeof(BattleCubeColorburstSpinshot), hitBy);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Finn and Jake as the start's hero prefabs make them, each with the executors of his
         // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
         // (left-up), his first special (left-up) and its first level (left-up) strike the first
@@ -462,6 +536,30 @@ namespace SelveNex.Tests
             }
             Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
             return turn;
+        }
+
+        // A battle the enemy starts by ambushing Finn. Before each turn the enemies' action points
+        // are emptied while the enemy has acted an even number of times, else filled, so that it
+        // strikes and uses its specials in turn. On his turns Finn strikes while strike says so,
+        // else defends, until done holds of the executors of the enemy's actions (or 80 turns have
+        // passed); each action ends and his menu opens again. Gives those executors.
+        static List<Type> FightUntil(SelveNexGame game, ATPlayerPawn finn, ATAIPawn enemy, Func<bool> strike, Func<List<Type>, bool> done)
+        {
+            BattleController battle = game.battleController;
+            var used = new List<Type>();
+            battle.OnBattleStateChanged += (state, last, pawn) => { if (pawn == (IBattlePawn)enemy && state == BattleController.States.ExecuteAction) used.Add(pawn.battleActions.currentAction.executor.GetType()); };
+            game.StartBattle(Encounter(enemy), false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 80 && !done(used); turn++)
+            {
+                battle.enemyActionPoints = used.Count % 2 == 0 ? 0 : battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                bool hit = strike();
+                Choose(game, hit ? InputManager.Axis.LeftStickY : InputManager.Axis.LeftStickX, 1f);
+                if (hit) Press(game);
+            }
+            MenuOpens(game, finn);
+            return used;
         }
 
         // The element of Gumbalt's blaster: his basic attack's type.
