@@ -216,10 +216,10 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
-        // Fern as the start's builder makes him ambushes Finn, who strikes him until he has lost
-        // a tenth of his health, then defends. His vines hurt Finn and his spores are cast; hurt,
-        // with the heroes' action points high, he drains them with his solar sap, each point he
-        // takes healing him. Each action ends and the battle goes on.
+        // Fern as the start's builder makes him ambushes Finn, who strikes him until he is down to
+        // 85 percent of his health, then defends. His vines hurt Finn and his spores are cast;
+        // hurt, with the heroes' action points high, he drains them with his solar sap, each point
+        // he takes healing him. Each action ends and the battle goes on.
         [Fact]
         public void FernLashesCastsSporesAndSapsTheHeroesPoints()
         {
