@@ -95,7 +95,10 @@ namespace SelveNex.Player
             EffectsPool(prefabs);
             BeaconPool(prefabs);
             Menus(canvas, PopupDialogPrefab(prefabs, OptionPrefab(prefabs)), InGameUIMenuPrefab(prefabs), PauseMenuPrefab(prefabs), WorldMapPrefab(prefabs), ShopMenuPrefab(prefabs));
+            AbilityTable();
             MainCamera();
+            LightManager();
+            Skydome();
             Fader(canvas);
             BattleController();
             // What the battle controller shows a battle with, and a pirate on the island to fight.
@@ -201,6 +204,28 @@ namespace SelveNex.Player
             });
         }
 
+        // The light manager (ATLightManager): it turns on the point lights near the party leader.
+        public static ATLightManager LightManager()
+        {
+            return Build<ATLightManager>("LightManager", m => { });
+        }
+
+        // The sky dome, centred on the party leader, with its zones' look from its location mask: a
+        // blank placeholder of one pixel, all of it the default zone (element 0), and the renderer
+        // that would draw another zone's sky.
+        public static Skydome Skydome()
+        {
+            return Build<Skydome>("Skydome", s =>
+            {
+                Set(s, "m_overrideRenderer", Build<MeshRenderer>("Override", ((Component)s).transform, r => { }));
+                Set(s, "m_locationMask", new Texture2D(1, 1));
+                Type zone = typeof(Skydome).GetNestedType("ZoneSettings", BindingFlags.NonPublic);
+                Array zones = Array.CreateInstance(zone, 1);
+                zones.SetValue(Activator.CreateInstance(zone), 0);
+                Set(s, "m_zonesSettings", zones);
+            });
+        }
+
         // The colliders the world map draws each region from: the sea, as wide as Poseidon's map.
         public static MapColliders MapColliders()
         {
@@ -252,6 +277,7 @@ namespace SelveNex.Player
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
             Set(info, "m_ID", id);
+            Set(info, "neck", Prefab(go, "Neck").transform);
             var pawn = (ATAIPawn)go.AddComponent(pawnType ?? typeof(ATAIPawn));
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
@@ -370,7 +396,21 @@ namespace SelveNex.Player
         // battle HUD, the result screen and the analyze screen, under the canvas.
         public static BattleUI BattleUI(GameObject prefabs, Transform canvas)
         {
-            Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c => Set(c, "m_conditions", new EnemyIndicatorCondition[0]));
+            // An enemy's level mark shows within 30 units of the camera: one look for an enemy above
+            // the heroes' highest level, one for the rest, each with the enemy's level.
+            Build<EnemyLevelIndicatorController>("EnemyLevelIndicators", c =>
+            {
+                Set(c, "m_conditions", Array.ConvertAll(new[] { EnemyIndicatorCondition.ConditionType.HeroNOrMoreLevelsLessThan, EnemyIndicatorCondition.ConditionType.HeroNOrMoreLevelsHigherThan }, t =>
+                {
+                    var condition = new EnemyIndicatorCondition();
+                    Set(condition, "m_conditionType", t);
+                    Set(condition, "m_value", t == EnemyIndicatorCondition.ConditionType.HeroNOrMoreLevelsLessThan ? 1 : 0);
+                    Set(condition, "m_sprite", new Sprite());
+                    Set(condition, "m_displayEnemyLevel", true);
+                    return condition;
+                }));
+                Set(c, "m_showRange", 30f);
+            });
             HudPool(prefabs,
                 new HUDPoolObject { type = HUDPool.ObjectType.PlayerHeartIcon, defaultPrefab = HeartPrefab(prefabs), startingPoolSize = 3 },
                 new HUDPoolObject { type = HUDPool.ObjectType.EnemyHealthBar, defaultPrefab = EnemyHealthPrefab(prefabs), startingPoolSize = 1 },
@@ -715,7 +755,7 @@ namespace SelveNex.Player
         }
 
         // The result screen: victory and defeat titles (the intro animation turns them off), the
-        // dosh reward and a hero's experience widget.
+        // dosh reward and a hero's experience widget (with the ability a level-up unlocks).
         static CombatResultScreen ResultScreenPrefab(GameObject prefabs)
         {
             var screen = Template<CombatResultScreen>(prefabs, "ResultScreen");
@@ -764,7 +804,34 @@ namespace SelveNex.Player
             lastHit.SetActive(false);
             Set(widget, "m_overskronkedObject", overkill);
             Set(widget, "m_lastHitObject", lastHit);
+            ResultAbilityUnlock unlock = Template<ResultAbilityUnlock>(go, "AbilityUnlock");
+            Set(unlock, "m_image", Template<Image>(Go(unlock), "Icon"));
+            Go(unlock).AddComponent<Animator>();
+            Go(unlock).AddComponent<UnlockClip>();
+            Set(widget, "m_abilityUnlock", unlock);
             return widget;
+        }
+
+        // The ability unlock's clip: it waits in its HIDDEN state; its Visible trigger shows it for
+        // a second, then it is hidden again.
+        public class UnlockClip : MonoBehaviour
+        {
+            static readonly int Visible = Animator.StringToHash("Visible");
+
+            float m_shown = 1f;
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (animator.GetBool(Visible))
+                {
+                    animator.ResetTrigger(Visible);
+                    animator.Play("Base Layer.SHOWN");
+                    m_shown = 0f;
+                }
+                m_shown += Time.unscaledDeltaTime;
+                if (m_shown >= 1f) animator.Play("Base Layer.HIDDEN");
+            }
         }
 
         static List<T> Many<T>(int count, Func<int, T> make)
@@ -855,28 +922,10 @@ namespace SelveNex.Player
         // The training scenes ("TrainingScene_<region>" packets, each with its "_Gameplay" scene).
         public const string TrainingScenePrefix = "TrainingScene_";
 
-        // A training scene: the table of what heroes train, and the arena with a spot per hero (Finn,
-        // Jake, Marceline, BMO), its camera and the training HUD it shows.
+        // A training scene: the arena with a spot per hero (Finn, Jake, Marceline, BMO), its camera
+        // and the training HUD it shows (the table of what heroes train is the overworld's).
         public static TrainingArena TrainingArena(GameObject prefabs)
         {
-            // An entry for each stat and hero ability, in AbilityType order: the four stats, the
-            // specials (Finn's and Jake's, BMO's, Marceline's), then each hero's three abilities, which
-            // a hero unlocks in the world, each with its nodes at levels 3, 5 and 7.
-            var abilities = new List<TrainingAbility>();
-            for (AbilityType type = AbilityType.AbilityType_Heart; type <= AbilityType.AbilityType_MarcelineAbility3; type++)
-            {
-                var ability = new TrainingAbility { Type = type, NameID = "TID_Training_" + type, DescID = "TID_Training_" + type + "_Desc", Icon = new Sprite() };
-                if (type >= AbilityType.AbilityType_FinnAbility1)
-                {
-                    ability.UpgradeType = (AbilitiesList)(1 << 4 * ((type - AbilityType.AbilityType_FinnAbility1) % 3));
-                    Set(ability, "m_conditionalUnlock", true);
-                    ability.Level3Icon = new Sprite();
-                    ability.Level5Icon = new Sprite();
-                    ability.Level7Icon = new Sprite();
-                }
-                abilities.Add(ability);
-            }
-            Build<TrainingAbilities>("TrainingAbilities", t => Set(t, "TrainingAbilityList", abilities));
             TrainingCamera camera = Build<TrainingCamera>("TrainingCamera", c => c.gameObject.AddComponent<Animator>());
             return Build<TrainingArena>("TrainingArena", a =>
             {
@@ -891,6 +940,31 @@ namespace SelveNex.Player
                 Set(a, "m_scenery", Part(go, "Scenery"));
                 Set(a, "m_trainingHUDPrefab", TrainingHUDPrefab(prefabs));
             });
+        }
+
+        // The table of what heroes train (TrainingAbilities), which the overworld's result screen and
+        // HUD also read: an entry for each stat and hero ability, in AbilityType order: the four
+        // stats, the specials (Finn's and Jake's, BMO's, Marceline's), then each hero's three
+        // abilities, which a hero unlocks in the world, each his own, with its nodes at levels 3, 5
+        // and 7.
+        public static TrainingAbilities AbilityTable()
+        {
+            var abilities = new List<TrainingAbility>();
+            for (AbilityType type = AbilityType.AbilityType_Heart; type <= AbilityType.AbilityType_MarcelineAbility3; type++)
+            {
+                var ability = new TrainingAbility { Type = type, NameID = "TID_Training_" + type, DescID = "TID_Training_" + type + "_Desc", Icon = new Sprite() };
+                if (type >= AbilityType.AbilityType_FinnAbility1)
+                {
+                    ability.UpgradeType = (AbilitiesList)(1 << 4 * ((type - AbilityType.AbilityType_FinnAbility1) % 3));
+                    Set(ability, "m_playerType", new[] { ATPlayerPawn.PlayerType.Finn, ATPlayerPawn.PlayerType.Jake, ATPlayerPawn.PlayerType.BMO, ATPlayerPawn.PlayerType.Marceline }[(type - AbilityType.AbilityType_FinnAbility1) / 3]);
+                    Set(ability, "m_conditionalUnlock", true);
+                    ability.Level3Icon = new Sprite();
+                    ability.Level5Icon = new Sprite();
+                    ability.Level7Icon = new Sprite();
+                }
+                abilities.Add(ability);
+            }
+            return Build<TrainingAbilities>("TrainingAbilities", t => Set(t, "TrainingAbilityList", abilities));
         }
 
         // The training HUD: the radial group of five buttons round the stick's arrow, with the chosen
@@ -2061,14 +2135,15 @@ namespace SelveNex.Player
         }
 
         // The in-game UI of the world (exploration HUD, cursor, input bar, subtitles, loading ticker,
-        // autosave icon and the interrogation's result screen under the canvas), with the dialog box
-        // and the transition controller it reaches.
+        // autosave icon, the interrogation's result screen and the letterbox under the canvas), with
+        // the dialog box and the transition controller it reaches.
         public static InGameUI InGameUI(GameObject prefabs, Transform canvas)
         {
             DialogBox();
             Transitions(prefabs);
             Portraits();
             InterrogationResult(canvas);
+            LetterBox(canvas);
             return Build<InGameUI>("InGameUI", ui =>
             {
                 Set(ui, "m_inputBarPrefab", InputBarPrefab(prefabs));
@@ -2091,6 +2166,17 @@ namespace SelveNex.Player
             });
         }
 
+        // The letterbox's bars under the canvas, shown while a point of interest's camera asks for
+        // them; their clip's Active follows Visible.
+        public static LetterBox LetterBox(Transform canvas)
+        {
+            return Build<LetterBox>("LetterBox", canvas, l =>
+            {
+                l.gameObject.AddComponent<MenuClips>();
+                l.gameObject.AddComponent<AnimatorWrapper>();
+            });
+        }
+
         // The portraits of each hero, one a portrait kind.
         public static PortraitIcons Portraits()
         {
@@ -2106,7 +2192,8 @@ namespace SelveNex.Player
             });
         }
 
-        // The exploration HUD: party portraits, compass, main and side objective, discovery banner, prompt.
+        // The exploration HUD: party portraits, compass, main and side objective, discovery banner, the
+        // dosh counter and the loot rewards, prompt.
         static ExplorationHUD ExplorationHUDPrefab(GameObject prefabs)
         {
             ExplorationHUD hud = Template<ExplorationHUD>(prefabs, "ExplorationHUD");
@@ -2144,6 +2231,8 @@ namespace SelveNex.Player
                 new Prompt.PromptButtonAction { button = Prompt.Button.Ability, actionTagIndex = new InputActionTagIndex { value = 2 } },
             });
             DiscoveryBanner(go);
+            DoshCounter(go);
+            LootRewards(prefabs, go);
             Set(hud, "m_characterSelection", characters);
             Set(hud, "m_compass", compass);
             Set(hud, "m_objective", Objective(go, "Objective"));
@@ -2204,6 +2293,87 @@ namespace SelveNex.Player
             Set(banner, "m_bannerLeft", Template<Image>(go, "Left"));
             Set(banner, "m_bannerRight", Template<Image>(go, "Right"));
             return banner;
+        }
+
+        // The dosh counter: the total (in two texts) and what a pickup paid, with its clip.
+        static HUDDoshContainer DoshCounter(GameObject parent)
+        {
+            HUDDoshContainer dosh = Template<HUDDoshContainer>(parent, "Dosh");
+            GameObject go = ((Component)dosh).gameObject;
+            go.AddComponent<AnimatorWrapper>();
+            go.AddComponent<DoshClips>();
+            foreach (string text in new[] { "m_DoshAmountTextItem", "m_DoshAmountTextOutlineItem", "m_DoshCollectedTextItem" })
+                Set(dosh, text, Template<TextMeshProUGUI>(go, text));
+            return dosh;
+        }
+
+        // The dosh counter's clip: shown (Visible), it plays a pickup, its state's enter and exit a
+        // second apart, again for each more pickup queued (ShowMore), then hides (Active off).
+        public class DoshClips : MonoBehaviour
+        {
+            static readonly int Visible = Animator.StringToHash("Visible");
+            static readonly int Active = Animator.StringToHash("Active");
+            static readonly int ShowMore = Animator.StringToHash("ShowMore");
+
+            float m_played = -1f;
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (!animator.GetBool(Visible)) return;
+                if (m_played < 0f)
+                {
+                    animator.SetBool(Active, true);
+                    SendMessage("OnDoshCollectedStateEnter");
+                    m_played = 0f;
+                }
+                m_played += Time.unscaledDeltaTime;
+                if (m_played < 1f) return;
+                SendMessage("OnDoshCollectedStateExit");
+                m_played = -1f;
+                if (animator.GetBool(ShowMore))
+                {
+                    animator.ResetTrigger(ShowMore);
+                    return;
+                }
+                animator.SetBool(Visible, false);
+                animator.SetBool(Active, false);
+            }
+        }
+
+        // The loot rewards: a layout for one, two and three rewards (hidden), with an anchor for each
+        // reward in it (six in all), and the reward's prefab: its icons, title and tags, each kind's
+        // blank icon, and its animator.
+        static HUDLootRewardContainer LootRewards(GameObject prefabs, GameObject parent)
+        {
+            HUDLootRewardContainer loot = Template<HUDLootRewardContainer>(parent, "LootRewards");
+            GameObject go = ((Component)loot).gameObject;
+            var configs = new List<GameObject>();
+            var anchors = new List<Transform>();
+            for (int count = 1; count <= 3; count++)
+            {
+                GameObject config = Prefab(go, "Rewards" + count);
+                config.SetActive(false);
+                configs.Add(config);
+                for (int i = 0; i < count; i++) anchors.Add(Prefab(config, "Anchor" + i).transform);
+            }
+            Set(loot, "m_itemConfigs", configs);
+            Set(loot, "m_itemAnchors", anchors);
+
+            HUDLootItem item = Template<HUDLootItem>(prefabs, "LootItem");
+            GameObject itemGo = ((Component)item).gameObject;
+            itemGo.AddComponent<Animator>();
+            Set(item, "m_icon", Template<Image>(itemGo, "Icon"));
+            Set(item, "m_characterIcon", Template<Image>(itemGo, "CharacterIcon"));
+            Set(item, "m_title", Text(itemGo.transform, "Title"));
+            Set(item, "m_genericTag", Template<TextMeshProUGUI>(itemGo, "GenericTag"));
+            Set(item, "m_itemTag", Text(itemGo.transform, "ItemTag"));
+            Set(item, "m_abilityTag", Text(itemGo.transform, "AbilityTag"));
+            Set(item, "m_backgroundsToTint", new List<Image>());
+            foreach (string icon in new[] { "m_marcelineUnlockIcon", "m_BMOUnlockIcon", "m_finnAbilityIcon", "m_jakeAbilityIcon", "m_marcelineAbilityIcon", "m_BMOAbilityIcon", "m_doshIcon", "m_APIcon" })
+                Set(item, icon, new Sprite());
+            Set(loot, "m_HUDLootItemPrefab", itemGo);
+            return loot;
         }
 
         static HUDObjective Objective(GameObject parent, string name)

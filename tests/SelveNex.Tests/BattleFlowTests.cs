@@ -28,12 +28,18 @@ namespace SelveNex.Tests
         // (speed 10 against 6) takes every turn, picking the basic attack in the radial menu, until
         // four hits of 10 take the giant's 40 health. The win pays its Entities row: 60 XP to Finn
         // plus half of it (30) for the last hit, shown and awarded by his experience widget on the
-        // result screen, and 25 dosh once A leaves it; the game is back to exploring.
+        // result screen, and 25 dosh once A leaves it; the game is back to exploring. Finn, at level
+        // 2 with 160 XP, has found his second ability: the 250 XP reach level 3, which unlocks its
+        // first upgrade, and his widget shows its level 3 icon.
         [Fact]
         public void HeroBeatsAmbushingEnemyAndEarnsXpAndDosh()
         {
             List<string> errors = Scene();
             SelveNexGame game = SelveNexGame.ATInstance;
+            game.playerProgress.finnLevel = 2;
+            game.playerProgress.finnStats.currentXP = 160;
+            game.playerProgress.finnStats.UnlockAbility(AbilitiesList.Ability2);
+            UpgradeManager.Instance.Load();
             ATPlayerPawn finn = Finn(game);
             ATAIPawn giant = Giant();
             BattleController battle = game.battleController;
@@ -65,8 +71,13 @@ namespace SelveNex.Tests
             CombatResultScreen screen = InGameUI.Instance.BattleResultScreenHUD;
             Assert.True(Engine.RunUntil(() => Go(screen).activeInHierarchy, 120));
             var reward = (RewardWidget)Field(screen, "m_reward").GetValue(screen);
+            ResultAbilityUnlock unlock = null;
+            Assert.True(Engine.RunUntil(() => (unlock = UnityEngine.Object.FindObjectOfType<ResultAbilityUnlock>()) != null, 600));
             Assert.True(Engine.RunUntil(() => reward.gameObject.activeSelf, 600));
+            var abilities = (List<TrainingAbility>)Field(TrainingAbilities.Instance, "TrainingAbilityList").GetValue(TrainingAbilities.Instance);
+            Assert.Same(abilities[(int)AbilityType.AbilityType_FinnAbility2].Level3Icon, ((Image)Field(unlock, "m_image").GetValue(unlock)).overrideSprite);
             Assert.Equal(xp + 60 + 30, game.playerProgress.finnStats.currentXP);
+            Assert.Equal(3, game.playerProgress.finnLevel);
             Assert.Equal(money, game.playerProgress.money);
 
             Press(game);
@@ -550,7 +561,8 @@ namespace SelveNex.Tests
         }
 
         // The in-game UI (its exploration HUD asleep) and the battle UI it holds, with the
-        // portraits it draws from; the effects and general pools the fighters' actions take from.
+        // portraits and the table of abilities it draws from; the effects and general pools the
+        // fighters' actions take from.
         static void BattleHud()
         {
             GameObject prefabs = TestScene.Prefabs;
@@ -563,6 +575,7 @@ namespace SelveNex.Tests
                 Set(ui, "m_cursorPrefab", Template<MenuCursor>(prefabs, "Cursor"));
             });
             WorldScenes.Portraits();
+            WorldScenes.AbilityTable();
             WorldScenes.BattleUI(prefabs, null);
             WorldScenes.EffectsPool(prefabs);
             Pool(prefabs);

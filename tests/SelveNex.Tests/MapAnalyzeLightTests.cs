@@ -169,23 +169,22 @@ namespace SelveNex.Tests
 
         // ---- Lights ----
 
-        // The lights manager follows the party leader: once Finn leads at (4, 0, 7), a point
-        // light 2 m from him fades on within a refresh cycle (1 s) and fade (1 s) and one 50 m
-        // off stays off; moved next to the far one, the near one fades out and the far one in.
-        // Finn is spawned, registered and made leader as SelveNexGame.DoStartGame does.
+        // The world's light manager follows the party leader: once Finn leads at (4, 0, 7), a
+        // point light 2 m from him fades on within a refresh cycle (1 s) and fade (2 s) and one
+        // 150 m off (beyond its 100 m) stays off; moved next to the far one, the near one fades out
+        // and the far one in. The world's sky dome stays centred on him at sea level. Finn is
+        // spawned, registered and made leader as SelveNexGame.DoStartGame does.
         [Fact]
         public void PointLightsNearThePartyLeaderTurnOnAndFarOnesOff()
         {
             List<string> errors = TestScene.StartGameWithCamera(g => UnityEngine.Debug.quiet = true);
             SelveNexGame game = SelveNexGame.ATInstance;
             PartyHud();
-            Build<ATLightManager>("LightManager", m =>
-            {
-                Set(m, "m_pointLightsActivationRadius", 10);
-                Set(m, "m_pointLightsFadeTime", 1);
-            });
+            SelveNex.Player.WorldScenes.LightManager();
+            Transform sky = ((Component)SelveNex.Player.WorldScenes.Skydome()).transform;
             Light near = PointLightAt(new Vector3(4f, 0f, 9f));
-            Light far = PointLightAt(new Vector3(4f, 0f, 57f));
+            Light far = PointLightAt(new Vector3(4f, 0f, 157f));
+            Engine.RunFrames(1);
             TestScene.Ground();
             Set(game, "m_playerPrefab", TestScene.PlayerPrefab("Finn", "HERO_Finn"));
             var finn = (ATPlayerPawn)Call(game, "SpawnPlayer", ATPlayerPawn.PlayerType.Finn, new Vector3(4f, 0f, 7f), false);
@@ -193,16 +192,18 @@ namespace SelveNex.Tests
             Call(game, "RegisterPartyMember", finn);
             Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Finn);
 
-            Engine.RunFrames(130);
+            Engine.RunFrames(190);
             Assert.True(near.enabled);
             Assert.Equal(2f, near.intensity);
             Assert.False(far.enabled);
+            Assert.Equal(new Vector3(4f, 0f, 7f), sky.position);
 
-            ((Component)finn).transform.position = new Vector3(4f, 0f, 55f);
-            Engine.RunFrames(130);
+            ((Component)finn).transform.position = new Vector3(4f, 3f, 155f);
+            Engine.RunFrames(190);
             Assert.Equal(0f, near.intensity);
             Assert.True(far.enabled);
             Assert.Equal(2f, far.intensity);
+            Assert.Equal(new Vector3(4f, 0f, 155f), sky.position);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 

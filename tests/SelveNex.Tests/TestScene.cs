@@ -201,6 +201,18 @@ namespace SelveNex.Tests
             return game;
         }
 
+        // The start program run to a new game landed at the island's dock: the party ashore, exploring.
+        public static SelveNexGame Ashore()
+        {
+            int exitCode;
+            string output = PlayerStartTests.Run("enter\n" + Waits + "w w w w\n" + Waits, out exitCode);
+            Assert.True(!output.Contains("[Exception]"), output);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Exploration && !game.playerProgress.onBoat, 300));
+            Errors.Clear();
+            return game;
+        }
+
         // Runs a StorageManager operation over frames to its answer.
         public static StorageResult Await(Action<Action<StorageResult>> operation)
         {
