@@ -348,6 +348,53 @@ namespace SelveNex.Tests
             Assert.Null(log.currentSideQuest);
         }
 
+        // Ashore, the leader stands at a side quest's giver (the quest offered, not started): B
+        // plays its start dialog, the controls held and the HUD hidden; as its line ends, the level's
+        // SidequestEndDialogTrigger that follows the lines ends the dialog: the HUD and the controls
+        // come back, and a second later the side quest is the current one.
+        [Fact]
+        public void SideQuestStartsAfterItsStartDialogsLinesEnd()
+        {
+            Quest side = NewQuest("Q_Shells", "TID_Objective_Shells", 2);
+            side.isSideQuest = true;
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Ashore();
+            game.questDatabase.questList.Add(side);
+            QuestLog log = game.playerProgress.questLog;
+            Handler<StartQuestEvent>(h => Set(h, "m_quest", side)).Trigger(null, null);
+            Transform leader = ((Component)game.party.leader).transform;
+            DialogNode line = Line("Find my shells", "VO_Greeting_01");
+            var start = ScriptableObject.CreateInstance<SidequestNode>();
+            Set(start, "m_lines", new List<DialogNode> { line });
+            SidequestEvent giver = Handler<SidequestEvent>(e =>
+            {
+                Set(e, "m_quest", side);
+                Set(e, "m_dialogStart", start);
+                Set(e, "m_dialogsReturn", new List<SidequestNode>());
+                Set(e, "m_playerPositions", Build<DialogPlayerAnchors>("Anchors", a =>
+                {
+                    a.finnAnchor = new GameObject("Finn").transform;
+                    a.jakeAnchor = new GameObject("Jake").transform;
+                    a.finnAnchor.position = a.jakeAnchor.position = leader.position;
+                }));
+                Trigger(e, leader.position);
+            });
+            Set(start, "m_onLinesEnd", Handler<SidequestEndDialogTrigger>(h => Set(h, "m_sidequestEvent", giver)));
+            Engine.RunFrames(2);
+
+            SelveNex.Player.Program.Press(game.inputManager, "b");
+            Assert.True(Engine.RunUntil(() => Singleton<DialogUI>.Instance.IsShowing(line), 300));
+            Assert.False(InGameUI.Instance.ExplorationHUD.IsVisible);
+            var controller = (ATPlayerController)game.party.leader.GetController();
+            Assert.False(controller.currentControlState.movementEnabled);
+            Assert.Null(log.currentSideQuest);
+
+            Assert.True(Engine.RunUntil(() => log.currentSideQuest == side, 600));
+            Assert.True(InGameUI.Instance.ExplorationHUD.IsVisible);
+            Assert.True(controller.currentControlState.movementEnabled);
+            Assert.Equal(new string[0], TestScene.Errors);
+        }
+
         // A pawn offers to talk only while one of its dialogs can activate: here while its
         // errand is active, not before and not once it is done.
         [Fact]
