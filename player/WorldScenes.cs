@@ -16,8 +16,9 @@ namespace SelveNex.Player
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the
     /// in-game UI, the map colliders and the in-game menus, the items manager, the battle controller with
     /// the battle UI, the boat with its mounts and parts, the sea (Poseidon), the main camera with its audio
-    /// listener, the screen fader, a new game's intro with its cutscene, and one island with a dock and a
-    /// pirate to fight; the battle scene holds the arena; a training scene holds the ability table and the
+    /// listener, the light manager and the sky dome, the ability table, the screen fader, a new game's intro
+    /// with its cutscene, and one island with a dock and a
+    /// pirate to fight; the battle scene holds the arena; a training scene holds the
     /// training arena with its HUD; the "Loading" scene holds the loading screen; the "Frontend" packet's
     /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
@@ -78,8 +79,9 @@ namespace SelveNex.Player
 
         // The overworld: the actors' root, the in-game UI with the map colliders and the in-game
         // menus (popup, the root in-game menu, pause menu, world map, shop), the items (a new game's
-        // heart vials) and the pool the menus reach, the effects and beacon pools, the camera, the
-        // fader, the battle controller, the sea, the boat, the intro and the island.
+        // heart vials) and the pool the menus reach, the effects and beacon pools, the ability table,
+        // the camera, the light manager and the sky dome, which follow the party leader, the fader,
+        // the battle controller, the sea, the boat, the intro and the island.
         public static void Overworld(GameObject prefabs)
         {
             new GameObject("[Actors]");
