@@ -252,6 +252,7 @@ namespace SelveNex.Player
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
             Set(info, "m_ID", id);
+            Set(info, "neck", Prefab(go, "Neck").transform);
             var pawn = (ATAIPawn)go.AddComponent(pawnType ?? typeof(ATAIPawn));
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
@@ -362,7 +363,8 @@ namespace SelveNex.Player
             hero.AddComponent<IdleClip>();
             if (bmo) hero.AddComponent<BmoBattleClips>();
             else if (info.playerType == ATPlayerPawn.PlayerType.Finn) hero.AddComponent<FinnBattleClips>();
-            else hero.AddComponent<HeroBattleClips>();
+            else if (info.playerType == ATPlayerPawn.PlayerType.Jake) hero.AddComponent<JakeBattleClips>();
+            else hero.AddComponent<MarcelineBattleClips>();
         }
 
         // What the in-game UI holds for a battle: the enemies' level indicators, the battle HUD's
@@ -481,7 +483,8 @@ namespace SelveNex.Player
 
         // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
         // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
-        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit.
+        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit, BMO's
+        // shots' flashes and hits.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
             VFXPool.ObjectType[] types =
@@ -490,6 +493,7 @@ namespace SelveNex.Player
                 VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
                 VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
                 VFXPool.ObjectType.FlameGuardMagicContact, VFXPool.ObjectType.FlameGuardDirectContact, VFXPool.ObjectType.FireHit,
+                VFXPool.ObjectType.IceFlash, VFXPool.ObjectType.ElectroHit, VFXPool.ObjectType.IceHit,
             };
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
@@ -532,9 +536,13 @@ namespace SelveNex.Player
             GameObject root = Go(hud);
 
             BattleTargetSelection targets = Template<BattleTargetSelection>(root, "Targets");
-            SpriteRenderer marker = Template<SpriteRenderer>(Go(targets), "Marker");
-            Go(marker).AddComponent<RectTransform>();
-            Set(targets, "m_targets", new List<SpriteRenderer> { marker });
+            // A marker for each target a side may hold.
+            Set(targets, "m_targets", Many(4, i =>
+            {
+                SpriteRenderer marker = Template<SpriteRenderer>(Go(targets), "Marker");
+                Go(marker).AddComponent<RectTransform>();
+                return marker;
+            }));
             Set(hud, "m_targetSelection", targets);
 
             BattleActionSelection actions = Template<BattleActionSelection>(root, "Actions");
@@ -1227,15 +1235,24 @@ namespace SelveNex.Player
             body.center = new Vector3(0f, 1f, 0f);
             var agent = go.AddComponent<UnityEngine.AI.NavMeshAgent>();
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
-            // Marceline's info keeps her wolf form.
-            var info = (PlayerPawnInfo)go.AddComponent(name == "Marceline" ? typeof(MarcelinePawnInfo) : typeof(PlayerPawnInfo));
+            // Marceline's info keeps her wolf form, Jake's his decoys.
+            var info = (PlayerPawnInfo)go.AddComponent(name == "Marceline" ? typeof(MarcelinePawnInfo) : name == "Jake" ? typeof(JakePawnInfo) : typeof(PlayerPawnInfo));
             Set(info, "m_ID", entityId);
             Set(info, "neck", Prefab(go, "Neck").transform);
             info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
             if (entityId == "HERO_Jake")
             {
-                Prefab(go, "Jake_MASTER");
-                Prefab(go, "JakeX_MASTER").AddComponent<Animator>();
+                // A cutscene's lip sync plays through the model shown.
+                JakeLipSync lipSync = go.AddComponent<JakeLipSync>();
+                GameObject jakeModel = Prefab(go, "Jake_MASTER");
+                GameObject jakeXModel = Prefab(go, "JakeX_MASTER");
+                jakeXModel.AddComponent<Animator>();
+                Set(lipSync, "m_jakeLipSync", jakeModel.AddComponent<RogoDigital.Lipsync.LipSync>());
+                Set(lipSync, "m_jakeXLipSync", jakeXModel.AddComponent<RogoDigital.Lipsync.LipSync>());
+                jakeModel.AddComponent<JakeSetLipSyncActive>();
+                JakeSetLipSyncActive jakeX = jakeXModel.AddComponent<JakeSetLipSyncActive>();
+                FieldInfo type = Field(jakeX, "m_lipSyncType");
+                type.SetValue(jakeX, Enum.Parse(type.FieldType, "JakeX"));
             }
             // The hero updates only once a party registers it (OnPartyRegistered enables these).
             var pawn = go.AddComponent<ATPlayerPawn>();
@@ -1371,6 +1388,7 @@ namespace SelveNex.Player
                 public bool off;
                 public Clip after;
                 public int when;
+                public bool otherwise;
             }
 
             protected static Clip Play(string parameter, bool trigger, float[] times, string[] events, object[] values, Type state = null)
@@ -1405,6 +1423,17 @@ namespace SelveNex.Player
                 return clip;
             }
 
+            // A clip that plays once the clip given has played last and no other clip plays in its
+            // place (a strike's end, unless the strike set its trigger to repeat or follow up).
+            protected static Clip Otherwise(Clip last, float[] times, string[] events, object[] values)
+            {
+                Clip clip = Play("", false, times, events, values);
+                clip.parameter = 0;
+                clip.after = last;
+                clip.otherwise = true;
+                return clip;
+            }
+
             protected abstract Clip[] clips { get; }
 
             Clip m_playing;
@@ -1419,7 +1448,8 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)))
+                        ?? Array.Find(clips, c => c.otherwise && c.after == m_last);
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
@@ -1560,6 +1590,26 @@ namespace SelveNex.Player
             protected static readonly Clip[] s_heroClips = Concat(Array.ConvertAll(new[] { "Ability1", "Ability2", "Ability3" },
                 pose => Play(pose, true, new float[0], new string[0], new object[0])), s_clips);
 
+            // A special's clips at each of its three levels.
+            protected static Clip[] Levels(string special, Func<string, Clip[]> level)
+            {
+                var list = new List<Clip>();
+                for (int i = 1; i <= 3; i++) list.AddRange(level(special + "_Sub" + i));
+                return list.ToArray();
+            }
+
+            protected static string[] Events(int count)
+            {
+                return Array.ConvertAll(new int[count], i => "HandleBattleAnimationEvent");
+            }
+
+            // A strike of a string of them: it starts (the first), the target dodges or is hurt.
+            protected static Clip Strike(string trigger, bool first)
+            {
+                return first ? Play(trigger, true, new[] { 0.1f, 0.3f, 0.3f }, Events(3), new object[] { "Start", "Dodge", "Hurt" })
+                    : Play(trigger, true, new[] { 0.2f, 0.2f }, Events(2), new object[] { "Dodge", "Hurt" });
+            }
+
             protected override Clip[] clips
             {
                 get { return s_heroClips; }
@@ -1567,7 +1617,9 @@ namespace SelveNex.Player
         }
 
         // Finn's battle clips, before every hero's: his super ability raises Billy's gauntlet,
-        // which waits for its target, and, set again, fires the beam at it until the beam ends.
+        // which waits for its target, and, set again, fires the beam at it until the beam ends;
+        // his righteous strike grabs his other sword, strikes and grabs his own again; his speedy
+        // strike repeats while its trigger is set again, else the strike ends.
         public class FinnBattleClips : HeroBattleClips
         {
             static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "EnableControl" });
@@ -1576,7 +1628,15 @@ namespace SelveNex.Player
                 After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"),
                     new object[] { "StartVFX", "StartBeam", "EndBeam", "End" }), s_raise),
                 s_raise,
-            }, s_heroClips);
+            }, Concat(Levels("Ability2", level => new[]
+            {
+                Play(level, true, new[] { 0.1f, 0.2f, 0.4f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"),
+                    new object[] { "GrabSword", "Start", "Dodge", "Hurt", "GrabBasicWeapon", "End" }),
+            }), Concat(Levels("Ability3", level =>
+            {
+                Clip strike = Strike(level, true);
+                return new[] { strike, Otherwise(strike, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" }) };
+            }), s_heroClips)));
 
             protected override Clip[] clips
             {
@@ -1585,7 +1645,8 @@ namespace SelveNex.Player
         }
 
         // BMO's battle clips, before every hero's: his analysis starts the analyze screen and
-        // ends as the screen closes; his jingle shows his tape and heals the party, then ends.
+        // ends as the screen closes; his jingle shows his tape and heals the party, then ends; his
+        // blaster's and game changer's shots.
         public class BmoBattleClips : HeroBattleClips
         {
             static readonly Clip[] s_bmoClips = Concat(new[]
@@ -1595,11 +1656,66 @@ namespace SelveNex.Player
                 Play("Ability2_Sub1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Start" }),
                 Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
                     new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
-            }, s_heroClips);
+                Shot("BasicAttack"),
+            }, Concat(Levels("Ability3", level => new[] { Shot(level) }), s_heroClips));
+
+            // A shot of his blaster or game changer: it shows, the target may dodge, it fires, and
+            // it ends once the shot has had time to land.
+            static Clip Shot(string trigger)
+            {
+                return Play(trigger, true, new[] { 0.1f, 0.3f, 0.4f, 2f }, Events(4), new object[] { "MaterializeWeapon", "Dodge", "Hurt", "End" });
+            }
 
             protected override Clip[] clips
             {
                 get { return s_bmoClips; }
+            }
+        }
+
+        // Jake's battle clips, before every hero's: his dogerang starts, he spins and throws it, and
+        // it ends as he stops it; his decoys show one by one as he hides; his whirlwind starts
+        // his spin, which hurts the target he reaches, and ends as it stops (his punch plays a
+        // special's clip).
+        public class JakeBattleClips : HeroBattleClips
+        {
+            static readonly Clip[] s_jakeClips = Concat(new[]
+            {
+                Play("Ability1_Sub3", true, new[] { 0.1f, 0.4f }, Events(2), new object[] { "Start", "Spin" }),
+                Play("StopDogerang", true, new[] { 0.3f }, Events(1), new object[] { "End" }),
+            }, Concat(Levels("Ability2", level => new[]
+            {
+                Play(level, true, new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.5f, 0.8f }, Events(6), new object[] { "Start", "LeftDecoy1", "LeftDecoy2", "RightDecoy1", "RightDecoy2", "Hide" }),
+            }), Concat(Levels("Ability3", level => new[] { Play(level, true, new[] { 0.2f }, Events(1), new object[] { "Start" }) }), Concat(new[]
+            {
+                Play("WhirlwindSlap", false, Many(30, i => 0.2f * (i + 1)).ToArray(), Events(30), Many(30, i => (object)"Hurt").ToArray()),
+                Off("WhirlwindSlap", new[] { 0.3f }, Events(1), new object[] { "End" }),
+            }, s_heroClips))));
+
+            protected override Clip[] clips
+            {
+                get { return s_jakeClips; }
+            }
+        }
+
+        // Marceline's battle clips, before every hero's: her first special's claw strikes (each
+        // may follow up with a claw or, last, her axe), the axe ending it, else the strike ends.
+        public class MarcelineBattleClips : HeroBattleClips
+        {
+            static readonly Clip s_claw = Strike("Claw", false);
+            static readonly Clip[] s_marcelineClips = Concat(new[]
+            {
+                s_claw,
+                Play("Axe", true, new[] { 0.2f, 0.2f, 0.4f, 0.6f }, Events(4), new object[] { "Dodge", "Hurt", "EndAttack", "End" }),
+                Otherwise(s_claw, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" }),
+            }, Concat(Levels("Ability1", level =>
+            {
+                Clip strike = Strike(level, true);
+                return new[] { strike, Otherwise(strike, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" }) };
+            }), s_heroClips));
+
+            protected override Clip[] clips
+            {
+                get { return s_marcelineClips; }
             }
         }
 
@@ -1741,28 +1857,39 @@ namespace SelveNex.Player
                 case "HERO_Finn":
                     // His super ability fires the beam of Billy's gauntlet.
                     if (action == BattleAbilityType.SuperAbility) return typeof(FinnsBillysGauntlet);
+                    // His righteous strikes with the sword he swaps for, and his speedy strikes,
+                    // which may repeat.
+                    if (name.StartsWith("Ability2_Sub")) return typeof(FinnsAbility);
+                    if (name.StartsWith("Ability3_Sub")) return typeof(SpeedyAbility);
                     if (name.Contains("_Sub")) return typeof(AbilityExecutor);
                     break;
                 case "HERO_Jake":
                     // His super ability rolls over every enemy as a steamroller.
                     if (action == BattleAbilityType.SuperAbility) return typeof(JakesSteamroller);
-                    if (name.Contains("_Sub")) return typeof(JakesAbility);
+                    // His stretchy punch, at its third level (every enemy) his dogerang; his
+                    // decoys of the others; his whirlwind spin slap.
+                    if (action == BattleAbilityType.Ability1_Sub3) return typeof(Dogerang);
+                    if (name.StartsWith("Ability1_Sub")) return typeof(JakesPunch);
+                    if (name.StartsWith("Ability2_Sub")) return typeof(JakesDecoy);
+                    if (name.StartsWith("Ability3_Sub")) return typeof(WhirlwindSpinSlap);
                     break;
                 case "HERO_BMO":
-                    // His electric shocks, his analysis of the enemy and his alarm that wakes the
-                    // sleepers, plain ice strikes, and his super ability's jingle that heals the
-                    // party; his defence regains action points.
+                    // His blaster's shot, his electric shocks, his analysis of the enemy and his
+                    // alarm that wakes the sleepers, his game changer's ice shots, and his super
+                    // ability's jingle that heals the party; his defence regains action points.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(BmoRangedAbility);
                     if (name.StartsWith("Ability1_Sub")) return typeof(BmoShock);
                     if (action == BattleAbilityType.Ability2_Sub1) return typeof(BmoAnalyze);
                     if (name.StartsWith("Ability2_Sub")) return typeof(BmoMegaAlarm);
-                    if (name.StartsWith("Ability3_Sub")) return typeof(AbilityExecutor);
+                    if (name.StartsWith("Ability3_Sub")) return typeof(BmoGameChanger);
                     if (action == BattleAbilityType.SuperAbility) return typeof(BmoJingleExe);
                     if (action == BattleAbilityType.Defence) return typeof(BmoRegen);
                     break;
                 case "HERO_Marceline":
-                    // Her basic attack, which her super ability's wolf form strengthens, her flames
-                    // (pyro); her defence regains health.
+                    // Her basic attack, which her super ability's wolf form strengthens, her claws
+                    // and axe, her flames (pyro); her defence regains health.
                     if (action == BattleAbilityType.BasicAttack) return typeof(MarcelineBasicAbility);
+                    if (name.StartsWith("Ability1_Sub")) return typeof(AxeNClaws);
                     if (name.StartsWith("Ability2_Sub")) return typeof(MarcelinePyro);
                     if (name.Contains("_Sub")) return typeof(AbilityExecutor);
                     if (action == BattleAbilityType.SuperAbility) return typeof(MarcelineWolfForm);
@@ -1816,6 +1943,41 @@ namespace SelveNex.Player
                 Set(executor, "m_jakeNeck", pawn.transform.Find("Neck"));
                 Set(executor, "m_jakeXNeck", jakeX.transform.Find("NeckX") ?? Part(jakeX, "NeckX"));
                 if (executor is JakesSteamroller) Set(executor, "m_steamrollerMesh", Part(pawn, "Steamroller").gameObject);
+                else if (executor is Dogerang) DogerangParts(executor);
+                else if (executor is JakesDecoy)
+                {
+                    // A decoy of each of the others, its model shown as it stands in front of him.
+                    foreach (string hero in new[] { "Finn", "Bmo", "Marceline" })
+                    {
+                        GameObject decoy = Prefab(((Component)executor).gameObject, "Decoy" + hero);
+                        Prefab(decoy, "Model").AddComponent<Animator>().gameObject.SetActive(false);
+                        Set(executor, "m_decoy" + hero, decoy.AddComponent<Decoy>());
+                    }
+                }
+                else if (executor is WhirlwindSpinSlap)
+                {
+                    // His spin's effect, how fast he spins to his targets, and his chances to go
+                    // on to a neighbour.
+                    Set(executor, "m_spinFVX", Template<ParticleSystem>(((Component)executor).gameObject, "Spin"));
+                    Set(executor, "m_repeatChance", new[] { 50f, 25f });
+                    Set(executor, "m_maxSpeed", 12f);
+                    Set(executor, "m_maxRotationSpeed", 0.3f);
+                    Set(executor, "m_speedAcc", 0.2f);
+                    Set(executor, "m_rotationAcc", 0.2f);
+                }
+            }
+            else if (executor is BmoRangedAbility)
+            {
+                // His blaster (his game changer), shown as he fires its shot from its barrel, its
+                // flash and hit.
+                bool ice = executor is BmoGameChanger;
+                GameObject weapon = Prefab(((Component)executor).gameObject, ice ? "GameChanger" : "Blaster");
+                weapon.SetActive(false);
+                Set(executor, "m_weapon", weapon);
+                Set(executor, "m_barrel", Part(weapon, "Barrel"));
+                Set(executor, "m_bulet", Template<ATProjectile>(weapon, "Shot"));
+                Set(executor, "m_muzzleFlash", ice ? VFXPool.ObjectType.IceFlash : VFXPool.ObjectType.ElectroFlash);
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = ice ? VFXPool.ObjectType.IceHit : VFXPool.ObjectType.ElectroHit });
             }
             else if (executor is BmoShock)
             {
@@ -1851,8 +2013,21 @@ namespace SelveNex.Player
             }
             else if (executor is BasicAbility)
             {
-                // A strike where it stands; Marceline's pyro with its flame and trail.
+                // A strike where it stands; Marceline's pyro with its flame and trail; Finn's
+                // sword he swaps for, beside his own in his hand; strikes that may repeat.
                 Set(executor, "m_settings", new AbilitySettings { approachCurve = new AnimationCurve(), returnCurve = new AnimationCurve() });
+                if (executor is FinnsAbility)
+                {
+                    ATPlayerPawn finn = pawn.GetComponent<ATPlayerPawn>();
+                    if (finn.weaponTransform == null)
+                    {
+                        finn.weaponTransform = Part(pawn, "Hand");
+                        finn.weapon = Prefab(finn.weaponTransform.gameObject, "Sword");
+                        Go(Template<ATWeapon>(finn.weaponTransform.gameObject, "RighteousSword")).SetActive(false);
+                    }
+                    Set(executor, "m_weapon", finn.weaponTransform.GetComponentInChildren<ATWeapon>(true));
+                }
+                if (executor is SpeedyAbility) Set(executor, "m_repeatChance", new[] { 50f, 25f });
                 if (executor is MarcelinePyro)
                     foreach (string vfx in new[] { "m_flameVFX", "m_flameTrail" })
                         Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
@@ -1926,6 +2101,27 @@ namespace SelveNex.Player
                 Set(executor, "m_barrel", Part(pawn, "Barrel"));
                 Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.FireHit });
             }
+        }
+
+        // Jake's dogerang: thrown, it flies by a spline through its points past his targets and
+        // back to its end, and hurts each it collides with (its body makes his actions' object
+        // hear of its collisions).
+        static void DogerangParts(ActionExecutor executor)
+        {
+            GameObject go = ((Component)executor).gameObject;
+            go.AddComponent<Rigidbody>();
+            GameObject dogerang = Prefab(go, "Dogerang");
+            dogerang.AddComponent<SphereCollider>().radius = 1.5f;
+            dogerang.AddComponent<SplineController>();
+            dogerang.AddComponent<SplineInterpolator>();
+            dogerang.SetActive(false);
+            Set(executor, "m_dogerang", dogerang);
+            Set(executor, "m_dogerangMesh", Prefab(go, "DogerangMesh"));
+            Set(executor, "m_animator", dogerang.AddComponent<Animator>());
+            Set(executor, "m_splinePoints", Many(6, i => Part(go, "SplinePoint" + i)).ToArray());
+            Set(executor, "m_endPosition", Part(go, "DogerangEnd"));
+            Set(executor, "m_dogerangRadius", 0.5f);
+            Set(executor, "m_rotationAngle", 45f);
         }
 
         // The dialog box of the in-game UI with its text fields, portraits and animator, whose

@@ -164,7 +164,7 @@ namespace Sellaren.SelveNex {
 				// Only an explicit weapon changes m_currentWeapon and plays the switch VFX; with
 				// none given, the pawn's default weapon is shown.
 				m_currentWeapon = weapon;
-				weaponGO = weapon.gameObject;
+				weaponGO = ((Component)weapon).gameObject;
 			}
 
 			if(!weaponGO.activeSelf) {

@@ -2,7 +2,8 @@
 // in the fixed step a non-kinematic body moves by its velocity (no gravity), stopping where one of its colliders
 // would enter a non-trigger collider of the scene (on no body) that it was not already overlapping, its move and
 // velocity into it dropped (no bounce; it slides on along it; bodies pass through each other); and a trigger collider and another whose
-// world bounds begin or stop overlapping (a Rigidbody on one side) both get OnTriggerEnter / OnTriggerExit. Rays
+// world bounds begin or stop overlapping (a Rigidbody on one side) both get OnTriggerEnter / OnTriggerExit, and two
+// solid ones (a non-kinematic Rigidbody on one side) OnCollisionEnter / OnCollisionExit. Rays
 // and overlaps test the enabled colliders of the loaded scenes by their world bounds, honouring the layer mask;
 // like Unity's default, they hit triggers too, and a ray starting inside a collider does not hit it. Physics2D's
 // ray hits nothing.
@@ -180,6 +181,7 @@ namespace UnityEngine
 
         // The pairs of colliders, one a trigger, whose bounds overlapped at the last fixed step.
         static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+        static HashSet<KeyValuePair<Collider, Collider>> s_colliding = new HashSet<KeyValuePair<Collider, Collider>>();
 
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
@@ -332,9 +334,19 @@ namespace UnityEngine
             var bounds = colliders.ConvertAll(c => c.bounds);
             var bodies = colliders.ConvertAll(c => c.GetComponentInParent<Rigidbody>());
             var touching = new HashSet<KeyValuePair<Collider, Collider>>();
+            var colliding = new HashSet<KeyValuePair<Collider, Collider>>();
             for (int t = 0; t < colliders.Count; t++)
             {
                 Collider trigger = colliders[t];
+                // Two solid colliders of other bodies, one of them moved by physics, collide as they overlap.
+                if (!trigger.isTrigger && bodies[t] != null && !bodies[t].isKinematic)
+                {
+                    for (int o = 0; o < colliders.Count; o++)
+                    {
+                        if (colliders[o].isTrigger || bodies[o] == bodies[t] || (bodies[o] != null && !bodies[o].isKinematic && o < t) || !Overlap(bounds[t], bounds[o])) continue;
+                        colliding.Add(new KeyValuePair<Collider, Collider>(trigger, colliders[o]));
+                    }
+                }
                 if (!trigger.isTrigger) continue;
                 for (int o = 0; o < colliders.Count; o++)
                 {
@@ -354,6 +366,16 @@ namespace UnityEngine
             foreach (var pair in before)
             {
                 if (!touching.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report("OnTriggerExit", pair.Key, pair.Value);
+            }
+            var collided = s_colliding;
+            s_colliding = colliding;
+            foreach (var pair in colliding)
+            {
+                if (!collided.Contains(pair)) Report("OnCollisionEnter", pair.Key, pair.Value);
+            }
+            foreach (var pair in collided)
+            {
+                if (!colliding.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report("OnCollisionExit", pair.Key, pair.Value);
             }
         }
 
@@ -421,16 +443,17 @@ namespace UnityEngine
             return collider && collider.enabled && collider.gameObject.activeInHierarchy;
         }
 
-        // Both colliders' objects hear of the other, and so does a body the collider belongs to.
+        // Both colliders' objects hear of the other (a collision of it), and so does a body the collider belongs to.
         static void Report(string message, Collider a, Collider b)
         {
             foreach (var side in new[] { new KeyValuePair<Collider, Collider>(a, b), new KeyValuePair<Collider, Collider>(b, a) })
             {
                 if (!side.Key) continue;
                 GameObject self = side.Key.gameObject;
-                self.SendMessage(message, side.Value, SendMessageOptions.DontRequireReceiver);
+                object other = message.StartsWith("OnCollision") ? new Collision { collider = side.Value } : (object)side.Value;
+                self.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
                 Rigidbody body = side.Key.GetComponentInParent<Rigidbody>();
-                if (body != null && body.gameObject != self) body.gameObject.SendMessage(message, side.Value, SendMessageOptions.DontRequireReceiver);
+                if (body != null && body.gameObject != self) body.gameObject.SendMessage(message, other, SendMessageOptions.DontRequireReceiver);
             }
         }
     }

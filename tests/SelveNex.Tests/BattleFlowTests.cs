@@ -396,6 +396,140 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // Jake as the start's prefab makes him, beside Finn, against Gumbalt, who ambushes them and
+        // summons his two guards; on Jake's turns his specials from the radial menu, each ending and
+        // the battle going on (Finn defends): his dogerang (the first special's third level) flies
+        // past the three enemies and hurts each; his punch (its first level) hurts the first; his
+        // decoy (the second special) stands in front of Finn until Jake's next turn; his whirlwind
+        // spin slap (the third) hurts its target and, its Boggled chance made sure, leaves him Boggled.
+        [Fact]
+        public void JakesSpecialsDogerangPunchDecoyAndWhirlwind()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATPlayerPawn jake = Join(game, "Jake");
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.playerProgress.jakeStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub3 | AbilitiesList.Ability2 | AbilitiesList.Ability2_Sub1 | AbilitiesList.Ability3 | AbilitiesList.Ability3_Sub1);
+            Set(Go(jake).GetComponentInChildren<WhirlwindSpinSlap>(), "m_boggledChance", 100f);
+            game.random = new Sellaren.Random(2);
+            float[][] specials = { new[] { -1f, 1f, -1f, 1f, 1f, 1f }, new[] { -1f, 1f, -1f, 1f, -1f, 1f }, new[] { -1f, 1f, 0f, 1f, -1f, 1f }, new[] { -1f, 1f, 1f, 1f, -1f, 1f } };
+
+            game.StartBattle(Encounter(gumbalt), false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            var used = new List<Type>();
+            Decoy decoy = null;
+            for (int turn = 0; turn < 40 && used.Count < specials.Length; turn++)
+            {
+                IBattlePawn pawn = Specials(game, finn, jake, specials[used.Count]);
+                if (pawn != (IBattlePawn)jake) continue;
+                ActionExecutor executor = pawn.battleActions.currentAction.executor;
+                Dictionary<IBattlePawn, int> before = battle.enemyTeam.ToDictionary(e => e, e => e.info.lostHealth);
+                if (decoy != null)
+                {
+                    Assert.Null(((IBattlePawn)finn).battlePosition.decoy);
+                    Assert.False(decoy.transform.GetChild(0).gameObject.activeSelf);
+                }
+                used.Add(executor.GetType());
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 900));
+                List<IBattlePawn> targets = executor.currentTargets;
+                if (executor is Dogerang) Assert.Equal(3, targets.Count);
+                if (executor is JakesDecoy)
+                {
+                    decoy = ((IBattlePawn)finn).battlePosition.decoy;
+                    Assert.True(decoy.transform.GetChild(0).gameObject.activeSelf);
+                }
+                else Assert.True(targets.TrueForAll(t => t.info.lostHealth > before[t]), executor.GetType().Name + " " + targets.Count + " " + string.Join(",", targets.ConvertAll(t => t.info.lostHealth - before[t])));
+            }
+            Assert.Equal(new[] { typeof(Dogerang), typeof(JakesPunch), typeof(JakesDecoy), typeof(WhirlwindSpinSlap) }, used);
+            Assert.True(Info(jake).CheckBunkEffect(BunkEffectType.Boggled));
+            Assert.True(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // Finn, BMO and Marceline as the start's prefabs make them against Gumbalt, who ambushes
+        // them; on their turns their own strikes from the radial menu hurt the first enemy, each
+        // ending and the battle going on: Finn's righteous strike (his second special) grabs his
+        // other sword and his own again after, his speedy strike (the third) may repeat; BMO's
+        // basic attack and his game changer (his third special) fire their shots; Marceline's claws
+        // (her first special) strike until her axe or a failed strike ends them.
+        [Fact]
+        public void FinnBmoAndMarcelinesOwnStrikes()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATPlayerPawn bmo = Join(game, "BMO");
+            ATPlayerPawn marceline = Join(game, "Marceline");
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.playerProgress.finnStats.UnlockAbility(AbilitiesList.Ability2 | AbilitiesList.Ability2_Sub1 | AbilitiesList.Ability3 | AbilitiesList.Ability3_Sub1);
+            game.playerProgress.bmoStats.UnlockAbility(AbilitiesList.Ability3 | AbilitiesList.Ability3_Sub1);
+            game.playerProgress.marcelineStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
+            game.random = new Sellaren.Random(2);
+            var plan = new List<KeyValuePair<IBattlePawn, float[]>>
+            {
+                new KeyValuePair<IBattlePawn, float[]>(finn, new[] { -1f, 1f, 0f, 1f, -1f, 1f }),
+                new KeyValuePair<IBattlePawn, float[]>(finn, new[] { -1f, 1f, 1f, 1f, -1f, 1f }),
+                new KeyValuePair<IBattlePawn, float[]>(bmo, new[] { 0f, 1f }),
+                new KeyValuePair<IBattlePawn, float[]>(bmo, new[] { -1f, 1f, 1f, 1f, -1f, 1f }),
+                new KeyValuePair<IBattlePawn, float[]>(marceline, new[] { -1f, 1f, -1f, 1f, -1f, 1f }),
+            };
+            ATWeapon righteous = Go(finn).GetComponentInChildren<ATWeapon>(true);
+
+            game.StartBattle(Encounter(gumbalt), false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            var used = new List<Type>();
+            for (int turn = 0; turn < 40 && plan.Count > 0; turn++)
+            {
+                IBattlePawn hero = plan[0].Key;
+                IBattlePawn pawn = Specials(game, finn, hero, plan[0].Value);
+                if (pawn != hero) continue;
+                plan.RemoveAt(0);
+                ActionExecutor executor = pawn.battleActions.currentAction.executor;
+                IBattlePawn target = executor.currentTargets[0];
+                int before = target.info.lostHealth;
+                used.Add(executor.GetType());
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 900));
+                Assert.True(target.info.lostHealth > before, executor.GetType().Name);
+            }
+            Assert.Equal(new[] { typeof(FinnsAbility), typeof(SpeedyAbility), typeof(BmoRangedAbility), typeof(BmoGameChanger), typeof(AxeNClaws) }, used);
+            Assert.Same(righteous, Field(finn.bsm, "m_currentWeapon").GetValue(finn.bsm));
+            Assert.True(finn.weapon.activeSelf && !Go(righteous).activeSelf);
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // One turn: on the hero's, with the party's action points full, the radial menu's buttons
+        // the stick points at (x, y pairs) and A for the target; every other hero defends. Gives
+        // whose turn it was, the hero's action running.
+        static IBattlePawn Specials(SelveNexGame game, ATPlayerPawn finn, IBattlePawn hero, float[] points)
+        {
+            BattleController battle = game.battleController;
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+            IBattlePawn pawn = battle.battleQueue[0].battlePawn;
+            if (pawn.team != Team.Player)
+            {
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 900));
+                return pawn;
+            }
+            MenuOpens(game, finn);
+            pawn = (IBattlePawn)Field(battle.playerBattleDirector, "m_currentPawn").GetValue(battle.playerBattleDirector);
+            if (pawn != hero)
+            {
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 900));
+                return pawn;
+            }
+            Set(battle, "m_actionPoints", battle.maxActionPoints);
+            for (int i = 0; i < points.Length; i += 2) Point(game, points[i], points[i + 1]);
+            Press(game);
+            Assert.True(Is(battle, BattleController.States.ExecuteAction));
+            return pawn;
+        }
+
         // Fleeing costs the party 2 action points: with the 1 point Finn opens a fresh game's battle
         // with (he is faster, so he goes first and gets it) the menu refuses it; after one attack
         // earns the second point, flee and its confirmation end the battle, nothing won, the
