@@ -1335,8 +1335,8 @@ namespace SelveNex.Player
             }
         }
 
-        // Jake's scooter: the models Jake turns into, its wheels, the seats the others ride on, and
-        // the parts of Jake it drives.
+        // Jake's scooter: the models Jake turns into, its wheels, the seats the others ride on, the
+        // parts of Jake it drives, and its movement's tuning.
         static JakeScooterAbility Scooter(ATPlayerPawn jake)
         {
             GameObject go = ((Component)jake).gameObject;
@@ -1364,6 +1364,11 @@ namespace SelveNex.Player
             Set(scooter, "m_jakePawn", jake);
             Set(scooter, "m_jakeRigidbody", go.GetComponent<Rigidbody>());
             Set(scooter, "m_jakeNavMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
+            // It rides up to twice as fast as walking, reached in a second, and coasts to a stop in two.
+            Set(scooter, "m_maxSpeed", 12f);
+            Set(scooter, "m_maxBackwardsSpeed", 4f);
+            Set(scooter, "m_accelerationRate", 12f);
+            Set(scooter, "m_decelerationRate", 6f);
             return scooter;
         }
 
