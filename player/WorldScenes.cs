@@ -1242,11 +1242,13 @@ namespace SelveNex.Player
             info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
             if (entityId == "HERO_Jake")
             {
-                // A cutscene's lip sync plays through the model shown.
+                // A cutscene's lip sync plays through the model shown (JakeX, stretched, shown
+                // only while an ability has him stretch).
                 JakeLipSync lipSync = go.AddComponent<JakeLipSync>();
                 GameObject jakeModel = Prefab(go, "Jake_MASTER");
                 GameObject jakeXModel = Prefab(go, "JakeX_MASTER");
                 jakeXModel.AddComponent<Animator>();
+                jakeXModel.SetActive(false);
                 Set(lipSync, "m_jakeLipSync", jakeModel.AddComponent<RogoDigital.Lipsync.LipSync>());
                 Set(lipSync, "m_jakeXLipSync", jakeXModel.AddComponent<RogoDigital.Lipsync.LipSync>());
                 jakeModel.AddComponent<JakeSetLipSyncActive>();

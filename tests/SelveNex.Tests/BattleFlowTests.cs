@@ -402,6 +402,7 @@ namespace SelveNex.Tests
         // past the three enemies and hurts each; his punch (its first level) hurts the first; his
         // decoy (the second special) stands in front of Finn until Jake's next turn; his whirlwind
         // spin slap (the third) hurts its target and, its Boggled chance made sure, leaves him Boggled.
+        // His lip sync plays through his stretched model while it is shown, then his own again.
         [Fact]
         public void JakesSpecialsDogerangPunchDecoyAndWhirlwind()
         {
@@ -413,6 +414,7 @@ namespace SelveNex.Tests
             BattleController battle = game.battleController;
             game.playerProgress.jakeStats.UnlockAbility(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub3 | AbilitiesList.Ability2 | AbilitiesList.Ability2_Sub1 | AbilitiesList.Ability3 | AbilitiesList.Ability3_Sub1);
             Set(Go(jake).GetComponentInChildren<WhirlwindSpinSlap>(), "m_boggledChance", 100f);
+            JakeLipSync lipSync = Go(jake).GetComponent<JakeLipSync>();
             game.random = new Sellaren.Random(2);
             float[][] specials = { new[] { -1f, 1f, -1f, 1f, 1f, 1f }, new[] { -1f, 1f, -1f, 1f, -1f, 1f }, new[] { -1f, 1f, 0f, 1f, -1f, 1f }, new[] { -1f, 1f, 1f, 1f, -1f, 1f } };
 
@@ -425,6 +427,7 @@ namespace SelveNex.Tests
                 IBattlePawn pawn = Specials(game, finn, jake, specials[used.Count]);
                 if (pawn != (IBattlePawn)jake) continue;
                 ActionExecutor executor = pawn.battleActions.currentAction.executor;
+                Assert.Same(LipSyncOf(jake, "JakeX_MASTER"), Field(lipSync, "m_currentLipSync").GetValue(lipSync));
                 Dictionary<IBattlePawn, int> before = battle.enemyTeam.ToDictionary(e => e, e => e.info.lostHealth);
                 if (decoy != null)
                 {
@@ -445,8 +448,14 @@ namespace SelveNex.Tests
             Assert.Equal(new[] { typeof(Dogerang), typeof(JakesPunch), typeof(JakesDecoy), typeof(WhirlwindSpinSlap) }, used);
             Assert.True(Info(jake).CheckBunkEffect(BunkEffectType.Boggled));
             Assert.True(Go(jake).transform.Find("Jake_MASTER").gameObject.activeSelf);
+            Assert.Same(LipSyncOf(jake, "Jake_MASTER"), Field(lipSync, "m_currentLipSync").GetValue(lipSync));
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        static RogoDigital.Lipsync.LipSync LipSyncOf(ATPlayerPawn jake, string model)
+        {
+            return Go(jake).transform.Find(model).GetComponent<RogoDigital.Lipsync.LipSync>();
         }
 
         // Finn, BMO and Marceline as the start's prefabs make them against Gumbalt, who ambushes
