@@ -123,10 +123,10 @@ namespace SelveNex.Player
         {
             Transform island = new GameObject("Island").transform;
             Build<BoxCollider>("Ground", island, g => g.size = new Vector3(40f, 2f, 40f)).transform.position = new Vector3(0f, -1f, 50f);
-            // Its nav mesh: the ground's top, baked with the scene.
+            // Its nav mesh: the ground's top beyond the shore, baked with the scene.
             UnityEngine.AI.NavMesh.AddNavMeshData(new UnityEngine.AI.NavMeshData
             {
-                vertices = new[] { new Vector3(-20f, 0f, 30f), new Vector3(-20f, 0f, 70f), new Vector3(20f, 0f, 70f), new Vector3(20f, 0f, 30f) },
+                vertices = new[] { new Vector3(-20f, 0f, 33f), new Vector3(-20f, 0f, 70f), new Vector3(20f, 0f, 70f), new Vector3(20f, 0f, 33f) },
                 indices = new[] { 0, 1, 2, 0, 2, 3 },
             });
             Dock dock = Build<Dock>("Dock", island, d => ((Component)d).transform.position = new Vector3(0f, 0f, 34f));

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.AI (NavMeshAgent, NavMesh, NavMeshData, obstacles, links, paths): keeps what the game sets and
-// gives it back; agents do not move by themselves. The nav mesh is the walkable triangles of the NavMeshData a scene adds:
-// they are its triangulation, and a position samples to the nearest point on them; a path is a straight line.
+// gives it back. The nav mesh is the walkable triangles of the NavMeshData a scene adds: they are its triangulation, and a
+// position samples to the nearest point on them; a path is a straight line, along which an enabled agent moves its object
+// each frame at its speed.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
@@ -212,8 +213,11 @@ namespace UnityEngine.AI
             }
         }
 
+        // The destination is the nearest point of the nav mesh, where a scene has one.
         public bool SetDestination(Vector3 target)
         {
+            NavMeshHit hit;
+            if (NavMesh.SamplePosition(target, out hit, float.PositiveInfinity, NavMesh.AllAreas)) target = hit.position;
             NavMesh.CalculatePath(transform.position, target, NavMesh.AllAreas, m_path);
             m_destination = target;
             m_hasPath = true;
@@ -235,6 +239,25 @@ namespace UnityEngine.AI
 
         public void CompleteOffMeshLink()
         {
+        }
+
+        // The frame's move: while enabled, with a path and not stopped, toward the destination at its speed until within
+        // stoppingDistance, turning at its angular speed to where it goes when updateRotation is on; velocity is the move.
+        internal void Move(float deltaTime)
+        {
+            Vector3 from = transform.position;
+            float remaining = remainingDistance;
+            if (isActiveAndEnabled && m_hasPath && !isStopped && remaining > stoppingDistance)
+            {
+                transform.position = Vector3.MoveTowards(from, m_destination, Mathf.Min(speed * deltaTime, remaining - stoppingDistance));
+                Vector3 heading = m_destination - from;
+                heading.y = 0f;
+                if (updateRotation && heading != Vector3.zero)
+                {
+                    transform.rotation = Quaternion.RotateTowards(transform.rotation, Quaternion.LookRotation(heading), angularSpeed * deltaTime);
+                }
+            }
+            velocity = deltaTime > 0f ? (transform.position - from) / deltaTime : Vector3.zero;
         }
     }
 

@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop, Time, coroutines and yield instructions. Engine.RunFrames is the one
 // entry the player program and the tests call to run frames: Start, FixedUpdate, the physics step,
-// Update, coroutines, Invoke, LateUpdate, end-of-frame coroutines and destruction, in Unity's order.
+// Update, coroutines, Invoke, the nav agents' moves, LateUpdate, end-of-frame coroutines and destruction, in Unity's order.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -245,6 +245,8 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (mb.m_started && mb.isActiveAndEnabled) Messages.Call(mb, "Update");
             StepCoroutines(Coroutine.Phase.Update);
             RunInvokes();
+            // Nav agents move after the scripts' Update, before LateUpdate.
+            foreach (var agent in Live<AI.NavMeshAgent>()) agent.Move(Time.deltaTime);
             foreach (var mb in Behaviours()) if (mb.m_started && mb.isActiveAndEnabled) Messages.Call(mb, "LateUpdate");
             StepCoroutines(Coroutine.Phase.EndOfFrame);
             ProcessDestroyQueue();

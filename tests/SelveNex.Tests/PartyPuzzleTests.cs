@@ -122,6 +122,8 @@ namespace SelveNex.Tests
             Assert.Equal(down, plate.transform.localPosition);
             Assert.Equal(open, gate.transform.localPosition);
 
+            // Jake leads there, as a follower walks after the leader.
+            TestScene.Call(game.party, "SetLeader", ATPlayerPawn.PlayerType.Jake);
             jake.position = onButton;
             finn.position = away;
             Engine.RunFrames(70);
