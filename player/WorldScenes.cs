@@ -252,6 +252,7 @@ namespace SelveNex.Player
             go.AddComponent<UnityEngine.AI.NavMeshObstacle>();
             var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
             Set(info, "m_ID", id);
+            Set(info, "neck", Neck(go));
             var pawn = (ATAIPawn)go.AddComponent(pawnType ?? typeof(ATAIPawn));
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
@@ -274,11 +275,43 @@ namespace SelveNex.Player
             var states = go.AddComponent<ATPawnStateMachine>();
             Set(states, "m_battleStateMachine", battle);
             Set(states, "m_animationController", new RuntimeAnimatorController());
+            WorldAI(go, pawn, states);
             if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
+        }
+
+        // An enemy's parts in the world: its AI state machine (spawning, idle, wander, chase, battle,
+        // knocked out), which its controller runs through its pawn state machine while it explores,
+        // the nav agent and obstacle it switches, its eye line, a trigger the leader bumps into (its
+        // kinematic body has it and its collider report to it and to a pit), and what makes a combat
+        // enemy look for the player, walk and run. Whether it wanders and chases is the level's (a
+        // squad spawner's) to say.
+        static void WorldAI(GameObject go, ATAIPawn pawn, ATPawnStateMachine states)
+        {
+            var ai = go.AddComponent<ATAIStateMachine>();
+            Set(states, "m_mainStateMachine", ai);
+            Set(states, "m_aiStateMachine", ai);
+            Set(pawn, "m_stateMachine", ai);
+            go.AddComponent<ATAIController>();
+            go.AddComponent<Rigidbody>().isKinematic = true;
+            Set(pawn, "m_navMeshAgent", go.GetComponent<UnityEngine.AI.NavMeshAgent>());
+            Set(pawn, "m_navMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
+            Transform eyeLine = Part(go, "EyeLine");
+            eyeLine.localPosition = new Vector3(0f, 1.7f, 0f);
+            Set(pawn, "m_eyeLine", eyeLine);
+            GameObject bump = Part(go, "Bump").gameObject;
+            bump.layer = LayerMask.NameToLayer("Trigger");
+            SphereCollider volume = bump.AddComponent<SphereCollider>();
+            volume.isTrigger = true;
+            volume.center = new Vector3(0f, 1f, 0f);
+            volume.radius = 1.5f;
+            Set(pawn, "m_typeOfAI", TypeOfAI.Combat);
+            Set(pawn, "m_canViewPlayer", true);
+            pawn.walkSpeed = 2f;
+            pawn.runSpeed = 5f;
         }
 
         // The boss Gumbalt, who summons his allies in battle, two at a time, made at the battle's
@@ -1212,6 +1245,15 @@ namespace SelveNex.Player
             });
         }
 
+        // A body's neck, at a neck's height over its feet: its info stands where the neck is, and
+        // an enemy looks for the leader's.
+        static Transform Neck(GameObject go)
+        {
+            Transform neck = Part(go, "Neck");
+            neck.localPosition = new Vector3(0f, 1.5f, 0f);
+            return neck;
+        }
+
         // A hero prefab under prefabs, with the controller asked for: on the Player layer, walking on
         // the Default layer, with a slot for the props it carries, its footsteps and the abilities
         // its pawn uses; Jake carries his two models (on land and on the boat).
@@ -1230,7 +1272,7 @@ namespace SelveNex.Player
             // Marceline's info keeps her wolf form.
             var info = (PlayerPawnInfo)go.AddComponent(name == "Marceline" ? typeof(MarcelinePawnInfo) : typeof(PlayerPawnInfo));
             Set(info, "m_ID", entityId);
-            Set(info, "neck", Prefab(go, "Neck").transform);
+            Set(info, "neck", Neck(go));
             info.playerType = (ATPlayerPawn.PlayerType)Enum.Parse(typeof(ATPlayerPawn.PlayerType), name);
             if (entityId == "HERO_Jake")
             {

@@ -257,6 +257,56 @@ namespace SelveNex.Tests
             Assert.Equal(2, Sellaren.Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Healing_HeartVial));
         }
 
+        // Enemies a level places on the island, from the pirate's prefab: one of a squad, set to
+        // wander and chase, sees the leader landed at the dock, runs at him and, near him, starts the
+        // battle; one on patrol, whose way crosses a pit, falls in and dies there.
+        [Fact]
+        public void OnTheIslandAPirateChasesTheLeaderIntoBattleAndAPitKillsAnother()
+        {
+            TestScene.FreshSaveFolder();
+            int exitCode;
+            Run("enter\n" + Waits + "w w w w\n" + Waits, out exitCode);
+            TestScene.Errors.Clear();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            var level = new GameObject("Level");
+            level.SetActive(false);
+            ATAIPawn prefab = SelveNex.Player.WorldScenes.FighterPrefab(level, "Pirate", "NME_Pirates_1", null);
+
+            ATAIPawn chaser = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, 48f), Quaternion.Euler(0f, 180f, 0f));
+            chaser.canWander = chaser.canChase = true;
+            SelveNex.Player.FirstScene.Build<CombatSquad>("Squad", s =>
+            {
+                ((Component)s).transform.position = new Vector3(0f, 1f, 48f);
+                SelveNex.Player.FirstScene.Set(s, "m_battleInfo", new BattleInfo
+                {
+                    sceneName = SelveNex.Player.WorldScenes.BattleArenaPacket,
+                    triggerPawns = new System.Collections.Generic.List<ATAIPawn> { chaser },
+                    enemyFleeTransforms = new Transform[0],
+                    playerFleeTransforms = new Transform[0],
+                });
+            });
+            ATAIPawn patroller = UnityEngine.Object.Instantiate(prefab, new Vector3(8f, 0f, 46f), Quaternion.Euler(0f, 180f, 0f));
+            SelveNex.Player.FirstScene.Set(patroller, "m_patrolRoute", new[] { new GameObject("PatrolPoint").transform });
+            patroller.patrolRoute[0].position = new Vector3(8f, 0f, 36f);
+            GameObject pit = new GameObject("Pit");
+            pit.layer = LayerMask.NameToLayer("DeathBox");
+            pit.transform.position = new Vector3(8f, 0.5f, 40f);
+            BoxCollider hole = pit.AddComponent<BoxCollider>();
+            hole.isTrigger = true;
+            hole.size = new Vector3(3f, 1f, 3f);
+            var trigger = pit.AddComponent<Sellaren.EventTrigger>();
+            trigger.handlers.Add(pit.AddComponent<DeathBoxEvent>());
+            trigger.SetSupportedLayers(1 << LayerMask.NameToLayer("Default"));
+
+            var states = chaser.GetComponent<ATAIStateMachine>();
+            Assert.True(Engine.RunUntil(() => ATAIStateMachine.States.Chase.Equals(states.currentState), 300));
+            Vector3 seen = ((Component)chaser).transform.position;
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            Assert.True(Vector3.Distance(seen, ((Component)game.party.leader).transform.position) > 7f);
+            Assert.True(patroller == null);
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
         // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
         // the menus follow the input method in use.
         [Fact]
