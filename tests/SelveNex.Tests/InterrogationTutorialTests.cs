@@ -204,19 +204,11 @@ namespace SelveNex.Tests
             return table;
         }
 
-        // The suspect, an enemy of the level made from its prefab with the AI controller and state
-        // machines that move it to the room and back.
+        // The suspect, an enemy of the level made from its prefab, whose AI controller and state
+        // machines move it to the room and back.
         static ATAIPawn Suspect()
         {
-            ATAIPawn prefab = TestScene.AIPrefab();
-            GameObject go = ((Component)prefab).gameObject;
-            ATPawnStateMachine states = go.AddComponent<ATPawnStateMachine>();
-            ATAIStateMachine ai = go.AddComponent<ATAIStateMachine>();
-            Set(states, "m_animationController", new RuntimeAnimatorController());
-            Set(states, "m_mainStateMachine", ai);
-            Set(states, "m_aiStateMachine", ai);
-            go.AddComponent<ATAIController>();
-            return UnityEngine.Object.Instantiate(prefab);
+            return UnityEngine.Object.Instantiate(WorldScenes.FighterPrefab(TestScene.Prefabs, "Gnome", "NME_FireGiant_1", null));
         }
 
         // The room, switched off until an interrogation: anchors for the heroes and the suspect,
