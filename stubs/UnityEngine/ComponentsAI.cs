@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.AI (NavMeshAgent, NavMesh, NavMeshData, obstacles, links, paths): keeps what the game sets and
 // gives it back. The nav mesh is the walkable triangles of the NavMeshData a scene adds: they are its triangulation, and a
-// position samples to the nearest point on them; a path is a straight line, along which an enabled agent moves its object
-// each frame at its speed.
+// position samples to the nearest point on them (as an agent's destination does); a path is a straight line, along which
+// an enabled agent moves its object each frame at its speed.
 using System.Collections.Generic;
 
 namespace UnityEngine.AI
