@@ -356,27 +356,24 @@ namespace UnityEngine
                     touching.Add(new KeyValuePair<Collider, Collider>(trigger, other));
                 }
             }
-            var before = s_touching;
-            s_touching = touching;
-            foreach (var pair in touching)
+            s_touching = ReportChanges(s_touching, touching, "OnTriggerEnter", "OnTriggerExit");
+            s_colliding = ReportChanges(s_colliding, colliding, "OnCollisionEnter", "OnCollisionExit");
+        }
+
+        // Reports the pairs that began touching with enter and those that stopped with exit, and
+        // returns the pairs touching now. A collider that was disabled or destroyed while touching
+        // reports no exit, as in Unity.
+        static HashSet<KeyValuePair<Collider, Collider>> ReportChanges(HashSet<KeyValuePair<Collider, Collider>> before, HashSet<KeyValuePair<Collider, Collider>> now, string enter, string exit)
+        {
+            foreach (var pair in now)
             {
-                if (!before.Contains(pair)) Report("OnTriggerEnter", pair.Key, pair.Value);
+                if (!before.Contains(pair)) Report(enter, pair.Key, pair.Value);
             }
-            // A collider that was disabled or destroyed inside a trigger reports no exit, as in Unity.
             foreach (var pair in before)
             {
-                if (!touching.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report("OnTriggerExit", pair.Key, pair.Value);
+                if (!now.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report(exit, pair.Key, pair.Value);
             }
-            var collided = s_colliding;
-            s_colliding = colliding;
-            foreach (var pair in colliding)
-            {
-                if (!collided.Contains(pair)) Report("OnCollisionEnter", pair.Key, pair.Value);
-            }
-            foreach (var pair in collided)
-            {
-                if (!colliding.Contains(pair) && Enabled(pair.Key) && Enabled(pair.Value)) Report("OnCollisionExit", pair.Key, pair.Value);
-            }
+            return now;
         }
 
         // The body's move up to where one of its solid colliders would enter, by world bounds, a solid
