@@ -479,18 +479,13 @@ namespace SelveNex.Player
             });
         }
 
-        // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
-        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
-        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit.
+        // The effects pool (VFXPool): a blank effect, one waiting, for each kind the game's code takes
+        // from it, every kind but None: the hits of each element (a strike's type picks its hit),
+        // the status effects, items, flashes, BMO's powers, the boat's cannon, the Flame Guard's
+        // cannon and the rest.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
-            VFXPool.ObjectType[] types =
-            {
-                VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
-                VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
-                VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
-                VFXPool.ObjectType.FlameGuardMagicContact, VFXPool.ObjectType.FlameGuardDirectContact, VFXPool.ObjectType.FireHit,
-            };
+            VFXPool.ObjectType[] types = Array.FindAll((VFXPool.ObjectType[])Enum.GetValues(typeof(VFXPool.ObjectType)), t => t != VFXPool.ObjectType.None);
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
         }
@@ -514,6 +509,9 @@ namespace SelveNex.Player
             Set(popUp, "m_popUpType", type);
             Set(popUp, "m_hitText", Text(Go(popUp), "Hit"));
             Set(popUp, "m_aditionalText", Text(Go(popUp), "Additional"));
+            // Its texts (missed, blocked, immune, overkill) are the Combat table's.
+            foreach (string text in new[] { "m_hitText", "m_aditionalText" })
+                Set(Field(popUp, text).GetValue(popUp), "m_type", LocalizationType.Combat);
             popUp.animations = new AnimationClip[32];
             return popUp;
         }

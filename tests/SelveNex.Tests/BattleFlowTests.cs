@@ -78,7 +78,8 @@ namespace SelveNex.Tests
 
         // The Fire Giant ambushes Finn and its blow burns him: at the end of its turn Overheat lands
         // on him and its pop-up shows over him, after the blow's damage pop-up has gone back to its
-        // own pool; the giant's turn ends and Finn's menu opens.
+        // own pool; the giant's turn ends and Finn's menu opens. A miss shown over Finn reads the
+        // Combat table's text.
         [Fact]
         public void OverheatLandingShowsItsPopUpAndTheTurnEnds()
         {
@@ -95,6 +96,9 @@ namespace SelveNex.Tests
             Assert.Equal("Overheat", ((Localizable)Field(shown, "m_hitText").GetValue(shown)).Text.text);
             Assert.True(Info(finn).CheckBunkEffect(BunkEffectType.Overheat));
             MenuOpens(game, finn);
+            CombatPopUpManager.Instance.ShowPopUp(finn, GenericPopUpType.Miss);
+            GenericCombatPopUp missed = Array.Find(UnityEngine.Object.FindObjectsOfType<GenericCombatPopUp>(), p => p.pawn == (IBattlePawn)finn);
+            Assert.Equal("Missed", ((Localizable)Field(missed, "m_hitText").GetValue(missed)).Text.text);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -102,7 +106,8 @@ namespace SelveNex.Tests
         // first summons his allies, two banana guards made from his allies' prefab as the battle
         // started, which step onto the spots either side of him; the battle goes on, Finn hitting
         // the first enemy, a guard, until it is knocked out and Gumbalt, his guards up, has
-        // calibrated his blaster to another element.
+        // calibrated his blaster to another element; his blaster's next shot hits Finn with that
+        // element's hit.
         [Fact]
         public void HeroFightsTheBossGumbaltAndTheGuardsHeSummons()
         {
@@ -134,6 +139,11 @@ namespace SelveNex.Tests
             Assert.True(gumbalt.isAlive && guards[1].isAlive);
             // With his guards up, his next turn retuned his blaster to another element.
             Assert.NotEqual(AttackType.Electro, Element(gumbalt));
+            int shots = 0;
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)gumbalt && by.battleActions.currentAction == by.battleActions.basicAbility) shots++; };
+            for (int turn = 0; shots == 0 && turn < 40; turn++)
+                PlayTurn(game, finn, () => Press(game));
+            Assert.Equal(1, shots);
             Assert.True(Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
