@@ -277,6 +277,7 @@ namespace SelveNex.Player
             if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
+            else if (id == "NME_Pirates_1") go.AddComponent<PirateBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
@@ -1388,7 +1389,8 @@ namespace SelveNex.Player
                 return clip;
             }
 
-            // A clip that plays only while a float parameter of the animator is above 0.
+            // A clip that plays only while a float parameter of the animator is above 0 or a bool
+            // one is on.
             protected static Clip When(string parameter, Clip clip)
             {
                 clip.when = Animator.StringToHash(parameter);
@@ -1417,7 +1419,7 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f || animator.GetBool(c.when)) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)));
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
                     if (m_playing.trigger) animator.ResetTrigger(m_playing.parameter);
@@ -1635,6 +1637,28 @@ namespace SelveNex.Player
             }
         }
 
+        // The pirate's battle clips, before every fighter's: holding a weapon (his animator's
+        // HasWeapon, on as his controller starts, for he starts with one in hand) he throws it,
+        // and ends once it has had time to land; empty-handed, he grabs another, and ends.
+        public class PirateBattleClips : BattleClips
+        {
+            static readonly Clip[] s_pirateClips = Concat(new[]
+            {
+                When("HasWeapon", Play("Ability1", true, new[] { 0.3f, 1.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Hurt", "End" })),
+                Play("Ability1", true, new[] { 0.4f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "SpawnWeapon", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_pirateClips; }
+            }
+
+            void Start()
+            {
+                GetComponent<Animator>().SetBool("HasWeapon", true);
+            }
+        }
+
         // Mother Varmint's battle clips, before every fighter's: her punch (it starts, the hero is
         // hurt, the punch and the action end); her tail launches four eggs (the launch ends by
         // itself); an arm regrows (the arm revives, then the action goes on) and her healing (she
@@ -1789,6 +1813,12 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Ability3) return typeof(GumbaldBlasterCalibration);
                     if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
                     break;
+                case "NME_Pirates_1":
+                    // His strike while he holds a weapon, and the throw of it (or, empty-handed,
+                    // the grab of another).
+                    if (action == BattleAbilityType.BasicAttack) return typeof(PirateBasicAbility);
+                    if (action == BattleAbilityType.Ability1) return typeof(ThrowWeaponAbility);
+                    break;
                 case "NME_FlameGuard_1":
                     // His fire-up, which strengthens his strike and his cannon, and the cannon.
                     if (action == BattleAbilityType.Ability1) return typeof(FlameGuardFireUp);
@@ -1923,6 +1953,16 @@ namespace SelveNex.Player
                 // The cannon's barrel, where its shots leave from, and the fire of its hit.
                 Set(executor, "m_barrel", Part(pawn, "Barrel"));
                 Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.FireHit });
+            }
+            else if (executor is ThrowWeaponAbility)
+            {
+                // A weapon of the general pool's, a new one at random each time, held in his hand
+                // and thrown in an arc; his strike needs one in hand.
+                Set(executor, "m_weaponType", GeneralPool.ObjectType.None);
+                Set(executor, "m_barrel", Part(pawn, "Hand"));
+                Set(executor, "m_angle", 30f);
+                Set(executor, "m_scaleUpSpeed", 0.2f);
+                Set(((Component)executor).GetComponent<PirateBasicAbility>(), "m_ability1", executor);
             }
         }
 

@@ -72,6 +72,7 @@ namespace Google2u
 			"NME_FlameGuard_1_BasicAttack",
 			"NME_FlameGuard_1_Ability1",
 			"NME_FlameGuard_1_Ability2",
+			"NME_Pirates_1_Ability1",
 		};
 		private Abilities()
 		{
@@ -126,7 +127,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("HERO_Marceline_SuperAbility", "Marceline", "SuperAbility", "0", "0", "Ultimate", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_FireGiant_1_BasicAttack", "NME_FireGiant_1", "BasicAttack", "10", "0", "Flames", "true", "Overheat", "20", "1"));
 			Rows.Add(new AbilitiesRow("NME_FireGiant_1_Ability1", "NME_FireGiant_1", "Ability1", "15", "2", "Flames", "false", "Overheat", "30", "4"));
-			Rows.Add(new AbilitiesRow("NME_Pirates_1_BasicAttack", "NME_Pirates_1", "BasicAttack", "8", "0", "Physical", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Pirates_1_BasicAttack", "NME_Pirates_1", "BasicAttack", "8", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_BasicAttack", "NME_Gumbalt_1", "BasicAttack", "12", "0", "Electro", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability1", "NME_Gumbalt_1", "Ability1", "0", "2", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability2", "NME_Gumbalt_1", "Ability2", "18", "3", "Electro", "false", "Shocked", "30", "4"));
@@ -141,6 +142,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_BasicAttack", "NME_FlameGuard_1", "BasicAttack", "10", "0", "Flames", "true", "Overheat", "10", "1"));
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability1", "NME_FlameGuard_1", "Ability1", "5", "1", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability2", "NME_FlameGuard_1", "Ability2", "14", "2", "Flames", "false", "Overheat", "20", "1"));
+			Rows.Add(new AbilitiesRow("NME_Pirates_1_Ability1", "NME_Pirates_1", "Ability1", "11", "2", "Physical", "false", "", "0", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -218,6 +220,7 @@ namespace Google2u
 			NME_FlameGuard_1_BasicAttack = 58,
 			NME_FlameGuard_1_Ability1 = 59,
 			NME_FlameGuard_1_Ability2 = 60,
+			NME_Pirates_1_Ability1 = 61,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

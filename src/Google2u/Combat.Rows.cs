@@ -234,6 +234,8 @@ namespace Google2u
 			"NME_FlameGuard_1_Ability1_Description",
 			"NME_FlameGuard_1_Ability2",
 			"NME_FlameGuard_1_Ability2_Description",
+			"NME_Pirates_1_Ability1",
+			"NME_Pirates_1_Ability1_Description",
 		};
 		private Combat()
 		{
@@ -342,7 +344,7 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_FireGiant_1_Ability1_Description", "Burns every hero. May cause Overheat.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Pirates_1", "Pirate", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Pirates_1_Tip", "Soaked in sea water: Electro hurts it more.", "", "", "", "", ""));
-			Rows.Add(new CombatRow("NME_Pirates_1_BasicAttack", "Throw", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_1_BasicAttack", "Strike", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1", "Gumbalt", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Tip", "Righteousness gets through his armour; Jinx does little. Never sleepy.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1_BasicAttack", "Blaster", "", "", "", "", ""));
@@ -470,6 +472,8 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability1_Description", "Stokes his flames, up to three times, raising the power of his jab and his cannon. Freeze puts them out.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2", "Fire Cannon", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2_Description", "Fires at one hero and never misses. May cause Overheat.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_1_Ability1", "Weapon Throw", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_1_Ability1_Description", "Throws the weapon in his hand at one hero; empty-handed, he grabs another.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -698,6 +702,8 @@ namespace Google2u
 			NME_FlameGuard_1_Ability1_Description = 222,
 			NME_FlameGuard_1_Ability2 = 223,
 			NME_FlameGuard_1_Ability2_Description = 224,
+			NME_Pirates_1_Ability1 = 225,
+			NME_Pirates_1_Ability1_Description = 226,
 		}
 	}
 }

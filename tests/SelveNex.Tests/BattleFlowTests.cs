@@ -226,6 +226,39 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // The start's pirate against Finn, who defends on his turns. With the enemies' action
+        // points full, the pirate throws the weapon in his hand, which hurts Finn; empty-handed, he
+        // cannot strike, so his next turn grabs another weapon (the throw's name turns to the
+        // grab's); with no points left he strikes with it. Each action ends and the battle goes on.
+        [Fact]
+        public void PirateThrowsHisWeaponThenStrikesWhileHeHoldsOne()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn pirate = Giant("NME_Pirates_1");
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            var used = new List<string>();
+            var hurt = new List<Type>();
+            battle.OnBattleStateChanged += (state, last, pawn) => { if (pawn == (IBattlePawn)pirate && state == BattleController.States.ExecuteAction) used.Add(pawn.battleActions.currentAction.executor.GetType().Name + " " + Info(pawn).GetComponentInChildren<ThrowWeaponAbility>().hasWeapon); };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)pirate) hurt.Add(by.battleActions.currentAction.executor.GetType()); };
+
+            game.StartBattle(Encounter(pirate));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 40 && !used.Contains("PirateBasicAbility True"); turn++)
+            {
+                battle.enemyActionPoints = used.Count == 0 ? battle.maxEnemyActionPoints : 0;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            Assert.Equal(new[] { "ThrowWeaponAbility True", "ThrowWeaponAbility False", "PirateBasicAbility True" }, used);
+            Assert.Equal("Grab weapon", ((IBattlePawn)pirate).battleActions.specialAbilities[0].name);
+            Assert.Equal(new[] { typeof(ThrowWeaponAbility), typeof(PirateBasicAbility) }, hurt);
+            MenuOpens(game, finn);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Finn and Jake as the start's hero prefabs make them, each with the executors of his
         // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
         // (left-up), his first special (left-up) and its first level (left-up) strike the first
