@@ -278,6 +278,7 @@ namespace SelveNex.Player
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
             else if (id == "NME_Pirates_1") go.AddComponent<PirateBattleClips>();
+            else if (id == "NME_BananaGuard_1") go.AddComponent<BananaGuardBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
@@ -1537,6 +1538,8 @@ namespace SelveNex.Player
                 Special("Ability1", "vfx1", "vfx2", "UseItem"),
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
                 Special("Ability3", "UseItem"),
+                // Gumbalt's bunk effects: their glow, the effect on every target, then the end.
+                Play("Ability4", true, new[] { 0.2f, 0.5f, 0.8f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "PlayVFX", "UseItem", "End" }),
                 // A hero's specials: the cast, the strike, then the end.
                 Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
                 Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2", "Start"), Special("Ability2_Sub3", "Start"),
@@ -1656,6 +1659,24 @@ namespace SelveNex.Player
             void Start()
             {
                 GetComponent<Animator>().SetBool("HasWeapon", true);
+            }
+        }
+
+        // A banana guard's battle clips, before every fighter's: his spear's thrust lights its
+        // magic, hurts the target and puts the magic out; his angry swipe, charging (his animator's
+        // IsCharging on), only shows it, and the next turn strikes; each then ends.
+        public class BananaGuardBattleClips : BattleClips
+        {
+            static readonly Clip[] s_guardClips = Concat(new[]
+            {
+                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Effect", "Dodge", "Hurt", "StopEffect", "End" }),
+                When("IsCharging", Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Start", "End" })),
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.6f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Hurt", "EndAttack", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_guardClips; }
             }
         }
 
@@ -1806,11 +1827,14 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Ability4) return typeof(MotherVarmintUltimate);
                     break;
                 case "NME_Gumbalt_1":
-                    // His summon of his guards, his blaster overload (a strike), his blaster's
-                    // calibration to another element, his block.
+                    // His blaster's shot, his summon of his guards, his blaster overload (a
+                    // strike), his blaster's calibration to another element, his bunk effects on
+                    // every hero, his block.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(GumbaltBasicAbillity);
                     if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
                     if (action == BattleAbilityType.Ability2) return typeof(AbilityExecutor);
                     if (action == BattleAbilityType.Ability3) return typeof(GumbaldBlasterCalibration);
+                    if (action == BattleAbilityType.Ability4) return typeof(GumbaldBunkEffectMaker);
                     if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
                     break;
                 case "NME_Pirates_1":
@@ -1818,6 +1842,12 @@ namespace SelveNex.Player
                     // the grab of another).
                     if (action == BattleAbilityType.BasicAttack) return typeof(PirateBasicAbility);
                     if (action == BattleAbilityType.Ability1) return typeof(ThrowWeaponAbility);
+                    break;
+                case "NME_BananaGuard_1":
+                    // His magic spear's thrust, and his angry swipe (one turn charging, the next
+                    // striking).
+                    if (action == BattleAbilityType.BasicAttack) return typeof(BananaGuardMagicSpear);
+                    if (action == BattleAbilityType.Ability1) return typeof(BananaGuardAngrySwipe);
                     break;
                 case "NME_FlameGuard_1":
                     // His fire-up, which strengthens his strike and his cannon, and the cannon.
@@ -1937,6 +1967,28 @@ namespace SelveNex.Player
                 foreach (string vfx in new[] { "m_summonningVFX", "m_summonnVFX1", "m_summonnVFX2" })
                     Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
             }
+            else if (executor is GumbaltBasicAbillity)
+            {
+                // His blaster's barrel, and the hit of its first element.
+                Set(executor, "m_barrel", Part(pawn, "Barrel"));
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.ElectroHit });
+            }
+            else if (executor is GumbaldBunkEffectMaker)
+            {
+                Set(executor, "m_debufVFX", Prefab(((Component)executor).gameObject, "DebufVFX"));
+            }
+            else if (executor is BananaGuardMagicSpear)
+            {
+                // The spear's ice magic, with its effect and hit.
+                Set(executor, "m_iceEffectSettings", new MagicSpearEffectSettings { damageVfx = VFXPool.ObjectType.IceHit, weaponEffect = Template<ParticleSystem>(((Component)executor).gameObject, "IceSpear") });
+            }
+            else if (executor is BananaGuardAngrySwipe)
+            {
+                // The cameras of his charging turn and of his strike, which does not repeat.
+                Set(executor, "m_repeatChance", new float[0]);
+                Set(executor, "m_chargingCamera", Build<Cinemachine.CinemachineVirtualCamera>("ChargingCamera", ((Component)executor).transform, c => { }));
+                Set(executor, "m_camera", Build<Cinemachine.CinemachineVirtualCamera>("SwipeCamera", ((Component)executor).transform, c => { }));
+            }
             else if (executor is FlameGuardFireUp)
             {
                 // The flames of each stage, from none to three, which hide as they wake until it
@@ -1962,6 +2014,7 @@ namespace SelveNex.Player
                 Set(executor, "m_barrel", Part(pawn, "Hand"));
                 Set(executor, "m_angle", 30f);
                 Set(executor, "m_scaleUpSpeed", 0.2f);
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.BasicHit });
                 Set(((Component)executor).GetComponent<PirateBasicAbility>(), "m_ability1", executor);
             }
         }

@@ -73,6 +73,8 @@ namespace Google2u
 			"NME_FlameGuard_1_Ability1",
 			"NME_FlameGuard_1_Ability2",
 			"NME_Pirates_1_Ability1",
+			"NME_Gumbalt_1_Ability4",
+			"NME_BananaGuard_1_Ability1",
 		};
 		private Abilities()
 		{
@@ -143,6 +145,8 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability1", "NME_FlameGuard_1", "Ability1", "5", "1", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_FlameGuard_1_Ability2", "NME_FlameGuard_1", "Ability2", "14", "2", "Flames", "false", "Overheat", "20", "1"));
 			Rows.Add(new AbilitiesRow("NME_Pirates_1_Ability1", "NME_Pirates_1", "Ability1", "11", "2", "Physical", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability4", "NME_Gumbalt_1", "Ability4", "0", "2", "Physical", "false", "", "40", "4"));
+			Rows.Add(new AbilitiesRow("NME_BananaGuard_1_Ability1", "NME_BananaGuard_1", "Ability1", "14", "2", "Physical", "true", "", "0", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -221,6 +225,8 @@ namespace Google2u
 			NME_FlameGuard_1_Ability1 = 59,
 			NME_FlameGuard_1_Ability2 = 60,
 			NME_Pirates_1_Ability1 = 61,
+			NME_Gumbalt_1_Ability4 = 62,
+			NME_BananaGuard_1_Ability1 = 63,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -236,6 +236,10 @@ namespace Google2u
 			"NME_FlameGuard_1_Ability2_Description",
 			"NME_Pirates_1_Ability1",
 			"NME_Pirates_1_Ability1_Description",
+			"NME_Gumbalt_1_Ability4",
+			"NME_Gumbalt_1_Ability4_Description",
+			"NME_BananaGuard_1_Ability1",
+			"NME_BananaGuard_1_Ability1_Description",
 		};
 		private Combat()
 		{
@@ -354,7 +358,7 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability2_Description", "Blasts every hero. May cause Shocked.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1", "Banana Guard", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1_Tip", "Jinx gets the better of it.", "", "", "", "", ""));
-			Rows.Add(new CombatRow("NME_BananaGuard_1_BasicAttack", "Angry Swipe", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BananaGuard_1_BasicAttack", "Magic Spear", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1", "Mother Varmint", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1_Tip", "Ice hurts her more; fire does little. She cannot be frozen.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1_BasicAttack", "Punch", "", "", "", "", ""));
@@ -474,6 +478,10 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_FlameGuard_1_Ability2_Description", "Fires at one hero and never misses. May cause Overheat.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Pirates_1_Ability1", "Weapon Throw", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Pirates_1_Ability1_Description", "Throws the weapon in his hand at one hero; empty-handed, he grabs another.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability4", "Bunk Beam", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability4_Description", "May make every hero Sleepy, PooBrained or Flumped.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1", "Angry Swipe", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1_Description", "Charges for a turn, then strikes one hero hard.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -704,6 +712,10 @@ namespace Google2u
 			NME_FlameGuard_1_Ability2_Description = 224,
 			NME_Pirates_1_Ability1 = 225,
 			NME_Pirates_1_Ability1_Description = 226,
+			NME_Gumbalt_1_Ability4 = 227,
+			NME_Gumbalt_1_Ability4_Description = 228,
+			NME_BananaGuard_1_Ability1 = 229,
+			NME_BananaGuard_1_Ability1_Description = 230,
 		}
 	}
 }

@@ -266,7 +266,9 @@ namespace Sellaren.SelveNex
 
         public virtual void EndAction()
         {
-            if ((States)currentState == States.ExecuteAction)
+            // An ally summoned mid-battle has no state until its first action, which may be a
+            // charge that never enters ExecuteAction.
+            if (States.ExecuteAction.Equals(currentState))
             {
                 currentState = States.Idle;
             }

@@ -106,8 +106,8 @@ namespace SelveNex.Tests
         // first summons his allies, two banana guards made from his allies' prefab as the battle
         // started, which step onto the spots either side of him; the battle goes on, Finn hitting
         // the first enemy, a guard, until it is knocked out and Gumbalt, his guards up, has
-        // calibrated his blaster to another element; his blaster's next shot hits Finn with that
-        // element's hit.
+        // calibrated his blaster to another element; Finn defends from then on, and the
+        // blaster's next shot hits him with that element's hit.
         [Fact]
         public void HeroFightsTheBossGumbaltAndTheGuardsHeSummons()
         {
@@ -142,7 +142,10 @@ namespace SelveNex.Tests
             int shots = 0;
             ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)gumbalt && by.battleActions.currentAction == by.battleActions.basicAbility) shots++; };
             for (int turn = 0; shots == 0 && turn < 40; turn++)
-                PlayTurn(game, finn, () => Press(game));
+            {
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
             Assert.Equal(1, shots);
             Assert.True(Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
@@ -256,6 +259,45 @@ namespace SelveNex.Tests
             Assert.Equal("Grab weapon", ((IBattlePawn)pirate).battleActions.specialAbilities[0].name);
             Assert.Equal(new[] { typeof(ThrowWeaponAbility), typeof(PirateBasicAbility) }, hurt);
             MenuOpens(game, finn);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // Gumbalt as the start's builder makes him against Finn, who defends; the enemies' action
+        // points are full before each of Finn's turns. Once Gumbalt has summoned his banana guards,
+        // the first guard to use his angry swipe only charges it on that turn, hurting no one; his
+        // next turn strikes Finn with it. Each action ends and the battle goes on.
+        [Fact]
+        public void BananaGuardChargesHisAngrySwipeForATurnThenStrikes()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            IBattlePawn guard = null;
+            var swipes = new List<bool>();
+            var hurt = new List<int>();
+            battle.OnBattleStateChanged += (state, last, pawn) =>
+            {
+                if (state != BattleController.States.ExecuteAction || !(pawn.battleActions.currentAction.executor is BananaGuardAngrySwipe) || guard != null && pawn != guard) return;
+                guard = pawn;
+                swipes.Add(pawn.bsm.isCharging);
+            };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == guard && by.battleActions.currentAction.executor is BananaGuardAngrySwipe) hurt.Add(swipes.Count); };
+
+            game.StartBattle(Encounter(gumbalt));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 60 && swipes.Count < 2; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            MenuOpens(game, finn);
+            Assert.Equal("NME_BananaGuard_1", guard.info.ID);
+            Assert.Equal(new[] { false, true }, swipes.Take(2));
+            Assert.Equal(2, hurt.First());
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
