@@ -279,6 +279,7 @@ namespace SelveNex.Player
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
             else if (id == "NME_Pirates_1") go.AddComponent<PirateBattleClips>();
             else if (id == "NME_BananaGuard_1") go.AddComponent<BananaGuardBattleClips>();
+            else if (id == "NME_Varmint_1") go.AddComponent<VarmintBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
@@ -1680,6 +1681,28 @@ namespace SelveNex.Player
             }
         }
 
+        // A varmint's battle clips, before every fighter's: in the swarm it goes underground,
+        // each time the swarm's attack is set again it pops up and bites (three times at most),
+        // and as the attack ends it comes up, which ends the swarm.
+        public class VarmintBattleClips : BattleClips
+        {
+            static readonly Clip[] s_varmintClips = Swarm();
+
+            static Clip[] Swarm()
+            {
+                var clips = new List<Clip> { Play("Ability1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Underground" }) };
+                for (int i = 0; i < 3; i++)
+                    clips.Insert(0, After(Play("Ability1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Hurt" }), clips[0]));
+                clips.Add(Play("EndAttack", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }));
+                return Concat(clips.ToArray(), s_clips);
+            }
+
+            protected override Clip[] clips
+            {
+                get { return s_varmintClips; }
+            }
+        }
+
         // Mother Varmint's battle clips, before every fighter's: her punch (it starts, the hero is
         // hurt, the punch and the action end); her tail launches four eggs (the launch ends by
         // itself); an arm regrows (the arm revives, then the action goes on) and her healing (she
@@ -1849,6 +1872,10 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.BasicAttack) return typeof(BananaGuardMagicSpear);
                     if (action == BattleAbilityType.Ability1) return typeof(BananaGuardAngrySwipe);
                     break;
+                case "NME_Varmint_1":
+                    // The swarm, with every other varmint of the battle.
+                    if (action == BattleAbilityType.Ability1) return typeof(VarmintSwarm);
+                    break;
                 case "NME_FlameGuard_1":
                     // His fire-up, which strengthens his strike and his cannon, and the cannon.
                     if (action == BattleAbilityType.Ability1) return typeof(FlameGuardFireUp);
@@ -1981,6 +2008,12 @@ namespace SelveNex.Player
             {
                 // The spear's ice magic, with its effect and hit.
                 Set(executor, "m_iceEffectSettings", new MagicSpearEffectSettings { damageVfx = VFXPool.ObjectType.IceHit, weaponEffect = Template<ParticleSystem>(((Component)executor).gameObject, "IceSpear") });
+            }
+            else if (executor is VarmintSwarm)
+            {
+                // Its bites' chances, and the wait before it ends, as the others come up.
+                Set(executor, "m_repeatChance", new[] { 1f, 0.6f, 0.3f });
+                Set(executor, "m_executeActionDelay", new Vector2(0f, 1.5f));
             }
             else if (executor is BananaGuardAngrySwipe)
             {

@@ -75,6 +75,7 @@ namespace Google2u
 			"NME_Pirates_1_Ability1",
 			"NME_Gumbalt_1_Ability4",
 			"NME_BananaGuard_1_Ability1",
+			"NME_Varmint_1_Ability1",
 		};
 		private Abilities()
 		{
@@ -147,6 +148,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_Pirates_1_Ability1", "NME_Pirates_1", "Ability1", "11", "2", "Physical", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability4", "NME_Gumbalt_1", "Ability4", "0", "2", "Physical", "false", "", "40", "4"));
 			Rows.Add(new AbilitiesRow("NME_BananaGuard_1_Ability1", "NME_BananaGuard_1", "Ability1", "14", "2", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Varmint_1_Ability1", "NME_Varmint_1", "Ability1", "6", "2", "Physical", "true", "", "0", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -227,6 +229,7 @@ namespace Google2u
 			NME_Pirates_1_Ability1 = 61,
 			NME_Gumbalt_1_Ability4 = 62,
 			NME_BananaGuard_1_Ability1 = 63,
+			NME_Varmint_1_Ability1 = 64,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

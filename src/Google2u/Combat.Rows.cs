@@ -240,6 +240,8 @@ namespace Google2u
 			"NME_Gumbalt_1_Ability4_Description",
 			"NME_BananaGuard_1_Ability1",
 			"NME_BananaGuard_1_Ability1_Description",
+			"NME_Varmint_1_Ability1",
+			"NME_Varmint_1_Ability1_Description",
 		};
 		private Combat()
 		{
@@ -482,6 +484,8 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability4_Description", "May make every hero Sleepy, PooBrained or Flumped.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1", "Angry Swipe", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1_Description", "Charges for a turn, then strikes one hero hard.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1_Ability1", "Swarm", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1_Ability1_Description", "Burrows with the other varmints, and they pop up to bite the heroes in turn.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -716,6 +720,8 @@ namespace Google2u
 			NME_Gumbalt_1_Ability4_Description = 228,
 			NME_BananaGuard_1_Ability1 = 229,
 			NME_BananaGuard_1_Ability1_Description = 230,
+			NME_Varmint_1_Ability1 = 231,
+			NME_Varmint_1_Ability1_Description = 232,
 		}
 	}
 }

@@ -155,7 +155,9 @@ namespace SelveNex.Tests
         // he targets, the right one first; while she has them she punches (her first special),
         // and each punch ends. Both arms cut down, she is Downed, her body the only target; on her
         // next turn she launches her eggs and retreats behind the four varmints that hatch from
-        // them, now the enemies, and the battle goes on.
+        // them, now the enemies, and the battle goes on. Finn defends from then on, the enemies'
+        // action points full: a varmint swarms with the others, who go under and pop up in turn,
+        // biting Finn more than once; the swarm ends with every varmint back on its spot.
         [Fact]
         public void HeroCutsDownMotherVarmintsArmsAndSheRetreatsBehindHerVarmints()
         {
@@ -189,6 +191,28 @@ namespace SelveNex.Tests
             Assert.Equal(4, varmints.Length);
             Assert.True(Array.TrueForAll(varmints, v => v is AIVarmint && v.isAlive && battle.enemyTeam.Contains(v)));
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+
+            Vector3[] spots = Array.ConvertAll(varmints, v => v.pos);
+            IBattlePawn swarm = null;
+            bool ended = false;
+            var bites = new List<IBattlePawn>();
+            battle.OnBattleStateChanged += (state, last, pawn) =>
+            {
+                ended = swarm != null && (ended || state == BattleController.States.SelectAction);
+                if (swarm != null || state != BattleController.States.ExecuteAction || !(pawn.battleActions.currentAction.executor is VarmintSwarm)) return;
+                swarm = pawn;
+                battle.enemyActionPoints = 0;
+            };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (swarm != null && !ended) bites.Add(by); };
+            for (int turn = 0; swarm == null && turn < 30; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            MenuOpens(game, finn);
+            Assert.True(bites.Count > 1 && bites.TrueForAll(b => b == swarm), bites.Count.ToString());
+            Assert.Equal(spots, Array.ConvertAll(varmints, v => v.pos));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -565,7 +589,7 @@ namespace SelveNex.Tests
         {
             PlayerBattleDirector director = game.battleController.playerBattleDirector;
             var menu = (BattleActionSelection)Field(InGameUI.Instance.BattleHUD, "m_actionSelection").GetValue(InGameUI.Instance.BattleHUD);
-            Assert.True(Engine.RunUntil(() => PlayerBattleDirector.States.SelectAction.Equals(director.currentState), 600));
+            Assert.True(Engine.RunUntil(() => PlayerBattleDirector.States.SelectAction.Equals(director.currentState), 1200));
             Assert.True(Engine.RunUntil(() => Go(menu).activeInHierarchy && menu.isMenuReadyForInteraction, 60));
         }
 
