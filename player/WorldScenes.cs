@@ -268,13 +268,26 @@ namespace SelveNex.Player
             GameObject go = ((Component)pawn).gameObject;
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
             bool mother = id == "NME_MotherVarmint_1";
-            var battle = (BattleStateMachine)go.AddComponent(mother ? typeof(MotherVarmintBattleStateMachine) : typeof(BattleStateMachine));
+            bool giant = id == "NME_FireGiant_1";
+            var battle = (BattleStateMachine)go.AddComponent(mother ? typeof(MotherVarmintBattleStateMachine) : giant ? typeof(FireGiantBattleStateMachine) : typeof(BattleStateMachine));
             battle.enabled = false;
+            // The Fire Giant's stances: the burst of his back's flap as his open back is hit; and
+            // his death's bursts, off until it shows them.
+            if (giant)
+            {
+                Set(battle, "m_buttFlapExplosion", Template<ATVFXObject>(go, "ButtFlapExplosion"));
+                foreach (string vfx in new[] { "m_neckDeathVfx", "m_bodyDeathVFfx" })
+                {
+                    GameObject burst = Prefab(go, vfx.Substring(2));
+                    burst.SetActive(false);
+                    Set(battle, vfx, burst);
+                }
+            }
             Set(pawn, "m_battleStateMachine", battle);
             var states = go.AddComponent<ATPawnStateMachine>();
             Set(states, "m_battleStateMachine", battle);
             Set(states, "m_animationController", new RuntimeAnimatorController());
-            if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
+            if (giant) go.AddComponent<FireGiantBattleClips>();
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
             else if (id == "NME_Pirates_1") go.AddComponent<PirateBattleClips>();
@@ -1608,15 +1621,20 @@ namespace SelveNex.Player
         }
 
         // The Fire Giant's battle clips, before every fighter's: his ultimate's casts light him up
-        // until he is charged; charged, he fires the beam, which hurts the heroes, and his lights
-        // go off.
+        // until he is charged, the first turning his back to the heroes, the second opening its
+        // flap (his animator's State); charged, he fires the beam, which hurts the heroes, his
+        // lights go off and he turns to the front again. His fireball leaves his hand (its
+        // landing ends it). Knocked out, his neck and body burst.
         public class FireGiantBattleClips : BattleClips
         {
             static readonly Clip[] s_giantClips = Concat(new[]
             {
-                When("Charged", Play("Ability1", true, new[] { 0.2f, 0.6f, 1.2f, 1.2f, 1.4f }, Array.ConvertAll(new int[5], i => "HandleBattleAnimationEvent"),
-                    new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", "End" })),
-                Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", "End" }),
+                When("Charged", Play("Ability1", true, new[] { 0.2f, 0.6f, 1.2f, 1.2f, 1.3f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" },
+                    new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", 0f, "End" })),
+                When("State", Play("Ability1", true, new[] { 0.3f, 0.4f, 0.5f }, new[] { "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", 1f, "End" })),
+                Play("Ability1", true, new[] { 0.3f, 0.4f, 0.5f }, new[] { "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", 0.5f, "End" }),
+                Play("Ability2", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Hurt" }),
+                Play("KnockOut", true, new[] { 0.3f, 0.6f }, new[] { "PlayNeckDeathVFX", "PlayBodyDeathVFX" }, new object[2]),
             }, s_clips);
 
             protected override Clip[] clips
@@ -1835,9 +1853,10 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
                     break;
                 case "NME_FireGiant_1":
-                    // His blow, and his charging beam at every hero.
+                    // His blow, his charging beam at every hero, and his fireball.
                     if (action == BattleAbilityType.BasicAttack) return typeof(FireGiantBasicAbility);
                     if (action == BattleAbilityType.Ability1) return typeof(FireGiantUltimate);
+                    if (action == BattleAbilityType.Ability2) return typeof(FireGiantAbility);
                     break;
                 case "NME_MotherVarmint_1":
                     // Her punch while she has arms, her launch of the varmints' eggs (her retreat),
@@ -2008,6 +2027,13 @@ namespace SelveNex.Player
             {
                 // The spear's ice magic, with its effect and hit.
                 Set(executor, "m_iceEffectSettings", new MagicSpearEffectSettings { damageVfx = VFXPool.ObjectType.IceHit, weaponEffect = Template<ParticleSystem>(((Component)executor).gameObject, "IceSpear") });
+            }
+            else if (executor is FireGiantAbility)
+            {
+                // His hand, where the fireball leaves from in an arc, and its hit.
+                Set(executor, "m_barrel", Part(pawn, "Hand"));
+                Set(executor, "m_angle", 30f);
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.FireHit });
             }
             else if (executor is VarmintSwarm)
             {

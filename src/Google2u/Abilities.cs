@@ -76,6 +76,7 @@ namespace Google2u
 			"NME_Gumbalt_1_Ability4",
 			"NME_BananaGuard_1_Ability1",
 			"NME_Varmint_1_Ability1",
+			"NME_FireGiant_1_Ability2",
 		};
 		private Abilities()
 		{
@@ -149,6 +150,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability4", "NME_Gumbalt_1", "Ability4", "0", "2", "Physical", "false", "", "40", "4"));
 			Rows.Add(new AbilitiesRow("NME_BananaGuard_1_Ability1", "NME_BananaGuard_1", "Ability1", "14", "2", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Varmint_1_Ability1", "NME_Varmint_1", "Ability1", "6", "2", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_FireGiant_1_Ability2", "NME_FireGiant_1", "Ability2", "12", "2", "Flames", "false", "Overheat", "20", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -230,6 +232,7 @@ namespace Google2u
 			NME_Gumbalt_1_Ability4 = 62,
 			NME_BananaGuard_1_Ability1 = 63,
 			NME_Varmint_1_Ability1 = 64,
+			NME_FireGiant_1_Ability2 = 65,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -242,6 +242,8 @@ namespace Google2u
 			"NME_BananaGuard_1_Ability1_Description",
 			"NME_Varmint_1_Ability1",
 			"NME_Varmint_1_Ability1_Description",
+			"NME_FireGiant_1_Ability2",
+			"NME_FireGiant_1_Ability2_Description",
 		};
 		private Combat()
 		{
@@ -486,6 +488,8 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1_Description", "Charges for a turn, then strikes one hero hard.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Varmint_1_Ability1", "Swarm", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Varmint_1_Ability1_Description", "Burrows with the other varmints, and they pop up to bite the heroes in turn.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Ability2", "Fireball", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Ability2_Description", "Turns his back to fire at one hero; his back stays open until he turns again. May cause Overheat.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -722,6 +726,8 @@ namespace Google2u
 			NME_BananaGuard_1_Ability1_Description = 230,
 			NME_Varmint_1_Ability1 = 231,
 			NME_Varmint_1_Ability1_Description = 232,
+			NME_FireGiant_1_Ability2 = 233,
+			NME_FireGiant_1_Ability2_Description = 234,
 		}
 	}
 }

@@ -397,10 +397,11 @@ namespace SelveNex.Tests
         }
 
         // The Fire Giant against the four heroes, who defend on their turns, with the enemies' action
-        // points full before each of its turns: it casts its ultimate; the first two casts only
-        // charge it (its animator's "Charged" is on after the second) and hurt no one; the third
-        // fires the beam, which hits every hero from the last spot to the first, and uncharges it. Each cast ends and the battle
-        // goes on.
+        // points full before each of its turns: it casts its ultimate (its fireballs aside); the
+        // first two casts only charge it (its animator's "Charged" is on after the second) and hurt
+        // no one, the first turning its back to the heroes, the second opening it; the third
+        // fires the beam, which hits every hero from the last spot to the first, uncharges it and
+        // turns it to the front. Each cast ends and the battle goes on.
         [Fact]
         public void FireGiantChargesItsUltimateAndItsBeamHurtsEveryHero()
         {
@@ -417,9 +418,10 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
             var hurt = new List<IBattlePawn>();
             foreach (IBattlePawn hero in heroes)
-                hero.OnHurt += (by, pawn, damage, type) => hurt.Add(pawn);
+                hero.OnHurt += (by, pawn, damage, type) => { if (by.battleActions.currentAction.executor is FireGiantUltimate) hurt.Add(pawn); };
             var charged = new List<float>();
-            for (int turn = 0; turn < 60 && charged.Count < 3; turn++)
+            var stances = new List<FireGiantBattleStateMachine.FireGiantSates>();
+            for (int turn = 0; turn < 300 && charged.Count < 3; turn++)
             {
                 battle.enemyActionPoints = battle.maxEnemyActionPoints;
                 Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
@@ -431,13 +433,44 @@ namespace SelveNex.Tests
                 }
                 // The giant's cast is over as the queue moves on (its turn may follow a hero's at once).
                 Assert.True(Engine.RunUntil(() => battle.battleQueue[0].battlePawn != pawn || pawn.team == Team.Player && !Is(battle, BattleController.States.ExecuteAction), 600));
-                if (pawn != (IBattlePawn)giant) continue;
-                Assert.IsType<FireGiantUltimate>(giant.battleActions.currentAction.executor);
+                if (pawn != (IBattlePawn)giant || !(giant.battleActions.currentAction.executor is FireGiantUltimate)) continue;
                 charged.Add(animator.GetFloat("Charged"));
+                stances.Add(((FireGiantBattleStateMachine)giant.bsm).currentFireGiantState);
                 Assert.Equal(charged.Count == 3 ? Enumerable.Reverse(heroes) : new IBattlePawn[0], hurt);
             }
             Assert.Equal(new[] { 0f, 1f, 0f }, charged);
+            Assert.Equal(new[] { FireGiantBattleStateMachine.FireGiantSates.BackClosed, FireGiantBattleStateMachine.FireGiantSates.BackOpen, FireGiantBattleStateMachine.FireGiantSates.Front }, stances);
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The Fire Giant against Finn, who defends while the enemies' action points are full
+        // before each of his turns: the giant charges his ultimate until his back is open (slowed
+        // as he is turned away, he takes his turns the less often), and Finn's first blow that
+        // lands on it, ten times its strength, knocks the giant out.
+        [Fact]
+        public void FireGiantsOpenBackTakesTenfoldDamage()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn giant = Giant();
+            var stance = (FireGiantBattleStateMachine)giant.bsm;
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(4);
+
+            game.StartBattle(Encounter(giant));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 100 && stance.currentFireGiantState != FireGiantBattleStateMachine.FireGiantSates.BackOpen; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            Assert.Equal(0, Info(giant).lostHealth);
+            for (int turn = 0; Info(giant).lostHealth == 0 && turn < 5; turn++)
+                Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
+            Assert.False(Info(giant).isAlive);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
