@@ -297,19 +297,35 @@ namespace SelveNex.Player
             GameObject go = ((Component)pawn).gameObject;
             Set(go.GetComponent<AIPawnInfo>(), "m_collider", go.GetComponent<CapsuleCollider>());
             bool mother = id == "NME_MotherVarmint_1";
-            var battle = (BattleStateMachine)go.AddComponent(mother ? typeof(MotherVarmintBattleStateMachine) : typeof(BattleStateMachine));
+            bool giant = id == "NME_FireGiant_1";
+            var battle = (BattleStateMachine)go.AddComponent(mother ? typeof(MotherVarmintBattleStateMachine) : giant ? typeof(FireGiantBattleStateMachine) : typeof(BattleStateMachine));
             battle.enabled = false;
+            // The Fire Giant's stances: the burst of his back's flap as his open back is hit; and
+            // his death's bursts, off until it shows them.
+            if (giant)
+            {
+                Set(battle, "m_buttFlapExplosion", Template<ATVFXObject>(go, "ButtFlapExplosion"));
+                foreach (string vfx in new[] { "m_neckDeathVfx", "m_bodyDeathVFfx" })
+                {
+                    GameObject burst = Prefab(go, vfx.Substring(2));
+                    burst.SetActive(false);
+                    Set(battle, vfx, burst);
+                }
+            }
             Set(pawn, "m_battleStateMachine", battle);
             var states = go.AddComponent<ATPawnStateMachine>();
             Set(states, "m_battleStateMachine", battle);
             Set(states, "m_animationController", new RuntimeAnimatorController());
             WorldAI(go, pawn, states);
-            if (id == "NME_FireGiant_1") go.AddComponent<FireGiantBattleClips>();
+            if (giant) go.AddComponent<FireGiantBattleClips>();
             else if (mother) go.AddComponent<MotherVarmintBattleClips>();
             else if (id == "NME_FlameGuard_1") go.AddComponent<FlameGuardBattleClips>();
             else if (id == "NME_Fern_1") go.AddComponent<FernBattleClips>();
             else if (id == "NME_Gnome_1") go.AddComponent<GnomeBattleClips>();
             else if (id == "NME_BattleCube_1") go.AddComponent<BattleCubeBattleClips>();
+            else if (id == "NME_Pirates_1") go.AddComponent<PirateBattleClips>();
+            else if (id == "NME_BananaGuard_1") go.AddComponent<BananaGuardBattleClips>();
+            else if (id == "NME_Varmint_1") go.AddComponent<VarmintBattleClips>();
             else go.AddComponent<BattleClips>();
             return pawn;
         }
@@ -591,21 +607,13 @@ namespace SelveNex.Player
             });
         }
 
-        // The effects pool (VFXPool): a blank effect, one waiting, for each kind the world's code takes
-        // from it: BMO's X and his charge, the boat's cannon firing and its ball landing, BMO's shock
-        // and Marceline's healing in battle, the Flame Guard's cannon flashes and its fire hit, the
-        // battle cube's hits of each element and the gnome's implosion, BMO's shots' flashes and hits.
+        // The effects pool (VFXPool): a blank effect, one waiting, for each kind the game's code takes
+        // from it, every kind but None: the hits of each element (a strike's type picks its hit),
+        // the status effects, items, flashes, BMO's powers, the boat's cannon, the Flame Guard's
+        // cannon and the rest.
         public static VFXPool EffectsPool(GameObject prefabs)
         {
-            VFXPool.ObjectType[] types =
-            {
-                VFXPool.ObjectType.BMOElectroPowerIdle, VFXPool.ObjectType.BMOElectroSmallActive,
-                VFXPool.ObjectType.CannonMuzzleFlash, VFXPool.ObjectType.CannonballHitWater, VFXPool.ObjectType.CannonballHitBoat, VFXPool.ObjectType.CannonballHitGround,
-                VFXPool.ObjectType.ElectroFlash, VFXPool.ObjectType.Heal,
-                VFXPool.ObjectType.FlameGuardMagicContact, VFXPool.ObjectType.FlameGuardDirectContact, VFXPool.ObjectType.FireHit,
-                VFXPool.ObjectType.IceHit, VFXPool.ObjectType.ElectroHit, VFXPool.ObjectType.SwiftHit, VFXPool.ObjectType.RighteousnessHit, VFXPool.ObjectType.JinxHit, VFXPool.ObjectType.MagicImplosion,
-                VFXPool.ObjectType.IceFlash,
-            };
+            VFXPool.ObjectType[] types = Array.FindAll((VFXPool.ObjectType[])Enum.GetValues(typeof(VFXPool.ObjectType)), t => t != VFXPool.ObjectType.None);
             return Build<VFXPool>("VFXPool", p => p.poolObjects = Array.ConvertAll(types,
                 t => new VFXPoolObject { type = t, defaultPrefab = Template<ATVFXObject>(prefabs, t.ToString()), startingPoolSize = 1 }));
         }
@@ -642,6 +650,9 @@ namespace SelveNex.Player
             Set(popUp, "m_popUpType", type);
             Set(popUp, "m_hitText", Text(Go(popUp), "Hit"));
             Set(popUp, "m_aditionalText", Text(Go(popUp), "Additional"));
+            // Its texts (missed, blocked, immune, overkill) are the Combat table's.
+            foreach (string text in new[] { "m_hitText", "m_aditionalText" })
+                Set(Field(popUp, text).GetValue(popUp), "m_type", LocalizationType.Combat);
             popUp.animations = new AnimationClip[32];
             return popUp;
         }
@@ -1585,7 +1596,8 @@ namespace SelveNex.Player
                 return clip;
             }
 
-            // A clip that plays only while a float parameter of the animator is above 0.
+            // A clip that plays only while a float parameter of the animator is above 0 or a bool
+            // one is on.
             protected static Clip When(string parameter, Clip clip)
             {
                 clip.when = Animator.StringToHash(parameter);
@@ -1625,7 +1637,7 @@ namespace SelveNex.Player
                 Animator animator = GetComponent<Animator>();
                 if (m_playing == null)
                 {
-                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)))
+                    m_playing = Array.Find(clips, c => (c.after == null || c.after == m_last) && (c.when == 0 || animator.GetFloat(c.when) > 0f || animator.GetBool(c.when)) && (c.off ? m_on.Contains(c.parameter) && !animator.GetBool(c.parameter) : animator.GetBool(c.parameter) && !m_on.Contains(c.parameter)))
                         ?? Array.Find(clips, c => c.otherwise && c.after == m_last);
                     m_on.RemoveWhere(p => !animator.GetBool(p));
                     if (m_playing == null) return;
@@ -1761,6 +1773,8 @@ namespace SelveNex.Player
                 Special("Ability1", "vfx1", "vfx2", "UseItem"),
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
                 Special("Ability3", "UseItem"),
+                // Gumbalt's bunk effects: their glow, the effect on every target, then the end.
+                Play("Ability4", true, new[] { 0.2f, 0.5f, 0.8f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "PlayVFX", "UseItem", "End" }),
                 // A hero's specials: the cast, the strike, then the end.
                 Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
                 Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2", "Start"), Special("Ability2_Sub3", "Start"),
@@ -1914,15 +1928,20 @@ namespace SelveNex.Player
         }
 
         // The Fire Giant's battle clips, before every fighter's: his ultimate's casts light him up
-        // until he is charged; charged, he fires the beam, which hurts the heroes, and his lights
-        // go off.
+        // until he is charged, the first turning his back to the heroes, the second opening its
+        // flap (his animator's State); charged, he fires the beam, which hurts the heroes, his
+        // lights go off and he turns to the front again. His fireball leaves his hand (its
+        // landing ends it). Knocked out, his neck and body burst.
         public class FireGiantBattleClips : BattleClips
         {
             static readonly Clip[] s_giantClips = Concat(new[]
             {
-                When("Charged", Play("Ability1", true, new[] { 0.2f, 0.6f, 1.2f, 1.2f, 1.4f }, Array.ConvertAll(new int[5], i => "HandleBattleAnimationEvent"),
-                    new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", "End" })),
-                Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", "End" }),
+                When("Charged", Play("Ability1", true, new[] { 0.2f, 0.6f, 1.2f, 1.2f, 1.3f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" },
+                    new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", 0f, "End" })),
+                When("State", Play("Ability1", true, new[] { 0.3f, 0.4f, 0.5f }, new[] { "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", 1f, "End" })),
+                Play("Ability1", true, new[] { 0.3f, 0.4f, 0.5f }, new[] { "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", 0.5f, "End" }),
+                Play("Ability2", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Hurt" }),
+                Play("KnockOut", true, new[] { 0.3f, 0.6f }, new[] { "PlayNeckDeathVFX", "PlayBodyDeathVFX" }, new object[2]),
             }, s_clips);
 
             protected override Clip[] clips
@@ -1999,6 +2018,68 @@ namespace SelveNex.Player
             protected override Clip[] clips
             {
                 get { return s_cubeClips; }
+            }
+        }
+
+        // The pirate's battle clips, before every fighter's: holding a weapon (his animator's
+        // HasWeapon, on as his controller starts, for he starts with one in hand) he throws it,
+        // and ends once it has had time to land; empty-handed, he grabs another, and ends.
+        public class PirateBattleClips : BattleClips
+        {
+            static readonly Clip[] s_pirateClips = Concat(new[]
+            {
+                When("HasWeapon", Play("Ability1", true, new[] { 0.3f, 1.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Hurt", "End" })),
+                Play("Ability1", true, new[] { 0.4f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "SpawnWeapon", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_pirateClips; }
+            }
+
+            void Start()
+            {
+                GetComponent<Animator>().SetBool("HasWeapon", true);
+            }
+        }
+
+        // A banana guard's battle clips, before every fighter's: his spear's thrust lights its
+        // magic, hurts the target and puts the magic out; his angry swipe, charging (his animator's
+        // IsCharging on), only shows it, and the next turn strikes; each then ends.
+        public class BananaGuardBattleClips : BattleClips
+        {
+            static readonly Clip[] s_guardClips = Concat(new[]
+            {
+                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Effect", "Dodge", "Hurt", "StopEffect", "End" }),
+                When("IsCharging", Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Start", "End" })),
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.6f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Hurt", "EndAttack", "End" }),
+            }, s_clips);
+
+            protected override Clip[] clips
+            {
+                get { return s_guardClips; }
+            }
+        }
+
+        // A varmint's battle clips, before every fighter's: in the swarm it goes underground,
+        // each time the swarm's attack is set again it pops up and bites (three times at most),
+        // and as the attack ends it comes up, which ends the swarm.
+        public class VarmintBattleClips : BattleClips
+        {
+            static readonly Clip[] s_varmintClips = Swarm();
+
+            static Clip[] Swarm()
+            {
+                var clips = new List<Clip> { Play("Ability1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Underground" }) };
+                for (int i = 0; i < 3; i++)
+                    clips.Insert(0, After(Play("Ability1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Hurt" }), clips[0]));
+                clips.Add(Play("EndAttack", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }));
+                return Concat(clips.ToArray(), s_clips);
+            }
+
+            protected override Clip[] clips
+            {
+                get { return s_varmintClips; }
             }
         }
 
@@ -2145,9 +2226,10 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Defence) return typeof(HealthRegen);
                     break;
                 case "NME_FireGiant_1":
-                    // His blow, and his charging beam at every hero.
+                    // His blow, his charging beam at every hero, and his fireball.
                     if (action == BattleAbilityType.BasicAttack) return typeof(FireGiantBasicAbility);
                     if (action == BattleAbilityType.Ability1) return typeof(FireGiantUltimate);
+                    if (action == BattleAbilityType.Ability2) return typeof(FireGiantAbility);
                     break;
                 case "NME_MotherVarmint_1":
                     // Her punch while she has arms, her launch of the varmints' eggs (her retreat),
@@ -2160,12 +2242,31 @@ namespace SelveNex.Player
                     if (action == BattleAbilityType.Ability4) return typeof(MotherVarmintUltimate);
                     break;
                 case "NME_Gumbalt_1":
-                    // His summon of his guards, his blaster overload (a strike), his blaster's
-                    // calibration to another element, his block.
+                    // His blaster's shot, his summon of his guards, his blaster overload (a
+                    // strike), his blaster's calibration to another element, his bunk effects on
+                    // every hero, his block.
+                    if (action == BattleAbilityType.BasicAttack) return typeof(GumbaltBasicAbillity);
                     if (action == BattleAbilityType.Ability1) return typeof(GumbaltSummonAbility);
                     if (action == BattleAbilityType.Ability2) return typeof(AbilityExecutor);
                     if (action == BattleAbilityType.Ability3) return typeof(GumbaldBlasterCalibration);
+                    if (action == BattleAbilityType.Ability4) return typeof(GumbaldBunkEffectMaker);
                     if (action == BattleAbilityType.Defence) return typeof(GumbaldBlock);
+                    break;
+                case "NME_Pirates_1":
+                    // His strike while he holds a weapon, and the throw of it (or, empty-handed,
+                    // the grab of another).
+                    if (action == BattleAbilityType.BasicAttack) return typeof(PirateBasicAbility);
+                    if (action == BattleAbilityType.Ability1) return typeof(ThrowWeaponAbility);
+                    break;
+                case "NME_BananaGuard_1":
+                    // His magic spear's thrust, and his angry swipe (one turn charging, the next
+                    // striking).
+                    if (action == BattleAbilityType.BasicAttack) return typeof(BananaGuardMagicSpear);
+                    if (action == BattleAbilityType.Ability1) return typeof(BananaGuardAngrySwipe);
+                    break;
+                case "NME_Varmint_1":
+                    // The swarm, with every other varmint of the battle.
+                    if (action == BattleAbilityType.Ability1) return typeof(VarmintSwarm);
                     break;
                 case "NME_FlameGuard_1":
                     // His fire-up, which strengthens his strike and his cannon, and the cannon.
@@ -2351,6 +2452,41 @@ namespace SelveNex.Player
                 foreach (string vfx in new[] { "m_summonningVFX", "m_summonnVFX1", "m_summonnVFX2" })
                     Set(executor, vfx, Prefab(((Component)executor).gameObject, vfx.Substring(2)));
             }
+            else if (executor is GumbaltBasicAbillity)
+            {
+                // His blaster's barrel, and the hit of its first element.
+                Set(executor, "m_barrel", Part(pawn, "Barrel"));
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.ElectroHit });
+            }
+            else if (executor is GumbaldBunkEffectMaker)
+            {
+                Set(executor, "m_debufVFX", Prefab(((Component)executor).gameObject, "DebufVFX"));
+            }
+            else if (executor is BananaGuardMagicSpear)
+            {
+                // The spear's ice magic, with its effect and hit.
+                Set(executor, "m_iceEffectSettings", new MagicSpearEffectSettings { damageVfx = VFXPool.ObjectType.IceHit, weaponEffect = Template<ParticleSystem>(((Component)executor).gameObject, "IceSpear") });
+            }
+            else if (executor is FireGiantAbility)
+            {
+                // His hand, where the fireball leaves from in an arc, and its hit.
+                Set(executor, "m_barrel", Part(pawn, "Hand"));
+                Set(executor, "m_angle", 30f);
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.FireHit });
+            }
+            else if (executor is VarmintSwarm)
+            {
+                // Its bites' chances, and the wait before it ends, as the others come up.
+                Set(executor, "m_repeatChance", new[] { 1f, 0.6f, 0.3f });
+                Set(executor, "m_executeActionDelay", new Vector2(0f, 1.5f));
+            }
+            else if (executor is BananaGuardAngrySwipe)
+            {
+                // The cameras of his charging turn and of his strike, which does not repeat.
+                Set(executor, "m_repeatChance", new float[0]);
+                Set(executor, "m_chargingCamera", Build<Cinemachine.CinemachineVirtualCamera>("ChargingCamera", ((Component)executor).transform, c => { }));
+                Set(executor, "m_camera", Build<Cinemachine.CinemachineVirtualCamera>("SwipeCamera", ((Component)executor).transform, c => { }));
+            }
             else if (executor is FlameGuardFireUp)
             {
                 // The flames of each stage, from none to three, which hide as they wake until it
@@ -2400,6 +2536,17 @@ namespace SelveNex.Player
                 Set(executor, "m_meshes", Many(4, i => Template<SkinnedMeshRenderer>(pawn, "Side" + i)).ToArray());
                 Set(executor, "m_barrel", Part(pawn, "Barrel"));
                 Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.JinxHit });
+            }
+            else if (executor is ThrowWeaponAbility)
+            {
+                // A weapon of the general pool's, a new one at random each time, held in his hand
+                // and thrown in an arc; his strike needs one in hand.
+                Set(executor, "m_weaponType", GeneralPool.ObjectType.None);
+                Set(executor, "m_barrel", Part(pawn, "Hand"));
+                Set(executor, "m_angle", 30f);
+                Set(executor, "m_scaleUpSpeed", 0.2f);
+                Set(executor, "m_effectSettings", new EffectSettings { damageVfx = VFXPool.ObjectType.BasicHit });
+                Set(((Component)executor).GetComponent<PirateBasicAbility>(), "m_ability1", executor);
             }
         }
 

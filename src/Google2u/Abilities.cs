@@ -80,6 +80,11 @@ namespace Google2u
 			"NME_Gnome_1_Ability1",
 			"NME_BattleCube_1_BasicAttack",
 			"NME_BattleCube_1_Ability1",
+			"NME_Pirates_1_Ability1",
+			"NME_Gumbalt_1_Ability4",
+			"NME_BananaGuard_1_Ability1",
+			"NME_Varmint_1_Ability1",
+			"NME_FireGiant_1_Ability2",
 		};
 		private Abilities()
 		{
@@ -134,7 +139,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("HERO_Marceline_SuperAbility", "Marceline", "SuperAbility", "0", "0", "Ultimate", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_FireGiant_1_BasicAttack", "NME_FireGiant_1", "BasicAttack", "10", "0", "Flames", "true", "Overheat", "20", "1"));
 			Rows.Add(new AbilitiesRow("NME_FireGiant_1_Ability1", "NME_FireGiant_1", "Ability1", "15", "2", "Flames", "false", "Overheat", "30", "4"));
-			Rows.Add(new AbilitiesRow("NME_Pirates_1_BasicAttack", "NME_Pirates_1", "BasicAttack", "8", "0", "Physical", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Pirates_1_BasicAttack", "NME_Pirates_1", "BasicAttack", "8", "0", "Physical", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_BasicAttack", "NME_Gumbalt_1", "BasicAttack", "12", "0", "Electro", "false", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability1", "NME_Gumbalt_1", "Ability1", "0", "2", "Support", "false", "", "0", "0"));
 			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability2", "NME_Gumbalt_1", "Ability2", "18", "3", "Electro", "false", "Shocked", "30", "4"));
@@ -157,6 +162,11 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("NME_Gnome_1_Ability1", "NME_Gnome_1", "Ability1", "14", "2", "Jinx", "false", "Boggled", "20", "1"));
 			Rows.Add(new AbilitiesRow("NME_BattleCube_1_BasicAttack", "NME_BattleCube_1", "BasicAttack", "10", "0", "Jinx", "false", "Sleepy", "15", "1"));
 			Rows.Add(new AbilitiesRow("NME_BattleCube_1_Ability1", "NME_BattleCube_1", "Ability1", "12", "2", "Jinx", "false", "", "25", "4"));
+			Rows.Add(new AbilitiesRow("NME_Pirates_1_Ability1", "NME_Pirates_1", "Ability1", "11", "2", "Physical", "false", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Gumbalt_1_Ability4", "NME_Gumbalt_1", "Ability4", "0", "2", "Physical", "false", "", "40", "4"));
+			Rows.Add(new AbilitiesRow("NME_BananaGuard_1_Ability1", "NME_BananaGuard_1", "Ability1", "14", "2", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_Varmint_1_Ability1", "NME_Varmint_1", "Ability1", "6", "2", "Physical", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("NME_FireGiant_1_Ability2", "NME_FireGiant_1", "Ability2", "12", "2", "Flames", "false", "Overheat", "20", "1"));
 		}
 		public static Abilities Instance
 		{
@@ -242,6 +252,11 @@ namespace Google2u
 			NME_Gnome_1_Ability1 = 66,
 			NME_BattleCube_1_BasicAttack = 67,
 			NME_BattleCube_1_Ability1 = 68,
+			NME_Pirates_1_Ability1 = 69,
+			NME_Gumbalt_1_Ability4 = 70,
+			NME_BananaGuard_1_Ability1 = 71,
+			NME_Varmint_1_Ability1 = 72,
+			NME_FireGiant_1_Ability2 = 73,
 		}
 		private Dictionary<string, rowIds> m_lookUpTable = new Dictionary<string, rowIds>();
 		public List<AbilitiesRow> Rows = new List<AbilitiesRow>();

@@ -253,6 +253,16 @@ namespace Google2u
 			"NME_BattleCube_1_BasicAttack",
 			"NME_BattleCube_1_Ability1",
 			"NME_BattleCube_1_Ability1_Description",
+			"NME_Pirates_1_Ability1",
+			"NME_Pirates_1_Ability1_Description",
+			"NME_Gumbalt_1_Ability4",
+			"NME_Gumbalt_1_Ability4_Description",
+			"NME_BananaGuard_1_Ability1",
+			"NME_BananaGuard_1_Ability1_Description",
+			"NME_Varmint_1_Ability1",
+			"NME_Varmint_1_Ability1_Description",
+			"NME_FireGiant_1_Ability2",
+			"NME_FireGiant_1_Ability2_Description",
 		};
 		private Combat()
 		{
@@ -361,7 +371,7 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_FireGiant_1_Ability1_Description", "Burns every hero. May cause Overheat.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Pirates_1", "Pirate", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Pirates_1_Tip", "Soaked in sea water: Electro hurts it more.", "", "", "", "", ""));
-			Rows.Add(new CombatRow("NME_Pirates_1_BasicAttack", "Throw", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_1_BasicAttack", "Strike", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1", "Gumbalt", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Tip", "Righteousness gets through his armour; Jinx does little. Never sleepy.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_Gumbalt_1_BasicAttack", "Blaster", "", "", "", "", ""));
@@ -371,7 +381,7 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability2_Description", "Blasts every hero. May cause Shocked.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1", "Banana Guard", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BananaGuard_1_Tip", "Jinx gets the better of it.", "", "", "", "", ""));
-			Rows.Add(new CombatRow("NME_BananaGuard_1_BasicAttack", "Angry Swipe", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BananaGuard_1_BasicAttack", "Magic Spear", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1", "Mother Varmint", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1_Tip", "Ice hurts her more; fire does little. She cannot be frozen.", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_MotherVarmint_1_BasicAttack", "Punch", "", "", "", "", ""));
@@ -508,6 +518,16 @@ namespace Google2u
 			Rows.Add(new CombatRow("NME_BattleCube_1_BasicAttack", "Jinx Shot", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BattleCube_1_Ability1", "Colorburst Spinshot", "", "", "", "", ""));
 			Rows.Add(new CombatRow("NME_BattleCube_1_Ability1_Description", "Spins and fires a bolt of a random element at each hero. May cause its effect.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_1_Ability1", "Weapon Throw", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Pirates_1_Ability1_Description", "Throws the weapon in his hand at one hero; empty-handed, he grabs another.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability4", "Bunk Beam", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Gumbalt_1_Ability4_Description", "May make every hero Sleepy, PooBrained or Flumped.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1", "Angry Swipe", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_BananaGuard_1_Ability1_Description", "Charges for a turn, then strikes one hero hard.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1_Ability1", "Swarm", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_Varmint_1_Ability1_Description", "Burrows with the other varmints, and they pop up to bite the heroes in turn.", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Ability2", "Fireball", "", "", "", "", ""));
+			Rows.Add(new CombatRow("NME_FireGiant_1_Ability2_Description", "Turns his back to fire at one hero; his back stays open until he turns again. May cause Overheat.", "", "", "", "", ""));
 		}
 		public enum rowIds
 		{
@@ -755,6 +775,16 @@ namespace Google2u
 			NME_BattleCube_1_BasicAttack = 241,
 			NME_BattleCube_1_Ability1 = 242,
 			NME_BattleCube_1_Ability1_Description = 243,
+			NME_Pirates_1_Ability1 = 244,
+			NME_Pirates_1_Ability1_Description = 245,
+			NME_Gumbalt_1_Ability4 = 246,
+			NME_Gumbalt_1_Ability4_Description = 247,
+			NME_BananaGuard_1_Ability1 = 248,
+			NME_BananaGuard_1_Ability1_Description = 249,
+			NME_Varmint_1_Ability1 = 250,
+			NME_Varmint_1_Ability1_Description = 251,
+			NME_FireGiant_1_Ability2 = 252,
+			NME_FireGiant_1_Ability2_Description = 253,
 		}
 	}
 }

@@ -89,7 +89,8 @@ namespace SelveNex.Tests
 
         // The Fire Giant ambushes Finn and its blow burns him: at the end of its turn Overheat lands
         // on him and its pop-up shows over him, after the blow's damage pop-up has gone back to its
-        // own pool; the giant's turn ends and Finn's menu opens.
+        // own pool; the giant's turn ends and Finn's menu opens. A miss shown over Finn reads the
+        // Combat table's text.
         [Fact]
         public void OverheatLandingShowsItsPopUpAndTheTurnEnds()
         {
@@ -106,6 +107,9 @@ namespace SelveNex.Tests
             Assert.Equal("Overheat", ((Localizable)Field(shown, "m_hitText").GetValue(shown)).Text.text);
             Assert.True(Info(finn).CheckBunkEffect(BunkEffectType.Overheat));
             MenuOpens(game, finn);
+            CombatPopUpManager.Instance.ShowPopUp(finn, GenericPopUpType.Miss);
+            GenericCombatPopUp missed = Array.Find(UnityEngine.Object.FindObjectsOfType<GenericCombatPopUp>(), p => p.pawn == (IBattlePawn)finn);
+            Assert.Equal("Missed", ((Localizable)Field(missed, "m_hitText").GetValue(missed)).Text.text);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -113,7 +117,8 @@ namespace SelveNex.Tests
         // first summons his allies, two banana guards made from his allies' prefab as the battle
         // started, which step onto the spots either side of him; the battle goes on, Finn hitting
         // the first enemy, a guard, until it is knocked out and Gumbalt, his guards up, has
-        // calibrated his blaster to another element.
+        // calibrated his blaster to another element; Finn defends from then on, and the
+        // blaster's next shot hits him with that element's hit.
         [Fact]
         public void HeroFightsTheBossGumbaltAndTheGuardsHeSummons()
         {
@@ -145,6 +150,14 @@ namespace SelveNex.Tests
             Assert.True(gumbalt.isAlive && guards[1].isAlive);
             // With his guards up, his next turn retuned his blaster to another element.
             Assert.NotEqual(AttackType.Electro, Element(gumbalt));
+            int shots = 0;
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)gumbalt && by.battleActions.currentAction == by.battleActions.basicAbility) shots++; };
+            for (int turn = 0; shots == 0 && turn < 40; turn++)
+            {
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            Assert.Equal(1, shots);
             Assert.True(Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
@@ -153,7 +166,9 @@ namespace SelveNex.Tests
         // he targets, the right one first; while she has them she punches (her first special),
         // and each punch ends. Both arms cut down, she is Downed, her body the only target; on her
         // next turn she launches her eggs and retreats behind the four varmints that hatch from
-        // them, now the enemies, and the battle goes on.
+        // them, now the enemies, and the battle goes on. Finn defends from then on, the enemies'
+        // action points full: a varmint swarms with the others, who go under and pop up in turn,
+        // biting Finn more than once; the swarm ends with every varmint back on its spot.
         [Fact]
         public void HeroCutsDownMotherVarmintsArmsAndSheRetreatsBehindHerVarmints()
         {
@@ -187,6 +202,28 @@ namespace SelveNex.Tests
             Assert.Equal(4, varmints.Length);
             Assert.True(Array.TrueForAll(varmints, v => v is AIVarmint && v.isAlive && battle.enemyTeam.Contains(v)));
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+
+            Vector3[] spots = Array.ConvertAll(varmints, v => v.pos);
+            IBattlePawn swarm = null;
+            bool ended = false;
+            var bites = new List<IBattlePawn>();
+            battle.OnBattleStateChanged += (state, last, pawn) =>
+            {
+                ended = swarm != null && (ended || state == BattleController.States.SelectAction);
+                if (swarm != null || state != BattleController.States.ExecuteAction || !(pawn.battleActions.currentAction.executor is VarmintSwarm)) return;
+                swarm = pawn;
+                battle.enemyActionPoints = 0;
+            };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (swarm != null && !ended) bites.Add(by); };
+            for (int turn = 0; swarm == null && turn < 30; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            MenuOpens(game, finn);
+            Assert.True(bites.Count > 1 && bites.TrueForAll(b => b == swarm), bites.Count.ToString());
+            Assert.Equal(spots, Array.ConvertAll(varmints, v => v.pos));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -301,6 +338,78 @@ namespace SelveNex.Tests
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
+        // The start's pirate against Finn, who defends on his turns. With the enemies' action
+        // points full, the pirate throws the weapon in his hand, which hurts Finn; empty-handed, he
+        // cannot strike, so his next turn grabs another weapon (the throw's name turns to the
+        // grab's); with no points left he strikes with it. Each action ends and the battle goes on.
+        [Fact]
+        public void PirateThrowsHisWeaponThenStrikesWhileHeHoldsOne()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn pirate = Giant("NME_Pirates_1");
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            var used = new List<string>();
+            var hurt = new List<Type>();
+            battle.OnBattleStateChanged += (state, last, pawn) => { if (pawn == (IBattlePawn)pirate && state == BattleController.States.ExecuteAction) used.Add(pawn.battleActions.currentAction.executor.GetType().Name + " " + Info(pawn).GetComponentInChildren<ThrowWeaponAbility>().hasWeapon); };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == (IBattlePawn)pirate) hurt.Add(by.battleActions.currentAction.executor.GetType()); };
+
+            game.StartBattle(Encounter(pirate));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 40 && !used.Contains("PirateBasicAbility True"); turn++)
+            {
+                battle.enemyActionPoints = used.Count == 0 ? battle.maxEnemyActionPoints : 0;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            Assert.Equal(new[] { "ThrowWeaponAbility True", "ThrowWeaponAbility False", "PirateBasicAbility True" }, used);
+            Assert.Equal("Grab weapon", ((IBattlePawn)pirate).battleActions.specialAbilities[0].name);
+            Assert.Equal(new[] { typeof(ThrowWeaponAbility), typeof(PirateBasicAbility) }, hurt);
+            MenuOpens(game, finn);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // Gumbalt as the start's builder makes him against Finn, who defends; the enemies' action
+        // points are full before each of Finn's turns. Once Gumbalt has summoned his banana guards,
+        // the first guard to use his angry swipe only charges it on that turn, hurting no one; his
+        // next turn strikes Finn with it. Each action ends and the battle goes on.
+        [Fact]
+        public void BananaGuardChargesHisAngrySwipeForATurnThenStrikes()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn gumbalt = UnityEngine.Object.Instantiate(WorldScenes.GumbaltPrefab(TestScene.Prefabs), new Vector3(0f, 0f, 20f), Quaternion.identity);
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(2);
+            IBattlePawn guard = null;
+            var swipes = new List<bool>();
+            var hurt = new List<int>();
+            battle.OnBattleStateChanged += (state, last, pawn) =>
+            {
+                if (state != BattleController.States.ExecuteAction || !(pawn.battleActions.currentAction.executor is BananaGuardAngrySwipe) || guard != null && pawn != guard) return;
+                guard = pawn;
+                swipes.Add(pawn.bsm.isCharging);
+            };
+            ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (by == guard && by.battleActions.currentAction.executor is BananaGuardAngrySwipe) hurt.Add(swipes.Count); };
+
+            game.StartBattle(Encounter(gumbalt));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 60 && swipes.Count < 2; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            MenuOpens(game, finn);
+            Assert.Equal("NME_BananaGuard_1", guard.info.ID);
+            Assert.Equal(new[] { false, true }, swipes.Take(2));
+            Assert.Equal(2, hurt.First());
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
         // Finn and Jake as the start's hero prefabs make them, each with the executors of his
         // Abilities rows, against Gumbalt: on Finn's first turn the radial menu's specials
         // (left-up), his first special (left-up) and its first level (left-up) strike the first
@@ -373,10 +482,11 @@ namespace SelveNex.Tests
         }
 
         // The Fire Giant against the four heroes, who defend on their turns, with the enemies' action
-        // points full before each of its turns: it casts its ultimate; the first two casts only
-        // charge it (its animator's "Charged" is on after the second) and hurt no one; the third
-        // fires the beam, which hits every hero from the last spot to the first, and uncharges it. Each cast ends and the battle
-        // goes on.
+        // points full before each of its turns: it casts its ultimate (its fireballs aside); the
+        // first two casts only charge it (its animator's "Charged" is on after the second) and hurt
+        // no one, the first turning its back to the heroes, the second opening it; the third
+        // fires the beam, which hits every hero from the last spot to the first, uncharges it and
+        // turns it to the front. Each cast ends and the battle goes on.
         [Fact]
         public void FireGiantChargesItsUltimateAndItsBeamHurtsEveryHero()
         {
@@ -393,9 +503,10 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
             var hurt = new List<IBattlePawn>();
             foreach (IBattlePawn hero in heroes)
-                hero.OnHurt += (by, pawn, damage, type) => hurt.Add(pawn);
+                hero.OnHurt += (by, pawn, damage, type) => { if (by.battleActions.currentAction.executor is FireGiantUltimate) hurt.Add(pawn); };
             var charged = new List<float>();
-            for (int turn = 0; turn < 60 && charged.Count < 3; turn++)
+            var stances = new List<FireGiantBattleStateMachine.FireGiantSates>();
+            for (int turn = 0; turn < 300 && charged.Count < 3; turn++)
             {
                 battle.enemyActionPoints = battle.maxEnemyActionPoints;
                 Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
@@ -407,13 +518,44 @@ namespace SelveNex.Tests
                 }
                 // The giant's cast is over as the queue moves on (its turn may follow a hero's at once).
                 Assert.True(Engine.RunUntil(() => battle.battleQueue[0].battlePawn != pawn || pawn.team == Team.Player && !Is(battle, BattleController.States.ExecuteAction), 600));
-                if (pawn != (IBattlePawn)giant) continue;
-                Assert.IsType<FireGiantUltimate>(giant.battleActions.currentAction.executor);
+                if (pawn != (IBattlePawn)giant || !(giant.battleActions.currentAction.executor is FireGiantUltimate)) continue;
                 charged.Add(animator.GetFloat("Charged"));
+                stances.Add(((FireGiantBattleStateMachine)giant.bsm).currentFireGiantState);
                 Assert.Equal(charged.Count == 3 ? Enumerable.Reverse(heroes) : new IBattlePawn[0], hurt);
             }
             Assert.Equal(new[] { 0f, 1f, 0f }, charged);
+            Assert.Equal(new[] { FireGiantBattleStateMachine.FireGiantSates.BackClosed, FireGiantBattleStateMachine.FireGiantSates.BackOpen, FireGiantBattleStateMachine.FireGiantSates.Front }, stances);
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // The Fire Giant against Finn, who defends while the enemies' action points are full
+        // before each of his turns: the giant charges his ultimate until his back is open (slowed
+        // as he is turned away, he takes his turns the less often), and Finn's first blow that
+        // lands on it, ten times its strength, knocks the giant out.
+        [Fact]
+        public void FireGiantsOpenBackTakesTenfoldDamage()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            ATAIPawn giant = Giant();
+            var stance = (FireGiantBattleStateMachine)giant.bsm;
+            BattleController battle = game.battleController;
+            game.random = new Sellaren.Random(4);
+
+            game.StartBattle(Encounter(giant));
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            for (int turn = 0; turn < 100 && stance.currentFireGiantState != FireGiantBattleStateMachine.FireGiantSates.BackOpen; turn++)
+            {
+                battle.enemyActionPoints = battle.maxEnemyActionPoints;
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
+            Assert.Equal(0, Info(giant).lostHealth);
+            for (int turn = 0; Info(giant).lostHealth == 0 && turn < 5; turn++)
+                Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
+            Assert.False(Info(giant).isAlive);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
@@ -575,6 +717,7 @@ namespace SelveNex.Tests
 
             game.StartBattle(Encounter(gumbalt), false, true);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            Set(Info(gumbalt), "m_agility", -100); // no strike misses him: each must hurt
             var used = new List<Type>();
             for (int turn = 0; turn < 40 && plan.Count > 0; turn++)
             {
@@ -732,7 +875,7 @@ namespace SelveNex.Tests
         {
             PlayerBattleDirector director = game.battleController.playerBattleDirector;
             var menu = (BattleActionSelection)Field(InGameUI.Instance.BattleHUD, "m_actionSelection").GetValue(InGameUI.Instance.BattleHUD);
-            Assert.True(Engine.RunUntil(() => PlayerBattleDirector.States.SelectAction.Equals(director.currentState), 600));
+            Assert.True(Engine.RunUntil(() => PlayerBattleDirector.States.SelectAction.Equals(director.currentState), 1200));
             Assert.True(Engine.RunUntil(() => Go(menu).activeInHierarchy && menu.isMenuReadyForInteraction, 60));
         }
 
