@@ -50,6 +50,9 @@ namespace SelveNex.Tests
         {
             Engine.Reset();
             ClearSingletons(true);
+            // The engine's random numbers (the enemies' choices among them) start from one seed,
+            // so each test plays the same way whatever ran before it.
+            typeof(UnityEngine.Random).GetField("s_generator", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(1));
         }
 
         // A new session with fresh saves and the game as the first scene holds it; setup (a
