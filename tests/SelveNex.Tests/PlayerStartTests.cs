@@ -264,10 +264,7 @@ namespace SelveNex.Tests
         public void OnTheIslandAPirateChasesTheLeaderIntoBattleAndAPitKillsAnother()
         {
             TestScene.FreshSaveFolder();
-            int exitCode;
-            Run("enter\n" + Waits + "w w w w\n" + Waits, out exitCode);
-            TestScene.Errors.Clear();
-            SelveNexGame game = SelveNexGame.ATInstance;
+            SelveNexGame game = TestScene.Ashore();
             var level = new GameObject("Level");
             level.SetActive(false);
             ATAIPawn prefab = SelveNex.Player.WorldScenes.FighterPrefab(level, "Pirate", "NME_Pirates_1", null);
