@@ -333,9 +333,9 @@ namespace SelveNex.Player
         // An enemy's parts in the world: its AI state machine (spawning, idle, wander, chase, battle,
         // knocked out), which its controller runs through its pawn state machine while it explores,
         // the nav agent and obstacle it switches, its eye line, a trigger the leader bumps into (its
-        // kinematic body has it and its collider report to it and to a pit), and what makes a combat
-        // enemy look for the player, walk and run. Whether it wanders and chases is the level's (a
-        // squad spawner's) to say.
+        // kinematic body has it and its collider report to it and to a pit), its voice as it idles
+        // and chases, and what makes a combat enemy look for the player, walk and run. Whether it
+        // wanders and chases is the level's (a squad spawner's) to say.
         static void WorldAI(GameObject go, ATAIPawn pawn, ATPawnStateMachine states)
         {
             var ai = go.AddComponent<ATAIStateMachine>();
@@ -343,6 +343,7 @@ namespace SelveNex.Player
             Set(states, "m_aiStateMachine", ai);
             Set(pawn, "m_stateMachine", ai);
             go.AddComponent<ATAIController>();
+            Set(pawn, "m_voiceHandler", go.AddComponent<ATVoiceHandler>());
             go.AddComponent<Rigidbody>().isKinematic = true;
             Set(pawn, "m_navMeshAgent", go.GetComponent<UnityEngine.AI.NavMeshAgent>());
             Set(pawn, "m_navMeshObstacle", go.GetComponent<UnityEngine.AI.NavMeshObstacle>());
