@@ -15,15 +15,16 @@ namespace SelveNex.Player
     /// What the streamed scenes of the game's world hold, made in their plainest working form when the
     /// engine reports them loaded: the "Overworld" packet's main scene holds the actors' root, the
     /// in-game UI, the map colliders and the in-game menus, the items manager, the battle controller with
-    /// the battle UI, the boat with its mounts and parts, the sea (Poseidon), the main camera with its audio
+    /// the battle UI, the boat with its mounts and parts, the sea (Poseidon) with its loot pool, the main camera with its audio
     /// listener, the light manager and the sky dome, the ability table, the screen fader, a new game's intro
     /// with its cutscene, and one island with a dock and a
     /// pirate to fight; the battle scene holds the arena; a training scene holds the
     /// training arena with its HUD; the "Loading" scene holds the loading screen; the "Frontend" packet's
     /// scene, reopened on quitting to the title, holds the frontend. No
     /// art; only what the code looks up. Objects are made inside the loaded scene, so closing it destroys
-    /// them as Unity would. Also the hero prefabs the game spawns its party from, and the bosses'
-    /// prefabs: Gumbalt's with his allies', Mother Varmint's with her arms and her varmints'.
+    /// them as Unity would. Also the hero prefabs the game spawns its party from, and the enemies'
+    /// prefabs: Gumbalt's with his allies' (banana guards and gnomes), Mother Varmint's with her arms
+    /// and her varmints', the Flame Guard's, Fern's and the battle cube's.
     /// </summary>
     public static class WorldScenes
     {
