@@ -1750,6 +1750,12 @@ namespace SelveNex.Player
                 return list.ToArray();
             }
 
+            // The fighter's animation events, as many as given.
+            protected static string[] Events(int count)
+            {
+                return Array.ConvertAll(new int[count], i => "HandleBattleAnimationEvent");
+            }
+
             // A special's clip: its own events a tenth of a second apart, then the target dodges
             // or is hurt, and the special ends.
             static Clip Special(string trigger, params string[] own)
@@ -1758,32 +1764,32 @@ namespace SelveNex.Player
                 values.AddRange(new object[] { "Dodge", "Hurt", "End" });
                 var times = new float[values.Count];
                 for (int i = 0; i < times.Length; i++) times[i] = i < own.Length ? 0.1f * (i + 1) : 0.1f * own.Length + (i == times.Length - 1 ? 0.5f : 0.3f);
-                return Play(trigger, true, times, Array.ConvertAll(times, t => "HandleBattleAnimationEvent"), values.ToArray());
+                return Play(trigger, true, times, Events(times.Length), values.ToArray());
             }
 
             protected static readonly Clip[] s_clips =
             {
-                Play("BasicAttack", true, new[] { 0.1f, 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Start", "Dodge", "Hurt", "End" }),
+                Play("BasicAttack", true, new[] { 0.1f, 0.3f, 0.3f, 0.5f }, Events(4), new object[] { "Start", "Dodge", "Hurt", "End" }),
                 // The defence: BMO regains action points, Marceline health, then it ends.
-                Play("Defence", true, new[] { 0.3f, 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Regen", "Heal", "End" }),
+                Play("Defence", true, new[] { 0.3f, 0.3f, 0.5f }, Events(3), new object[] { "Regen", "Heal", "End" }),
                 // The use of an item: it works, then the use ends.
-                Play("UseItem_Self", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
-                Play("UseItem_Ally", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
-                Play("UseItem_Enemy", true, new[] { 0.5f, 1f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "UseItem", "End" }),
+                Play("UseItem_Self", true, new[] { 0.5f, 1f }, Events(2), new object[] { "UseItem", "End" }),
+                Play("UseItem_Ally", true, new[] { 0.5f, 1f }, Events(2), new object[] { "UseItem", "End" }),
+                Play("UseItem_Enemy", true, new[] { 0.5f, 1f }, Events(2), new object[] { "UseItem", "End" }),
                 // An enemy's specials: a strike (the target dodges or is hurt) or Gumbalt's summon
                 // (its glows, the allies called in) or calibration (his blaster retuned), then the end.
                 Special("Ability1", "vfx1", "vfx2", "UseItem"),
                 Special("Ability2", "vfx1", "vfx2", "UseItem"),
                 Special("Ability3", "UseItem"),
                 // Gumbalt's bunk effects: their glow, the effect on every target, then the end.
-                Play("Ability4", true, new[] { 0.2f, 0.5f, 0.8f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "PlayVFX", "UseItem", "End" }),
+                Play("Ability4", true, new[] { 0.2f, 0.5f, 0.8f }, Events(3), new object[] { "PlayVFX", "UseItem", "End" }),
                 // A hero's specials: the cast, the strike, then the end.
                 Special("Ability1_Sub1", "Start"), Special("Ability1_Sub2", "Start"), Special("Ability1_Sub3", "Start"),
                 Special("Ability2_Sub1", "Start"), Special("Ability2_Sub2", "Start"), Special("Ability2_Sub3", "Start"),
                 Special("Ability3_Sub1"), Special("Ability3_Sub2"), Special("Ability3_Sub3"),
                 // A super ability: Jake turns into his steamroller, pushes the others aside, rolls over
                 // the enemies and turns back, or Marceline turns into the wolf or back; then it ends.
-                Play("SuperAbility", true, new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[7], i => "HandleBattleAnimationEvent"),
+                Play("SuperAbility", true, new[] { 0.1f, 0.2f, 0.3f, 0.4f, 0.4f, 0.6f, 0.8f }, Events(7),
                     new object[] { "EnableSteamroller", "PushNeighbours", "Transform", "Dodge", "Hurt", "DisableSteamroller", "End" }),
             };
 
@@ -1808,9 +1814,20 @@ namespace SelveNex.Player
                 return list.ToArray();
             }
 
-            protected static string[] Events(int count)
+            // A strike's end, unless the strike set its trigger again (to repeat or follow up).
+            protected static Clip StrikeEnd(Clip strike)
             {
-                return Array.ConvertAll(new int[count], i => "HandleBattleAnimationEvent");
+                return Otherwise(strike, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" });
+            }
+
+            // A special's strikes, which may repeat, at each of its levels: the strike, then its end.
+            protected static Clip[] Strikes(string special)
+            {
+                return Levels(special, level =>
+                {
+                    Clip strike = Strike(level, true);
+                    return new[] { strike, StrikeEnd(strike) };
+                });
             }
 
             // A strike of a string of them: it starts (the first), the target dodges or is hurt.
@@ -1832,21 +1849,17 @@ namespace SelveNex.Player
         // strike repeats while its trigger is set again, else the strike ends.
         public class FinnBattleClips : HeroBattleClips
         {
-            static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "EnableControl" });
+            static readonly Clip s_raise = Play("SuperAbility", true, new[] { 1f }, Events(1), new object[] { "EnableControl" });
             static readonly Clip[] s_finnClips = Concat(new[]
             {
-                After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"),
+                After(Play("SuperAbility", true, new[] { 0.2f, 0.5f, 1.5f, 1.8f }, Events(4),
                     new object[] { "StartVFX", "StartBeam", "EndBeam", "End" }), s_raise),
                 s_raise,
             }, Concat(Levels("Ability2", level => new[]
             {
-                Play(level, true, new[] { 0.1f, 0.2f, 0.4f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"),
+                Play(level, true, new[] { 0.1f, 0.2f, 0.4f, 0.4f, 0.6f, 0.8f }, Events(6),
                     new object[] { "GrabSword", "Start", "Dodge", "Hurt", "GrabBasicWeapon", "End" }),
-            }), Concat(Levels("Ability3", level =>
-            {
-                Clip strike = Strike(level, true);
-                return new[] { strike, Otherwise(strike, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" }) };
-            }), s_heroClips)));
+            }), Concat(Strikes("Ability3"), s_heroClips)));
 
             protected override Clip[] clips
             {
@@ -1862,9 +1875,9 @@ namespace SelveNex.Player
             static readonly Clip[] s_bmoClips = Concat(new[]
             {
                 Play("Analyzing", false, new[] { 0f }, new string[1], new object[1]),
-                Off("Analyzing", new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
-                Play("Ability2_Sub1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Start" }),
-                Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" },
+                Off("Analyzing", new[] { 0.3f }, Events(1), new object[] { "End" }),
+                Play("Ability2_Sub1", true, new[] { 0.3f }, Events(1), new object[] { "Start" }),
+                Play("SuperAbility", true, new[] { 0.2f, 0.8f, 1.2f, 1.4f }, Events(4),
                     new object[] { "EnableTape", "Heal", "DisableTape", "End" }),
                 Shot("BasicAttack"),
             }, Concat(Levels("Ability3", level => new[] { Shot(level) }), s_heroClips));
@@ -1916,12 +1929,8 @@ namespace SelveNex.Player
             {
                 s_claw,
                 Play("Axe", true, new[] { 0.2f, 0.2f, 0.4f, 0.6f }, Events(4), new object[] { "Dodge", "Hurt", "EndAttack", "End" }),
-                Otherwise(s_claw, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" }),
-            }, Concat(Levels("Ability1", level =>
-            {
-                Clip strike = Strike(level, true);
-                return new[] { strike, Otherwise(strike, new[] { 0.2f, 0.4f }, Events(2), new object[] { "EndAttack", "End" }) };
-            }), s_heroClips));
+                StrikeEnd(s_claw),
+            }, Concat(Strikes("Ability1"), s_heroClips));
 
             protected override Clip[] clips
             {
@@ -1942,7 +1951,7 @@ namespace SelveNex.Player
                     new object[] { "StartBeam", "Hurt", "EndBeam", "Degrade", 0f, "End" })),
                 When("State", Play("Ability1", true, new[] { 0.3f, 0.4f, 0.5f }, new[] { "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", 1f, "End" })),
                 Play("Ability1", true, new[] { 0.3f, 0.4f, 0.5f }, new[] { "HandleBattleAnimationEvent", "SwitchState", "HandleBattleAnimationEvent" }, new object[] { "Upgrade", 0.5f, "End" }),
-                Play("Ability2", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Hurt" }),
+                Play("Ability2", true, new[] { 0.3f }, Events(1), new object[] { "Hurt" }),
                 Play("KnockOut", true, new[] { 0.3f, 0.6f }, new[] { "PlayNeckDeathVFX", "PlayBodyDeathVFX" }, new object[2]),
             }, s_clips);
 
@@ -1958,8 +1967,8 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_guardClips = Concat(new[]
             {
-                Play("Ability1", true, new[] { 0.4f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Effect", "End" }),
-                Play("Ability2", true, new[] { 0.3f, 2.4f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Fire1", "End" }),
+                Play("Ability1", true, new[] { 0.4f, 0.8f }, Events(2), new object[] { "Effect", "End" }),
+                Play("Ability2", true, new[] { 0.3f, 2.4f }, Events(2), new object[] { "Fire1", "End" }),
             }, s_clips);
 
             protected override Clip[] clips
@@ -1975,12 +1984,12 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_fernClips = Concat(new[]
             {
-                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.5f, 0.6f, 0.9f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"),
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.5f, 0.6f, 0.9f }, Events(6),
                     new object[] { "Dodge", "Hurt1", "Hurt2", "Hurt3", "Hurt4", "End" }),
-                Play("Ability2", true, new[] { 0.2f, 0.4f, 0.7f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "PlayFVX", "Hurt", "End" }),
-                Play("Ability3", true, new[] { 0.4f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "StartDrain" }),
+                Play("Ability2", true, new[] { 0.2f, 0.4f, 0.7f }, Events(3), new object[] { "PlayFVX", "Hurt", "End" }),
+                Play("Ability3", true, new[] { 0.4f }, Events(1), new object[] { "StartDrain" }),
                 Play("DrainEnergy", false, new float[0], new string[0], new object[0]),
-                Off("DrainEnergy", new[] { 0.5f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }),
+                Off("DrainEnergy", new[] { 0.5f }, Events(1), new object[] { "End" }),
             }, s_clips);
 
             protected override Clip[] clips
@@ -1996,9 +2005,9 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_gnomeClips = Concat(new[]
             {
-                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"),
+                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Events(6),
                     new object[] { "Start", "GrabKnife", "Dodge", "Hurt", "HideKnife", "End" }),
-                Play("Ability1", true, new[] { 0.2f, 0.3f, 2.6f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "Dodge", "Hurt", "End" }),
+                Play("Ability1", true, new[] { 0.2f, 0.3f, 2.6f }, Events(3), new object[] { "Dodge", "Hurt", "End" }),
             }, s_clips);
 
             protected override Clip[] clips
@@ -2013,8 +2022,8 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_cubeClips = Concat(new[]
             {
-                Play("BasicAttack", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Fire" }),
-                Play("Ability1", true, new[] { 0.3f, 0.6f, 0.9f, 1.2f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Fire", "Fire", "Fire", "Fire" }),
+                Play("BasicAttack", true, new[] { 0.3f }, Events(1), new object[] { "Fire" }),
+                Play("Ability1", true, new[] { 0.3f, 0.6f, 0.9f, 1.2f }, Events(4), new object[] { "Fire", "Fire", "Fire", "Fire" }),
             }, s_clips);
 
             protected override Clip[] clips
@@ -2030,8 +2039,8 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_pirateClips = Concat(new[]
             {
-                When("HasWeapon", Play("Ability1", true, new[] { 0.3f, 1.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Hurt", "End" })),
-                Play("Ability1", true, new[] { 0.4f, 0.8f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "SpawnWeapon", "End" }),
+                When("HasWeapon", Play("Ability1", true, new[] { 0.3f, 1.5f }, Events(2), new object[] { "Hurt", "End" })),
+                Play("Ability1", true, new[] { 0.4f, 0.8f }, Events(2), new object[] { "SpawnWeapon", "End" }),
             }, s_clips);
 
             protected override Clip[] clips
@@ -2052,9 +2061,9 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_guardClips = Concat(new[]
             {
-                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[6], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Effect", "Dodge", "Hurt", "StopEffect", "End" }),
-                When("IsCharging", Play("Ability1", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Start", "End" })),
-                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.6f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Hurt", "EndAttack", "End" }),
+                Play("BasicAttack", true, new[] { 0.1f, 0.2f, 0.3f, 0.3f, 0.4f, 0.5f }, Events(6), new object[] { "Start", "Effect", "Dodge", "Hurt", "StopEffect", "End" }),
+                When("IsCharging", Play("Ability1", true, new[] { 0.3f, 0.5f }, Events(2), new object[] { "Start", "End" })),
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.6f }, Events(4), new object[] { "Start", "Hurt", "EndAttack", "End" }),
             }, s_clips);
 
             protected override Clip[] clips
@@ -2072,10 +2081,10 @@ namespace SelveNex.Player
 
             static Clip[] Swarm()
             {
-                var clips = new List<Clip> { Play("Ability1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Underground" }) };
+                var clips = new List<Clip> { Play("Ability1", true, new[] { 0.3f }, Events(1), new object[] { "Underground" }) };
                 for (int i = 0; i < 3; i++)
-                    clips.Insert(0, After(Play("Ability1", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "Hurt" }), clips[0]));
-                clips.Add(Play("EndAttack", true, new[] { 0.3f }, new[] { "HandleBattleAnimationEvent" }, new object[] { "End" }));
+                    clips.Insert(0, After(Play("Ability1", true, new[] { 0.3f }, Events(1), new object[] { "Hurt" }), clips[0]));
+                clips.Add(Play("EndAttack", true, new[] { 0.3f }, Events(1), new object[] { "End" }));
                 return Concat(clips.ToArray(), s_clips);
             }
 
@@ -2093,12 +2102,12 @@ namespace SelveNex.Player
         {
             static readonly Clip[] s_motherClips = Concat(new[]
             {
-                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.5f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "Start", "Hurt", "EndAttack", "End" }),
-                Play("Ability2", true, new[] { 0.2f, 0.4f, 0.6f, 0.8f }, Array.ConvertAll(new int[4], i => "HandleBattleAnimationEvent"), new object[] { "LaunchEgg", "LaunchEgg", "LaunchEgg", "LaunchEgg" }),
-                Play("RegenLeftArm", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "RegenLeftArm", "Start" }),
-                Play("RegenRightArm", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "RegenRightArm", "Start" }),
-                Play("Ability3", true, new[] { 0.3f, 0.5f }, new[] { "HandleBattleAnimationEvent", "HandleBattleAnimationEvent" }, new object[] { "Heal", "End" }),
-                Play("Ability4", true, new[] { 0.2f, 0.6f, 1f }, Array.ConvertAll(new int[3], i => "HandleBattleAnimationEvent"), new object[] { "KillVarmints", "Hurt", "End" }),
+                Play("Ability1", true, new[] { 0.1f, 0.3f, 0.4f, 0.5f }, Events(4), new object[] { "Start", "Hurt", "EndAttack", "End" }),
+                Play("Ability2", true, new[] { 0.2f, 0.4f, 0.6f, 0.8f }, Events(4), new object[] { "LaunchEgg", "LaunchEgg", "LaunchEgg", "LaunchEgg" }),
+                Play("RegenLeftArm", true, new[] { 0.3f, 0.5f }, Events(2), new object[] { "RegenLeftArm", "Start" }),
+                Play("RegenRightArm", true, new[] { 0.3f, 0.5f }, Events(2), new object[] { "RegenRightArm", "Start" }),
+                Play("Ability3", true, new[] { 0.3f, 0.5f }, Events(2), new object[] { "Heal", "End" }),
+                Play("Ability4", true, new[] { 0.2f, 0.6f, 1f }, Events(3), new object[] { "KillVarmints", "Hurt", "End" }),
             }, s_clips);
 
             protected override Clip[] clips
