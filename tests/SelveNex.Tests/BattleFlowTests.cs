@@ -215,12 +215,7 @@ namespace SelveNex.Tests
                 battle.enemyActionPoints = 0;
             };
             ((IBattlePawn)finn).OnHurt += (by, pawn, damage, type) => { if (swarm != null && !ended) bites.Add(by); };
-            for (int turn = 0; swarm == null && turn < 30; turn++)
-            {
-                battle.enemyActionPoints = battle.maxEnemyActionPoints;
-                MenuOpens(game, finn);
-                Choose(game, InputManager.Axis.LeftStickX, 1f);
-            }
+            DefendUntil(game, finn, 30, () => swarm != null, () => battle.maxEnemyActionPoints);
             MenuOpens(game, finn);
             Assert.True(bites.Count > 1 && bites.TrueForAll(b => b == swarm), bites.Count.ToString());
             Assert.Equal(spots, Array.ConvertAll(varmints, v => v.pos));
@@ -248,12 +243,7 @@ namespace SelveNex.Tests
 
             game.StartBattle(Encounter(guard), false, true);
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
-            for (int turn = 0; turn < 40 && !(used.Contains(typeof(FlameGuardFireUp)) && shotHits > 0); turn++)
-            {
-                battle.enemyActionPoints = battle.maxEnemyActionPoints;
-                MenuOpens(game, finn);
-                Choose(game, InputManager.Axis.LeftStickX, 1f);
-            }
+            DefendUntil(game, finn, 40, () => used.Contains(typeof(FlameGuardFireUp)) && shotHits > 0, () => battle.maxEnemyActionPoints);
             var strike = (AbilityAction)((IBattlePawn)guard).battleActions.basicAbility;
             var fireUp = (AbilityAction)((IBattlePawn)guard).battleActions.specialAbilities[0];
             Assert.Contains(typeof(FlameGuardFireCannon), used);
@@ -358,12 +348,7 @@ namespace SelveNex.Tests
 
             game.StartBattle(Encounter(pirate));
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
-            for (int turn = 0; turn < 40 && !used.Contains("PirateBasicAbility True"); turn++)
-            {
-                battle.enemyActionPoints = used.Count == 0 ? battle.maxEnemyActionPoints : 0;
-                MenuOpens(game, finn);
-                Choose(game, InputManager.Axis.LeftStickX, 1f);
-            }
+            DefendUntil(game, finn, 40, () => used.Contains("PirateBasicAbility True"), () => used.Count == 0 ? battle.maxEnemyActionPoints : 0);
             Assert.Equal(new[] { "ThrowWeaponAbility True", "ThrowWeaponAbility False", "PirateBasicAbility True" }, used);
             Assert.Equal("Grab weapon", ((IBattlePawn)pirate).battleActions.specialAbilities[0].name);
             Assert.Equal(new[] { typeof(ThrowWeaponAbility), typeof(PirateBasicAbility) }, hurt);
@@ -397,12 +382,7 @@ namespace SelveNex.Tests
 
             game.StartBattle(Encounter(gumbalt));
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
-            for (int turn = 0; turn < 60 && swipes.Count < 2; turn++)
-            {
-                battle.enemyActionPoints = battle.maxEnemyActionPoints;
-                MenuOpens(game, finn);
-                Choose(game, InputManager.Axis.LeftStickX, 1f);
-            }
+            DefendUntil(game, finn, 60, () => swipes.Count >= 2, () => battle.maxEnemyActionPoints);
             MenuOpens(game, finn);
             Assert.Equal("NME_BananaGuard_1", guard.info.ID);
             Assert.Equal(new[] { false, true }, swipes.Take(2));
@@ -546,12 +526,7 @@ namespace SelveNex.Tests
 
             game.StartBattle(Encounter(giant));
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
-            for (int turn = 0; turn < 100 && stance.currentFireGiantState != FireGiantBattleStateMachine.FireGiantSates.BackOpen; turn++)
-            {
-                battle.enemyActionPoints = battle.maxEnemyActionPoints;
-                MenuOpens(game, finn);
-                Choose(game, InputManager.Axis.LeftStickX, 1f);
-            }
+            DefendUntil(game, finn, 100, () => stance.currentFireGiantState == FireGiantBattleStateMachine.FireGiantSates.BackOpen, () => battle.maxEnemyActionPoints);
             Assert.Equal(0, Info(giant).lostHealth);
             for (int turn = 0; Info(giant).lostHealth == 0 && turn < 5; turn++)
                 Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
@@ -857,6 +832,18 @@ namespace SelveNex.Tests
             }
             MenuOpens(game, finn);
             return used;
+        }
+
+        // Finn's turns, at most the given number, until done: before each, the enemies' action
+        // points are set as given, and Finn defends.
+        static void DefendUntil(SelveNexGame game, ATPlayerPawn finn, int turns, Func<bool> done, Func<int> enemyPoints)
+        {
+            for (int turn = 0; turn < turns && !done(); turn++)
+            {
+                game.battleController.enemyActionPoints = enemyPoints();
+                MenuOpens(game, finn);
+                Choose(game, InputManager.Axis.LeftStickX, 1f);
+            }
         }
 
         // The element of Gumbalt's blaster: his basic attack's type.
