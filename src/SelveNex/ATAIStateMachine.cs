@@ -389,10 +389,10 @@ namespace Sellaren.SelveNex
 			// position before resuming.
 			if(IsIdle)
 			{
-				currentState = States.Idle;
-
 				m_bumpedIntoPosition = leaderPosition;
 				m_leaderBumpedIntoMe = true;
+
+				currentState = States.Idle;
 			}
 		}
 

@@ -46,7 +46,7 @@ namespace Sellaren.SelveNex {
             BunkEffectType effect = BunkEffectType.All;
             float bunkEffectChance = 0f;
             if (m_weaponType == GeneralPool.ObjectType.GrogBottle) {
-                switch(SelveNexGame.ATInstance.random.Range(0, 2)) {
+                switch(SelveNexGame.ATInstance.random.Range(0, 3)) {
                     case 0: effect = BunkEffectType.Boggled; break;
                     case 1: effect = BunkEffectType.Flumped; break;
                     case 2: effect = BunkEffectType.PooBrain; break;
