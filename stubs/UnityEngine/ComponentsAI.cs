@@ -224,6 +224,13 @@ namespace UnityEngine.AI
             return true;
         }
 
+        // As the engine's does, an agent enabled again is no longer stopped and has no path.
+        void OnEnable()
+        {
+            isStopped = false;
+            ResetPath();
+        }
+
         public void ResetPath()
         {
             m_path = new NavMeshPath();
