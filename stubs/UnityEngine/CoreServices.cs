@@ -193,10 +193,13 @@ namespace UnityEngine
             string file = Path.Combine(Root, path.Replace('/', Path.DirectorySeparatorChar) + ".json");
             if (!File.Exists(file)) return null;
             string json = File.ReadAllText(file);
-            if (systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
+            bool component = typeof(Component).IsAssignableFrom(systemTypeInstance);
+            if (component || systemTypeInstance.IsAssignableFrom(typeof(GameObject)))
             {
+                // Asked for by a component's class, a prefab gives its component of that class.
                 var prefab = LoadPrefab(json, Path.GetFileNameWithoutExtension(file));
-                if (prefab != null) { s_loaded[key] = prefab; return prefab; }
+                Object found = component && prefab != null ? prefab.GetComponent(systemTypeInstance) : prefab;
+                if (found != null) { s_loaded[key] = found; return found; }
             }
             Type type = ScriptType(json, systemTypeInstance) ?? systemTypeInstance;
             if (type.IsAbstract || !typeof(ScriptableObject).IsAssignableFrom(type)) return null;
