@@ -110,7 +110,7 @@ namespace Google2u
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability1_Sub3", "Jake", "Ability1_Sub3", "0", "3", "Physical", "true", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub1", "Jake", "Ability2_Sub1", "0", "1", "Support", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub2", "Jake", "Ability2_Sub2", "0", "2", "Support", "true", "", "0", "1"));
-			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub3", "Jake", "Ability2_Sub3", "0", "3", "Support", "true", "", "0", "1"));
+			Rows.Add(new AbilitiesRow("HERO_Jake_Ability2_Sub3", "Jake", "Ability2_Sub3", "0", "3", "Support", "true", "", "0", "4"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub1", "Jake", "Ability3_Sub1", "0", "1", "Jinx", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub2", "Jake", "Ability3_Sub2", "0", "2", "Jinx", "true", "", "0", "1"));
 			Rows.Add(new AbilitiesRow("HERO_Jake_Ability3_Sub3", "Jake", "Ability3_Sub3", "0", "3", "Jinx", "true", "Boggled", "25", "4"));
