@@ -282,11 +282,20 @@ namespace SelveNex.Player
             var info = (AIPawnInfo)go.AddComponent(infoType ?? typeof(AIPawnInfo));
             Set(info, "m_ID", id);
             Set(info, "neck", Neck(go));
+            Set(info, "m_startingInventory", Inventory());
             var pawn = (ATAIPawn)go.AddComponent(pawnType ?? typeof(ATAIPawn));
             Set(pawn, "m_pawnInfo", info);
             Set(pawn, "m_dialog", new Dialog[0]);
             Set(pawn, "m_actionExecutors", BattleActions(go, id));
             return pawn;
+        }
+
+        // An enemy's starting inventory, empty: the shields it makes in battle go in it.
+        static ATAIInventory Inventory()
+        {
+            ATAIInventory inventory = ScriptableObject.CreateInstance<ATAIInventory>();
+            Set(inventory, "m_inventory", new List<StartingInventoryItem>());
+            return inventory;
         }
 
         // An enemy prefab that fights where a battle controller is: with its battle state machine,
@@ -302,9 +311,10 @@ namespace SelveNex.Player
             var battle = (BattleStateMachine)go.AddComponent(mother ? typeof(MotherVarmintBattleStateMachine) : giant ? typeof(FireGiantBattleStateMachine) : typeof(BattleStateMachine));
             battle.enabled = false;
             // The Fire Giant's stances: the burst of his back's flap as his open back is hit; and
-            // his death's bursts, off until it shows them.
+            // his death's bursts, off until it shows them. He uses the shields he makes at the front.
             if (giant)
             {
+                Set(go.GetComponent<AIPawnInfo>(), "m_canUseItems", true);
                 Set(battle, "m_buttFlapExplosion", Template<ATVFXObject>(go, "ButtFlapExplosion"));
                 foreach (string vfx in new[] { "m_neckDeathVfx", "m_bodyDeathVFfx" })
                 {
@@ -377,6 +387,7 @@ namespace SelveNex.Player
             look.customizableObjects = new List<GameObject>();
             look.customizationPresets = new List<CustomizationPreset>();
             Set(info, "m_allies", new[] { guard, ((Component)GnomePrefab(prefabs)).gameObject });
+            Set(info, "m_allyInventory", Inventory());
             Set(info, "m_bananaGuardsPresetNames", new[] { "NME_BananaGuard_1" });
             Set(info, "m_gnomesPresetNames", new[] { "NME_Gnome_1" });
             return gumbalt;
@@ -854,7 +865,8 @@ namespace SelveNex.Player
             StatSlots(stats, prefabs);
             Set(bar, "m_statModifiersController", stats);
             Set(bar, "m_animator", go.AddComponent<Animator>());
-            Set(bar, "m_levelColors", new[] { Color.white });
+            // A colour for each look of the level marks: an enemy above the heroes' highest level, the rest.
+            Set(bar, "m_levelColors", new[] { new Color(1f, 0.3f, 0.3f), Color.white });
             Set(bar, "m_levelImage", Template<Image>(go, "LevelBG"));
             return bar;
         }
@@ -1337,6 +1349,8 @@ namespace SelveNex.Player
                     Set(a, "m_fadeCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(1f, 1f)));
                     // Its ping: a unit sphere, as the app's scale is the ping's size, lighting the beacons it meets.
                     ((Component)a).gameObject.AddComponent<SphereCollider>().isTrigger = true;
+                    // On the triggers' layer, which the boat's own triggers (the jetty) don't take.
+                    ((Component)a).gameObject.layer = LayerMask.NameToLayer("Trigger");
                 }));
                 // Saved hidden: the app is on while its object is, from BMO's ping to its stop.
                 ((Component)Field(b, "m_bmoNavigationApp").GetValue(b)).gameObject.SetActive(false);
@@ -2876,7 +2890,32 @@ namespace SelveNex.Player
             Set(banner, "m_localizable", Text(go.transform, "Name"));
             Set(banner, "m_bannerLeft", Template<Image>(go, "Left"));
             Set(banner, "m_bannerRight", Template<Image>(go, "Right"));
+            go.AddComponent<BannerClips>();
             return banner;
+        }
+
+        // The banner's clip: shown (Visible), it stays on screen four seconds, then hides (Active off).
+        public class BannerClips : MonoBehaviour
+        {
+            static readonly int Visible = Animator.StringToHash("Visible");
+            static readonly int Active = Animator.StringToHash("Active");
+
+            float m_played;
+
+            void Update()
+            {
+                Animator animator = GetComponent<Animator>();
+                if (!animator.GetBool(Visible)) return;
+                if (!animator.GetBool(Active))
+                {
+                    animator.SetBool(Active, true);
+                    m_played = 0f;
+                }
+                m_played += Time.unscaledDeltaTime;
+                if (m_played < 4f) return;
+                animator.SetBool(Visible, false);
+                animator.SetBool(Active, false);
+            }
         }
 
         // The dosh counter: the total (in two texts) and what a pickup paid, with its clip.
@@ -2949,7 +2988,7 @@ namespace SelveNex.Player
             itemGo.AddComponent<Animator>();
             Set(item, "m_icon", Template<Image>(itemGo, "Icon"));
             Set(item, "m_characterIcon", Template<Image>(itemGo, "CharacterIcon"));
-            Set(item, "m_title", Text(itemGo.transform, "Title"));
+            Set(item, "m_title", Text(itemGo, "Title"));
             Set(item, "m_genericTag", Template<TextMeshProUGUI>(itemGo, "GenericTag"));
             Set(item, "m_itemTag", Text(itemGo.transform, "ItemTag"));
             Set(item, "m_abilityTag", Text(itemGo.transform, "AbilityTag"));

@@ -468,7 +468,7 @@ namespace SelveNex.Tests
         // fires the beam, which hits every hero from the last spot to the first, uncharges it and
         // turns it to the front. Each cast ends and the battle goes on.
         [Fact]
-        public void FireGiantChargesItsUltimateAndItsBeamHurtsEveryHero()
+        public void FireGiantChargesItsUltimateItsBeamHurtsEveryHeroAndHeIsBeatenAfterIt()
         {
             List<string> errors = Scene();
             SelveNexGame game = SelveNexGame.ATInstance;
@@ -505,7 +505,49 @@ namespace SelveNex.Tests
             }
             Assert.Equal(new[] { 0f, 1f, 0f }, charged);
             Assert.Equal(new[] { FireGiantBattleStateMachine.FireGiantSates.BackClosed, FireGiantBattleStateMachine.FireGiantSates.BackOpen, FireGiantBattleStateMachine.FireGiantSates.Front }, stances);
-            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction), 600));
+
+            // Back at the front, a blow that hurts him gives him a shield as his turn ends; the
+            // heroes strike on until he is beaten.
+            for (int turn = 0; Info(giant).isAlive && turn < 60; turn++)
+            {
+                Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.SelectAction) || Is(battle, BattleController.States.ExecuteAction), 600));
+                if (battle.battleQueue[0].battlePawn.team == Team.Player)
+                {
+                    MenuOpens(game, finn);
+                    Choose(game, InputManager.Axis.LeftStickY, 1f);
+                    Press(game);
+                }
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600), string.Join("\n---\n", errors) + battle.battleQueue[0].battlePawn.info.ID + " " + turn);
+            }
+            Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.ResultScreen), 600));
+            Assert.True(battle.wonPreviousBattle);
+            Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
+        }
+
+        // Finn, grown through the experience he is awarded to the level of three Flame Guards, is
+        // ambushed by them: each has his health bar, with his level, in the colour of an enemy no
+        // higher than the heroes.
+        [Fact]
+        public void EveryEnemyHasItsHealthBarWhenAHeroIsAtItsLevel()
+        {
+            List<string> errors = Scene();
+            SelveNexGame game = SelveNexGame.ATInstance;
+            ATPlayerPawn finn = Finn(game);
+            Engine.RunFrames(1);
+            while (game.playerProgress.finnLevel < 6)
+                UpgradeManager.Instance.AwardExp(ATPlayerPawn.PlayerType.Finn, 100);
+            var guards = new List<ATAIPawn> { Giant("NME_FlameGuard_1"), Giant("NME_FlameGuard_1"), Giant("NME_FlameGuard_1") };
+
+            game.StartBattle(new BattleInfo { sceneName = BattleScene, triggerPawns = guards, enemyFleeTransforms = new Transform[0], playerFleeTransforms = new Transform[0] }, false, true);
+            Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
+            Engine.RunFrames(5);
+            var bars = (List<EnemyHealth>)Field(InGameUI.Instance.BattleHUD, "m_enemyHealthBars").GetValue(InGameUI.Instance.BattleHUD);
+            Assert.Equal(guards.ConvertAll(g => (IBattlePawn)g), bars.ConvertAll(b => b.owner));
+            foreach (EnemyHealth bar in bars)
+            {
+                Assert.Equal("6", ((TextMeshProUGUI)Field(bar, "m_levelText").GetValue(bar)).text);
+                Assert.Equal(Color.white, ((Image)Field(bar, "m_levelImage").GetValue(bar)).color);
+            }
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 

@@ -61,13 +61,7 @@ namespace SelveNex.Tests
             Assert.True(((Component)banner).gameObject.activeSelf);
             Assert.Equal("Ice Kingdom", banner.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
             Assert.Equal(new[] { GameRegion.IceKingdom }, explored);
-            Animator clip = banner.GetComponent<Animator>();
-            clip.SetBool("Active", true);
-            Engine.RunFrames(1);
-            clip.SetBool("Active", false);
-            Engine.RunFrames(1);
-            Assert.False(((Component)banner).gameObject.activeSelf);
-            Engine.RunFrames(5);
+            Assert.True(Engine.RunUntil(() => !((Component)banner).gameObject.activeSelf, 600));
 
             explored.Clear();
             SelveNexGame game = TestScene.Aboard("down\nenter\n");
@@ -81,7 +75,7 @@ namespace SelveNex.Tests
 
         // Jake catches a crate of 10 dosh: the HUD's dosh counter shows the pickup beside the total
         // before it, and as its clip ends the new total, then hides; a bottle with a heart vial shows
-        // the item among the loot rewards, alone in the one-reward layout.
+        // the item among the loot rewards, alone in the one-reward layout, under its translated title.
         [Fact]
         public void SeaLootCaughtShowsItsDoshOnTheCounterAndItsItemAmongTheRewards()
         {
@@ -102,6 +96,7 @@ namespace SelveNex.Tests
             Build<SeaLoot>("Bottle", l => Set(l, "m_ItemReward", new ItemReward { type = ATItemsManager.ItemsList.Healing_HeartVial, amount = 1 })).Catch();
             HUDLootItem item = Assert.Single(hud.GetComponentsInChildren<HUDLootItem>());
             Assert.Equal("Rewards1", item.transform.parent.parent.name);
+            Assert.Equal("Item", ((Localizable)Field(item, "m_title").GetValue(item)).Text.text);
             Localizable tag = (Localizable)Field(item, "m_itemTag").GetValue(item);
             Assert.StartsWith(Singleton<ATItemsManager>.Instance.GetItemInfo((int)ATItemsManager.ItemsList.Healing_HeartVial).title, tag.Text.text);
             Assert.Equal(new string[0], TestScene.Errors);

@@ -304,6 +304,52 @@ namespace SelveNex.Tests
             Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
         }
 
+        // After the landing (a new game's intro has had the party aboard once before), the leader
+        // walks ahead from the dock and Jake walks after him.
+        [Fact]
+        public void AfterTheLandingJakeWalksAfterTheLeader()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Ashore();
+            Transform leader = ((Component)game.party.leader).transform, jake = ((Component)game.party.jake).transform;
+            Vector3 start = jake.position;
+            Walk(game, () => leader.position.z > start.z + 8f);
+            Engine.RunFrames(120);
+            Assert.True(jake.position.z > start.z + 4f, jake.position.ToString());
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
+        // A pirate a level places on patrol at his one point, ahead of the dock and facing away from
+        // it: the leader walks into him, and he turns to the leader before he patrols on.
+        [Fact]
+        public void OnTheIslandAPatrollingPirateTurnsToTheLeadersBump()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Ashore();
+            var level = new GameObject("Level");
+            level.SetActive(false);
+            ATAIPawn pirate = UnityEngine.Object.Instantiate(SelveNex.Player.WorldScenes.FighterPrefab(level, "Pirate", "NME_Pirates_1", null), new Vector3(0f, 0f, 40f), Quaternion.identity);
+            SelveNex.Player.FirstScene.Set(pirate, "m_patrolRoute", new[] { new GameObject("PatrolPoint").transform });
+            pirate.patrolRoute[0].position = new Vector3(0f, 0f, 40f);
+            var states = pirate.GetComponent<ATAIStateMachine>();
+            Assert.True(Engine.RunUntil(() => ATAIStateMachine.States.Patrol.Equals(states.currentState), 120));
+
+            Transform body = ((Component)pirate).transform, leader = ((Component)game.party.leader).transform;
+            Walk(game, () => !ATAIStateMachine.States.Patrol.Equals(states.currentState));
+            Assert.True(Engine.RunUntil(() => Vector3.Angle(body.forward, leader.position - body.position) < 2f, 120), body.forward.ToString());
+            Assert.True(Engine.RunUntil(() => ATAIStateMachine.States.Patrol.Equals(states.currentState), 60));
+            Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
+        // The leader walks ahead (the stick held up) until done, for at most five seconds.
+        static void Walk(SelveNexGame game, Func<bool> done)
+        {
+            string stick = game.inputManager.GetAxisName(InputManager.Axis.LeftStickY);
+            Input.SetAxis(stick, 1f);
+            Assert.True(Engine.RunUntil(done, 300));
+            Input.SetAxis(stick, 0f);
+        }
+
         // A pad plugged in moves the title menu's selection with its stick as the keyboard's arrows do:
         // the menus follow the input method in use.
         [Fact]

@@ -95,9 +95,10 @@ namespace SelveNex.Tests
             Assert.Equal(new string[0], TestScene.Errors);
         }
 
-        // BMO's app: Y opens it aboard and its ping spreads out from the boat; the beacons it
-        // reaches light up with their pool's effect (an island's and a quest's), one beyond its
-        // reach stays dark; Y again closes the app and puts the lit beacons out.
+        // BMO's app: Y opens it aboard, near the island, and its ping spreads out from the boat;
+        // the beacons it reaches light up with their pool's effect (an island's and a quest's), one
+        // beyond its reach stays dark, and the island's jetty, which it reaches too, is the boat's
+        // alone to set off; Y again closes the app and puts the lit beacons out.
         [Fact]
         public void BMOsPingLightsTheBeaconsInRange()
         {
@@ -105,6 +106,7 @@ namespace SelveNex.Tests
             Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
             var app = (BMONavigationApp)Field(boat, "m_bmoNavigationApp").GetValue(boat);
             Transform appTransform = ((Component)app).transform;
+            ((Component)boat).transform.position = new Vector3(0f, 0f, 5f);
             Vector3 here = ((Component)boat).transform.position;
             NavBeacon island = Beacon(here + new Vector3(15f, 0f, 0f), NavBeaconPool.ObjectType.NavBeacon);
             NavBeacon quest = Beacon(here + new Vector3(0f, 0f, -20f), NavBeaconPool.ObjectType.NavBeaconQuest);
