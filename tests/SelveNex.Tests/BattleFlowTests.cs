@@ -466,7 +466,8 @@ namespace SelveNex.Tests
         // first two casts only charge it (its animator's "Charged" is on after the second) and hurt
         // no one, the first turning its back to the heroes, the second opening it; the third
         // fires the beam, which hits every hero from the last spot to the first, uncharges it and
-        // turns it to the front. Each cast ends and the battle goes on.
+        // turns it to the front. Each cast ends and the battle goes on; then the heroes strike until
+        // they beat it.
         [Fact]
         public void FireGiantChargesItsUltimateItsBeamHurtsEveryHeroAndHeIsBeatenAfterIt()
         {
