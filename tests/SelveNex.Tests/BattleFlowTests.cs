@@ -518,7 +518,7 @@ namespace SelveNex.Tests
                     Choose(game, InputManager.Axis.LeftStickY, 1f);
                     Press(game);
                 }
-                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600), string.Join("\n---\n", errors) + battle.battleQueue[0].battlePawn.info.ID + " " + turn);
+                Assert.True(Engine.RunUntil(() => !Is(battle, BattleController.States.ExecuteAction), 600));
             }
             Assert.True(Engine.RunUntil(() => Is(battle, BattleController.States.ResultScreen), 600));
             Assert.True(battle.wonPreviousBattle);

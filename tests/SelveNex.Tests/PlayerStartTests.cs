@@ -265,9 +265,7 @@ namespace SelveNex.Tests
         {
             TestScene.FreshSaveFolder();
             SelveNexGame game = TestScene.Ashore();
-            var level = new GameObject("Level");
-            level.SetActive(false);
-            ATAIPawn prefab = SelveNex.Player.WorldScenes.FighterPrefab(level, "Pirate", "NME_Pirates_1", null);
+            ATAIPawn prefab = LevelPirate();
 
             ATAIPawn chaser = UnityEngine.Object.Instantiate(prefab, new Vector3(0f, 0f, 48f), Quaternion.Euler(0f, 180f, 0f));
             chaser.canWander = chaser.canChase = true;
@@ -282,9 +280,7 @@ namespace SelveNex.Tests
                     playerFleeTransforms = new Transform[0],
                 });
             });
-            ATAIPawn patroller = UnityEngine.Object.Instantiate(prefab, new Vector3(8f, 0f, 46f), Quaternion.Euler(0f, 180f, 0f));
-            SelveNex.Player.FirstScene.Set(patroller, "m_patrolRoute", new[] { new GameObject("PatrolPoint").transform });
-            patroller.patrolRoute[0].position = new Vector3(8f, 0f, 36f);
+            ATAIPawn patroller = OnPatrol(UnityEngine.Object.Instantiate(prefab, new Vector3(8f, 0f, 46f), Quaternion.Euler(0f, 180f, 0f)), new Vector3(8f, 0f, 36f));
             GameObject pit = new GameObject("Pit");
             pit.layer = LayerMask.NameToLayer("DeathBox");
             pit.transform.position = new Vector3(8f, 0.5f, 40f);
@@ -326,11 +322,7 @@ namespace SelveNex.Tests
         {
             TestScene.FreshSaveFolder();
             SelveNexGame game = TestScene.Ashore();
-            var level = new GameObject("Level");
-            level.SetActive(false);
-            ATAIPawn pirate = UnityEngine.Object.Instantiate(SelveNex.Player.WorldScenes.FighterPrefab(level, "Pirate", "NME_Pirates_1", null), new Vector3(0f, 0f, 40f), Quaternion.identity);
-            SelveNex.Player.FirstScene.Set(pirate, "m_patrolRoute", new[] { new GameObject("PatrolPoint").transform });
-            pirate.patrolRoute[0].position = new Vector3(0f, 0f, 40f);
+            ATAIPawn pirate = OnPatrol(UnityEngine.Object.Instantiate(LevelPirate(), new Vector3(0f, 0f, 40f), Quaternion.identity), new Vector3(0f, 0f, 40f));
             var states = pirate.GetComponent<ATAIStateMachine>();
             Assert.True(Engine.RunUntil(() => ATAIStateMachine.States.Patrol.Equals(states.currentState), 120));
 
@@ -339,6 +331,22 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => Vector3.Angle(body.forward, leader.position - body.position) < 2f, 120), body.forward.ToString());
             Assert.True(Engine.RunUntil(() => ATAIStateMachine.States.Patrol.Equals(states.currentState), 60));
             Assert.True(TestScene.Errors.Count == 0, string.Join("\n---\n", TestScene.Errors));
+        }
+
+        // The pirate's prefab under a level's (inactive) root, for the level to place its enemies from.
+        static ATAIPawn LevelPirate()
+        {
+            var level = new GameObject("Level");
+            level.SetActive(false);
+            return SelveNex.Player.WorldScenes.FighterPrefab(level, "Pirate", "NME_Pirates_1", null);
+        }
+
+        // An enemy set to patrol a route of one point.
+        static ATAIPawn OnPatrol(ATAIPawn pawn, Vector3 point)
+        {
+            SelveNex.Player.FirstScene.Set(pawn, "m_patrolRoute", new[] { new GameObject("PatrolPoint").transform });
+            pawn.patrolRoute[0].position = point;
+            return pawn;
         }
 
         // The leader walks ahead (the stick held up) until done, for at most five seconds.
