@@ -153,6 +153,9 @@ namespace Sellaren
             if (countdownShouldUpdate && m_player != null)
             {
                 m_countdown -= Time.deltaTime;
+
+                if (m_countdown <= 0f)
+                    Spawn();
             }
 
             // Reaching the count stops spawning until the next Trigger.
