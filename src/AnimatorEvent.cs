@@ -17,14 +17,14 @@ namespace Sellaren
         }
 
         /// <summary>
-        /// Editor-style preview: time is scaled by the state length and passed as the normalized
-        /// time to Play, so a time of 0.5 with a 2 s state gives 1.0.
+        /// Editor-style preview: time is divided by the state length and passed as the normalized
+        /// time to Play, so a time of 0.5 with a 2 s state gives 0.25.
         /// </summary>
         public void PreviewAnimation(float time)
         {
             var animator = this.GetComponent<Animator>();
             var stateInfo = animator.GetCurrentAnimatorStateInfo(0);
-            float normalizedTime = time * stateInfo.length;
+            float normalizedTime = time / stateInfo.length;
             animator.Play(0, 0, normalizedTime);
             animator.StopPlayback();
 
@@ -34,7 +34,7 @@ namespace Sellaren
                 var clipInfo = animatorClipInfos[0];
                 // Sampling the clip poses the object directly, which works even when the animator
                 // is not being updated.
-                clipInfo.clip.SampleAnimation(this.gameObject, normalizedTime);
+                clipInfo.clip.SampleAnimation(this.gameObject, normalizedTime * clipInfo.clip.length);
             }
         }
 
