@@ -27,7 +27,10 @@ namespace Sellaren
                         info.elementalAttackType = AbilityAction.GetElementalAttackTypeFromID(info.ID);
                     }
 
-                    m_attackType = info.elementalAttackType;
+                    if (info)
+                    {
+                        m_attackType = info.elementalAttackType;
+                    }
                 }
             }
 
