@@ -37,10 +37,9 @@ namespace Sellaren
                 Vector3 startingPos = m_barrel.position;
                 yield return null;
 
-                // Squared distance divided by frame time, so speed grows with the square of the
-                // barrel's movement; a barrel that does not move gives a zero direction for
-                // LookRotation.
-                float speed = (m_barrel.position - startingPos).sqrMagnitude / UpdateManager.deltaTime;
+                // Distance divided by frame time gives the barrel's speed; a barrel that does not
+                // move gives a zero direction for LookRotation.
+                float speed = (m_barrel.position - startingPos).magnitude / UpdateManager.deltaTime;
                 base.Fire(true);
 
                 ATMagicProjectile magicProjectile = m_projectile.GetComponent<ATMagicProjectile>();
