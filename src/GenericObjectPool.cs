@@ -75,12 +75,13 @@ namespace Sellaren {
         public virtual T GetFromPool( int key, Vector3 position, bool activate = true ) {
 			T newObj = null;
 
-			if( m_pool[key].Count > 0 ) {
-				newObj = m_pool[key].Pop();
+			Stack<T> stack;
+			if( m_pool.TryGetValue( key, out stack ) && stack.Count > 0 ) {
+				newObj = stack.Pop();
 			} else {
 				for( int i = 0; i < m_objectPoolArray.Length; i++ ) {
 					TType type = m_objectPoolArray[i].type;
-					if( System.Convert.ToInt32( type ) == key ) {
+					if( System.Convert.ToInt32( type ) == key && m_objectPoolArray[i].defaultPrefab ) {
 						newObj = Instantiate( m_objectPoolArray[i].defaultPrefab, transform );
 						break;
 					}
