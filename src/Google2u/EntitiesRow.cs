@@ -302,13 +302,13 @@ namespace Google2u
                     returnStr = Technical_Ultimate.ToString(); 
                     break;
                     case 23:// Behaviour (list<string>)
-                    returnStr = Behaviour.ToString(); 
+                    returnStr = string.Join("|", Behaviour.ToArray()); 
                     break;
                     case 24:// Handicap (int)
                     returnStr = Handicap.ToString(); 
                     break;
                     case 25:// Immune (list<string>)
-                    returnStr = Immune.ToString(); 
+                    returnStr = string.Join("|", Immune.ToArray()); 
                     break;
             }
             return returnStr;
@@ -393,13 +393,13 @@ namespace Google2u
                     returnStr = Technical_Ultimate.ToString(); 
                     break;
                     case "Behaviour":
-                    returnStr = Behaviour.ToString(); 
+                    returnStr = string.Join("|", Behaviour.ToArray()); 
                     break;
                     case "Handicap":
                     returnStr = Handicap.ToString(); 
                     break;
                     case "Immune":
-                    returnStr = Immune.ToString(); 
+                    returnStr = string.Join("|", Immune.ToArray()); 
                     break;
             }
             return returnStr;
@@ -440,9 +440,9 @@ namespace Google2u
             output += "{Technical_Jinx : " + Technical_Jinx.ToString() + "} ";
             output += "{Technical_Support : " + Technical_Support.ToString() + "} ";
             output += "{Technical_Ultimate : " + Technical_Ultimate.ToString() + "} ";
-            output += "{Behaviour : " + Behaviour.ToString() + "} ";
+            output += "{Behaviour : " + string.Join("|", Behaviour.ToArray()) + "} ";
             output += "{Handicap : " + Handicap.ToString() + "} ";
-            output += "{Immune : " + Immune.ToString() + "} ";
+            output += "{Immune : " + string.Join("|", Immune.ToArray()) + "} ";
             return output;
         }
     }
