@@ -216,9 +216,8 @@ namespace Sellaren
             // The square root keeps the points uniform over the triangle rather than bunched near
             // c.
             Vector3 p = ((1 - Mathf.Sqrt(randomTwo)) * c) + (Mathf.Sqrt(randomTwo) * ab);
-            // The points are local offsets; note that the NavMesh vertices are world positions yet
-            // get the offset added here too.
-            return p + transform.position;
+            // The points are local offsets; the NavMesh vertices are already world positions.
+            return m_useNavMesh ? p : p + transform.position;
         }
 
         int[] Triangulate(ref Vector3[] vertices)
