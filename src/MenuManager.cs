@@ -157,8 +157,8 @@ namespace Sellaren
 
         /// <summary>
         /// Starts a chain of closes that stops at the container. Each close is expected to lead
-        /// back to PopMenu, which closes the next menu until the container is on top. Note that the
-        /// flag is set before the early return.
+        /// back to PopMenu, which closes the next menu until the container is on top. The flags are
+        /// cleared again on the early return.
         /// </summary>
         public void PopChildren(FrontendMenu menu)
         {
@@ -176,6 +176,8 @@ namespace Sellaren
             if (currentMenu == null || currentMenu == menu)
             {
                 Debug.LogError("Error popping menu children");
+                m_poppingChildren = false;
+                m_parentMenuContainerOnPop = null;
                 return;
             }
 
