@@ -237,9 +237,9 @@ namespace Sellaren
         {
             if (m_tweener.State == TinyTween.TweenState.Running)
             {
-                // Time.deltaTime is used even in unscaled mode, so the tween advances at scaled
-                // speed in both loops.
-                m_tweener.Update(Time.deltaTime);
+                // Unscaled mode uses Time.unscaledDeltaTime, so the tween keeps advancing while
+                // time is scaled.
+                m_tweener.Update(m_isUnscaledTimedEvent ? Time.unscaledDeltaTime : Time.deltaTime);
                 float currentValue = this.m_tweener.CurrentValue;
                 if (m_requiresInterpolation)
                 {
