@@ -26,7 +26,8 @@ namespace Sellaren.SelveNex
         private int m_doshDrop;
         private ATPlayerPawn.PlayerType m_previousRival;
         private bool m_isAlarmed = false;
-        private AICombatBehaviourTypes[] m_behaviourTypes;
+        private bool m_rivalRestorePending = false;
+        private AICombatBehaviourTypes[] m_behaviourTypes = new AICombatBehaviourTypes[0];
         private List<AIBattleBehaviour> m_behaviours;
         private AIBattleBehaviour m_blockBehaviour;
         private AIBattleBehaviour m_itemsBehaviour;
@@ -62,8 +63,8 @@ namespace Sellaren.SelveNex
 
         /// <summary>
         /// Created lazily from a copy of the starting inventory, so the serialized asset is never
-        /// changed. Stays null when no starting inventory is set, and EndOfTurn then fails when it
-        /// adds a shield.
+        /// changed. Stays null when no starting inventory is set, and EndOfTurn then adds no
+        /// shield.
         /// </summary>
         public ATAIInventory inventory
         {
@@ -172,12 +173,10 @@ namespace Sellaren.SelveNex
             // Init the Pawn info
             Google2u.EntitiesRow entity = Google2u.Entities.Instance.GetRow(m_ID);
 
-            // Runs before the null check that follows, so an ID with no sheet row throws here
-            // rather than being skipped.
-            SetLevel(entity.level);
-
             if (entity != null)
             {
+                SetLevel(entity.level);
+
                 m_charNameTID = entity.name;
                 m_charTipTID = entity.tip;
                 m_charGroupTID = entity.group;
@@ -203,7 +202,7 @@ namespace Sellaren.SelveNex
             }
 
             // When the row is missing, m_behaviourTypes keeps whatever value it held before, and
-            // on a first initialize it is null.
+            // on a first initialize it is empty.
             m_behaviours = new List<AIBattleBehaviour>(m_behaviourTypes.Length);
             // Only Normal, Opportunist, Retaliater and Avenger are added to the list. Block and
             // item behaviours keep a single slot, so a later sheet entry overwrites an earlier
@@ -420,8 +419,13 @@ namespace Sellaren.SelveNex
         /// </summary>
         public void SetAlarmed(ATPlayerPawn.PlayerType playerType)
         {
+            OnBunkEffectsRemoved -= AIPawnInfo_OnBunkEffectsRemoved;
             OnBunkEffectsRemoved += AIPawnInfo_OnBunkEffectsRemoved;
-            m_previousRival = m_rival;
+            if(!m_rivalRestorePending)
+            {
+                m_previousRival = m_rival;
+                m_rivalRestorePending = true;
+            }
             m_rival = playerType;
             m_isAlarmed = true;
         }
@@ -436,6 +440,7 @@ namespace Sellaren.SelveNex
             }
 
             m_rival = m_previousRival;
+            m_rivalRestorePending = false;
         }
 
         public override void StartBunkEffect()
@@ -475,7 +480,7 @@ namespace Sellaren.SelveNex
                 ATDefenceItem sheildItem = Singleton<ATItemsManager>.Instance.GetItemInfo(m_shieldToApplyAtTheEEndOfTurn) as ATDefenceItem;
                 // No shield is given while an effect combining the shield's type with Inspiratopn
                 // is already active, which prevents stacking.
-                if(sheildItem != null && !CheckItemEffect(sheildItem.itemEffectType | ItemEffectType.Inspiratopn))
+                if(sheildItem != null && inventory != null && !CheckItemEffect(sheildItem.itemEffectType | ItemEffectType.Inspiratopn))
                 {
                     inventory.AddItem(m_shieldToApplyAtTheEEndOfTurn);
                     ApplyItemEffect(m_owner, ItemEffectType.Inspiratopn, 1, 0, BunkEffectType.All, AttackType.None);
