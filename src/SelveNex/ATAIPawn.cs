@@ -558,14 +558,13 @@ namespace Sellaren.SelveNex
 					continue;
 				}
 
-				// A lower Priority number wins. A POI whose number is higher than the best seen so
+				// A lower Priority number wins. A POI whose number is higher than the best chosen so
 				// far is skipped, and an equal number still competes on distance.
 				newPriority = newPOI.Priority;
 				if (priority < newPriority)
 				{
 					continue;
 				}
-				priority = newPriority;
 
 				// First sight of a POI records it as unviewed. A POI already marked viewed by
 				// ViewedCurrentPOI is never picked again by this search.
@@ -583,8 +582,9 @@ namespace Sellaren.SelveNex
 					// Squared distances are compared to avoid square roots. The nearest unblocked
 					// POI is chosen.
 					newDistance = (m_eyeLine.position - newPOI.transform.position).sqrMagnitude;
-					if (newDistance < distance)
+					if (newPriority < priority || newDistance < distance)
 					{
+						priority = newPriority;
 						distance = newDistance;
 						POIWithPriority = newPOI;
 					}
@@ -995,8 +995,8 @@ namespace Sellaren.SelveNex
 
         #region Pirate Ship methods
         /// <summary>
-        /// Nav agent, obstacle and collider are all turned off while aboard, and all turned on
-        /// again when leaving.
+        /// Nav agent, obstacle and collider are all turned off while aboard, and the agent and
+        /// collider are turned on again when leaving.
         /// </summary>
         public void BoardPlayerBoat()
         {
@@ -1025,7 +1025,7 @@ namespace Sellaren.SelveNex
             }
             if (m_navMeshObstacle != null)
             {
-                m_navMeshObstacle.enabled = enabled;
+                m_navMeshObstacle.enabled = false;
             }
         }
 
