@@ -354,10 +354,8 @@ namespace Sellaren.SelveNex
 
 		private void HandlePutdown(Pickup pickup)
 		{
-			// State is set first, then the character is snapped to navmesh within 1 unit and its
-			// agent re-enabled; if no point is found the agent stays disabled.
-			currentState = m_pawn.canWander ? States.WanderIdle : States.Idle;
-
+			// The character is snapped to navmesh within 1 unit and its agent re-enabled, then the
+			// state is set; if no point is found the agent stays disabled.
 			// Reset position on navmesh
 			NavMeshHit hit;
 
@@ -367,6 +365,8 @@ namespace Sellaren.SelveNex
 
 				m_agent.enabled = true;
 			}
+
+			currentState = m_pawn.canWander ? States.WanderIdle : States.Idle;
 		}
 
 		private void HandlePickup(Pickup pickup)
@@ -775,14 +775,16 @@ namespace Sellaren.SelveNex
 
 			m_stateTimer = 0.0f;
 
-			// Beyond chaseRadius from the squad position the pawn stops moving but stays in Chase
-			// and keeps repathing.
+			// Beyond chaseRadius from the squad position the pawn stops moving and ends the chase.
 			bool isOutOfRange = ((transform.position - m_pawn.squadPosition).sqrMagnitude > (m_pawn.chaseRadius * m_pawn.chaseRadius));
 
 			if(isOutOfRange)
 			{
 				m_pawn.PlayEndChaseVoice();
 				m_agent.speed = 0.0f;
+				StopChasing();
+
+				return;
 			}
 			else
 			{
@@ -988,6 +990,10 @@ namespace Sellaren.SelveNex
 
 		private void Battle_ExitState()
 		{
+			if(!m_pawn.isOnShip && m_agent)
+			{
+				m_agent.enabled = m_pawn.useNavMeshNavigation;
+			}
 		}
 
 		private void OnShip_Update()
