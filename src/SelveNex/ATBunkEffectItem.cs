@@ -91,7 +91,7 @@ namespace Sellaren.SelveNex
         }
         /// <summary>
         /// The selfish and boss branches return a pawn that has the effect. The team branch returns
-        /// the first member without it, in list order, not at random.
+        /// the first member with it, in list order, not at random.
         /// </summary>
         public override IBattlePawn SetAITarget(IBattlePawn owner)
         {
@@ -113,7 +113,7 @@ namespace Sellaren.SelveNex
                 var team = SelveNexGame.ATInstance.battleController.enemyTeam;
                 for (int i = 0; i < team.Count; i++)
                 {
-                    if (!team[i].info.CheckBunkEffect(m_bunkEffectType))
+                    if (team[i].info.CheckBunkEffect(m_bunkEffectType))
                     {
                         return team[i];
                     }
