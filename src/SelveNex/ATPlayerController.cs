@@ -621,9 +621,10 @@ namespace Sellaren.SelveNex
             }
             else
             {
-                // Pops the control state every update once the fraction reaches 1. The approach is
+                // Holds the player at the target once the fraction reaches 1. The approach is
                 // finished only when m_tryToPickup is cleared by OnTriggerPickup.
-                PopControlState();
+                m_atPlayerPawn.transform.position = m_destinationPickupPosition;
+                m_atPlayerPawn.transform.rotation = m_destPickupRotation;
             }
         }
 
@@ -816,8 +817,7 @@ namespace Sellaren.SelveNex
             m_atPlayerPawn.currentPickup.BeginPickup(m_atPlayerPawn);
             m_animator.SetTrigger(m_animPickupID);
             m_tryToPickup = true;
-            // Paired with the PopControlState in UpdatePickup, OnTriggerPickup and
-            // PreStartTraining.
+            // Paired with the PopControlState in OnTriggerPickup and PreStartTraining.
             PushControlState(new ControlState(false, false, false));
 
             m_lerpFracToPickupPos = 0.0f;

@@ -139,8 +139,8 @@ namespace SelveNex.Tests
         }
 
         // Pickups, cutscenes and menus lock the player with a pushed ControlState and unlock with
-        // a pop: the state on top rules, and popping more often than pushing (UpdatePickup pops
-        // every frame until the pickup lands) must never lose the free state underneath.
+        // a pop: the state on top rules, and popping more often than pushing must never lose the
+        // free state underneath.
         [Fact]
         public void ControlStateStackLocksAndUnlocksThePlayer()
         {
