@@ -1243,7 +1243,7 @@ namespace Sellaren.SelveNex
 			    && primaryAbilityWasPressed && m_primaryAbility.CanActivateAbility() && CanTriggerAbilities) {
 				// A second ability starts only when the other is inactive, unless both are allowed
 				// together.
-				if (m_secondaryAbility.IsActive == false || m_canUseBothAbilitiesAtTheSameTime == true) {
+				if (m_secondaryAbility == null || m_secondaryAbility.IsActive == false || m_canUseBothAbilitiesAtTheSameTime == true) {
 					m_primaryAbility.Activate();
 				}
 			}
