@@ -1069,7 +1069,7 @@ namespace Sellaren.SelveNex
             if (m_queueForLoad)
             {
                 // In case teleporting with start a level load, once the level begin loading, exit the teleport state
-                if (Singleton<StreamDirector>.Instance.IsLoading())
+                if (!Singleton<StreamDirector>.Instance.IsLoading())
                 {
                     // Check for an eventual time out
                     if (UpdateManager.time < m_teleportLoadWaitTimeout)
