@@ -50,6 +50,7 @@ namespace Sellaren.SelveNex
 			if (m_internalTimer <= 0.0f)
 			{
 				m_internalTimer = m_restockInterval;
+				m_shouldRestock = true;
 			}
 		}
 		
