@@ -95,6 +95,7 @@ namespace Sellaren.SelveNex
 		public void Stop()
 		{
 			m_particleSystem.Stop();
+			m_owner = null;
 			Singleton<VFXPool>.Instance.ReturnToPool(m_poolType, this);
 		}
 
@@ -109,6 +110,8 @@ namespace Sellaren.SelveNex
 			// PlayVFX runs again.
 			if (m_timeout > 0f && UpdateManager.time >= m_timeout)
 			{
+				m_owner = null;
+
 				if (m_poolType >= 0)
 				{
 					Singleton<VFXPool>.Instance.ReturnToPool(m_poolType, this);
