@@ -261,9 +261,9 @@ namespace Sellaren.SelveNex
 
             Vector3 player = m_party.leader.transform.position;
             Vector3 otherToThis = player - transform.position;
-            // If the player is behind, turns toward them at the state machine's angular speed and
+            // If the player is in front, turns toward them at the state machine's angular speed and
             // marks the greeting as started.
-            if (Vector3.Angle(transform.forward, otherToThis) > 90)
+            if (Vector3.Angle(transform.forward, otherToThis) < 90)
             {
                 Quaternion lookRotation = Quaternion.LookRotation(otherToThis);
                 transform.rotation = Quaternion.RotateTowards(transform.rotation, lookRotation, m_stateMachine.AngularSpeed * UpdateManager.deltaTime);
@@ -288,7 +288,7 @@ namespace Sellaren.SelveNex
                     ResetVoiceTimers(3, 5);
                 }
 
-                m_playerConversationTime += UpdateManager.deltaTime;
+                m_playerConversationTime += Mathf.Max(m_voiceTime, UpdateManager.deltaTime);
             }
         }
 
