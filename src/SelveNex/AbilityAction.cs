@@ -18,6 +18,7 @@ namespace Sellaren.SelveNex
 
 		protected bool m_isMelee;
 		protected float m_baseAbilityPower;
+		private float m_tableAbilityPower;
 		protected float m_abilityPower;
 		protected float m_bunkEffectChance;
 		protected BunkEffectType m_bunkEffect = BunkEffectType.All;
@@ -231,7 +232,7 @@ namespace Sellaren.SelveNex
 	            }
 	        }
 
-	        return m_baseAbilityPower + m_owner.info.level * 10;
+	        return m_tableAbilityPower + m_owner.info.level * 10;
 	    }
 
 	    /// <summary>
@@ -282,6 +283,7 @@ namespace Sellaren.SelveNex
 	        }
 	        else
 	        {
+	            m_tableAbilityPower = abilityData.Power;
 	            m_baseAbilityPower = abilityData.Power;
 	        }
 
