@@ -45,8 +45,11 @@ namespace Sellaren.SelveNex {
 						if (i < zNewListCount) {
 							if (m_currentList[i] == newList[i]) {
 								zLastNewZoneIsInCurrentList = true;
-								//set reverb settings of current zone, but don't change zone states
-								Singleton<MixSystemController>.Instance.SetReverbSettings(newList[i].ReverbSettings);
+								//activate the new zones inside the shared one and set reverb settings of the innermost new zone
+								for (int j = i + 1; j < zNewListCount; j++) {
+									newList[j].ActivateZone();
+								}
+								Singleton<MixSystemController>.Instance.SetReverbSettings(newList[zNewListCount - 1].ReverbSettings);
 								break;
 							} else {
 								m_currentList[i].DeactivateZone();
@@ -80,6 +83,8 @@ namespace Sellaren.SelveNex {
 								//this is the point where current zone and new list overlap, don't bother updating zones
 								break;
 							}
+							m_currentList[i].DeactivateZone();
+							newList[i].ActivateZone();
 						}
 					}
 					//update reverb settings 
