@@ -127,7 +127,10 @@ namespace Sellaren.SelveNex {
 				yield return new WaitForSeconds(delay);
 			}
 
-			// Set after the wait, so a pawn entering during it does not cancel the close.
+			// Set after the wait; a pawn entering during it keeps the gate open.
+			if (m_count > 0) {
+				yield break;
+			}
 			m_state = State.Closing;
 			m_tween.Start(
 				m_positionOpen,
