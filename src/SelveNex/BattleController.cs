@@ -286,6 +286,8 @@ public class BattleController : StateMachine {
 
 			m_actionCounter = 0;
 			m_winner = null;
+			m_inspiredPawn = null;
+			m_shieldingPawns.Clear();
 			m_killedEnemies = new List<AIPawnInfo>();
 			m_expDrop = 0;
 			m_doshDrop = 0;
