@@ -33,6 +33,8 @@ namespace Sellaren.SelveNex
 
         List<EnemyHealth> m_enemyHealthBars = new List<EnemyHealth>(4);
 
+        bool m_battleActive = false;
+
         Dictionary<RadialMenuIconSelection, BattleActionType> m_radialActionButtonMapping = null;
         Dictionary<RadialMenuIconSelection, int> m_radialAbilitiesButtonMapping = null;
 
@@ -170,6 +172,7 @@ namespace Sellaren.SelveNex
         public void StartBattle()
         {
             gameObject.SetActive(true);
+            m_battleActive = true;
             m_targetSelection.StartBattle();
             m_actionSelection.StartBattle();
             m_actionPoints.StartBattle();
@@ -237,13 +240,14 @@ namespace Sellaren.SelveNex
         }
 
         /// <summary>
-        /// The activeSelf check makes a second EndBattle a no-op, so child EndBattle calls and
+        /// The battle-active check makes a second EndBattle a no-op, so child EndBattle calls and
         /// event unsubscriptions run once.
         /// </summary>
         public void EndBattle()
         {
-            if (gameObject.activeSelf)
+            if (m_battleActive)
             {
+                m_battleActive = false;
                 gameObject.SetActive(false);
                 m_targetSelection.EndBattle();
                 m_actionSelection.EndBattle();
