@@ -68,7 +68,7 @@ namespace Sellaren.SelveNex
         {
             // NONE is never stored as the previous status, so the hit face always returns to a
             // real face.
-            if (m_status != PortraitIcons.PortraitIconTypes.NONE)
+            if (m_status != PortraitIcons.PortraitIconTypes.NONE && m_status != PortraitIcons.PortraitIconTypes.HIT)
             {
                 m_prevStatus = m_status;
             }
@@ -91,6 +91,7 @@ namespace Sellaren.SelveNex
             // Both are reset so a hit early in battle returns to IDLE, not a face from the last
             // battle.
             m_prevStatus = m_status = PortraitIcons.PortraitIconTypes.IDLE;
+            m_ultimateActive = false;
             InitializeUltimateAbility(m_owner.info.superAbilityProgress);
 
             ChangeCharacterPortrait(m_status);
