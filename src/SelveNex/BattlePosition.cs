@@ -84,7 +84,8 @@ namespace Sellaren.SelveNex
             if (bc)
             {
                 // Any team other than Player is linked with the enemy list.
-                List<BattlePosition> list = (pawn.team != Team.Player) ? bc.enemyBattlePositions : bc.playerBattlePositions;
+                IBattlePawn teamPawn = pawn ?? ((pawns != null && pawns.Length > 0) ? pawns[0] : null);
+                List<BattlePosition> list = (teamPawn == null || teamPawn.team != Team.Player) ? bc.enemyBattlePositions : bc.playerBattlePositions;
                 for (int j = 0; j < list.Count; j++)
                 {
                     // Each existing slot gets this new slot appended on its right.
