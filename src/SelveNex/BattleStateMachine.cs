@@ -142,7 +142,7 @@ namespace Sellaren.SelveNex
         protected override void OnEnable()
         {
             base.OnEnable();
-            // OnHurt and OnHeal are subscribed here but never removed in OnDisable.
+            // OnHurt and OnHeal are subscribed here and removed in OnDisable.
             m_pawn.OnHurt += HandleDamage;
             m_owner.OnHeal += Revive;
             m_pawn.info.OnBunkEffectsChanged += UpdateBunkEffects;
@@ -180,6 +180,9 @@ namespace Sellaren.SelveNex
                 isCharging = false;
             }
             base.OnDisable();
+            m_pawn.OnHurt -= HandleDamage;
+            m_owner.OnHeal -= Revive;
+            m_pawn.info.OnBunkEffectsChanged -= UpdateBunkEffects;
             if (m_battleController)
             {
                 m_battleController.OnBattleStateChanged -= OnBattleStateChanged;
@@ -238,8 +241,8 @@ namespace Sellaren.SelveNex
                 else if (newState == BattleController.States.ResultScreen)
                 {
                     m_currentBunkEffct = -1;
-                    // This stops following effect changes once the battle is over. It is the only
-                    // place the subscription is removed.
+                    // This stops following effect changes once the battle is over. OnDisable also
+                    // removes the subscription.
                     m_pawn.info.OnBunkEffectsChanged -= UpdateBunkEffects;
                     if (isBlocking)
                     {
