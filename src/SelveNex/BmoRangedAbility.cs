@@ -56,7 +56,8 @@ namespace Sellaren.SelveNex {
                 yield return null;
             }
             // The bullet is reparented to the weapon so it is hidden along with it.
-            m_projectile.transform.SetParent(m_weapon.transform);
+            if (m_bulet)
+                m_projectile.transform.SetParent(m_weapon.transform);
             m_weapon.SetActive(false);
         }
 
