@@ -44,7 +44,7 @@ namespace Sellaren.SelveNex
             }
             // Afterwards the owner may put itself to sleep, but only while the enemy team is not
             // empty.
-            var chance = SelveNexGame.ATInstance.random.value * 100f;
+            var chance = SelveNexGame.ATInstance.random.value;
             if(m_detrimentalEffectChance > chance && m_battle.enemyTeam.Count > 0)
                 ability.owner.info.ApplyBunkEffect(ability.owner, BunkEffectType.Sleepy);
         }
