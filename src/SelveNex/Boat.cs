@@ -439,7 +439,7 @@ namespace Sellaren.SelveNex
         /// </summary>
         private void OnCollisionEnter(Collision collision)
         {
-            float velocity = m_rigidbody.velocity.magnitude;
+            float velocity = m_rigidbody.velocity.magnitude * (m_movement.velocity < 0.0f ? -1.0f : 1.0f);
             if ((m_obstacleLayerMask.value & (1 << collision.collider.gameObject.layer)) != 0 && GetNormalizedSpeed(velocity) >= m_normalisedVelocityToTriggerHitWallEvent)
             {
                 Fabric.EventManager.Instance.PostEvent(m_sndBoatHitWallEventID, EventAction.PlaySound, gameObject);
@@ -1656,6 +1656,7 @@ namespace Sellaren.SelveNex
             if (Singleton<UpdateManager>.HasInstance)
             {
                 UpdateManager.Instance.UnregisterFixedUpdate(this);
+                UpdateManager.Instance.UnregisterLateUpdate(this);
             }
             base.OnDestroy();
             if (Singleton<Game>.HasInstance)
