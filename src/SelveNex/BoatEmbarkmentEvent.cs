@@ -59,6 +59,7 @@ namespace Sellaren.SelveNex
 
 		IEnumerator EnableTrigger()
 		{
+			transform.localScale = Vector3.zero;
 			yield return null;
 			transform.localScale = Vector3.one;
 		}
