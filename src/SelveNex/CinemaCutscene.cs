@@ -117,9 +117,13 @@ namespace Sellaren.SelveNex
 
                 if (mapping[i].dynamic)
                 {
-                    // If no object has this name, actor stays null and the track lines below
-                    // throw.
+                    // If no object has this name, this mapping is skipped.
                     actor = GameObject.Find(mapping[i].uniqueID);
+                    if (actor == null)
+                    {
+                        continue;
+                    }
+
                     if (actor != null)
                     {
                         playerController = actor.GetComponent<ATPlayerController>();
