@@ -34,6 +34,7 @@ namespace Sellaren.SelveNex
 
         private float m_overtime;
         private float m_duration;
+        private RuntimeAnimatorController m_baseController;
 
         protected abstract AnimationClip SetValues(int type, string value);
 
@@ -83,7 +84,11 @@ namespace Sellaren.SelveNex
             {
                 // A new override controller on each Init swaps the first base clip for the chosen
                 // one; when the clip is null, the position and duration keep their old values.
-                AnimatorOverrideController animationOverride = new AnimatorOverrideController(m_animator.runtimeAnimatorController);
+                if (m_baseController == null)
+                {
+                    m_baseController = m_animator.runtimeAnimatorController;
+                }
+                AnimatorOverrideController animationOverride = new AnimatorOverrideController(m_baseController);
                 var overrides = new System.Collections.Generic.List<System.Collections.Generic.KeyValuePair<AnimationClip, AnimationClip>>(1);
                 overrides.Add(new System.Collections.Generic.KeyValuePair<AnimationClip, AnimationClip>(animationOverride.animationClips[0], clip));
                 animationOverride.ApplyOverrides(overrides);
