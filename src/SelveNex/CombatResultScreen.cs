@@ -139,11 +139,11 @@ namespace Sellaren.SelveNex
                 // Case more than 3 heroes, shouldn't normally happen, but...
                 if (m_widgetsShown < m_heroCount)
                 {
-                    // Slot 3 is visited again here; it is set up a second time when it was shown
-                    // above and counts toward m_widgetsShown again.
+                    // Slot 3 is visited again here; it is passed over when it was shown above.
                     for (int i = 3; i < heroPositions.Length; i++)
                     {
-                        if (heroPositions[i].associatedPawn != null)
+                        if (heroPositions[i].associatedPawn != null
+                            && !(i == 3 && heroPositions[i].associatedPawn.info.isAlive))
                         {
                             m_currentWidgets[m_widgetsShown++].SetUp(uiPositions[i], m_camera, heroPositions[i].associatedPawn);
                         }
