@@ -166,6 +166,10 @@ namespace Sellaren.SelveNex
             m_isVisible = true;
 
             m_queue.Enqueue(node);
+            if (m_queue.Count > 1)
+            {
+                return;
+            }
 
             // If the speaker has no portrait entry, the previous sprite and colour stay on screen.
             if (m_portraitDict.TryGetValue(ActorEnumToName(node.speaker), out Sprite portrait))
@@ -351,6 +355,11 @@ namespace Sellaren.SelveNex
         /// </summary>
         internal void Finish()
         {
+            if (m_writeCoroutine != null)
+            {
+                StopCoroutine(m_writeCoroutine);
+                m_writeCoroutine = null;
+            }
             m_content.text = string.Empty;
             m_writeLine = false;
             DialogNode previousNode = m_queue.Dequeue();
@@ -379,6 +388,16 @@ namespace Sellaren.SelveNex
                 // the previous one.
                 m_nextTime = UpdateManager.time;
                 DialogNode nextNode = m_queue.Peek();
+                m_autoHideTimeout = nextNode.endDelay;
+                m_animator.SetBool(m_animVisibleID, true);
+                if (m_portraitDict.TryGetValue(ActorEnumToName(nextNode.speaker), out Sprite nextPortrait))
+                {
+                    m_portrait.sprite = nextPortrait;
+                }
+                if (m_portraitBGDict.TryGetValue(ActorEnumToName(nextNode.speaker), out Color nextPortraitBG))
+                {
+                    m_portraitBG.color = nextPortraitBG;
+                }
                 // An empty fabricID marks a line with no voice.
                 m_currentLineHasAudio = nextNode.fabricID != string.Empty;
 
