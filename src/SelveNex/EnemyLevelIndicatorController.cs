@@ -135,7 +135,7 @@ namespace Sellaren.SelveNex {
         }
 
         /// <summary>
-        /// Any indicator left from earlier is returned, but the reference is not cleared here.
+        /// Any indicator left from earlier is returned and the reference is cleared here.
         /// DoUpdate only fetches a new indicator when levelIndicator is null.
         /// </summary>
         public void GenerateAssociation(ATAIPawn pawn) {
@@ -143,6 +143,7 @@ namespace Sellaren.SelveNex {
             // absent.
             if (pawn.levelIndicator) {
                 pawn.levelIndicator.ReturnToPoolInternal();
+                pawn.levelIndicator = null;
             }
             m_aiPawns.Add(pawn);
         }
