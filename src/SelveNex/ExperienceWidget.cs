@@ -171,10 +171,12 @@ namespace Sellaren.SelveNex
 			{
 				var reward = (m_pawn.info as PlayerPawnInfo).expReward;
 
+				var awardedExperience = m_remainingExperience;
 				if (m_speedUp)
 				{
 					// Using |= keeps a level-up that an interrupted AddExp had already flagged.
 					m_levelUp |= upgrades.AwardExp(m_playerType, m_remainingExperience);
+					m_remainingExperience = 0;
 
                     // The info is read again after the award, so the bar shows the fill after the
                     // award.
@@ -186,9 +188,9 @@ namespace Sellaren.SelveNex
 
 				if (m_speedUp)
 				{
-					if (m_remainingExperience > 0f)
+					if (awardedExperience > 0f)
 					{
-						m_expPopUp.text = m_remainingExperience.ToString();
+						m_expPopUp.text = awardedExperience.ToString();
 						m_animator.SetTrigger(m_animShowXpID);
 					}
 
