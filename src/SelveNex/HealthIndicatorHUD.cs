@@ -63,6 +63,10 @@ namespace Sellaren.SelveNex {
             Singleton<UpdateManager>.Instance.RegisterLateUpdate(this);
         }
         public void EndBattle() {
+            if (m_owner != null) {
+                m_owner.OnHurt -= OnHurt;
+                m_owner.OnHeal -= OnHeal;
+            }
             Singleton<UpdateManager>.Instance.UnregisterLateUpdate(this);
 
             enabled = false;
