@@ -140,6 +140,7 @@ namespace Sellaren.SelveNex
             if (this.m_game != null)
             {
                 this.m_game.OnGameStateChanged -= new GameStateHandler(this.OnGameStateChanged);
+                this.m_game.OnDocking -= new SelveNexGame.DockingHandler(this.OnDocking);
             }
             if (Singleton<StreamDirector>.HasInstance)
             {
