@@ -61,14 +61,14 @@ namespace Sellaren.SelveNex
 		private Dialog ShowDialog( Dialog dialog )
 		{
 			m_currentDialog = dialog;
+
+			// m_currentDialog is replaced with a copy, and the finish handler is subscribed on
+			// the copy, so unsubscribe acts on the same object.
+			m_currentDialog = Instantiate(dialog);
 			m_currentDialog.OnDialogFinished += HandleInteractionEventFinished;
 
-			// The finish handler is subscribed on the asset, then m_currentDialog is replaced with
-			// a copy, so unsubscribe acts on the copy.
-			m_currentDialog = Instantiate(dialog);
-
 			Debug.Log( "Start dialog: '" + dialog.name + "', currIdx: " + m_currentDialog.idx );
-			dialog.Show();
+			m_currentDialog.Show();
 
 			return m_currentDialog;
 

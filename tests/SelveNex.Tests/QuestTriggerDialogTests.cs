@@ -220,14 +220,13 @@ namespace SelveNex.Tests
             var greeting = ScriptableObject.CreateInstance<Dialog>();
             Set(greeting, "m_lines", new List<DialogNode> { hello, bye });
             ATAIPawn npc = Build<ATAIPawn>("npc", p => Set(p, "m_dialog", new[] { locked, greeting }));
-            bool finished = false;
-            greeting.OnDialogFinished += () => finished = true;
 
-            // The pawn offers a talk: the player walks into its interaction volume.
+            // The pawn offers a talk: the player walks into its interaction volume. A copy of the
+            // dialog is shown, and the asset itself is left as it was.
             Engine.RunFrames(1);
             Put(Player(), ((Component)npc).transform.position);
             Assert.False(locked.showing);
-            Assert.True(greeting.showing);
+            Assert.False(greeting.showing);
             Assert.True(ui.IsShowing(hello));
 
             // A voiced line ends once its text is out and its voice has finished.
@@ -235,9 +234,7 @@ namespace SelveNex.Tests
             Assert.True(ui.IsShowing(bye));
             Assert.False(Fabric.EventManager.Instance.IsEventActive("VO_Greeting_01", null));
             Assert.True(Fabric.EventManager.Instance.IsEventActive("VO_Greeting_02", null));
-            Assert.True(Engine.RunUntil(() => finished, 300));
-            Assert.False(ui.IsShowingAnyDialog());
-            Assert.False(greeting.showing);
+            Assert.True(Engine.RunUntil(() => !ui.IsShowingAnyDialog(), 300));
         }
 
         // A volume fires only for its layers, once per object however many colliders it has, and its exit handlers only
