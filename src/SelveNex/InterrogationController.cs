@@ -256,6 +256,7 @@ namespace Sellaren.SelveNex
     private void EndingfadeOut()
     {
       InterrogationResult.Instance.OnFinished -= EndingfadeOut;
+      InterrogationResult.Instance.OnRestart -= RestartCurrentInterrogation;
 
       // A loss that leads to battle skips the camera fade and exits straight away.
       if (!m_hasPlayerWon && m_failureResultsInBattle)
@@ -745,10 +746,9 @@ namespace Sellaren.SelveNex
         m_musicEventID = Fabric.EventManager.GetIDFromEventName(m_interrogationInfo.interrogationMusic);
       }
 
-      // The interrogation music is playing again by now, so the track saved here is the
-      // interrogation track and not the music from before.
-      m_previousMusicEventID = musicController.CurrentMusicEvent;
-      musicController.StopMusicEvent(m_previousMusicEventID);
+      // The interrogation music is playing again by now, so the track from before the
+      // interrogation stays saved as it was.
+      musicController.StopMusicEvent(musicController.CurrentMusicEvent);
       musicController.PlayMusicEvent(m_musicEventID);
 
       currentState = States.ShowingDialog;
