@@ -333,7 +333,7 @@ namespace Sellaren.SelveNex
 			}
 
 			// set new light Setup for it to change on update
-			if (lightSetup != 0 && lightSetup <= lightSetups.Length)
+			if (lightSetup > 0 && lightSetup < lightSetups.Length)
 			{
 				// The transition starts from the previous destination setup, not from the light's
 				// current pose.
