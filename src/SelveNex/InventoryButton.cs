@@ -32,6 +32,7 @@ namespace Sellaren.SelveNex
         private bool m_canAfford;
 
         private AnimatorWrapper m_animatorWrapper;
+        private bool m_animatingListenerAdded;
 
         private int m_animHashSoldOut = Animator.StringToHash("SoldOut");
         private int m_animHashCanAfford = Animator.StringToHash("CanAfford");
@@ -133,11 +134,10 @@ namespace Sellaren.SelveNex
 
         public void ShowPurchase()
         {
-            if(m_animatorWrapper != null)
+            if(m_animatorWrapper != null && m_animatingListenerAdded == false)
             {
-                // Adding the listener on each call may register it more than once, so
-                // onAnimCompleted can fire repeatedly.
                 m_animatorWrapper.AddParameterListener(m_animHashAnimating, OnAnimatingParamChanged);
+                m_animatingListenerAdded = true;
             }
             m_animator.SetTrigger(m_animHashPurchase);
             
@@ -152,9 +152,10 @@ namespace Sellaren.SelveNex
                 m_textGO.SetActive(false);
             }
 
-            if(m_animatorWrapper != null)
+            if(m_animatorWrapper != null && m_animatingListenerAdded == false)
             {
                 m_animatorWrapper.AddParameterListener(m_animHashAnimating, OnAnimatingParamChanged);
+                m_animatingListenerAdded = true;
             }
 
             if(m_animator.isActiveAndEnabled == true)
