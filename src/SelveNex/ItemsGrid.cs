@@ -438,8 +438,8 @@ namespace Sellaren.SelveNex
 
         private void SelectButton(int index)
         {
-            // Tests the button at the old index, not the new one, before moving the selection.
-            if(index >= 0 && m_buttons[m_currentButtonIndex].item != null)
+            // Tests the button at the new index before moving the selection.
+            if(index >= 0 && m_buttons[index].item != null)
             {
                 m_currentButtonIndex = index;
 
