@@ -809,6 +809,7 @@ namespace Sellaren.SelveNex
 			{
 				m_velocity = movementAlongMovementDir;
 				m_jakeController.SetSlopeLimit(true);
+				m_jakeController.SetClamping(true);
 				m_isJumping = false;
                 
 				return;
