@@ -98,7 +98,7 @@ namespace Sellaren.SelveNex
 					{
 						m_rightDecoy2 = attachment;
 					}
-					if (index > plus - decoy)
+					if (index > decoy + plus)
 					{
 						plus = index - decoy;
 					}
