@@ -42,7 +42,7 @@ namespace Sellaren.SelveNex
 			List<BattlePosition> enemyBP = m_battle.enemyBattlePositions;
 			for (int i = 0; i < enemyBP.Count; ++i)
 			{
-				if (enemyBP[i] != null && enemyBP[i].pawn.isAlive)
+				if (enemyBP[i] != null && enemyBP[i].pawn != null && enemyBP[i].pawn.isAlive)
 				{
 					currentTargets.Add(enemyBP[i].pawn);
 				}
