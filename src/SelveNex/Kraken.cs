@@ -163,6 +163,12 @@ namespace Sellaren.SelveNex
 
         public void Appear(Vector3 appearPoint)
         {
+            // Start is deferred while the object is inactive, so read saved health here first.
+            if(m_state == State.Hidden && SelveNexGame.ATInstance.playerProgress.isLoaded)
+            {
+                LoadProgress();
+            }
+
             // Ignores calls while already surfaced or once dead, so a spawn area cannot restart it
             // mid-appearance.
             if(m_state != State.Hidden || !IsAlive)
