@@ -149,10 +149,15 @@ namespace Sellaren.SelveNex
 
 		public void RemoveMember(ATPlayerPawn member)
 		{
+			int removedIdx = members.IndexOf(member);
 			members.Remove(member);
+			if (removedIdx >= 0 && removedIdx < m_leaderIdx)
+				m_leaderIdx--;
+			else if (m_leaderIdx >= members.Count)
+				m_leaderIdx = 0;
 	
-			// The member is taken out of the list before it is demoted. m_leaderIdx is not
-			// adjusted, so later indices can point at a different pawn.
+			// The member is taken out of the list before it is demoted. m_leaderIdx is shifted
+			// so it keeps naming the same pawn, or wraps to the first member.
 			member.SetLeader(false, true);
 
 			member.SetParty(null);
