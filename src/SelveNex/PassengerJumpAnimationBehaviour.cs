@@ -64,9 +64,9 @@ namespace Sellaren.SelveNex
 			}
 			else
 			{
-				// The timer is divided by the window length a second time here, so the blend ratio
-				// runs ahead of the timer; with a 0.5 window a timer of 0.25 gives a ratio of 0.5.
-				float ratio = m_jumpTimer / m_jumpTime;
+				// The timer is already normalized to the window length, so it is used directly as
+				// the blend ratio.
+				float ratio = m_jumpTimer;
 				m_playerPawn.transform.position = Vector3.Lerp(m_startPosition, m_jumpEndPoint.position, ratio);
 				m_playerPawn.transform.rotation = Quaternion.Lerp(m_startingRotation, m_jumpEndPoint.rotation, ratio);
 			}
