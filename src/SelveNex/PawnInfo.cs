@@ -952,7 +952,7 @@ namespace Sellaren.SelveNex
 		{
 			DamageType damageType = DamageType.Normal;
 			float damage = target.maxHealth * damageMultiplier;
-			int typedDamage = Mathf.CeilToInt(damage) + GetEffectDefence(attackType, damage, ref damageType);
+			int typedDamage = Mathf.CeilToInt(damage) + target.GetEffectDefence(attackType, damage, ref damageType);
 
 			if (CheckReversoDust(instigator.info, target))
 			{
