@@ -213,7 +213,7 @@ namespace Sellaren.SelveNex
 				{
 					// Positions whose pawn is dead are skipped. If no enemy is alive, lastTargets
 					// is empty and the indexing below throws.
-					if(opponents[ii] != null && opponents[ii].pawn.isAlive)
+					if(opponents[ii] != null && !opponents[ii].isEmpty && opponents[ii].pawn.isAlive)
 					{
 						lastTargets.Add(opponents[ii].pawn);
 					}
@@ -663,14 +663,15 @@ namespace Sellaren.SelveNex
 		{
 			bool isValid = (!position.isEmpty && (position.pawn.isAlive || m_currentAction.canSeeDeadPeople));
 			
-			// When Jake uses a wide action, positions held by Jake are excluded. This assumes
-			// every pawn in range is an ATPlayerPawn.
+			// When Jake uses a wide action, positions held by Jake are excluded; empty positions
+			// and non-player pawns are left as they are.
 			if(m_wideAction)
 			{
 				ATPlayerPawn player = m_currentPawn as ATPlayerPawn;
 				if(player && player.playerType == ATPlayerPawn.PlayerType.Jake)
 				{
-					isValid &= (position.pawn as ATPlayerPawn).playerType != ATPlayerPawn.PlayerType.Jake;
+					ATPlayerPawn target = position.isEmpty ? null : position.pawn as ATPlayerPawn;
+					isValid &= !target || target.playerType != ATPlayerPawn.PlayerType.Jake;
 				}
 			}
 			
