@@ -200,6 +200,10 @@ namespace Sellaren.SelveNex
 				//To avoid saving before the trails are gathered and get a save in sequence, saving twice
 				if (!SelveNexGame.ATInstance.worldLoadedFirstTime)
 				{
+					if (null != onSaveComplete)
+					{
+						onSaveComplete.Invoke(new StorageResult(StorageResult.Type.Saved));
+					}
 					return;
 				}
 
@@ -333,6 +337,7 @@ namespace Sellaren.SelveNex
 
 			exploredIslands.Clear();
 			objectsState.Clear();
+			materialGroupState.Clear();
 			pirateLookoutsState.Clear();
 			variables.Clear();
 
