@@ -139,21 +139,20 @@ namespace Sellaren.SelveNex
 			m_game.GetPlayer(HandlePlayerChanged);
 			m_game.party.OnLeaderSwitch += HandleLeaderSwitch;
 
+			InitializeWaterTiles();
+
+			// Peek needs at least one pooled tile, so m_tilePoolSize must be above zero.
+			m_waterMaterial = m_waterTiles.Peek().GetComponent<MeshRenderer>().sharedMaterial;
+
             // Initialize boat and ocean tiles.
             m_boat		= m_game.boat; 
 			if(m_boat != null)
 			{
 				m_hasBoat  = true;
-				// m_waterMaterial is still null here, so the SetFloat at the start of
-				// UpdateOceanTiles would throw; the tiles must be pooled and the material read
-				// before this can run.
+				// The tiles are pooled and the material read above, so UpdateOceanTiles can
+				// set its floats here.
 				UpdateOceanTiles(GetFollowPosition());
 			} 
-
-			InitializeWaterTiles();
-
-			// Peek needs at least one pooled tile, so m_tilePoolSize must be above zero.
-			m_waterMaterial = m_waterTiles.Peek().GetComponent<MeshRenderer>().sharedMaterial;
 
 			SelveNexGame.ATInstance.RegisterPoseidon(this);
 
@@ -391,10 +390,10 @@ namespace Sellaren.SelveNex
 		{
 			// Normalize from 0 at minCorner, to m_size at maxCorner.
 			Vector3 normalized = (worldPos - m_minCorner);
-			// No bounds check: a position outside the mapped area gives an index outside
-			// m_heightmap and throws.
-			int x = Mathf.RoundToInt((normalized.x / m_textureSize.x) * m_size);
-			int y = Mathf.RoundToInt((normalized.z / m_textureSize.z) * m_size);
+			// Clamped to the map edge, so a position outside the mapped area reads the nearest
+			// edge value.
+			int x = Mathf.Clamp(Mathf.RoundToInt((normalized.x / m_textureSize.x) * m_size), 0, m_size - 1);
+			int y = Mathf.Clamp(Mathf.RoundToInt((normalized.z / m_textureSize.z) * m_size), 0, m_size - 1);
 
 			return m_heightmap[y * m_size + x];
 		}
@@ -406,8 +405,8 @@ namespace Sellaren.SelveNex
 		{
 			// Normalize from 0 at minCorner, to m_size at maxCorner.
 			Vector3 normalized = (worldPos - m_minCorner);
-			int x = Mathf.RoundToInt((normalized.x / m_textureSize.x) * m_size);
-			int y = Mathf.RoundToInt((normalized.z / m_textureSize.z) * m_size);
+			int x = Mathf.Clamp(Mathf.RoundToInt((normalized.x / m_textureSize.x) * m_size), 0, m_size - 1);
+			int y = Mathf.Clamp(Mathf.RoundToInt((normalized.z / m_textureSize.z) * m_size), 0, m_size - 1);
 
 			return m_tileAllowed[y * m_size + x];
 		}
@@ -432,8 +431,8 @@ namespace Sellaren.SelveNex
 
 			if(pos != Vector3.zero)
 			{	
-				// Assumes a player pawn exists here, unlike GetWavePosition which allows none.
-				Vector3 lookAtPos = m_playerPawn.transform.position;
+				// Falls back to the camera when no player pawn exists, as GetWavePosition allows none.
+				Vector3 lookAtPos = m_playerPawn != null ? m_playerPawn.transform.position : Camera.main.transform.position;
 				wave.SetPosition(pos, lookAtPos);
 			}
 			else    
@@ -493,12 +492,13 @@ namespace Sellaren.SelveNex
 
 		protected override void OnDisable()
 		{
-			// Returns every tile to the pool and clears the grid lookup, but m_lastPosition is
-			// kept, so re-enabling at the same cell rebuilds nothing.
+			// Returns every tile to the pool, clears the grid lookup and resets m_lastPosition,
+			// so re-enabling at the same cell rebuilds the grid.
 			while(m_activeTiles.Count > 0)
 			{
 				RemoveTile(m_activeTiles[0]);
 			}
+			m_lastPosition = new IntVector2(int.MinValue, int.MinValue);
 
 			base.OnDisable();
 		}
