@@ -62,6 +62,7 @@ namespace Sellaren.SelveNex
 				Game.HasInstance &&
 				SelveNexGame.ATInstance.playerProgress != null)
 			{
+				SelveNexGame.ATInstance.playerProgress.OnLoadComplete -= OnPlayerProgressLoaded;
 				QuestLog questLog = SelveNexGame.ATInstance.playerProgress.questLog;
 				if (questLog != null)
 				{
