@@ -126,6 +126,13 @@ namespace Sellaren.SelveNex
 				{
 					questLog.DeregisterQuestStatusChangedNotification(m_quest, this.HandleQuestStatusChanged);
 				}
+
+				SelveNexGame.ATInstance.playerProgress.OnLoadComplete -= OnPlayerProgressLoaded;
+
+				if (StreamDirector.HasInstance)
+				{
+					StreamDirector.Instance.OnQueueFinished -= QueueFinishedLoadingHandler;
+				}
 			}
 		}
 		
