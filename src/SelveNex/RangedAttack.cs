@@ -155,7 +155,7 @@ namespace Sellaren.SelveNex
 		{
 			// When no damage is done, the impact VFX plays at the pawn instead.
 			bool damageDone = pawn != null && base.Hurt(pawn);
-			if (!damageDone)
+			if (!damageDone && pawn != null && m_vfxID >= 0)
 			{
 				var hitFX = (ATVFXObject)Singleton<VFXPool>.Instance.GetFromPool(m_vfxID, pawn.pos, false);
 				hitFX.PlayVFX(m_vfxID);
