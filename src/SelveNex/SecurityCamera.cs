@@ -114,6 +114,11 @@ namespace Sellaren.SelveNex
 					}
 				}
 			}
+			else if(m_soundIsPlaying)
+			{
+				Fabric.EventManager.Instance.PostEvent(m_sndMovementEventID, EventAction.StopSound, gameObject);
+				m_soundIsPlaying = false;
+			}
 		}
 
 		private void TrackPlayer()
