@@ -262,7 +262,7 @@ namespace Sellaren.SelveNex
                 case BattleActionType.Flee: targetAction = m_fleeAction; break;
                 // With no item chosen yet the move stays selectable; with an item chosen it must
                 // be available.
-                case BattleActionType.UseItem: if ((m_useItemAction.item == null) || (m_useItemAction.item.isAvailable) )
+                case BattleActionType.UseItem: if ((m_useItemAction != null) && ((m_useItemAction.item == null) || (m_useItemAction.item.isAvailable)) )
                     {
                         targetAction = m_useItemAction;
                     } break;
