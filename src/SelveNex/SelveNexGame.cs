@@ -905,6 +905,7 @@ namespace Sellaren.SelveNex {
 
             worldLoadedFirstTime = true;
             UnpauseGame();
+            inputManager.EnableInput();
         }
 
         public void LoadGame(string sceneName, StreamDirector.SceneLoadedHandler onGameReady = null) {
