@@ -174,7 +174,7 @@ namespace Sellaren.SelveNex
             // skipped if the sidequest started in the meantime.
             yield return new WaitForSeconds(2.0f);
             CloseTutorialPrompts();
-            if (m_isSidequestStarted == false)
+            if (m_isSidequestStarted == false && m_triggered == true)
             {
                 Singleton<InGameUI>.Instance.ExplorationHUD.ShowPrompt(m_promptText, Prompt.Button.Ability); //DO NOT use button Action as it interferes 
             }
