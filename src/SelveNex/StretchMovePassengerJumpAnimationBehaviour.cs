@@ -44,7 +44,7 @@ namespace Sellaren.SelveNex
 				return;
 			}
 			
-			float ratio = m_jumpTimer / m_jumpTime;
+			float ratio = m_jumpTimer;
 			// When the attachment point is the jake transform itself, the pawn blends toward the
 			// offset position instead of the transform's origin.
 			if(m_jumpEndPoint == m_jakeTransform)
