@@ -61,13 +61,16 @@ namespace Sellaren.SelveNex
                 {
                     if (callback != null)
                     {
-                        // Unpause runs only when a callback was given, so with no callback a pause
-                        // would not be undone.
+                        // Unpause runs before the callback; with no callback it is queued alone.
                         m_callbacks.Enqueue(() =>
                         {
                             Unpause();
                             callback(result);
                         });
+                    }
+                    else
+                    {
+                        m_callbacks.Enqueue(Unpause);
                     }
                     if (onComplete != null)
                     {
@@ -106,6 +109,10 @@ namespace Sellaren.SelveNex
                             Unpause();
                             callback();
                         });
+                    }
+                    else
+                    {
+                        m_callbacks.Enqueue(Unpause);
                     }
                     if (onComplete != null)
                     {
