@@ -10,6 +10,7 @@ namespace Sellaren.SelveNex.Timeline
     internal class LipSyncMixer : PlayableBehaviour
     {
         private bool m_isActive = false;
+        private int m_activeInput = -1;
 
         public LipSyncData lipSyncData { get; set; }
 
@@ -24,6 +25,7 @@ namespace Sellaren.SelveNex.Timeline
             LipSync lipSync = playerData as LipSync;
 
             bool isActive = false;
+            int activeInput = -1;
 
             if (lipSync != null)
             {
@@ -36,6 +38,7 @@ namespace Sellaren.SelveNex.Timeline
                     if (playable.GetInputWeight(i) > 0f)
                     {
                         isActive = true;
+                        activeInput = i;
                         lipSyncData = gesturePlayable.lipSyncData;
                         break;
                     }
@@ -44,11 +47,12 @@ namespace Sellaren.SelveNex.Timeline
 
             if (lipSync != null)
             {
-                // Play is only called when the mixer becomes active, not on every frame, so a clip
-                // is not restarted while it plays.
-                if (isActive && !m_isActive)
+                // Play is only called when the mixer becomes active or the active clip changes, not
+                // on every frame, so a clip is not restarted while it plays.
+                if (isActive && (!m_isActive || activeInput != m_activeInput))
                 {
                     m_isActive = true;
+                    m_activeInput = activeInput;
                     lipSync.Play(lipSyncData);
                 }
                 else if (m_isActive && !isActive)
