@@ -18,7 +18,8 @@ namespace Sellaren.SelveNex.Timeline
             {
                 // The clip length comes from the default value, not from the value resolved in the
                 // scene.
-                return (lipSyncData.defaultValue as LipSyncData).length;
+                LipSyncData data = lipSyncData.defaultValue as LipSyncData;
+                return data != null ? data.length : base.duration;
             }
         }
 
