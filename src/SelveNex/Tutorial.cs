@@ -99,11 +99,11 @@ namespace Sellaren.SelveNex
 
         public void HideTutorials()
         {
-            // CompleteTutorial only reads the dictionary, so it is safe to iterate here and then
-            // clear it afterwards.
-            foreach (var item in m_tutorialPrompts)
+            // CompleteTutorial may remove entries from the dictionary, so iterate over a copy of
+            // the keys here and then clear it afterwards.
+            foreach (var item in new List<int>(m_tutorialPrompts.Keys))
             {
-                CompleteTutorial((Type)item.Key);
+                CompleteTutorial((Type)item);
             }
 
             m_tutorialPrompts.Clear();
