@@ -357,9 +357,9 @@ namespace Sellaren.SelveNex
                     {
                         UpgradeInterval upgradeInterval = (UpgradeInterval)(z + 1);
                         int abilityLevel = GetAbilityUnlockLevel(playerType, ability, upgradeInterval);
-                        // Exact match only, so a level skipped by a multi-level jump in AwardExp
-                        // is not unlocked here; ProcessSubUnlocks catches up with <=.
-                        if (playerLevel == abilityLevel)
+                        // Uses <= so a level skipped by a multi-level jump in AwardExp is still
+                        // unlocked here; already unlocked sub-abilities do not fire the event again.
+                        if (abilityLevel <= playerLevel)
                         {
                             // Sub-ability bit is the base bit plus the interval (1-3). For
                             // example, Ability2 at bit 4 with Sub_2 gives bit 6.
