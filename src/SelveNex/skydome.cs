@@ -203,10 +203,10 @@ namespace Sellaren.SelveNex
 
         private int GetIndexFromTexture(Vector2 uv)
         {
-            // A uv outside 0-1 (player outside the world bounds) gives an index outside the
-            // buffer.
-            int x = (int)(uv.x * (m_maskWidth - 1));
-            int y = (int)(uv.y * (m_maskHeight - 1));
+            // A uv outside 0-1 (player outside the world bounds) is clamped to the mask's edge
+            // so the index stays inside the buffer.
+            int x = (int)(Mathf.Clamp01(uv.x) * (m_maskWidth - 1));
+            int y = (int)(Mathf.Clamp01(uv.y) * (m_maskHeight - 1));
             int i = (m_maskWidth * y) + x;
 
             // The green byte is used directly as an index into m_zonesSettings, so every green
