@@ -100,7 +100,7 @@ namespace Sellaren
         {
             base.OnDestroy();
             // A persistent instance keeps its static reference through its own destruction.
-            if (!isPersistant)
+            if (!isPersistant && instance == (T)(object)this)
             {
                 instance = null;
             }
