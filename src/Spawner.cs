@@ -32,7 +32,7 @@ namespace Sellaren
             cachedGameObject = gameObject;
 
             // The mask must be set before this call because GetGroundPosition uses it.
-            if (snapToGround)
+            if (snapToGround && Physics.Raycast(cachedTransform.position + Vector3.up, Vector3.down, 50f, m_layerMask))
                 cachedTransform.position = GetGroundPosition() + (Vector3.up * offsetFromGround);
 
             m_sndSpawnEventHash = Fabric.EventManager.GetIDFromEventName(m_sndSpawnEvent);
@@ -42,7 +42,7 @@ namespace Sellaren
         {
             var hit = new RaycastHit();
             // The ray starts 1 unit above the spawner and reaches 50 units down; with no hit it
-            // returns the world origin, so snapping would move the spawner there.
+            // returns the world origin.
             if (Physics.Raycast(cachedTransform.position + Vector3.up, Vector3.down, out hit, 50f, m_layerMask))
             {
                 return hit.point;
@@ -55,6 +55,8 @@ namespace Sellaren
 
         internal void ActivateVFX(Vector3 spawnPos)
         {
+            CreateSpawnBeamVFX(spawnPos);
+
             // A zero hash means no sound event was resolved, so nothing is posted.
             if(m_sndSpawnEventHash != 0)
                 Fabric.EventManager.Instance.PostEvent(m_sndSpawnEventHash, EventAction.PlaySound, null, cachedGameObject);
