@@ -209,11 +209,13 @@ namespace Sellaren {
 		}
 
 		/// <summary>
-		/// Enqueues only if neither queued nor loaded. If the area is already loaded and queued for
-		/// unload, the pending unload is cancelled instead.
+		/// Enqueues if neither queued nor loaded, or if the area is being unloaded right now. If the
+		/// area is already loaded and queued for unload, the pending unload is cancelled instead.
 		/// </summary>
 		internal void OpenScene(string sceneName) {
 			if (!m_loadSceneQueue.Contains(sceneName) && !m_loadedScenes.ContainsKey(sceneName)) {
+				m_loadSceneQueue.Enqueue(sceneName);
+			} else if (m_streamingState == StreamState.Unloading && m_currentStreamingSceneName == sceneName && !m_loadSceneQueue.Contains(sceneName)) {
 				m_loadSceneQueue.Enqueue(sceneName);
 			} else if (m_unloadSceneQueue.Contains(sceneName)) {
 				m_unloadSceneQueue.Remove(sceneName);
