@@ -72,6 +72,11 @@ namespace Sellaren
                 else
                 {
                     m_currentUIElement = m_hit.transform.gameObject;
+                    if (m_currentButton)
+                    {
+                        m_eventSystem.SetSelectedGameObject(null);
+                        m_currentButton = null;
+                    }
                 }
             }
             else if (m_currentButton)
