@@ -114,6 +114,7 @@ namespace Sellaren.SelveNex
 			if (m_atGame != null && m_atGame.playerProgress != null)
 			{
 				m_atGame.playerProgress.OnBeforeSave -= OnPlayerProgressBeforeSave;
+				m_atGame.playerProgress.OnLoadComplete -= OnPlayerProgressLoaded;
 			}
 		}
 	}
