@@ -12,8 +12,18 @@ namespace Sellaren
 		protected override void Awake()
 		{
 			base.Awake();
-			// Registered once in Awake and never unregistered here.
+			// Registered once in Awake and unregistered in OnDestroy.
 			Singleton<UpdateManager>.Instance.RegisterLateUpdate(this);
+		}
+
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+
+			if(Singleton<UpdateManager>.HasInstance) 
+			{
+				Singleton<UpdateManager>.Instance.UnregisterLateUpdate(this);
+			}
 		}
 
 		public void DoLateUpdate()
