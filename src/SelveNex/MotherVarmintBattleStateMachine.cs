@@ -117,6 +117,22 @@ namespace Sellaren.SelveNex
             m_battleController.playerBattleDirector.OnPlayerActionSelectionStateChanged += OnActionSelectionStateChanged;
         }
 
+        protected override void OnDisable()
+        {
+            base.OnDisable();
+
+            m_pawnInfo.leftArm.OnHurt -= HandleDamage;
+            m_pawnInfo.leftArm.OnHeal -= Revive;
+
+            m_pawnInfo.rightArm.OnHurt -= HandleDamage;
+            m_pawnInfo.rightArm.OnHeal -= Revive;
+
+            if (m_battleController)
+            {
+                m_battleController.playerBattleDirector.OnPlayerActionSelectionStateChanged -= OnActionSelectionStateChanged;
+            }
+        }
+
         public void SwitchState(MotherVarmintSates newState)
         {
             switch (newState)
