@@ -29,6 +29,8 @@ namespace Sellaren.SelveNex
 
 		private int m_pressedID = Animator.StringToHash("Pressed");
 
+		private RuntimeAnimatorController m_iconBaseController;
+
 		private void Start()
 		{
 			m_animator = GetComponent<Animator>();
@@ -56,11 +58,15 @@ namespace Sellaren.SelveNex
 			}
 			if (m_iconAnimator != null)
 			{
-				AnimatorOverrideController animatorOverrideController = new AnimatorOverrideController(m_iconAnimator.runtimeAnimatorController);
+				if (m_iconBaseController == null)
+				{
+					m_iconBaseController = m_iconAnimator.runtimeAnimatorController;
+				}
+				AnimatorOverrideController animatorOverrideController = new AnimatorOverrideController(m_iconBaseController);
 				List<KeyValuePair<AnimationClip, AnimationClip>> list = new List<KeyValuePair<AnimationClip, AnimationClip>>(1);
-				// Each call builds a fresh override controller from the current one and swaps only
-				// its first clip, so the icon's state machine must keep the clip to replace at
-				// index 0.
+				// Each call builds a fresh override controller from the icon's first controller and
+				// swaps only its first clip, so the icon's state machine must keep the clip to
+				// replace at index 0.
 				list.Add(new KeyValuePair<AnimationClip, AnimationClip>(animatorOverrideController.animationClips[0], iconAnimation));
 				animatorOverrideController.ApplyOverrides(list);
 				m_iconAnimator.runtimeAnimatorController = animatorOverrideController;
