@@ -146,7 +146,7 @@ namespace Sellaren.SelveNex
                     actor = playerController.gameObject;
                 }
 
-                CinemaDirector.ActorTrackGroup track = mapping[i].actorTrack as CinemaDirector.ActorTrackGroup;
+                CinemaDirector.ActorTrackGroup track = mapping[i].actorTrack;
 
                 // A placeholder actor already on the track supplies the start pose, and it is
                 // hidden so that it does not appear next to the real actor.

@@ -59,7 +59,7 @@ namespace Sellaren.SelveNex
                 // read in this method.
                 var pawn = game.party.GetMember(mapping[i].playerType);
                 var controller = pawn.GetController() as ATPlayerController;
-                (controller as ATPlayerController).StopCutscene();
+                controller.StopCutscene();
             }
 
             game.ResumeControl();

@@ -321,14 +321,14 @@ namespace Sellaren.SelveNex
 			bmoLevel = gEnt.GetRow(Entities.rowIds.HERO_BMO).level;
 			marcelineLevel = gEnt.GetRow(Entities.rowIds.HERO_Marceline).level;
 
-			finnStats = new HeroStatsUpgrades((AbilitiesList)(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1));
-			jakeStats = new HeroStatsUpgrades((AbilitiesList)(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1));
+			finnStats = new HeroStatsUpgrades(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
+			jakeStats = new HeroStatsUpgrades(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
 			// BMO starts with three Ability1 sub-upgrades; the other heroes start with one.
-			bmoStats = new HeroStatsUpgrades((AbilitiesList)(AbilitiesList.Ability1 |
+			bmoStats = new HeroStatsUpgrades(AbilitiesList.Ability1 |
 						AbilitiesList.Ability1_Sub1 |
 						AbilitiesList.Ability1_Sub2 |
-						AbilitiesList.Ability1_Sub3));
-			marcelineStats = new HeroStatsUpgrades((AbilitiesList)(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1));
+						AbilitiesList.Ability1_Sub3);
+			marcelineStats = new HeroStatsUpgrades(AbilitiesList.Ability1 | AbilitiesList.Ability1_Sub1);
 
 			finishedTutorials.Clear();
 

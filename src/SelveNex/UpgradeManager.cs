@@ -363,7 +363,7 @@ namespace Sellaren.SelveNex
                         {
                             // Sub-ability bit is the base bit plus the interval (1-3). For
                             // example, Ability2 at bit 4 with Sub_2 gives bit 6.
-                            int offset = (int)Mathf.Log((float)(int)ability, 2f) + (int)upgradeInterval;
+                            int offset = (int)Mathf.Log((int)ability, 2f) + (int)upgradeInterval;
                             UnlockAbility(playerType, (AbilitiesList)(1 << offset));
                         }
                     }
@@ -404,7 +404,7 @@ namespace Sellaren.SelveNex
                     int abilityLevel = GetAbilityUnlockLevel(playerType, ability, upgradeInterval);
                     if (abilityLevel <= playerLevel)
                     {
-                        int offset = (int)Mathf.Log((float)(int)ability, 2f) + (int)upgradeInterval;
+                        int offset = (int)Mathf.Log((int)ability, 2f) + (int)upgradeInterval;
                         UnlockAbility(playerType, (AbilitiesList)(1 << offset));
                     }
                 }
@@ -475,7 +475,7 @@ namespace Sellaren.SelveNex
             // Enum.Parse throws if the built id has no matching row; int.Parse throws if the cell
             // is not a number.
             Upgrades.rowIds id = (Upgrades.rowIds)Enum.Parse(typeof(Upgrades.rowIds), constructedId);
-            string level = Upgrades.Instance.GetRow((Upgrades.rowIds)id).GetStringData(EnumToString(upgradeInterval));
+            string level = Upgrades.Instance.GetRow(id).GetStringData(EnumToString(upgradeInterval));
 
             abilityUnlockLevel = int.Parse(level);
             return abilityUnlockLevel;
