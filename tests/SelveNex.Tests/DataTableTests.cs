@@ -44,6 +44,13 @@ namespace SelveNex.Tests
             upgrades.UnlockAbility(ATPlayerPawn.PlayerType.Finn, AbilitiesList.Ability2);
             Assert.Equal(new[] { AbilitiesList.Ability2_Sub1, AbilitiesList.Ability2_Sub2, AbilitiesList.Ability2 }, unlocks);
             Assert.Equal(2, levelUps.Count);
+
+            // Jake (same rows) jumps in one award from level 1 past 5 to 6: the skipped Sub_2
+            // level still unlocks Ability1_Sub2.
+            unlocks.Clear();
+            Assert.True(upgrades.AwardExp(ATPlayerPawn.PlayerType.Jake, 1000));
+            Assert.Equal(6, progress.jakeLevel);
+            Assert.Equal(new[] { AbilitiesList.Ability1_Sub2 }, unlocks);
         }
 
         // Finn's basic attack has the power of his BasicAttack upgrade row (10) times his Strength
