@@ -199,7 +199,7 @@ namespace SelveNex.Tests
 
         // A close (or a stop, as quitting to the menu does) before the queued load starts cancels
         // it and leaves the director idle; an unknown key loads nothing, logs an error and leaves
-        // the director free for the next area.
+        // the director free for the next area; an open while that area is unloading reloads it.
         [Fact]
         public void StreamDirectorCancelsQueuedOpenAndGetsPastUnknownArea()
         {
@@ -226,6 +226,15 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => (bool)Call(director, "IsLoaded", "Sea") && !director.isBusy, 300));
             Assert.Equal(new[] { "Scenes not found for: NoSuchArea" }, TestScene.Errors);
             Assert.False((bool)Call(director, "IsLoaded", "NoSuchArea"));
+            Assert.True(SceneManager.GetSceneByName("Sea_Audio").isLoaded);
+
+            // Opening the area again while it is being unloaded loads it once the unload is done.
+            Call(director, "CloseScene", "Sea");
+            Engine.RunFrames(1);
+            Assert.True(director.isUnloading);
+            Call(director, "OpenScene", "Sea");
+            Assert.True(Engine.RunUntil(() => !director.isBusy, 300));
+            Assert.True((bool)Call(director, "IsLoaded", "Sea"));
             Assert.True(SceneManager.GetSceneByName("Sea_Audio").isLoaded);
         }
 
