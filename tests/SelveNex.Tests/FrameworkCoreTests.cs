@@ -116,6 +116,8 @@ namespace SelveNex.Tests
         {
             SelveNexGame game = BootGame();
             Assert.True(game.playerProgress.newGame);
+            // Before the world has loaded once a progress save writes nothing but still reports back.
+            Assert.Equal(StorageResult.Type.Saved, TestScene.Await(done => game.playerProgress.Save(r => done(r))).type);
 
             game.worldLoadedFirstTime = true;
             game.playerConfig.showSubtitles = false;
