@@ -104,6 +104,37 @@ namespace SelveNex.Tests
             Assert.True(TestScene.Errors.Count == 0, string.Join("\n", TestScene.Errors));
         }
 
+        // A shrine's lit material, saved in one game, is not carried into a New game picked at the
+        // next start: the shrine built in the new world shows unlit.
+        [Fact]
+        public void NewGameStartsWithTheLastGamesShrineUnlit()
+        {
+            TestScene.FreshSaveFolder();
+            Func<MaterialStateGroup> shrine = () => Build<MaterialStateGroup>("Shrine", g =>
+            {
+                Set(g, "uniqueId", "Shrine");
+                Set(g, "m_renderers", new Renderer[] { ((Component)g).gameObject.AddComponent<MeshRenderer>() });
+                Set(g, "m_activeMaterial", new Material());
+                Set(g, "m_inactiveMaterial", new Material());
+            });
+            int exitCode;
+            PlayerStartTests.Run("enter\nwait\nwait\nwait\n", out exitCode);
+            SelveNexGame game = SelveNexGame.ATInstance;
+            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
+            MaterialStateGroup lit = shrine();
+            Engine.RunFrames(1);
+            lit.SetMaterialsActive(true);
+            game.playerProgress.Save();
+            Engine.RunFrames(5);
+
+            PlayerStartTests.Run("enter\nwait\nwait\nwait\n", out exitCode);
+            game = SelveNexGame.ATInstance;
+            Assert.True(Engine.RunUntil(() => game.worldLoadedFirstTime, 600));
+            MaterialStateGroup again = shrine();
+            Engine.RunFrames(1);
+            Assert.False(again.activated);
+        }
+
         [Fact]
         public void ChangedVideoSettingsAreSavedAndAppliedAfterLoad()
         {
