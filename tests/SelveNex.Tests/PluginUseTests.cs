@@ -119,7 +119,8 @@ namespace SelveNex.Tests
 
         // At sea in the start's world, a cutscene started by its trigger plays over its duration
         // under the cutscene mix, the in-game UI showing its subtitle line while the line lasts, then
-        // raises its finished events, closes, and gives the mix back.
+        // raises its finished events, closes, and gives the mix back. Its dynamic actor, Gunter, is
+        // not in the scene: that mapping is passed over and the cutscene still plays.
         [Fact]
         public void CinemaCutscenePlaysToItsEndAndRaisesFinished()
         {
@@ -133,6 +134,8 @@ namespace SelveNex.Tests
                 ((Component)c).gameObject.AddComponent<CinemaDirector.Cutscene>().Duration = 1f;
                 line = Build<ShowSubtitles>("Line", ((Component)c).transform, l => Set(l, "m_localizationText", "TID_Cinematic_01_BMO_1"));
                 line.Duration = 0.5f;
+                var track = Build<CinemaDirector.ActorTrackGroup>("GunterTrack", ((Component)c).transform, t => { });
+                c.mapping = new[] { new CinemaCutscene.Mapping { actorTrack = track, dynamic = true, uniqueID = "Gunter" } };
                 Set(c, "m_audioAssetsToLoad", new Fabric.AssetLoaderItem[0]);
                 Set(c, "m_finishedEvents", new List<TriggerEvent> { finished });
             });
