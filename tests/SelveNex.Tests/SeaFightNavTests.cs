@@ -95,6 +95,25 @@ namespace SelveNex.Tests
             Assert.Equal(new string[0], TestScene.Errors);
         }
 
+        // Continuing a save where the Kraken was beaten, it does not surface again: Appear leaves
+        // it down.
+        [Fact]
+        public void BeatenKrakenStaysDownAfterContinuing()
+        {
+            SelveNexGame game = AboardWithAllHeroes();
+            game.playerProgress.krakenHealthLost = 1000f;
+            game.playerProgress.Save();
+            Engine.RunFrames(5);
+
+            game = TestScene.Aboard("down\nenter\n");
+            Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
+            Kraken kraken = NewKraken(boat);
+            kraken.Appear(((Component)boat).transform.position + Vector3.forward * 40f);
+            Engine.RunFrames(1);
+            Assert.False(((Component)kraken).gameObject.activeSelf);
+            Assert.Equal(new string[0], TestScene.Errors);
+        }
+
         // BMO's app: Y opens it aboard, near the island, and its ping spreads out from the boat;
         // the beacons it reaches light up with their pool's effect (an island's and a quest's), one
         // beyond its reach stays dark, and the island's jetty, which it reaches too, is the boat's
