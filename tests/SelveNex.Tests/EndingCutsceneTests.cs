@@ -47,8 +47,8 @@ namespace SelveNex.Tests
         }
 
         // At sea after a new game's intro, the end of the last quest ends the game: the world is torn
-        // down, the treehouse opens with play resumed, its ending cutscene plays and the credits show
-        // and roll.
+        // down, the treehouse opens with play and the player's input resumed, its ending cutscene
+        // plays and the credits show and roll.
         [Fact]
         public void EndGameOpensTreehouseAndRollsCredits()
         {
@@ -71,6 +71,7 @@ namespace SelveNex.Tests
                 Assert.False(game.IsPaused);
                 Assert.Equal(InGameState.None, game.inGameState);
                 Assert.Equal(1f, Time.timeScale);
+                Assert.True(game.inputManager.inputEnabled);
 
                 AnimatorWrapper credits = s_credits.GetComponent<AnimatorWrapper>();
                 Assert.True(Engine.RunUntil(() => s_credits.gameObject.activeSelf, 5 * 60));
