@@ -96,7 +96,8 @@ namespace SelveNex.Tests
         }
 
         // A habitat living on the nav mesh places its population at random on the walkable
-        // triangles the scene's nav mesh data holds (a 4 x 4 square, in two triangles).
+        // triangles the scene's nav mesh data holds (a 4 x 4 square, in two triangles). The
+        // habitat stands away from the origin: nav mesh points are world positions already.
         [Fact]
         public void HabitatPlacesItsPopulationOnTheNavMesh()
         {
@@ -117,6 +118,7 @@ namespace SelveNex.Tests
                 Set(gnomes, "customisationPresetIDs", new List<string>());
                 ((System.Collections.IList)populations.GetValue(h)).Add(gnomes);
                 Set(h, "m_useNavMesh", true);
+                ((Component)h).transform.position = new Vector3(20f, 0f, -30f);
             });
 
             ATAIPawn[] spawned = ((Component)habitat).GetComponentsInChildren<ATAIPawn>();
