@@ -77,6 +77,18 @@ namespace SelveNex.Tests
             Assert.Same(marceline, game.party.leader);
             Assert.Same(finn, game.party.finn);
             Assert.True(TestScene.Is(finn.GetComponent<ATPlayerStateMachine>(), ATPlayerStateMachine.States.PartyFollow));
+
+            // Split again: Jake, before the leader in the list, stays behind, and Finn takes the
+            // lead from Marceline, who follows him.
+            Build<SplitPartyEvent>("SplitAgain", e =>
+            {
+                Set(e, "m_members", Marceline);
+                Set(e, "m_newPartyLeader", Finn);
+            }).Trigger(null, null);
+            Assert.Equal(new[] { marceline, finn }, game.party.members);
+            Assert.Same(finn, game.party.leader);
+            Assert.False(marceline.IsLeader);
+            Assert.True(TestScene.Is(marceline.GetComponent<ATPlayerStateMachine>(), ATPlayerStateMachine.States.PartyFollow));
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
         }
 
