@@ -13,8 +13,8 @@ namespace Sellaren
         public delegate void OnComplete();
 
         /// <summary>
-        /// A task returns true once it has finished synchronously; on false it is expected to
-        /// invoke onComplete later.
+        /// A task returns true once it has started, and then invokes onComplete when it is done;
+        /// on false it is run again on the next Update.
         /// </summary>
         public delegate bool Task(OnComplete onComplete);
 
