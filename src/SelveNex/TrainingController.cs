@@ -192,8 +192,8 @@ namespace Sellaren.SelveNex
 
         public void StartTraining()
         {
-            // Input stays disabled through the fade; it comes back only through a
-            // DisplayTrainingHud call after the HUD opens.
+            // Input stays disabled through the fade; it comes back when the training HUD handles
+            // OnTrainingStarted after the fade in.
             if (m_transitioning == false && currentType == TrainingType.None)
             {
                 // Reset the state to the first character
