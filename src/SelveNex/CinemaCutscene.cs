@@ -119,11 +119,6 @@ namespace Sellaren.SelveNex
                 {
                     // If no object has this name, this mapping is skipped.
                     actor = GameObject.Find(mapping[i].uniqueID);
-                    if (actor == null)
-                    {
-                        continue;
-                    }
-
                     if (actor != null)
                     {
                         playerController = actor.GetComponent<ATPlayerController>();
@@ -137,6 +132,10 @@ namespace Sellaren.SelveNex
                                 aiStateMachine.StartCutscene();
                             }
                         }
+                    }
+                    else
+                    {
+                        continue;
                     }
                 }
                 else
