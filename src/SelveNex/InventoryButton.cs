@@ -134,11 +134,7 @@ namespace Sellaren.SelveNex
 
         public void ShowPurchase()
         {
-            if(m_animatorWrapper != null && m_animatingListenerAdded == false)
-            {
-                m_animatorWrapper.AddParameterListener(m_animHashAnimating, OnAnimatingParamChanged);
-                m_animatingListenerAdded = true;
-            }
+            AddAnimatingListener();
             m_animator.SetTrigger(m_animHashPurchase);
             
         }
@@ -152,15 +148,23 @@ namespace Sellaren.SelveNex
                 m_textGO.SetActive(false);
             }
 
-            if(m_animatorWrapper != null && m_animatingListenerAdded == false)
-            {
-                m_animatorWrapper.AddParameterListener(m_animHashAnimating, OnAnimatingParamChanged);
-                m_animatingListenerAdded = true;
-            }
+            AddAnimatingListener();
 
             if(m_animator.isActiveAndEnabled == true)
             {
                 m_animator.SetBool(m_animHashSoldOut, soldOut);
+            }
+        }
+
+        /// <summary>
+        /// The listener is added only once, so onAnimCompleted fires once per animation.
+        /// </summary>
+        private void AddAnimatingListener()
+        {
+            if(m_animatorWrapper != null && m_animatingListenerAdded == false)
+            {
+                m_animatorWrapper.AddParameterListener(m_animHashAnimating, OnAnimatingParamChanged);
+                m_animatingListenerAdded = true;
             }
         }
 
