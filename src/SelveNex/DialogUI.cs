@@ -171,15 +171,7 @@ namespace Sellaren.SelveNex
                 return;
             }
 
-            // If the speaker has no portrait entry, the previous sprite and colour stay on screen.
-            if (m_portraitDict.TryGetValue(ActorEnumToName(node.speaker), out Sprite portrait))
-            {
-                m_portrait.sprite = portrait;
-            }
-            if (m_portraitBGDict.TryGetValue(ActorEnumToName(node.speaker), out Color portraitBG))
-            {
-                m_portraitBG.color = portraitBG;
-            }
+            SetPortrait(node.speaker);
 
             m_tutorialText.gameObject.SetActive(isTutorial);
             m_dialogText.gameObject.SetActive(!isTutorial);
@@ -200,6 +192,21 @@ namespace Sellaren.SelveNex
                 }
 
                 m_writeCoroutine = StartCoroutine(WriteDialogBox(m_queue.Peek()));
+            }
+        }
+
+        /// <summary>
+        /// If the speaker has no portrait entry, the previous sprite and colour stay on screen.
+        /// </summary>
+        private void SetPortrait(InterrogationActor speaker)
+        {
+            if (m_portraitDict.TryGetValue(ActorEnumToName(speaker), out Sprite portrait))
+            {
+                m_portrait.sprite = portrait;
+            }
+            if (m_portraitBGDict.TryGetValue(ActorEnumToName(speaker), out Color portraitBG))
+            {
+                m_portraitBG.color = portraitBG;
             }
         }
 
@@ -390,14 +397,7 @@ namespace Sellaren.SelveNex
                 DialogNode nextNode = m_queue.Peek();
                 m_autoHideTimeout = nextNode.endDelay;
                 m_animator.SetBool(m_animVisibleID, true);
-                if (m_portraitDict.TryGetValue(ActorEnumToName(nextNode.speaker), out Sprite nextPortrait))
-                {
-                    m_portrait.sprite = nextPortrait;
-                }
-                if (m_portraitBGDict.TryGetValue(ActorEnumToName(nextNode.speaker), out Color nextPortraitBG))
-                {
-                    m_portraitBG.color = nextPortraitBG;
-                }
+                SetPortrait(nextNode.speaker);
                 // An empty fabricID marks a line with no voice.
                 m_currentLineHasAudio = nextNode.fabricID != string.Empty;
 
