@@ -9,9 +9,8 @@ namespace Sellaren.SelveNex
 
 		void OnTriggerEnter(Collider collider)
 		{
-			// The item id is the Animator string hash of m_itemID, so it must match the ids the
-			// manager uses.
-			Singleton<ATItemsManager>.Instance.AddItem(Animator.StringToHash(m_itemID), 1);
+			// m_itemID names an ItemsList member, whose value is the item id the manager uses.
+			Singleton<ATItemsManager>.Instance.AddItem((int)System.Enum.Parse(typeof(ATItemsManager.ItemsList), m_itemID), 1);
 			Destroy(gameObject);
 		}
 	}
