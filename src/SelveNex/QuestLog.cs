@@ -473,8 +473,7 @@ namespace Sellaren.SelveNex
         // Store the current state in the exposed store objects
         internal void Save()
         {
-            // With no progress at all the stored list is left as it was rather than cleared.
-            if (questProgress != null && questProgress.Count > 0)
+            if (questProgress != null)
             {
                 m_activeQuests.Clear();
 
