@@ -58,11 +58,11 @@ namespace Sellaren.SelveNex {
             if (newState > 0.5f)
             {
                 m_currenFireGianttState = FireGiantSates.BackOpen;
-                // BackClosed keeps whatever multiplier it had before. Only Front resets it to 1.
                 m_owner.info.damageMultiplier = m_damageMultiplier;
             }
             else if (newState > 0f)
             {
+                m_owner.info.damageMultiplier = 1f;
                 m_currenFireGianttState = FireGiantSates.BackClosed;
             }
             else
