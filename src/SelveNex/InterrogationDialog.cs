@@ -379,6 +379,7 @@ namespace Sellaren.SelveNex
                 // This records the question so that GetExpectedAnswer and page stepping refer to
                 // it.
                 m_currentConversation = conversation;
+                m_currentPage = 0;
                 m_lineTypeCount[(int)InterrogationLineType.NPCLine]++;
             }
 
@@ -437,9 +438,8 @@ namespace Sellaren.SelveNex
         }
 
         /// <summary>
-        /// The page index is incremented before the read. It is never reset here, so it keeps
-        /// counting across questions. An empty string means the current conversation has no more
-        /// pages.
+        /// The page index is incremented before the read, and GetDialog resets it with each new
+        /// question. An empty string means the current conversation has no more pages.
         /// </summary>
         public string GetNextPageAndSelectItAsCurrent()
         {
