@@ -1281,9 +1281,7 @@ namespace SelveNex.Player
             return Build<Poseidon>("Poseidon", p =>
             {
                 Set(p, "m_waterTilePrefab", tile);
-                Set(p, "m_tileCount", 4);
                 Set(p, "m_tileSize", 40);
-                Set(p, "m_tilePoolSize", 36);
                 Set(p, "m_mapSize", new Vector2(2000f, 2000f));
                 Set(p, "m_size", mapCells);
                 Set(p, "m_minCorner", new Vector3(-1000f, 0f, -1000f));

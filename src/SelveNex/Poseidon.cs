@@ -13,8 +13,9 @@ namespace Sellaren.SelveNex
 		[Header("Ocean Tiles")]
 		[SerializeField]
 		private GameObject	m_waterTilePrefab;
+		// The grid keeps up to m_tileCount + 1 tiles a side as it moves, so this holds 17 x 17.
 		[SerializeField]
-		private int			m_tilePoolSize = 100; 
+		private int			m_tilePoolSize = 289; 
 		[Tooltip("The amount of tiles in horizontal/vertical direction")]
 		[SerializeField]
 		private int			m_tileCount = 16; 
