@@ -9,8 +9,8 @@ using static SelveNex.Player.FirstScene;
 
 namespace SelveNex.Tests
 {
-    // What a player earns and spends: training upgrades bought with dosh, loot caught at sea, and
-    // chests only Marceline opens; each counted for achievements.
+    // What a player earns and spends: training upgrades bought with dosh, loot caught at sea,
+    // chests only Marceline opens, each counted for achievements, and items picked up ashore.
     [Collection("Engine")]
     public class RewardJobTests
     {
@@ -347,6 +347,33 @@ namespace SelveNex.Tests
             Assert.Equal(0, game.playerProgress.money);
             Assert.Equal(0, Count("m_chestsCollected"));
             Assert.Null(game.playerProgress.GetSavePirateLookoutAndChests("lookout-1"));
+        }
+
+        #endregion
+
+        #region Pickups
+
+        // An apple a level places on the island a step ahead of the landed leader: walked into, it
+        // gives the item its id names, one apple, and is gone.
+        [Fact]
+        public void LeaderWalkedIntoAnItemPickupGetsTheItem()
+        {
+            TestScene.FreshSaveFolder();
+            SelveNexGame game = TestScene.Ashore();
+            Transform leader = ((Component)game.party.leader).transform;
+            ATItem apple = Build<ATItem>("Apple", i =>
+            {
+                ((Component)i).gameObject.AddComponent<BoxCollider>().isTrigger = true;
+                ((Component)i).transform.position = leader.position + new Vector3(0f, 0.5f, 2f);
+                Set(i, "m_itemID", "Healing_Apple");
+            });
+            int apples = Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Healing_Apple);
+
+            Keys(game, "w");
+
+            Assert.Equal(apples + 1, Singleton<ATItemsManager>.Instance.GetItemQuantity((int)ATItemsManager.ItemsList.Healing_Apple));
+            Assert.True(apple == null);
+            Assert.Equal(new string[0], TestScene.Errors);
         }
 
         #endregion
