@@ -138,6 +138,8 @@ namespace SelveNex.Tests
             Set(game, "boat", boat);
         }
 
+        // Counting a quest's objective up completes it, pays its reward and starts its follow-up;
+        // a later session loads that back, and once no quest is left in progress, none comes back.
         [Fact]
         public void QuestObjectiveCompletesQuestWithRewardAndFollowUpAndSurvivesSaveAndLoad()
         {
@@ -173,6 +175,12 @@ namespace SelveNex.Tests
             Assert.Same(next, log.currentQuest);
             AddToObjective(next, 1).Trigger(null, null);
             Assert.True(log.HasCompletedQuest(next));
+
+            // With the last quest done, the session after has none in progress.
+            Engine.RunFrames(2);
+            log = StartGame(quests, true).playerProgress.questLog;
+            Assert.True(log.HasCompletedQuest(next));
+            Assert.False(log.HasStartedQuestOnce(next));
         }
 
         [Fact]
