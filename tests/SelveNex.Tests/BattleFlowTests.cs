@@ -554,8 +554,10 @@ namespace SelveNex.Tests
 
         // The Fire Giant against Finn, who defends while the enemies' action points are full
         // before each of his turns: the giant charges his ultimate until his back is open (slowed
-        // as he is turned away, he takes his turns the less often), and Finn's first blow that
-        // lands on it, ten times its strength, knocks the giant out.
+        // as he is turned away, he takes his turns the less often). His stance then moves to the
+        // closed back (as his clips' stance events switch it), where Finn's blow does its plain 10;
+        // the back open again, Finn's first blow that lands on it, ten times its strength, knocks
+        // the giant out.
         [Fact]
         public void FireGiantsOpenBackTakesTenfoldDamage()
         {
@@ -571,7 +573,12 @@ namespace SelveNex.Tests
             Assert.True(Engine.RunUntil(() => game.inGameState == InGameState.Battle, 300));
             DefendUntil(game, finn, 100, () => stance.currentFireGiantState == FireGiantBattleStateMachine.FireGiantSates.BackOpen, () => battle.maxEnemyActionPoints);
             Assert.Equal(0, Info(giant).lostHealth);
+            stance.SwitchState(0.3f);
             for (int turn = 0; Info(giant).lostHealth == 0 && turn < 5; turn++)
+                Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
+            Assert.Equal(10, Info(giant).lostHealth);
+            stance.SwitchState(1f);
+            for (int turn = 0; Info(giant).lostHealth == 10 && turn < 5; turn++)
                 Assert.Same(finn, PlayTurn(game, finn, () => Press(game)));
             Assert.False(Info(giant).isAlive);
             Assert.True(errors.Count == 0, string.Join("\n---\n", errors));
